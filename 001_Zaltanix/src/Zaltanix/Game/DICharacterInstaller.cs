@@ -1,0 +1,16 @@
+using zaltanix.core.game;
+using zaltanix.core.model.character;
+using Zenject;
+
+namespace zaltanix.game
+{
+    public class DICharacterInstaller : MonoInstaller<DICharacterInstaller>
+    {
+        public override void InstallBindings()
+        {
+            Container.Bind<Character>();
+            // With no scope given, each resolve creates a new factory.
+            Container.Bind<ICharacterFactory<Character, CharacterStaticModel, CharacterDynamicModel>>().To<CharacterFactory>();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Zaltanix.Frameworks.MVC;
+using Zaltanix.Zombies.Model.Rooms.Connections;
+using Zaltanix.Zombies.Views.Rooms.Connections;
+
+namespace Zaltanix.Zombies.Controllers.Rooms.Connections
+{
+    /// <summary>
+    /// Pools stairs connection views.
+    /// </summary>
+    public class StairsConnectionController : PooledController<StairsConnection, StairsConnectionView>{}
+}

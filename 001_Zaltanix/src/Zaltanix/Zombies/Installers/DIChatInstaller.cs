@@ -1,0 +1,26 @@
+using zaltanix.core.game.chat;
+using Zaltanix.Zombies.Model.Chat;
+using UnityEngine;
+using Zenject;
+
+namespace Zaltanix.Zombies.Installers
+{
+    /// <summary>
+    /// Registers the chat settings, the chat controller and a chat message factory; the inspector
+    /// fields must be assigned in the scene.
+    /// </summary>
+    public class DIChatInstaller : MonoInstaller
+    {
+        public ChatSettings chatSettings;
+        public ChatController chatController;
+        
+        public override void InstallBindings()
+        {
+            Container.Bind<ChatSettings>().FromInstance(chatSettings).AsSingle();
+            Container.Bind<ChatController>().FromInstance(chatController).AsSingle();
+            
+            // Each factory Create call builds a new ChatMessage handed out as IChatMessage.
+            Container.BindFactory<IChatMessage, ChatMessageFactory>().To<ChatMessage>();
+        }
+    }
+}

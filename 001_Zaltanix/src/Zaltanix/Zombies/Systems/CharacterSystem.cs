@@ -1,0 +1,85 @@
+using Zaltanix.Zombies.Calls.CharacterService.Calls;
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Game.Factories;
+using Zaltanix.Kernel;
+using Zaltanix.Kernel.Authentication.Builders;
+using Zaltanix.Zombies.Model.Characters;
+using Zaltanix.Zombies.Model.FilesSystem;
+using Zaltanix.Zombies.Model.Profiles;
+using Zaltanix.Zombies.Utils.Extensions;
+using Zaltanix.Zombies.Utils.Ids;
+using zaltanix.coreserver;
+using zaltanix.coreserver.calls;
+using zaltanix.coreserver.controllers;
+using zaltanix.coreserver.responses;
+using Zaltanix.Game;
+using Zaltanix.Kernel.Analytics;
+using Zaltanix.Messaging;
+using Zaltanix.Zombies.Enums;
+using Zaltanix.Zombies.Model.Config;
+using System;
+using Zenject;
+using zaltanix.corebase;
+using Zaltanix.Core.Game.Base.Serializations.Configs;
+
+namespace Zaltanix.Zombies.Systems
+{
+    public class CharacterSystem
+    {
+        [Inject] DiContainer _zenject;
+        
+        [Inject] IMessageBusGlobalSubscriber _messageBus;
+        [Inject] ServerTimeController _serverTimeController;
+
+        [Inject] IWarehouse<Character> _charactersWarehouse;
+        [Inject (Id = "localplayer")] GameDynamicModel _gameDynamicModel;
+        [Inject] GameStaticModel _gameStaticModel;
+
+        public CharacterSystem()
+        {
+        }
+
+        /// <summary>
+        /// Applies the level and fragment cost locally before the server replies, so the UI sees
+        /// the new level at once. A failed call does not roll these back; it only raises the
+        /// restart check in OnSyncError.
+        /// </summary>
+        public void LevelUp(string characterId, Action onSuccess)
+        {
+            var character = _charactersWarehouse.Find(characterId);
+            character.Level++;
+            _gameDynamicModel.RemoveItemQuantity(character.LevelUpItem, character.FragmentsRequired);
+
+            // A fresh call object is resolved per request, so concurrent level-ups do not share Id
+            // or Time.
+            var call = _zenject.Resolve<CallLevelUp>();
+
+            call.Id = characterId;
+            call.Time = _serverTimeController.GetServerTimestamp();
+
+            // onSuccess runs only after the server accepts the call, never on the error path.
+            call.Call( (callObject) => {
+
+                onSuccess();
+
+            }, (callObject) => {
+                OnSyncError();
+            });
+        }
+
+        /// <summary>
+        /// The restart event is sent only when the configuration enables restart_on_sync_error;
+        /// otherwise the local and server states are left to differ.
+        /// </summary>
+        private void OnSyncError() {
+
+            var o = _gameStaticModel.GetConfiguration();
+            var config = o as ConfigurationStaticModel;
+
+            if (config.restart_on_sync_error) {
+                _messageBus.Notify<SyncErrorEvent>(default(SyncErrorEvent));
+            }
+        }
+
+    }
+}

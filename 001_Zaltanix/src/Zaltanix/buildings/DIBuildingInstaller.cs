@@ -1,0 +1,20 @@
+using zaltanix.buildings;
+using zaltanix.core.game;
+using zaltanix.game.server.api;
+using Zenject;
+
+namespace zaltanix.buildings
+{
+    public class DIBuildingInstaller : MonoInstaller<DIBuildingInstaller>
+    {
+        BuildingsController _buildings = new BuildingsController();
+        public override void InstallBindings()
+        {
+            Container.Bind<Building>();
+            // The one controller made with this installer is shared by everything that resolves
+            // it.
+            Container.Bind<BuildingsController>().FromInstance(_buildings).AsSingle();
+            Container.Bind<BuildingSystem>().AsSingle();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Zaltanix.Core.Analytics
+{
+	/// <summary>
+	/// Carries no data; only the event type matters.
+	/// </summary>
+	public class LoginEvent: IEvent
+	{
+		public LoginEvent() {}
+	}
+}

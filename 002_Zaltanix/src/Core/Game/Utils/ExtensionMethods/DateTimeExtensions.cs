@@ -1,0 +1,17 @@
+using System;
+
+namespace Zaltanix.Core.Game.Utils.ExtensionMethods
+{
+    public static class DateTimeExtensions
+    {
+        public static DateTime startDate = new DateTime(1970, 1, 1);
+
+        /// <summary>
+        /// Whole seconds since startDate, truncated toward zero. DateTime.Kind is not considered.
+        /// </summary>
+        public static int ToTimestamp(this DateTime date)
+        {
+            return (int) (date - startDate).TotalSeconds;
+        }
+    }
+}

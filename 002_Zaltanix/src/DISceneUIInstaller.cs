@@ -1,0 +1,17 @@
+using zaltanix.ui;
+using Zenject;
+
+/// <summary>
+/// Binds these exact scene objects as single instances, so [Inject] fields receive them.
+/// </summary>
+public class DISceneUIInstaller : MonoInstaller
+{
+    public MenuProvider menuProvider;
+    public PopupBackground popupBackground;
+
+    public override void InstallBindings()
+    {
+        Container.Bind<MenuProvider>().FromInstance(menuProvider).AsSingle();
+        Container.Bind<PopupBackground>().FromInstance(popupBackground).AsSingle();
+    }
+}

@@ -1,0 +1,16 @@
+using Zaltanix.Frameworks.MVC;
+
+namespace zaltanix.ranking
+{
+	public class RankingItemModel : IModel
+	{
+		public string id_user;
+		public string nick;
+		public int ranking_score;
+
+		/// <summary>
+		/// Id aliases id_user, so setting either one changes both.
+		/// </summary>
+		public string Id {get { return id_user; } set { id_user = value; }}
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using zaltanix.taskmanager;
+using zaltanix.scenemanager;
+using Zenject;
+
+namespace zaltanix.video
+{
+	public class TaskPreloadVideoAd : Task
+	{
+		[Inject]
+		private VideoAdSystem _videoAdSystem;
+
+		protected override void DoStart()
+		{
+			_videoAdSystem.PreloadVideo(OnAdReceived);
+		}
+
+		private void OnAdReceived(bool success)
+		{
+			// Completes whether or not an ad was received; if the daily cap is reached, the
+			// callback is never called and the task does not complete.
+			Complete();
+		}
+	}
+}

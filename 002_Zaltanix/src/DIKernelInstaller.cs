@@ -3,16 +3,11 @@ using Zenject;
 using zaltanix.kernel;
 using zaltanix.corebase;
 using Zaltanix.Messaging;
-using zaltanix.corebase.server.services;
-using zaltanix.model;
 using zaltanix.taskmanager;
 using haxe.root;
-using zaltanix.corescenemaget;
 using zaltanix.corebase.user;
 using Zaltanix.Kernel;
 using zaltanix.localpushnotification;
-using Zaltanix.Services.Notification;
-using zaltanix.tracker;
 
 public class DIKernelInstaller : MonoInstaller
 {

@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using UnityEngine;
 using UniRx;
-using zaltanix.model;
 
 namespace zaltanix.json
 {

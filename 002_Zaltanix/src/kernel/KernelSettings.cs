@@ -3,15 +3,11 @@ using System.Collections.Generic;
 using Zenject;
 using zaltanix.corebase;
 using Zaltanix.Messaging;
-using zaltanix.model;
 using haxe.root;
-using zaltanix.corescenemaget;
 using zaltanix.corebase.user;
-using zaltanix.corebase.server.services;
 using Zaltanix.Kernel;
 using zaltanix.taskmanager;
 using DoozyUI;
-using zaltanix.gameplay.tutorial;
 
 namespace zaltanix.kernel {
   /// <summary>

@@ -35,7 +35,7 @@ namespace zaltanix.kernel
 		{
 			LanguageCode language;
 			// With no forced language, the device language decides.
-			if (_kernelSettings.forcedLanguage == ForcedLanguage.NONE)
+			if (_kernelSettings.forcedLanguage == KernelSettings.LANGUAGE_CODE.DISABLED)
 			{
 				// 如果没用强制使用的语言，使用设备自带的语言
 				SystemLanguage sysLanguage = LanguageUtil.GetDeviceLanguage();

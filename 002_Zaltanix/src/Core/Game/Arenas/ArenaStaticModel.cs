@@ -1,0 +1,10 @@
+namespace Zaltanix.Core.Game.Arenas
+{
+    /// <summary>
+    /// An arena template of the catalog.
+    /// </summary>
+    public class ArenaStaticModel
+    {
+        public string id;
+    }
+}

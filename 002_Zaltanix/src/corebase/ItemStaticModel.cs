@@ -1,0 +1,10 @@
+namespace zaltanix.corebase
+{
+	/// <summary>
+	/// An item template of the catalog.
+	/// </summary>
+	public class ItemStaticModel
+	{
+		public string id;
+	}
+}

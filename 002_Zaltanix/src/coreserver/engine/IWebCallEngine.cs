@@ -1,0 +1,10 @@
+namespace zaltanix.coreserver.engine
+{
+    /// <summary>
+    /// Sends the server calls; Stop drops the calls still waiting.
+    /// </summary>
+    public interface IWebCallEngine
+    {
+        void Stop();
+    }
+}

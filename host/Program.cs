@@ -1,0 +1,111 @@
+// The program's start: what Unity does for the game. It registers the scene builders, loads the boot
+// scene and steps frames; typed commands on standard input are the player's hands.
+using System;
+using System.Linq;
+using System.Reflection;
+using DoozyUI;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Zenject;
+
+namespace Zaltanix.Host
+{
+  public static class Program
+  {
+    /// <summary>A fresh start: forgets any previous run, registers the scenes, loads the boot scene and
+    /// runs the first frames.</summary>
+    public static void Start(int frames = 10)
+    {
+      Engine.Reset();
+      ProjectContext.Reset();
+      Scenes.Register();
+      SceneManager.LoadScene(Scenes.Boot);
+      Engine.Steps(frames);
+    }
+
+    public static int Main(string[] args)
+    {
+      Start();
+      Console.WriteLine("Zaltanix started. Commands: frames N, click OBJECT, send OBJECT METHOD [ARG], touch, pause, resume, dump, quit");
+      string line;
+      while ((line = Console.ReadLine()) != null)
+      {
+        if (line.Trim() == "quit") break;
+        try { Console.WriteLine(Run(line)); }
+        catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+      }
+      return 0;
+    }
+
+    /// <summary>Runs one typed command and says what it did.</summary>
+    public static string Run(string line)
+    {
+      var words = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+      if (words.Length == 0) return "";
+      switch (words[0])
+      {
+        case "frames":
+          Engine.Steps(words.Length > 1 ? int.Parse(words[1]) : 1);
+          return "frame " + Time.frameCount;
+        case "click":
+          var button = Find(words[1]).GetComponent<Button>();
+          if (button == null) return "no button on " + words[1];
+          button.Press();
+          Engine.Step();
+          return "clicked " + words[1];
+        case "send":
+          Find(words[1]).SendMessage(words[2], words.Length > 3 ? words[3] : null);
+          Engine.Step();
+          return "sent " + words[2] + " to " + words[1];
+        case "touch":
+          Input.Press(0);
+          Engine.Step();
+          Input.Release(0);
+          Engine.Step();
+          return "touched";
+        case "pause":
+        case "resume":
+          Application.Pause(words[0] == "pause");
+          Engine.Step();
+          return words[0] + "d";
+        case "dump":
+          return Dump();
+        default:
+          return "unknown command: " + words[0];
+      }
+    }
+
+    static GameObject Find(string name)
+    {
+      var go = GameObject.Find(name);
+      if (go == null) throw new ArgumentException("no active object named " + name);
+      return go;
+    }
+
+    /// <summary>The active objects as a tree, the visible UI elements, and every text shown.</summary>
+    public static string Dump()
+    {
+      var sb = new System.Text.StringBuilder();
+      sb.AppendLine("scene: " + SceneManager.GetActiveScene().name);
+      for (int i = 0; i < SceneManager.sceneCount; i++)
+        foreach (var root in SceneManager.GetSceneAt(i).GetRootGameObjects()) DumpObject(root.transform, 0, sb);
+      foreach (var root in ProjectContext.Instance.gameObject.scene.GetRootGameObjects()) DumpObject(root.transform, 0, sb);
+      sb.Append("visible UI: " + string.Join(", ", UIManager.GetVisibleUIElementElementNames()));
+      return sb.ToString();
+    }
+
+    static void DumpObject(Transform t, int depth, System.Text.StringBuilder sb)
+    {
+      if (!t.gameObject.activeInHierarchy) return;
+      sb.Append(new string(' ', depth * 2)).Append(t.name);
+      foreach (var c in t.gameObject.GetComponents<Component>())
+      {
+        var text = c.GetType().GetProperty("text", BindingFlags.Public | BindingFlags.Instance);
+        if (text != null && text.PropertyType == typeof(string)) sb.Append(" \"" + text.GetValue(c, null) + "\"");
+      }
+      sb.AppendLine();
+      foreach (Transform child in t) DumpObject(child, depth + 1, sb);
+    }
+  }
+}

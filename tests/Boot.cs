@@ -1,0 +1,23 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Zaltanix.Host;
+using zaltanix.kernel;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ZaltanixTests
+{
+  /// <summary>Helpers shared by the tests: a fresh boot through the host, and lookups.</summary>
+  public static class Game
+  {
+    public static zaltanix.kernel.Kernel Boot(int frames = 40)
+    {
+      Debug.lines.Clear();
+      Program.Start(frames);
+      return Object.FindObjectOfType<zaltanix.kernel.Kernel>();
+    }
+
+    public static bool Logged(string text) { return Debug.lines.Any(l => l.Contains(text)); }
+  }
+}

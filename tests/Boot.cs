@@ -11,8 +11,12 @@ namespace ZaltanixTests
   /// <summary>Helpers shared by the tests: a fresh boot through the host, and lookups.</summary>
   public static class Game
   {
-    public static zaltanix.kernel.Kernel Boot(int frames = 40)
+    /// <summary>Boots the program as the host does, from empty player prefs unless keepPrefs.</summary>
+    public static zaltanix.kernel.Kernel Boot(int frames = 40, bool keepPrefs = false)
     {
+      PlayerPrefs.path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "zaltanix-tests-prefs.txt");
+      PlayerPrefs.Reload();
+      if (!keepPrefs) PlayerPrefs.DeleteAll();
       Debug.lines.Clear();
       Program.Start(frames);
       return Object.FindObjectOfType<zaltanix.kernel.Kernel>();

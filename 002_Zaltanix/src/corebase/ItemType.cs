@@ -18,6 +18,6 @@ namespace zaltanix.corebase
 
 		public static readonly ItemType SLOTITEM = new ItemType("SLOTITEM"); // SLOTITEM : Item to be used only into slots
 
-		public static readonly ItemCategory CHEST = new ItemCategory("CHEST");
+		public static readonly ItemType CHEST = new ItemType("CHEST");
 	}
 }

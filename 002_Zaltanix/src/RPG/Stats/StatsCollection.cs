@@ -51,15 +51,11 @@ namespace Zaltanix.RPG.Stats
 			}
 		}
 
-		/// <summary>
-		/// TryGetValue writes default on a miss, so this fallback does not survive when the type is
-		/// absent.
-		/// </summary>
 		public IStat GetStat(StatType statType)
 		{
 			IStat stat = Stat.NullStat;
 
-			this.stats.TryGetValue(statType, out stat);
+			if(!this.stats.TryGetValue(statType, out stat)) stat = Stat.NullStat;
 
 			return stat;
 		}

@@ -110,6 +110,7 @@ namespace Zaltanix.Host
         root.AddComponent<DIUserInstaller>(),
         root.AddComponent<DIGameModelInstaller>(),
       };
+      CoreLibsScenes.Install(root, context);
       return root;
     }
 

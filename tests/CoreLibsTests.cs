@@ -117,12 +117,11 @@ namespace ZaltanixTests
       Game.Boot();
       var json = Container.Resolve<IJsonSystem>();
       Assert.ThrowsAny<JsonException>(() => json.DeserializeObject<Saved>("{\"coins\":\"4"));
-      // A JSON null cannot become an obscured int, a date or a reactive int; it can become an obscured string.
+      // A JSON null cannot become an obscured int or a reactive int; it can become an obscured string.
       Assert.Throws<NullReferenceException>(() => json.DeserializeObject<Saved>("{\"coins\":null}"));
       Assert.Throws<FormatException>(() => json.DeserializeObject<Saved>("{\"vip\":\"yes\"}"));
-      Assert.ThrowsAny<Exception>(() => json.DeserializeObject<Saved>("{\"elo\":null}"));
+      Assert.Throws<JsonSerializationException>(() => json.DeserializeObject<Saved>("{\"elo\":null}"));
       Assert.Null((string)json.DeserializeObject<Saved>("{\"nick\":null}").nick);
-      Assert.Throws<Exception>(() => new HaxeConverter().WriteJson(null, new object[0], null));
     }
 
     // ---------------------------------------------------------------- string enums

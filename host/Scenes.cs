@@ -39,8 +39,9 @@ namespace Zaltanix.Host
     public static void Register()
     {
       Resources.Add("ProjectContext", BuildProjectContext);
+      UIScenes.Register();
       SceneManager.AddBuilder(Boot, () => BuildScene("BootSceneController", tasks => tasks.AddComponent<TaskEnterScene>().sceneName = Main));
-      SceneManager.AddBuilder(Main, () => BuildScene("MainSceneController", tasks => tasks.AddComponent<TaskEnableInactivityCheck>()));
+      SceneManager.AddBuilder(Main, () => BuildScene("MainSceneController", tasks => { tasks.AddComponent<TaskEnableInactivityCheck>(); tasks.AddComponent<zaltanix.ui.TaskShowMenus>().menuNames = new[] { UIScenes.MainMenu }; }));
       SceneManager.AddBuilder(Battle, () => BuildScene("BattleSceneController", tasks => { }));
     }
 
@@ -109,6 +110,7 @@ namespace Zaltanix.Host
         serverInstaller,
         root.AddComponent<DIUserInstaller>(),
         root.AddComponent<DIGameModelInstaller>(),
+        UIScenes.ProjectInstaller(root),
       };
       return root;
     }
@@ -117,6 +119,7 @@ namespace Zaltanix.Host
     static SceneContext BuildScene(string controllerName, System.Action<GameObject> enterTasks)
     {
       var context = new GameObject("SceneContext").AddComponent<SceneContext>();
+      UIScenes.AddSceneUI(context);
       var controller = new GameObject(controllerName).AddComponent<SceneController>();
       var enter = Child(controller.transform, "EnterTasks");
       controller.enterTasks = enter.AddComponent<TaskManager>();

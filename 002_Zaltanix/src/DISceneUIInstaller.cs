@@ -8,10 +8,12 @@ public class DISceneUIInstaller : MonoInstaller
 {
     public MenuProvider menuProvider;
     public PopupBackground popupBackground;
+    public zaltanix.input.FilteredInputModule inputModule;
 
     public override void InstallBindings()
     {
         Container.Bind<MenuProvider>().FromInstance(menuProvider).AsSingle();
         Container.Bind<PopupBackground>().FromInstance(popupBackground).AsSingle();
+        Container.Bind<zaltanix.input.FilteredInputModule>().FromInstance(inputModule).AsSingle();
     }
 }

@@ -168,7 +168,7 @@ namespace Zenject
 
   /// <summary>The context of one scene: a child of the project container.</summary>
   [DefaultExecutionOrder(-9999)]
-  public class SceneContext : MonoBehaviour
+  public partial class SceneContext : MonoBehaviour
   {
     public List<MonoInstaller> Installers = new List<MonoInstaller>();
 
@@ -183,7 +183,7 @@ namespace Zenject
     {
       if (_ran) return;
       _ran = true;
-      _container = new DiContainer(ProjectContext.Instance.Container);
+      _container = new DiContainer(ParentContainer());
       Transform projectRoot = ProjectContext.HasInstance ? ProjectContext.Instance.transform.root : null;
       var targets = ContextRunner.Behaviours(gameObject.scene.GetRootGameObjects())
         .Where(mb => projectRoot == null || mb.transform.root != projectRoot);

@@ -16,7 +16,8 @@ namespace Zaltanix.Host
 {
   public static class UIScenes
   {
-    public const string MainMenu = "UI_MainMenu", Shop = "Shop", Confirmation = "UI_ConfirmationPopup";
+    /// <summary>The menus. Only names without '_' can be opened by a game event ("M_Arenas").</summary>
+    public const string MainMenu = "UI_MainMenu", Arenas = "Arenas", Shop = "Shop", Confirmation = "UI_ConfirmationPopup";
     const string Contract = "UI";
 
     /// <summary>The menu table of the UISettings asset: menu name, then the scene that holds it.</summary>
@@ -25,6 +26,7 @@ namespace Zaltanix.Host
       return new List<MenuModel>
       {
         new MenuModel { menuName = MainMenu, sceneName = "UI_MainMenu" },
+        new MenuModel { menuName = Arenas, sceneName = "UI_Arenas" },
         new MenuModel { menuName = Shop, sceneName = "UI_Popups" },
         new MenuModel { menuName = Confirmation, sceneName = "UI_Popups" },
       };
@@ -32,16 +34,13 @@ namespace Zaltanix.Host
 
     public static void Register()
     {
-      SceneManager.AddBuilder("UI_MainMenu", () =>
-      {
-        var menus = MenuScene();
-        Menu<BasicMenu>(menus, MainMenu, 0);
-      });
+      SceneManager.AddBuilder("UI_MainMenu", () => Menu<BasicMenu>(MenuScene(), MainMenu, 0));
+      SceneManager.AddBuilder("UI_Arenas", () => Menu<BasicMenu>(MenuScene(), Arenas, 0));
       SceneManager.AddBuilder("UI_Popups", () =>
       {
         var menus = MenuScene();
-        Popup(menus, Shop, "CloseButton", "UI_CANCEL");
-        Popup(menus, Confirmation, "AcceptButton", "UI_ACCEPT");
+        Popup(menus, Shop, 10, "CloseButton", "UI_CANCEL");
+        Popup(menus, Confirmation, 20, "AcceptButton", "UI_ACCEPT");
       });
     }
 
@@ -101,9 +100,9 @@ namespace Zaltanix.Host
     }
 
     /// <summary>A popup with one button that closes it; the popup joins the stack as its show animation starts.</summary>
-    static void Popup(Transform parent, string name, string button, string key)
+    static void Popup(Transform parent, string name, int sortingOrder, string button, string key)
     {
-      var popup = Menu<PopupMenu>(parent, name, 10);
+      var popup = Menu<PopupMenu>(parent, name, sortingOrder);
       var element = popup.GetComponent<UIElement>();
       element.onInAnimationsStart.AddListener(popup.OnPopupInAnimationStart);
       element.onOutAnimationsStart.AddListener(popup.OnPopupOutAnimationStart);

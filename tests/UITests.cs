@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using DoozyUI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Zaltanix.Host;
+using zaltanix.input;
+using zaltanix.taskmanager;
+using zaltanix.ui;
+
+namespace ZaltanixTests
+{
+  public class UITests
+  {
+    [Fact]
+    public void AMenuIsLoadedOnDemandOnceMovedUnderTheContainerAndItsSceneUnloaded()
+    {
+      Game.Boot();
+      var provider = UI.Provider;
+      int loads = 0;
+      Action<Scene, LoadSceneMode> count = (s, m) => { if (s.name == "UI_Popups") loads++; };
+      SceneManager.sceneLoaded += count;
+      try
+      {
+        var got = new List<PopupMenu>();
+        provider.GetMenu<PopupMenu>(UIScenes.Shop, got.Add);
+        provider.GetMenu<PopupMenu>(UIScenes.Shop, got.Add);
+        provider.GetMenu<PopupMenu>(UIScenes.Confirmation, got.Add);
+        Assert.True(provider.IsMenuLoading(UIScenes.Shop));
+        Assert.False(provider.IsMenuLoaded(UIScenes.Shop));
+
+        Engine.StepUntil(() => got.Count == 3);
+        Assert.Equal(1, loads);
+        Assert.Same(got[0], got[1]);
+        Assert.Equal(UIScenes.Confirmation, got[2].name);
+        Assert.Same(provider.uiContainer, got[0].transform.parent);
+        Assert.Same(provider.uiContainer, got[2].transform.parent);
+        Assert.False(SceneManager.GetSceneByName("UI_Popups").isLoaded);
+        Assert.False(provider.IsMenuLoading(UIScenes.Shop));
+        Assert.True(provider.IsMenuLoaded(UIScenes.Shop));
+        Assert.Same(got[0], provider.GetMenuNow<PopupMenu>(UIScenes.Shop));
+
+        // A loaded menu is handed over at once, without another load.
+        PopupMenu now = null;
+        provider.GetMenu<PopupMenu>(UIScenes.Shop, m => now = m);
+        Assert.Same(got[0], now);
+        Engine.Steps(5);
+        Assert.Equal(1, loads);
+
+        provider.UnloadAll();
+        Engine.Step();
+        Assert.False(provider.IsMenuLoaded(UIScenes.Shop));
+        Assert.Null(provider.GetMenuNow<PopupMenu>(UIScenes.Confirmation));
+        Assert.Null(GameObject.Find(UIScenes.Shop));
+      }
+      finally { SceneManager.sceneLoaded -= count; }
+    }
+
+    [Fact]
+    public void AnUnknownMenuNameFailsBecauseUISettingsHasNoSceneForIt()
+    {
+      Game.Boot();
+      Assert.Null(UI.Provider.GetMenuNow<BasicMenu>("Nope"));
+      Assert.Throws<NullReferenceException>(() => UI.Provider.GetMenu<BasicMenu>("Nope"));
+      Assert.Throws<NullReferenceException>(() => UI.Provider.IsMenuLoading("Nope"));
+    }
+
+    [Fact]
+    public void TheBootShowsTheMainMenuThroughTheMainScenesEnterTasks()
+    {
+      Game.Boot();
+      Engine.Steps(10);
+      var main = UI.Provider.GetMenuNow<BasicMenu>(UIScenes.MainMenu);
+      Assert.NotNull(main);
+      Assert.True(main.IsVisible);
+      Assert.Contains("    UI_MainMenu", Program.Dump());
+      Assert.Contains("visible UI: UI_MainMenu", Program.Dump());
+    }
+
+    [Fact]
+    public void GameEventsOpenAPopupOrAMainMenuAndUnloadAll()
+    {
+      Game.Boot();
+      Engine.Steps(10);
+      Program.Run("send UI OnGameEvent M_Shop");
+      Engine.Steps(10);
+      var shop = UI.Provider.GetMenuNow<PopupMenu>(UIScenes.Shop);
+      Assert.True(shop.IsVisible);
+      Assert.Same(shop, UI.Menus.PeekTopPopup());
+      var main = UI.Provider.GetMenuNow<BasicMenu>(UIScenes.MainMenu);
+      Assert.True(main.IsVisible);
+
+      // Any other menu takes the main menu's place; "M_Arenas_X" names Arenas too.
+      Program.Run("send UI OnGameEvent M_Arenas_X");
+      Engine.Steps(10);
+      Assert.True(UI.Provider.GetMenuNow<BasicMenu>(UIScenes.Arenas).IsVisible);
+      Assert.False(main.IsVisible);
+
+      Program.Run("send UI OnGameEvent Unload");
+      Engine.Step();
+      Assert.False(UI.Provider.IsMenuLoaded(UIScenes.Arenas));
+      Assert.False(UI.Provider.IsMenuLoaded(UIScenes.MainMenu));
+    }
+
+    [Fact]
+    public void ThePopupBackdropSitsUnderTheTopPopupAndAClickOnItClosesThatPopup()
+    {
+      Game.Boot();
+      var shop = UI.Load<PopupMenu>(UIScenes.Shop);
+      var confirmation = UI.Provider.GetMenuNow<PopupMenu>(UIScenes.Confirmation);
+      var backdrop = UI.Backdrop;
+      var click = backdrop.GetComponent<Button>();
+
+      shop.Show();
+      confirmation.Show();
+      Assert.Same(confirmation, UI.Menus.PeekTopPopup());
+      Assert.True(backdrop.IsVisible);
+      Assert.Equal(19, backdrop.canvas.sortingOrder);
+
+      // The click only counts from the frame after the backdrop moved.
+      click.Press();
+      Assert.True(confirmation.IsVisible);
+      Engine.Step();
+      click.Press();
+      Assert.False(confirmation.IsVisible);
+      Assert.Same(shop, UI.Menus.PeekTopPopup());
+      Assert.Equal(9, backdrop.canvas.sortingOrder);
+
+      Engine.Steps(5);
+      Program.Run("click CloseButton");
+      Engine.Steps(5);
+      Assert.False(shop.IsVisible);
+      Assert.Null(UI.Menus.PeekTopPopup());
+      Assert.False(backdrop.IsVisible);
+    }
+
+    [Fact]
+    public void TheBackButtonClosesTheTopPopupUnlessInputIsFiltered()
+    {
+      Game.Boot();
+      var shop = UI.Load<PopupMenu>(UIScenes.Shop);
+      shop.Show();
+      Engine.Steps(5);
+      var filter = UnityEngine.Object.FindObjectOfType<FilteredInputModule>();
+
+      filter.isFilterEnabled = true;
+      Input.PressKey(KeyCode.Escape);
+      Engine.Steps(2);
+      UI.Backdrop.GetComponent<Button>().Press();
+      Assert.True(shop.IsVisible);
+
+      filter.isFilterEnabled = false;
+      Input.PressKey(KeyCode.Escape);
+      Engine.Steps(2);
+      Assert.False(shop.IsVisible);
+      Assert.Null(UI.Menus.PeekTopPopup());
+    }
+
+    [Fact]
+    public void UITasksShowAndHideMenusAndElementsAndComplete()
+    {
+      Game.Boot();
+      Engine.Steps(10);
+      var main = UI.Provider.GetMenuNow<BasicMenu>(UIScenes.MainMenu);
+
+      // The first non-popup menu to arrive becomes the main menu; popups are only shown.
+      var show = RunTasks(root =>
+      {
+        root.AddComponent<TaskShowMenus>().menuNames = new[] { UIScenes.Shop, UIScenes.Arenas };
+        root.AddComponent<TaskHideMenus>().menuNames = new[] { UIScenes.Confirmation };
+      });
+      Assert.True(show.bootCompleted);
+      Engine.Steps(10);
+      var arenas = UI.Provider.GetMenuNow<BasicMenu>(UIScenes.Arenas);
+      Assert.True(arenas.IsVisible);
+      Assert.False(main.IsVisible);
+      Assert.Same(UI.Provider.GetMenuNow<PopupMenu>(UIScenes.Shop), UI.Menus.PeekTopPopup());
+      Assert.False(UI.Provider.GetMenuNow<PopupMenu>(UIScenes.Confirmation).IsVisible);
+
+      Assert.True(RunTasks(root =>
+      {
+        var hide = root.AddComponent<TaskHideUIElements>();
+        hide.elementNames = new[] { UIScenes.Arenas };
+        hide.isInstantAction = true;
+        var showElements = root.AddComponent<TaskShowUIElements>();
+        showElements.elementNames = new[] { UIScenes.MainMenu, "LoadingScreen" };
+        showElements.isInstantAction = true;
+      }).bootCompleted);
+      Assert.False(arenas.IsVisible);
+      Assert.True(main.IsVisible);
+
+      // Hiding all keeps the loading screen.
+      Assert.True(RunTasks(root => root.AddComponent<TaskHideAllUIElements>()).bootCompleted);
+      Assert.Equal(new List<string> { "LoadingScreen" }, UIManager.GetVisibleUIElementElementNames());
+    }
+
+    /// <summary>A task list created as the scene's container creates prefabs, then run.</summary>
+    static TaskManager RunTasks(Action<GameObject> tasks)
+    {
+      var prefab = Assets.Prefab("Tasks");
+      var manager = prefab.AddComponent<TaskManager>();
+      tasks(prefab);
+      manager = UI.Container.InstantiatePrefab(prefab).GetComponent<TaskManager>();
+      Engine.Step();
+      manager.StartTasks();
+      return manager;
+    }
+
+    [Fact]
+    public void ALocalisedLabelShowsTheTextOfItsKeyAndFollowsTheLanguage()
+    {
+      Game.Boot();
+      var shop = UI.Load<PopupMenu>(UIScenes.Shop);
+      Engine.Step();
+      var label = shop.transform.Find("CloseButton/Label").GetComponent<TextLocalize>();
+      var text = label.GetComponent<TextMeshProUGUI>();
+      Assert.Equal("Cancel", text.text);
+      Assert.Contains("Label \"Cancel\"", Program.Dump());
+      try
+      {
+        Language.SwitchLanguage(LanguageCode.ES);
+        Assert.Equal("Cancelar", text.text);
+
+        label.sheet = "UI";
+        label.key = "UI_ACCEPT";
+        label.Localize();
+        Assert.Equal("Aceptar", text.text);
+        label.sheet = "Nope";
+        label.Localize();
+        Assert.Equal("UI_ACCEPT", text.text);
+        label.key = "";
+        label.Localize();
+        Assert.Equal("", text.text);
+      }
+      finally { Language.SwitchLanguage(LanguageCode.EN); }
+    }
+  }
+}

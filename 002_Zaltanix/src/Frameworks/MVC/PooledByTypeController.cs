@@ -24,6 +24,17 @@ namespace Zaltanix.Frameworks.MVC
         #region methods
 
         /// <summary>
+        /// Nothing else initializes the pools, so they are ready from the first frame.
+        /// </summary>
+        private void Start()
+        {
+            for (int i = 0; i < pools.Count; i++)
+            {
+                pools[i].Pool.Initialize();
+            }
+        }
+
+        /// <summary>
         /// Null when no pool has this key.
         /// </summary>
         public GenericPooledController FindPool(string type)

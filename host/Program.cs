@@ -27,7 +27,7 @@ namespace Zaltanix.Host
     public static int Main(string[] args)
     {
       Start();
-      Console.WriteLine("Zaltanix started. Commands: frames N, click OBJECT, send OBJECT METHOD [ARG], touch, pause, resume, dump, quit");
+      Console.WriteLine("Zaltanix started. Commands: frames N, click OBJECT, send OBJECT METHOD [ARG], touch, back, pause, resume, dump, quit");
       string line;
       while ((line = Console.ReadLine()) != null)
       {
@@ -64,6 +64,10 @@ namespace Zaltanix.Host
           Input.Release(0);
           Engine.Step();
           return "touched";
+        case "back":
+          Input.PressKey(KeyCode.Escape);
+          Engine.Steps(2);
+          return "pressed back";
         case "pause":
         case "resume":
           Application.Pause(words[0] == "pause");

@@ -14,7 +14,8 @@ namespace ZaltanixTests
   public class NoteView : View<Note>
   {
     public string shown;
-    protected override void Show(Note model) { shown = model.Id; }
+    // Reads Model: UpdateView sets it before Show.
+    protected override void Show(Note model) { shown = Model.Id; }
   }
 
   public class NoteController : PooledController<Note, NoteView> { }

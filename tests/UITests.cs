@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DoozyUI;
 using TMPro;
 using UnityEngine;
@@ -147,14 +148,12 @@ namespace ZaltanixTests
       var filter = UnityEngine.Object.FindObjectOfType<FilteredInputModule>();
 
       filter.isFilterEnabled = true;
-      Input.PressKey(KeyCode.Escape);
-      Engine.Steps(2);
+      Program.Run("back");
       UI.Backdrop.GetComponent<Button>().Press();
       Assert.True(shop.IsVisible);
 
       filter.isFilterEnabled = false;
-      Input.PressKey(KeyCode.Escape);
-      Engine.Steps(2);
+      Program.Run("back");
       Assert.False(shop.IsVisible);
       Assert.Null(UI.Menus.PeekTopPopup());
     }
@@ -195,6 +194,39 @@ namespace ZaltanixTests
       // Hiding all keeps the loading screen.
       Assert.True(RunTasks(root => root.AddComponent<TaskHideAllUIElements>()).bootCompleted);
       Assert.Equal(new List<string> { "LoadingScreen" }, UIManager.GetVisibleUIElementElementNames());
+    }
+
+    public class RecordingMenu : Zaltanix.Zombies.UI.Menus.Menu
+    {
+      public List<string> calls = new List<string>();
+      protected override void InitializeMenu() { calls.Add("initialize"); }
+      protected override void ShowMenu() { calls.Add("show"); }
+      protected override void HideMenu() { calls.Add("hide"); }
+      protected override void CleanMenu() { calls.Add("clean"); }
+    }
+
+    [Fact]
+    public void AGameMenuIsCleanedOnlyOnceItsHideAnimationHasFinished()
+    {
+      Game.Boot();
+      var go = new GameObject("Recording");
+      go.AddComponent<UIElement>();
+      var menu = go.AddComponent<RecordingMenu>();
+      Engine.Step();
+      menu.Initialize();
+      menu.Show(false);
+      menu.Hide(false);
+      Assert.Equal(new[] { "initialize", "show", "hide" }, menu.calls);
+      Assert.False(menu.IsVisible);
+      Engine.Steps(UIElement.animationFrames + 1);
+      Assert.Equal("clean", menu.calls.Last());
+
+      // Shown and hidden again: cleaned once more, not twice.
+      menu.Show(true);
+      menu.Hide(true);
+      Assert.Equal(2, menu.calls.Count(c => c == "clean"));
+      Engine.Steps(UIElement.animationFrames + 1);
+      Assert.Equal(2, menu.calls.Count(c => c == "clean"));
     }
 
     /// <summary>A task list created as the scene's container creates prefabs, then run.</summary>

@@ -191,9 +191,11 @@ namespace ZaltanixTests
       Assert.False(arenas.IsVisible);
       Assert.True(main.IsVisible);
 
-      // Hiding all keeps the loading screen.
+      // Hiding all keeps the loading screen and the splash screen.
+      new GameObject("SplashScreen").AddComponent<UIElement>();
+      Engine.Step();
       Assert.True(RunTasks(root => root.AddComponent<TaskHideAllUIElements>()).bootCompleted);
-      Assert.Equal(new List<string> { "LoadingScreen" }, UIManager.GetVisibleUIElementElementNames());
+      Assert.Equal(new[] { "LoadingScreen", "SplashScreen" }, UIManager.GetVisibleUIElementElementNames().OrderBy(n => n));
     }
 
     public class RecordingMenu : Zaltanix.Zombies.UI.Menus.Menu

@@ -3,7 +3,7 @@ namespace UnityEngine.EventSystems
 {
   public partial class EventSystem : UIBehaviour
   {
-    public static EventSystem current { get; set; }
+    public static EventSystem current { get; private set; }
 
     /// <summary>True while the selection is changing; nothing here selects, so it stays false.</summary>
     public bool alreadySelecting { get; private set; }

@@ -5,6 +5,5 @@ namespace UnityEngine.UI
   {
     public Color color { get; set; } = Color.white;
     public virtual Material material { get; set; }
-    public RectTransform rectTransform { get { return transform as RectTransform; } }
   }
 }

@@ -1,11 +1,9 @@
-// Stand-in for UnityEngine.UI.Slider: a bar whose value stays between minValue and maxValue.
+// Stand-in for UnityEngine.UI.Slider: a bar whose value stays between 0 and 1.
 namespace UnityEngine.UI
 {
   public partial class Slider : Selectable
   {
-    public float minValue { get; set; }
-    public float maxValue { get; set; } = 1f;
     float _value;
-    public float value { get { return _value; } set { _value = Mathf.Clamp(value, minValue, maxValue); } }
+    public float value { get { return _value; } set { _value = Mathf.Clamp01(value); } }
   }
 }

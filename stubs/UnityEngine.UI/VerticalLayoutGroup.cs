@@ -3,8 +3,6 @@ namespace UnityEngine.UI
 {
   public partial class VerticalLayoutGroup : EventSystems.UIBehaviour
   {
-    public float spacing { get; set; }
-
     /// <summary>Places each active child under the previous one, as the layout would.</summary>
     internal void Arrange()
     {
@@ -15,7 +13,7 @@ namespace UnityEngine.UI
         var rect = child as RectTransform;
         float height = rect != null ? rect.sizeDelta.y : 0;
         child.localPosition = new Vector3(child.localPosition.x, -y, child.localPosition.z);
-        y += height + spacing;
+        y += height;
       }
     }
   }

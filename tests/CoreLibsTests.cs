@@ -389,8 +389,8 @@ namespace ZaltanixTests
       var target = new GameObject("Model");
       var rotator = new GameObject("Turntable").AddComponent<RotateTargetByTouch>();
       rotator.target = target;
-      rotator.OnDrag(new PointerEventData { delta = new Vector2(30, 50) });
-      rotator.OnDrag(new PointerEventData { delta = new Vector2(60, -10) });
+      rotator.OnDrag(new PointerEventData(null) { delta = new Vector2(30, 50) });
+      rotator.OnDrag(new PointerEventData(null) { delta = new Vector2(60, -10) });
       Assert.Equal(270f, target.transform.eulerAngles.y, 3);
       Assert.Equal(0f, target.transform.eulerAngles.x, 3);
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.IDragHandler: what the event system calls while a pointer drags.
+// Stand-in for UnityEngine.EventSystems.IDragHandler: a component told of each pointer move while dragging.
 namespace UnityEngine.EventSystems
 {
   public interface IDragHandler

@@ -210,99 +210,9 @@ public partial class UnitTests : global::haxe.unit.TestCase{
 				return f;
 			}
 			
-			case 693223018:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testSimpleBuild", ((int) (693223018) ));
-				return f;
-			}
-			
-			case 1213467814:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testBuildWithMixedTime", ((int) (1213467814) ));
-				return f;
-			}
-			
-			case 829394992:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testBuildWithNoTime", ((int) (829394992) ));
-				return f;
-			}
-			
-			case 845951365:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testCreationWithNoTime", ((int) (845951365) ));
-				return f;
-			}
-			
-			case 118088797:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testFreeFinishInstantly", ((int) (118088797) ));
-				return f;
-			}
-			
-			case 1863414099:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testBuildInstantlyWhileBuilding", ((int) (1863414099) ));
-				return f;
-			}
-			
-			case 414928650:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testCreateInstantlyWhileCreating", ((int) (414928650) ));
-				return f;
-			}
-			
-			case 2071760222:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testFreeBuildInstantly", ((int) (2071760222) ));
-				return f;
-			}
-			
-			case 1341963312:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testFreeBuild", ((int) (1341963312) ));
-				return f;
-			}
-			
-			case 1584275604:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testFreeCreateInstantly", ((int) (1584275604) ));
-				return f;
-			}
-			
-			case 1453483962:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testFreeCreate", ((int) (1453483962) ));
-				return f;
-			}
-			
-			case 1974891540:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testWorkerRequiredForFinishInstant", ((int) (1974891540) ));
-				return f;
-			}
-			
-			case 788470477:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testWorkerRequiredForBuildInstant", ((int) (788470477) ));
-				return f;
-			}
-			
 			case 1691867764:
 			{
 				haxe.lang.Function f = new haxe.lang.Closure(this, @"testWorkerRequiredForBuild", ((int) (1691867764) ));
-				return f;
-			}
-			
-			case 59248542:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testWorkerNotRequiredForCreateInstant", ((int) (59248542) ));
-				return f;
-			}
-			
-			case 291792011:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testWorkerRequiredForCreateInstant", ((int) (291792011) ));
 				return f;
 			}
 			
@@ -318,63 +228,9 @@ public partial class UnitTests : global::haxe.unit.TestCase{
 				return f;
 			}
 			
-			case 868165881:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testXpReward", ((int) (868165881) ));
-				return f;
-			}
-			
 			case 39792272:
 			{
 				haxe.lang.Function f = new haxe.lang.Closure(this, @"testCancelUpgrade", ((int) (39792272) ));
-				return f;
-			}
-			
-			case 1991088107:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testMixedUpgradeWithNoResources", ((int) (1991088107) ));
-				return f;
-			}
-			
-			case 1841519582:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testInstantlyUpgradeWithNoResources", ((int) (1841519582) ));
-				return f;
-			}
-			
-			case 2094148399:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testInstantlyUpgradeWithRegularResources", ((int) (2094148399) ));
-				return f;
-			}
-			
-			case 1555889861:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testInstantlyUpgradeWithOnlyPremium", ((int) (1555889861) ));
-				return f;
-			}
-			
-			case 867160067:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testInstantlyCreationWithNoResources", ((int) (867160067) ));
-				return f;
-			}
-			
-			case 1886753002:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testInstantlyCreationWithRegularResources", ((int) (1886753002) ));
-				return f;
-			}
-			
-			case 600889552:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testInstantlyCreationOnlyPremium", ((int) (600889552) ));
-				return f;
-			}
-			
-			case 2087001600:
-			{
-				haxe.lang.Function f = new haxe.lang.Closure(this, @"testCancelBuilding", ((int) (2087001600) ));
 				return f;
 			}
 			
@@ -557,114 +413,9 @@ public partial class UnitTests : global::haxe.unit.TestCase{
 			}
 			
 			
-			case 693223018:
-			{
-				this.testSimpleBuild();
-				break;
-			}
-			
-			
-			case 1213467814:
-			{
-				this.testBuildWithMixedTime();
-				break;
-			}
-			
-			
-			case 829394992:
-			{
-				this.testBuildWithNoTime();
-				break;
-			}
-			
-			
-			case 845951365:
-			{
-				this.testCreationWithNoTime();
-				break;
-			}
-			
-			
-			case 118088797:
-			{
-				this.testFreeFinishInstantly();
-				break;
-			}
-			
-			
-			case 1863414099:
-			{
-				this.testBuildInstantlyWhileBuilding();
-				break;
-			}
-			
-			
-			case 414928650:
-			{
-				this.testCreateInstantlyWhileCreating();
-				break;
-			}
-			
-			
-			case 2071760222:
-			{
-				this.testFreeBuildInstantly();
-				break;
-			}
-			
-			
-			case 1341963312:
-			{
-				this.testFreeBuild();
-				break;
-			}
-			
-			
-			case 1584275604:
-			{
-				this.testFreeCreateInstantly();
-				break;
-			}
-			
-			
-			case 1453483962:
-			{
-				this.testFreeCreate();
-				break;
-			}
-			
-			
-			case 1974891540:
-			{
-				this.testWorkerRequiredForFinishInstant();
-				break;
-			}
-			
-			
-			case 788470477:
-			{
-				this.testWorkerRequiredForBuildInstant();
-				break;
-			}
-			
-			
 			case 1691867764:
 			{
 				this.testWorkerRequiredForBuild();
-				break;
-			}
-			
-			
-			case 59248542:
-			{
-				this.testWorkerNotRequiredForCreateInstant();
-				break;
-			}
-			
-			
-			case 291792011:
-			{
-				this.testWorkerRequiredForCreateInstant();
 				break;
 			}
 			
@@ -683,72 +434,9 @@ public partial class UnitTests : global::haxe.unit.TestCase{
 			}
 			
 			
-			case 868165881:
-			{
-				this.testXpReward();
-				break;
-			}
-			
-			
 			case 39792272:
 			{
 				this.testCancelUpgrade();
-				break;
-			}
-			
-			
-			case 1991088107:
-			{
-				this.testMixedUpgradeWithNoResources();
-				break;
-			}
-			
-			
-			case 1841519582:
-			{
-				this.testInstantlyUpgradeWithNoResources();
-				break;
-			}
-			
-			
-			case 2094148399:
-			{
-				this.testInstantlyUpgradeWithRegularResources();
-				break;
-			}
-			
-			
-			case 1555889861:
-			{
-				this.testInstantlyUpgradeWithOnlyPremium();
-				break;
-			}
-			
-			
-			case 867160067:
-			{
-				this.testInstantlyCreationWithNoResources();
-				break;
-			}
-			
-			
-			case 1886753002:
-			{
-				this.testInstantlyCreationWithRegularResources();
-				break;
-			}
-			
-			
-			case 600889552:
-			{
-				this.testInstantlyCreationOnlyPremium();
-				break;
-			}
-			
-			
-			case 2087001600:
-			{
-				this.testCancelBuilding();
 				break;
 			}
 			

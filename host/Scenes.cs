@@ -110,6 +110,7 @@ namespace Zaltanix.Host
         root.AddComponent<DIUserInstaller>(),
         root.AddComponent<DIGameModelInstaller>(),
       };
+      context.Installers.AddRange(BuildingsScenes.Installers(root));
       return root;
     }
 

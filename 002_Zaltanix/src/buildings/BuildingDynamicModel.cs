@@ -6,7 +6,6 @@ namespace zaltanix.buildings
     /// </summary>
     public class BuildingDynamicModel
     {
-        public string id;
         public string templateId;
 
         public int level = -1;

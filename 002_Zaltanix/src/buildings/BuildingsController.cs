@@ -47,6 +47,14 @@ namespace zaltanix.buildings
             return id != null && _buildings.TryGetValue(id, out building) ? building : null;
         }
 
+        /// <summary>
+        /// Takes in a building the player already owns, as the server keeps it.
+        /// </summary>
+        public void SetData(string id, BuildingDynamicModel building)
+        {
+            _buildings[id] = building;
+        }
+
         #region Construction
 
         /// <summary>
@@ -350,7 +358,7 @@ namespace zaltanix.buildings
 
         private BuildingDynamicModel Add(string id, BuildingStaticModel template)
         {
-            var building = new BuildingDynamicModel { id = id, templateId = template.id };
+            var building = new BuildingDynamicModel { templateId = template.id };
             _buildings[id] = building;
             return building;
         }

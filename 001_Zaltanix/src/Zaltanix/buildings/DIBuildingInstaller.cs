@@ -1,6 +1,4 @@
 using zaltanix.buildings;
-using zaltanix.core.game;
-using zaltanix.game.server.api;
 using Zenject;
 
 namespace zaltanix.buildings

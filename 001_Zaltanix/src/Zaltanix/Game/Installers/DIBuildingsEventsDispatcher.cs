@@ -2,10 +2,6 @@ using UnityEngine;
 
 using zaltanix.buildings;
 using zaltanix.characters;
-using Zaltanix.Core.Game.Base.Core;
-using Zaltanix.Core.Game.Base.Events;
-using Zaltanix.Core.Game.Base.Items;
-using Zaltanix.Core.Game.Base.Units;
 
 using Zenject;
 

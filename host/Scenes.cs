@@ -113,6 +113,7 @@ namespace Zaltanix.Host
         UIScenes.ProjectInstaller(root),
       };
       CoreLibsScenes.Install(root, context);
+      context.Installers.AddRange(BuildingsScenes.Installers(root));
       return root;
     }
 

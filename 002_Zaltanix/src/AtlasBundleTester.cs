@@ -44,7 +44,7 @@ public class AtlasBundleTester : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Alpha1)) {
             // Key 1 simulates leaving the scene, so bundles marked ON_EXIT_SCENE are unloaded.
-            bus.Notify(new ExitSceneEvent());
+            bus.Notify<ExitSceneEvent>(new ExitSceneEvent());
         }
 
         if (Input.GetKeyDown(KeyCode.Alpha2) && gos.Count > 0) {

@@ -1,3 +1,6 @@
+using Newtonsoft.Json;
+using UnityEngine;
+
 namespace zaltanix.corebase
 {
 	/// <summary>
@@ -5,5 +8,25 @@ namespace zaltanix.corebase
 	/// </summary>
 	public class BundleModel
 	{
+		[JsonProperty]
+		public readonly string id;
+
+		[JsonProperty]
+		protected string url;
+
+		/// <summary>
+		/// The bundle's version hash as 32 hex digits.
+		/// </summary>
+		[JsonProperty]
+		protected string hash;
+
+		[JsonProperty]
+		protected uint crc;
+
+		public string URL { get { return url; } }
+
+		public Hash128 HASH { get { return Hash128.Parse(hash); } }
+
+		public uint CRC { get { return crc; } }
 	}
 }

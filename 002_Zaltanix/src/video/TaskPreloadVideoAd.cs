@@ -1,6 +1,5 @@
 using UnityEngine;
 using zaltanix.taskmanager;
-using zaltanix.scenemanager;
 using Zenject;
 
 namespace zaltanix.video

@@ -12,7 +12,7 @@ namespace Zaltanix.Core.Analytics
 	public class AppsFlyerAnalyticsProvider : IAnalyticsProvider {
 		[Inject] AppsFlyerSettings _appsflyerSettings;
 		[Inject] AnalyticsSettings _analyticsSettings;
-		[Inject] Kernel _kernel;
+		[Inject] zaltanix.kernel.Kernel _kernel;
 		[Inject] IGameStaticModel _gameStaticModel;
 
 		/// <summary>

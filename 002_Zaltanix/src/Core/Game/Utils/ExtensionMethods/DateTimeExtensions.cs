@@ -13,5 +13,13 @@ namespace Zaltanix.Core.Game.Utils.ExtensionMethods
         {
             return (int) (date - startDate).TotalSeconds;
         }
+
+        /// <summary>
+        /// The date that many seconds after startDate; the inverse of ToTimestamp.
+        /// </summary>
+        public static DateTime ToDate(this int timestamp)
+        {
+            return startDate.AddSeconds(timestamp);
+        }
     }
 }

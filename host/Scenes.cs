@@ -39,6 +39,7 @@ namespace Zaltanix.Host
     public static void Register()
     {
       Resources.Add("ProjectContext", BuildProjectContext);
+      Services.Register();
       SceneManager.AddBuilder(Boot, () => BuildScene("BootSceneController", tasks => tasks.AddComponent<TaskEnterScene>().sceneName = Main));
       SceneManager.AddBuilder(Main, () => BuildScene("MainSceneController", tasks => tasks.AddComponent<TaskEnableInactivityCheck>()));
       SceneManager.AddBuilder(Battle, () => BuildScene("BattleSceneController", tasks => { }));
@@ -70,6 +71,7 @@ namespace Zaltanix.Host
       var boot = Child(kernel.transform, "BootTasks");
       kernel.tasks = boot.AddComponent<TaskManager>();
       boot.AddComponent<TaskInitLocale>();
+      Services.AddBootTasks(boot);
       boot.AddComponent<TaskEnterInitialScene>();
       boot.AddComponent<TaskWait>().secondsToWait = 0.5f;
 
@@ -110,6 +112,7 @@ namespace Zaltanix.Host
         root.AddComponent<DIUserInstaller>(),
         root.AddComponent<DIGameModelInstaller>(),
       };
+      Services.AddTo(root, context.Installers);
       return root;
     }
 

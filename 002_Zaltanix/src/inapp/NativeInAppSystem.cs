@@ -43,6 +43,11 @@ namespace zaltanix.inapp
         // BuyCallback
         private OnPurchase _purchaseCallback;
 
+        private void Start()
+        {
+            Initialize();
+        }
+
         public virtual void Initialize()
         {
             Debug.Log("#InApp# Initialize");

@@ -32,6 +32,12 @@ namespace Zaltanix.Host
       AssetBundle.ClearServed();
       // The atlas prefab has no art yet: a blank Atlas with no sprites.
       Resources.Add("SpriteAtlas", () => UnityEngine.Assets.Prefab("SpriteAtlas").AddComponent<Atlas>());
+      // The atlas tester's assets have no art yet: blank prefabs.
+      foreach (var name in System.Enum.GetNames(typeof(AtlasBundleTester.AssetName)))
+      {
+        var asset = name;
+        Resources.Add(asset, () => UnityEngine.Assets.Prefab(asset));
+      }
       SceneManager.AddBuilder(TestAnalytics, BuildTestAnalytics);
       SceneManager.AddBuilder(AtlasTester, BuildAtlasTester);
     }

@@ -16,8 +16,7 @@ namespace zaltanix.video
 
 		private void OnAdReceived(bool success)
 		{
-			// Completes whether or not an ad was received; if the daily cap is reached, the
-			// callback is never called and the task does not complete.
+			// Completes whether or not an ad was received, also when the daily cap is reached.
 			Complete();
 		}
 	}

@@ -137,14 +137,14 @@ namespace zaltanix.video
 			if (IsMaxWatchedVideosReached())
 			{
 				Debug.Log("MaxVideosReached");
-				if (_adReceivedCallback != null)
+				if (newAdReceivedCallback != null)
 				{
-					_adReceivedCallback(false);
+					newAdReceivedCallback(false);
 				}
 				return;
 			}
-			// The callback is stored only past the cap check, so the callback given to a call
-			// refused by the cap is never invoked.
+			// The callback is stored only past the cap check; a call refused by the cap gets false
+			// at once.
 			_adReceivedCallback = newAdReceivedCallback;
 			Debug.Log("MaxVideosReached FALSE");
 			for (int i = 0; i < adProviders.Length; i++)

@@ -35,14 +35,14 @@ namespace Zaltanix.Core.Analytics.Test {
 				));
 			if (result)
 			{
-				Debug.Log("Error event sent");
+				Debug.Log("Resource event sent");
 			}
 		}
 
 		public void SendBusinessEvent()
 		{
 			// Null screen and signature are passed straight through to the business event.
-			var result = AnalyticsController.SendEvent(new BusinessEvent("GEMS", "GEMS_PACK_100", 100.0f, "Gems", "RECEPIT_WHATEVER", null, null));
+			var result = AnalyticsController.SendEvent(new BusinessEvent("GEMS", "GEMS_PACK_100", 100.0f, "Gems", null, "RECEPIT_WHATEVER", null));
 			if (result)
 			{
 				Debug.Log("Business event sent");

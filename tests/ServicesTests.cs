@@ -1,0 +1,174 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Facebook.Unity;
+using GameAnalyticsSDK;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Zaltanix.Core.Analytics;
+using Zaltanix.Host;
+using zaltanix.resources;
+using zaltanix.video;
+using static ZaltanixTests.ServicesHelpers;
+
+namespace ZaltanixTests
+{
+  public class ServicesTests
+  {
+    // ---- Analytics
+
+    [Fact]
+    public void BootInitialisesEveryAnalyticsProvider()
+    {
+      Game.Boot();
+      Assert.True(FB.IsInitialized);
+      Assert.Contains("activate", FB.sent);
+      Assert.Equal("zaltanix-dev", AppsFlyer.appsFlyerKey);
+      Application.Pause(true);
+      Application.Pause(false);
+      Assert.Equal(2, FB.sent.Count(s => s == "activate"));
+    }
+
+    [Fact]
+    public void EventsReachTheProvidersAsRouted()
+    {
+      Game.Boot();
+      Resolve<Zaltanix.Game.GameStaticModel>().resources["gems"] = new ResourceStaticModel { id = "gems", premium = true };
+      var analytics = Resolve<IAnalyticsProvider>();
+      ClearSent();
+
+      Assert.True(analytics.SendEvent(new DesignEvent("PVP_ATTACK", new Dictionary<string, string> { { "arena", "1" } }, new List<string> { "PVP" }, 2f)));
+      Assert.Equal(new[] { "design PVP:PVP_ATTACK 2" }, GameAnalytics.sent);
+      Assert.Empty(FB.sent);
+      Assert.Empty(AppsFlyer.sent);
+
+      ClearSent();
+      analytics.SendEvent(new BusinessEvent("Gems", "Pack & more", 1.99f, "EUR", "shop", "receipt", "sig"));
+      Assert.Equal(new[] { "business EUR 199 Gems PackAndmore shop" }, GameAnalytics.sent);
+      Assert.StartsWith("purchase 1.99 EUR", FB.sent.Single());
+      Assert.StartsWith("af_purchase ", AppsFlyer.sent.Single());
+      Assert.Contains("af_revenue=1.99", AppsFlyer.sent.Single());
+
+      ClearSent();
+      analytics.SendEvent(new ResourceEvent(ResourceEvent.EType.Substraction, "Boost", "b1", 5, "gems"));
+      analytics.SendEvent(new ResourceEvent(ResourceEvent.EType.Addition, "Boost", "b1", 5, "gems"));
+      Assert.Equal(new[] { "resource Sink gems 5 Boost b1", "resource Source gems 5 Boost b1" }, GameAnalytics.sent);
+      Assert.Single(FB.sent);
+      Assert.Equal("af_spent_credits af_price=5,af_content_type=Boost,af_content_id=b1", AppsFlyer.sent.Single());
+
+      ClearSent();
+      analytics.SendEvent(new ErrorEvent("E1", ErrorEvent.ESeverity.Warning, "bad"));
+      analytics.SendEvent(new VideoAdEvent(VideoAdEvent.VIDEO_AD_EVENT_ACTION.Saw, "shop", "SSONIC"));
+      Assert.Equal(new[] { "error Warning bad", "design Saw:SSONIC:shop:VIDEO" }, GameAnalytics.sent);
+      Assert.Empty(FB.sent);
+      Assert.Empty(AppsFlyer.sent);
+    }
+
+    [Fact]
+    public void TrackingOffSendsNothingOutsideDebugBuilds()
+    {
+      Game.Boot();
+      var settings = Resolve<AnalyticsSettings>();
+      typeof(AnalyticsSettings).GetField("_analyticsInDevelopmentEnabled", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(settings, false);
+      ClearSent();
+      Assert.True(Resolve<IAnalyticsProvider>().SendEvent(new ErrorEvent("E1", ErrorEvent.ESeverity.Info, "x")));
+      Assert.Empty(GameAnalytics.sent);
+      try
+      {
+        Debug.isDebugBuild = false;
+        Assert.True(settings.areAnalyticsEnabled);
+        Assert.True(settings.areTestPurchaseAnalyticsEnabled);
+      }
+      finally { Debug.isDebugBuild = true; }
+    }
+
+    [Fact]
+    public void TestAnalyticsButtonsSendTheirSampleEvents()
+    {
+      Game.Boot();
+      SceneManager.LoadScene(Services.TestAnalytics);
+      Engine.Steps(2);
+      ClearSent();
+      foreach (var button in new[] { "SendErrorEvent", "SendResourceEvent", "SendBusinessEvent", "SendDesignEvent" })
+        Program.Run("click " + button);
+      Assert.True(Game.Logged("Error event sent"));
+      Assert.True(Game.Logged("Resource event sent"));
+      Assert.True(Game.Logged("Business event sent"));
+      Assert.True(Game.Logged("Design event sent"));
+      Assert.Equal(new[] { "error Info This is an error example", "resource Sink Gold 100 Weapons Sword of Fire",
+        "business Gems 10000 GEMS GEMS_PACK_100 ", "design CATEGORY_A:CATEGORY_B:DESIGN 10" }, GameAnalytics.sent);
+    }
+
+    [Fact]
+    public void DashSeparatedJoinsWords()
+    {
+      Assert.Equal("PVP-ATTACK", Zaltanix.Core.Game.Utils.ExtensionMethods.StringExtensions.ToDashSeparated("PVP_ATTACK"));
+      Assert.Equal("level-Up-now", Zaltanix.Core.Game.Utils.ExtensionMethods.StringExtensions.ToDashSeparated("levelUp now"));
+    }
+
+    // ---- Rewarded video
+
+    static void ForgetVideos()
+    {
+      PlayerPrefs.DeleteKey("VideoAdSystem_watchedVideos");
+      PlayerPrefs.DeleteKey("VideoAdSystem_lastWatchedVideosResetDate");
+    }
+
+    [Fact]
+    public void VideoTasksStartTheProviderAndPreloadAVideo()
+    {
+      ForgetVideos();
+      Game.Boot();
+      Configure(true, 2);
+      ClearSent();
+      var tasks = RunVideoTasks();
+      Assert.True(tasks.bootCompleted);
+      Assert.Equal("zaltanix-ios", Supersonic.Agent.appKey);
+      Assert.Contains("design Available:Statistics:VIDEO", GameAnalytics.sent);
+    }
+
+    [Fact]
+    public void ShowVideoRewardsUntilTheDailyCap()
+    {
+      ForgetVideos();
+      Game.Boot();
+      Configure(true, 1);
+      RunVideoTasks();
+      var videos = Resolve<VideoAdSystem>();
+      ClearSent();
+      bool? shown = null;
+      videos.ShowVideo("shop", ok => shown = ok);
+      Assert.True(shown);
+      Assert.Equal(1, videos.watchedVideos);
+      Assert.Equal(1, Supersonic.Agent.shown);
+      Assert.Contains("design Saw:SSONIC:shop:VIDEO", GameAnalytics.sent);
+
+      videos.ShowVideo("shop", ok => shown = ok);
+      Assert.False(shown);
+      Assert.Contains("design MaxVideos:Statistics:VIDEO", GameAnalytics.sent);
+      bool? preloaded = null;
+      videos.PreloadVideo(ok => preloaded = ok);
+      Assert.False(preloaded);
+      Assert.Equal(1, Supersonic.Agent.shown);
+    }
+
+    [Fact]
+    public void VideoCountResetsOnANewDayAndDisabledVideosRefuse()
+    {
+      ForgetVideos();
+      PlayerPrefs.SetInt("VideoAdSystem_watchedVideos", 5);
+      PlayerPrefs.SetInt("VideoAdSystem_lastWatchedVideosResetDate", (int)(System.DateTime.UtcNow.AddDays(-1) - new System.DateTime(1970, 1, 1)).TotalSeconds);
+      Game.Boot();
+      Configure(false, 3);
+      RunVideoTasks();
+      var videos = Resolve<VideoAdSystem>();
+      Assert.Equal(0, videos.watchedVideos);
+      bool? shown = null;
+      videos.ShowVideo("shop", ok => shown = ok);
+      Assert.False(shown);
+      Assert.Equal(0, Supersonic.Agent.shown);
+    }
+  }
+}

@@ -84,6 +84,39 @@ namespace ZaltanixTests
       finally { Debug.isDebugBuild = true; }
     }
 
+    static AnalyticsSettings InstalledSettings(AnalyticsSettings asset, AnalyticsSettings hack)
+    {
+      SceneManager.AddBuilder("Hack", () =>
+      {
+        new GameObject("SettingsHack").AddComponent<SettingsHack>().analyticsSettings = hack;
+        var go = new GameObject("HackContext");
+        go.SetActive(false);
+        var context = go.AddComponent<Zenject.SceneContext>();
+        var installer = go.AddComponent<DIAnalyticsControllerInstaller>();
+        installer.analyticsSettings = asset;
+        context.Installers.Add(installer);
+        go.SetActive(true);
+      });
+      SceneManager.LoadScene("Hack");
+      Engine.Step();
+      return GameObject.Find("HackContext").GetComponent<Zenject.SceneContext>().Container.Resolve<AnalyticsSettings>();
+    }
+
+    [Fact]
+    public void ASettingsHackReplacesTheAssetInDebugBuildsOnly()
+    {
+      Game.Boot();
+      var asset = ScriptableObject.CreateInstance<AnalyticsSettings>();
+      var hack = ScriptableObject.CreateInstance<AnalyticsSettings>();
+      Assert.Same(hack, InstalledSettings(asset, hack));
+      try
+      {
+        Debug.isDebugBuild = false;
+        Assert.Same(asset, InstalledSettings(asset, hack));
+      }
+      finally { Debug.isDebugBuild = true; }
+    }
+
     [Fact]
     public void TestAnalyticsButtonsSendTheirSampleEvents()
     {

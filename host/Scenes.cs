@@ -40,6 +40,7 @@ namespace Zaltanix.Host
     {
       Resources.Add("ProjectContext", BuildProjectContext);
       UIScenes.Register();
+      Services.Register();
       SceneManager.AddBuilder(Boot, () => BuildScene("BootSceneController", tasks => tasks.AddComponent<TaskEnterScene>().sceneName = Main));
       SceneManager.AddBuilder(Main, () => BuildScene("MainSceneController", tasks => { tasks.AddComponent<TaskEnableInactivityCheck>(); tasks.AddComponent<zaltanix.ui.TaskShowMenus>().menuNames = new[] { UIScenes.MainMenu }; }));
       SceneManager.AddBuilder(Battle, () => BuildScene("BattleSceneController", tasks => { }));
@@ -71,6 +72,7 @@ namespace Zaltanix.Host
       var boot = Child(kernel.transform, "BootTasks");
       kernel.tasks = boot.AddComponent<TaskManager>();
       boot.AddComponent<TaskInitLocale>();
+      Services.AddBootTasks(boot);
       boot.AddComponent<TaskEnterInitialScene>();
       boot.AddComponent<TaskWait>().secondsToWait = 0.5f;
 
@@ -114,6 +116,7 @@ namespace Zaltanix.Host
       };
       CoreLibsScenes.Install(root, context);
       context.Installers.AddRange(BuildingsScenes.Installers(root));
+      Services.AddTo(root, context.Installers);
       return root;
     }
 

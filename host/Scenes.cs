@@ -64,12 +64,14 @@ namespace Zaltanix.Host
       settings.defaultLoadingScreenName = "LoadingScreen";
       var gameSettings = ScriptableObject.CreateInstance<GameSettings>();
       gameSettings.APP_VERSION = 1.0f;
-      var serverSettings = ScriptableObject.CreateInstance<CoreServerSettings>();
+      var serverSettings = Server.Settings();
+      var webCallEngine = Child(root.transform, "WebCallEngine").AddComponent<zaltanix.coreserver.engine.WebCallEngine>();
 
       var kernel = Child(root.transform, "Kernel").AddComponent<zaltanix.kernel.Kernel>();
       var boot = Child(kernel.transform, "BootTasks");
       kernel.tasks = boot.AddComponent<TaskManager>();
       boot.AddComponent<TaskInitLocale>();
+      boot.AddComponent<TaskLogin>();
       boot.AddComponent<TaskEnterInitialScene>();
       boot.AddComponent<TaskWait>().secondsToWait = 0.5f;
 
@@ -101,6 +103,7 @@ namespace Zaltanix.Host
       kernelInstaller.gameSettings = gameSettings;
       var serverInstaller = root.AddComponent<DICoreServerInstaller>();
       serverInstaller.settings = serverSettings;
+      serverInstaller.webCallEngine = webCallEngine;
       context.Installers = new List<MonoInstaller>
       {
         kernelInstaller,

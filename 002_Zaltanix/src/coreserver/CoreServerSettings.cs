@@ -8,6 +8,8 @@ namespace zaltanix.coreserver
     /// </summary>
     public class CoreServerSettings : ScriptableObject
     {
+        public string url;
+        public string session = string.Empty;
         public bool forceReloadCrc;
     }
 }

@@ -1,3 +1,5 @@
+using zaltanix.coreserver.calls;
+
 namespace zaltanix.coreserver.engine
 {
     /// <summary>
@@ -5,6 +7,8 @@ namespace zaltanix.coreserver.engine
     /// </summary>
     public interface IWebCallEngine
     {
+        void Send(CallBase call);
+
         void Stop();
     }
 }

@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using zaltanix.coreserver.calls;
 using Zenject;
 
@@ -8,11 +9,17 @@ namespace Zaltanix.Assets.Zaltanix.Zombies.Calls.Sales
     /// </summary>
     public class CallClaimFreeBuilder : CallBase
     {
+        [JsonIgnore]
+        public int Time
+        {
+            set { AddParameter("Time", value.ToString()); }
+        }
+
         public CallClaimFreeBuilder()
         {
             command = "claimFreeBuilder";
         }
 
-        public class Factory : Factory<CallClaimFreeBuilder> { }
+        public class Factory : CallCreator<CallClaimFreeBuilder> { }
     }
 }

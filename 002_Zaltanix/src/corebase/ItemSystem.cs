@@ -69,6 +69,7 @@ namespace zaltanix.corebase
 
 
             _itemDynamicModel.id = id;
+            _gameDynamicModel.SetItem(id, _itemDynamicModel);
 
             var itemStaticTemplate = _gameStaticModel.GetItem(templateId);
 
@@ -82,14 +83,12 @@ namespace zaltanix.corebase
 
         public int CraftItem(Item item, Inventory resorucesInventory)
         {
-            doCraftItem(item.Id, item.TemplateId, resorucesInventory);
-            return ErrorCodes.ItemsNone;
+            return doCraftItem(item.Id, item.TemplateId, resorucesInventory);
         }
 
         public int CraftItem(string templateId, Inventory resorucesInventory)
         {
-            doCraftItem(null, templateId, resorucesInventory);
-            return ErrorCodes.ItemsNone;
+            return doCraftItem(null, templateId, resorucesInventory);
         }
 
         private int doCraftItem(string itemId, string templateId, Inventory resourcesInventory)
@@ -249,7 +248,7 @@ namespace zaltanix.corebase
                 return false;
             }
 
-            var newItem = resourcesInventory.GetitemByTemplate(item.Id);
+            var newItem = resourcesInventory.GetitemByTemplate(item.TemplateId);
             if (newItem==null)
             {
                 return false;

@@ -73,6 +73,21 @@ namespace ZaltanixTests
     }
 
     [Fact]
+    public void TheServerClockPublishesEachSecondThatPasses()
+    {
+      FreshDevice();
+      Game.Boot();
+      var clock = Container.Resolve<zaltanix.coreserver.controllers.ServerTimeController>();
+      var seconds = Record<zaltanix.coreserver.controllers.ServerTimeController.SecondElapsedEvent>();
+      int before = clock.GetServerTimestamp();
+      Time.Skip(2f);
+      Engine.Step();
+      var second = (zaltanix.coreserver.controllers.ServerTimeController.SecondElapsedEvent)Assert.Single(seconds);
+      Assert.True(second.Time >= before + 2);
+      Assert.Equal(clock.GetServerTimestamp(), second.Time);
+    }
+
+    [Fact]
     public void AnErrorAnswerOrNoServerReachesOnFailWithoutOnCallBaseOk()
     {
       FreshDevice();

@@ -22,7 +22,7 @@ public class DICoreServerInstaller : MonoInstaller
 	public override void InstallBindings()
 	{
 		Container.Bind<CoreServerSettings>().FromInstance(settings).AsSingle();
-		Container.Bind<ServerTimeController>().AsSingle();
+		Container.Bind(typeof(ServerTimeController), typeof(ITickable)).To<ServerTimeController>().AsSingle();
 		Container.Bind<IWebCallEngine>().FromInstance(webCallEngine).AsSingle();
 		Container.Bind<CallFactory>().AsSingle();
 

@@ -1,0 +1,13 @@
+namespace zaltanix.core.model.character
+{
+    /// <summary>
+    /// A character the player owns, as saved: its template and its level. The player's own
+    /// character is the dynamic model's main_player.
+    /// </summary>
+    public class CharacterDynamicModel
+    {
+        public string id;
+        public string templateId;
+        public int level;
+    }
+}

@@ -78,6 +78,7 @@ namespace Zaltanix.Host
       var restart = Child(root.transform, "RestartManager").AddComponent<RestartManager>();
       var restartTasks = Child(restart.transform, "RestartTasks");
       restart.restartTasks = restartTasks.AddComponent<TaskManager>();
+      restartTasks.AddComponent<TaskStopWebCallEngine>();
       restartTasks.AddComponent<TaskStopKernel>();
       restartTasks.AddComponent<TaskEnterInitialScene>();
       restartTasks.AddComponent<TaskStartKernel>();

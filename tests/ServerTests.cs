@@ -73,6 +73,22 @@ namespace ZaltanixTests
     }
 
     [Fact]
+    public void ASyncErrorRestartsTheGameAndDropsTheCallsStillWaiting()
+    {
+      FreshDevice();
+      Game.Boot();
+      string answered = null;
+      Container.Resolve<CallFactory>().Create<CallEcho>().Call(c => answered = "ok", c => answered = "fail");
+      Container.Resolve<Zaltanix.Kernel.IMessageBusGlobalSubscriber>().Notify<Zaltanix.Kernel.SyncErrorEvent>(new Zaltanix.Kernel.SyncErrorEvent(5));
+      Debug.lines.Clear();
+      Engine.Steps(60);
+
+      Assert.Null(answered);
+      Assert.True(Game.Logged("Logged in as player1"));
+      Assert.Equal(Scenes.Main, SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void TheServerClockPublishesEachSecondThatPasses()
     {
       FreshDevice();

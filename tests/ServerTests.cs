@@ -19,17 +19,17 @@ namespace ZaltanixTests
     {
       FreshDevice();
       Game.Boot();
-      Assert.True(Game.Logged("Logged in as player1; resources: gold=500, food=300, gems=50"));
+      Assert.True(Game.Logged("Logged in as player1; resources: supplies=500, materials=300, gems=50"));
       Assert.Equal(Scenes.Main, SceneManager.GetActiveScene().name);
 
       var catalog = Container.Resolve<IGameStaticModel>();
       Assert.Equal("gems", catalog.GetPremiumResourceId());
-      Assert.Contains("arena_tutorial", catalog.Arenas);
+      Assert.Contains("TUTORIAL", catalog.Arenas);
       Assert.Equal("player1", catalog.LocalUserId);
       Assert.Equal("session-player1", Container.Resolve<CoreServerSettings>().session);
       var user = Container.ResolveId<zaltanix.corebase.user.UserModel>("localplayer");
       Assert.Equal(50, user.resources["gems"].Value);
-      Assert.Equal("Survivor", user.nick.Value);
+      Assert.Equal("Survivor#0001", user.nick.Value);
     }
 
     [Fact]

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Networking.UnityWebRequest: real HTTP. SendWebRequest waits for the answer
 // (or the failure), so a coroutine that yields on it goes on the next frame, whatever the machine's
 // speed.
-using System;
 using System.Collections.Generic;
 using System.Net;
 
@@ -9,59 +8,45 @@ namespace UnityEngine.Networking
 {
   public partial class UnityWebRequest
   {
-    public string url { get; private set; }
+    // The request's state, as the asset-bundle part (UnityWebRequest.Bundles.cs) declares it too:
+    // keep one copy of these four when both parts meet.
+    public string url { get; set; }
+    public string error { get; private set; }
+    public DownloadHandler downloadHandler { get; set; }
+    public bool isDone { get; private set; }
+
     public string method { get; private set; }
     public long responseCode { get; private set; }
-    public string error { get; private set; }
     public bool isNetworkError { get; private set; }
     public bool isHttpError { get; private set; }
-    public bool isDone { get { return _operation != null && _operation.isDone; } }
-    public DownloadHandler downloadHandler { get; private set; }
 
-    private readonly Dictionary<string, string> _form;
-    private UnityWebRequestAsyncOperation _operation;
-
-    UnityWebRequest(string url, string method, Dictionary<string, string> form)
-    {
-      this.url = url;
-      this.method = method;
-      _form = form;
-      downloadHandler = new DownloadHandler();
-    }
+    private Dictionary<string, string> _form;
 
     public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
     {
-      return new UnityWebRequest(uri, "POST", formFields);
+      return new UnityWebRequest { url = uri, method = "POST", _form = formFields, downloadHandler = new DownloadHandler() };
     }
 
     public static UnityWebRequest Get(string uri)
     {
-      return new UnityWebRequest(uri, "GET", null);
+      return new UnityWebRequest { url = uri, method = "GET", downloadHandler = new DownloadHandler() };
     }
 
     public UnityWebRequestAsyncOperation SendWebRequest()
     {
-      _operation = new UnityWebRequestAsyncOperation(this);
-      Fetch();
-      return _operation;
-    }
-
-    void Fetch()
-    {
+      var operation = new UnityWebRequestAsyncOperation(this);
       try
       {
         using (var client = new WebClient())
         {
-          byte[] body;
           if (method == "POST")
           {
             var values = new System.Collections.Specialized.NameValueCollection();
             if (_form != null) foreach (var pair in _form) values.Add(pair.Key, pair.Value);
-            body = client.UploadValues(url, "POST", values);
+            downloadHandler.data = client.UploadValues(url, "POST", values);
           }
-          else body = client.DownloadData(url);
+          else downloadHandler.data = client.DownloadData(url);
           responseCode = 200;
-          downloadHandler.data = body;
         }
       }
       catch (WebException e)
@@ -71,8 +56,9 @@ namespace UnityEngine.Networking
         else isNetworkError = true;
         error = e.Message;
       }
-      _operation.progress = 1f;
-      _operation.isDone = true;
+      isDone = true;
+      operation.Finish();
+      return operation;
     }
   }
 

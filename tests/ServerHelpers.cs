@@ -27,7 +27,11 @@ namespace ZaltanixTests
       string folder = Path.Combine(Path.GetTempPath(), "zaltanix-data-" + Guid.NewGuid().ToString("N"));
       Directory.CreateDirectory(folder);
       for (int i = 0; i < commandAndJson.Length; i += 2)
-        File.WriteAllText(Path.Combine(folder, commandAndJson[i] + ".json"), commandAndJson[i + 1]);
+      {
+        string file = Path.Combine(folder, commandAndJson[i] + ".json");
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, commandAndJson[i + 1]);
+      }
       Server.Use(folder);
       try { test(); }
       finally { Server.Use(); Directory.Delete(folder, true); }

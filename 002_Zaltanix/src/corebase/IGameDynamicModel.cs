@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace zaltanix.corebase
 {
     /// <summary>
@@ -6,6 +8,8 @@ namespace zaltanix.corebase
     /// </summary>
     public interface IGameDynamicModel
     {
+        IEnumerable<string> Items { get; }
+        IEnumerable<string> Inventories { get; }
         ItemDynamicModel GetItem(string id);
         void SetItem(string id, ItemDynamicModel item);
         InventoryDynamicModel GetInventory(string id);

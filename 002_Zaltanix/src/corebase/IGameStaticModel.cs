@@ -16,6 +16,7 @@ namespace zaltanix.corebase
         void Save();
         ResourceStaticModel GetResource(string id);
         ItemStaticModel GetItem(string id);
+        InventoryStaticModel GetInventory(string id);
         ConfigurationStaticModel GetConfiguration();
         BundleModel GetBundleModel(string id);
         QuestGroupStaticModel GetQuestGroup(string id);

@@ -5,7 +5,8 @@ using Zenject;
 namespace zaltanix.kernel
 {
 	/// <summary>
-	/// Completes at once; the injected fields are not used in DoStart.
+	/// Initializes the user controller and shows the local player's user model on its view, then
+	/// completes.
 	/// </summary>
 	public class TaskInitControllers : Task
 	{
@@ -20,6 +21,8 @@ namespace zaltanix.kernel
 
 		protected override void DoStart()
 		{
+			userController.Initialize();
+			userController.View.UpdateView(player);
 			Complete();
 		}
 	}

@@ -172,7 +172,7 @@ namespace zaltanix.corebase.user
 					},
 					(callObject) =>
 					{
-						dispatcher.Notify(new SyncErrorEvent());
+						dispatcher.Notify<SyncErrorEvent>(new SyncErrorEvent());
 					}
 				);
 

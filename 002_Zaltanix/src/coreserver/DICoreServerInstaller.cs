@@ -8,6 +8,7 @@ using zaltanix.coreserver.calls.quests;
 using zaltanix.coreserver.calls.user;
 using zaltanix.coreserver.controllers;
 using zaltanix.coreserver.engine;
+using Zaltanix.Zombies.Calls.CharacterService.Calls;
 
 /// <summary>
 /// Binds the server settings asset, the server clock, the web engine that sends the calls, and
@@ -45,5 +46,6 @@ public class DICoreServerInstaller : MonoInstaller
 		Container.Bind<CallInApp>().AsTransient();
 		Container.Bind<CallTestTid>().AsTransient();
 		Container.Bind<CallInGame>().AsTransient();
+		Container.Bind<CallLevelUp>().AsTransient();
 	}
 }

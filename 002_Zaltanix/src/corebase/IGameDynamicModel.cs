@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace zaltanix.corebase
+{
+    /// <summary>
+    /// The local player's state as the core reads it; the game binds its closed GameDynamicModel
+    /// to it with Id "localplayer". (QuestsSystem also reads the quests through it.)
+    /// </summary>
+    public interface IGameDynamicModel
+    {
+        IEnumerable<string> Items { get; }
+        IEnumerable<string> Inventories { get; }
+        ItemDynamicModel GetItem(string id);
+        void SetItem(string id, ItemDynamicModel item);
+        InventoryDynamicModel GetInventory(string id);
+    }
+}

@@ -2,8 +2,11 @@
 // setting, a free port when unset), serving the data set shipped beside it; the CoreServerSettings
 // asset of the ProjectContext points at it.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using Zenject;
+using zaltanix.corebase.user;
 using zaltanix.coreserver;
 using ZaltanixServer;
 
@@ -25,6 +28,16 @@ namespace Zaltanix.Host
       Instance = new GameServer(port, dataFolder ?? DefaultData);
       Instance.Start();
       return Instance;
+    }
+
+    /// <summary>The local user's controller with its view, and its installer.</summary>
+    public static void AddUser(GameObject root, List<MonoInstaller> installers)
+    {
+      var controller = Scenes.Child(root.transform, "UserController").AddComponent<UserController>();
+      controller.View = Scenes.Child(controller.transform, "UserView").AddComponent<UserView>();
+      var installer = root.AddComponent<DIUserControllerInstaller>();
+      installer.userController = controller;
+      installers.Add(installer);
     }
 
     /// <summary>The CoreServerSettings asset: the url of the running server.</summary>

@@ -74,6 +74,7 @@ namespace Zaltanix.Host
       kernel.tasks = boot.AddComponent<TaskManager>();
       boot.AddComponent<TaskInitLocale>();
       boot.AddComponent<TaskLogin>();
+      boot.AddComponent<TaskInitControllers>();
       Services.AddBootTasks(boot);
       boot.AddComponent<TaskEnterInitialScene>();
       boot.AddComponent<TaskWait>().secondsToWait = 0.5f;
@@ -121,6 +122,7 @@ namespace Zaltanix.Host
       CoreLibsScenes.Install(root, context);
       context.Installers.AddRange(BuildingsScenes.Installers(root));
       Services.AddTo(root, context.Installers);
+      Server.AddUser(root, context.Installers);
       return root;
     }
 

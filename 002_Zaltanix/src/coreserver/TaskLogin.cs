@@ -33,8 +33,7 @@ namespace zaltanix.coreserver
 		private IGameStaticModel _staticModel;
 		[Inject(Id = "localplayer")]
 		private UserModel _user;
-		// Optional only until the game's closed GameDynamicModel is in the build.
-		[Inject(Id = "localplayer", Optional = true)]
+		[Inject(Id = "localplayer")]
 		private IGameDynamicModel _dynamicModel;
 
 		protected override void DoStart()
@@ -58,7 +57,7 @@ namespace zaltanix.coreserver
 			{
 				_jsonSystem.PopulateObject(call.user.ToString(), _user);
 			}
-			if (call.player != null && _dynamicModel != null)
+			if (call.player != null)
 			{
 				_jsonSystem.PopulateObject(call.player.ToString(), _dynamicModel);
 			}

@@ -1,10 +1,14 @@
 using zaltanix.corebase;
+using Zaltanix.Core.Game.Base.Warehouses;
 using Zenject;
 
 namespace Zaltanix.Game.Installers
 {
     /// <summary>
-    /// Binds the game's static catalog, also as the core's IGameStaticModel.
+    /// Binds the game's static catalog, also as the core's IGameStaticModel, and the local
+    /// player's state ("localplayer"), also as the core's IGameDynamicModel; an unnamed
+    /// GameDynamicModel is a fresh one (another player's state, e.g. an arena rival). Also the
+    /// item system with the player's items and inventories.
     /// </summary>
     public class DIGameModelInstaller : MonoInstaller
     {
@@ -12,6 +16,16 @@ namespace Zaltanix.Game.Installers
         {
             Container.Bind<GameStaticModel>().AsSingle();
             Container.Bind<IGameStaticModel>().To<GameStaticModel>().FromResolve();
+            Container.Bind<GameDynamicModel>().WithId("localplayer").AsCached();
+            Container.Bind<GameDynamicModel>().AsTransient();
+            Container.Bind<IGameDynamicModel>().WithId("localplayer").To<GameDynamicModel>().FromResolve("localplayer");
+
+            Container.Bind<ItemSystem>().AsSingle();
+            Container.Bind<Item>().AsTransient();
+            Container.Bind<ItemDynamicModel>().AsTransient();
+            Container.Bind<Inventory>().AsTransient();
+            Container.Bind<IWarehouse<Item>>().To<ItemWarehouse>().AsSingle();
+            Container.Bind<IWarehouse<Inventory>>().To<InventoryWarehouse>().AsSingle();
         }
     }
 }

@@ -58,7 +58,7 @@ namespace Zaltanix.Core.Game.Base.Model.Quests
                 alreadySubscribed = true;
                 // Subscribing replays the current value, so a quest already completed notifies at
                 // once; this subscription is never disposed.
-                _rxIsCompleted.Subscribe(newValue => { if (newValue) _messageBus.Notify(new Core.Game.Base.Model.Quests.Events.EventQuestCompleted(id)); });
+                _rxIsCompleted.Subscribe(newValue => { if (newValue) _messageBus.Notify<Core.Game.Base.Model.Quests.Events.EventQuestCompleted>(new Core.Game.Base.Model.Quests.Events.EventQuestCompleted(id)); });
             }
         }
 

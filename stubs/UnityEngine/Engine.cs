@@ -31,6 +31,7 @@ namespace UnityEngine
 
       foreach (var b in Live()) if (!started.Contains(b) && b.enabled) { started.Add(b); Send(b, "Start"); }
       foreach (var b in Live()) if (b.enabled) Send(b, "FixedUpdate");
+      Physics.Simulate();
       foreach (var b in Live()) if (b.enabled) Send(b, "Update");
       RunCoroutines(false);
       foreach (var b in Live()) if (b.enabled) Send(b, "LateUpdate");

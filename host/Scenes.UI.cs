@@ -50,6 +50,7 @@ namespace Zaltanix.Host
       var installer = root.AddComponent<DIUIInstaller>();
       installer.settings = ScriptableObject.CreateInstance<UISettings>();
       installer.settings.menus = Table();
+      BaseCampScenes.Register(installer.settings.menus);
       installer.menuController = Scenes.Child(root.transform, "MenuController").AddComponent<MenuController>();
       return installer;
     }
@@ -82,13 +83,13 @@ namespace Zaltanix.Host
     }
 
     /// <summary>A menu scene: its context, child of the loaded scene's, and the parent of its menus.</summary>
-    static Transform MenuScene()
+    internal static Transform MenuScene()
     {
       new GameObject("SceneContext").AddComponent<SceneContext>().ParentContractNames.Add(Contract);
       return new GameObject("Menus").transform;
     }
 
-    static T Menu<T>(Transform parent, string name, int sortingOrder) where T : BasicMenu
+    internal static T Menu<T>(Transform parent, string name, int sortingOrder) where T : BasicMenu
     {
       var go = Scenes.Child(parent, name);
       go.AddComponent<UIElement>();
@@ -112,7 +113,7 @@ namespace Zaltanix.Host
     }
 
     /// <summary>A label; with a key, TextLocalize gives it the key's text.</summary>
-    static void Label(Transform parent, string name, string text, string key)
+    internal static void Label(Transform parent, string name, string text, string key)
     {
       var go = Scenes.Child(parent, name);
       go.AddComponent<TextMeshProUGUI>().text = text;

@@ -42,7 +42,7 @@ namespace Zaltanix.Host
       UIScenes.Register();
       Services.Register();
       SceneManager.AddBuilder(Boot, () => BuildScene("BootSceneController", tasks => tasks.AddComponent<TaskEnterScene>().sceneName = Main));
-      SceneManager.AddBuilder(Main, () => BuildScene("MainSceneController", tasks => { tasks.AddComponent<TaskEnableInactivityCheck>(); tasks.AddComponent<zaltanix.ui.TaskShowMenus>().menuNames = new[] { UIScenes.MainMenu }; }));
+      SceneManager.AddBuilder(Main, () => BaseCampScenes.Build(BuildScene("MainSceneController", tasks => { tasks.AddComponent<TaskEnableInactivityCheck>(); tasks.AddComponent<zaltanix.ui.TaskShowMenus>().menuNames = new[] { UIScenes.MainMenu }; })));
       SceneManager.AddBuilder(Battle, () => BuildScene("BattleSceneController", tasks => { }));
     }
 

@@ -1,9 +1,13 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
 using zaltanix.buildings;
 using zaltanix.core.model.character;
 using zaltanix.corebase;
 using Zaltanix.Core.Game.Base.Model.Progress;
 using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.Model.Statistics;
+using Zaltanix.Zombies.Model.Rooms;
+using Zaltanix.Zombies.Model.Rooms.Improvements;
 
 namespace Zaltanix.Game
 {
@@ -13,5 +17,38 @@ namespace Zaltanix.Game
     public class GameDynamicModel : GameDynamicModel<PlayerDynamicModel, CharacterDynamicModel, ItemDynamicModel, BuildingDynamicModel,
         InventoryDynamicModel, ProgressDynamicModel, QuestDynamicModel, QuestGroupDynamicModel, StatisticsDynamicModel>
     {
+        protected Dictionary<string, RoomDynamicModel> _rooms = new Dictionary<string, RoomDynamicModel>();
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
+        public Dictionary<string, RoomDynamicModel> rooms {
+            get { return _rooms; }
+            set { _jsonSystem.PopulateDictionary(_rooms, value); }
+        }
+
+        protected Dictionary<string, RoomImprovementDynamicModel> _roomImprovements = new Dictionary<string, RoomImprovementDynamicModel>();
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
+        public Dictionary<string, RoomImprovementDynamicModel> roomImprovements {
+            get { return _roomImprovements; }
+            set { _jsonSystem.PopulateDictionary(_roomImprovements, value); }
+        }
+
+        public IEnumerable<string> Rooms {
+            get { return _rooms.Keys; }
+        }
+
+        public IEnumerable<string> RoomImprovements {
+            get { return _roomImprovements.Keys; }
+        }
+
+        public RoomDynamicModel GetRoom(string id) {
+            RoomDynamicModel room;
+            _rooms.TryGetValue(id, out room);
+            return room;
+        }
+
+        public RoomImprovementDynamicModel GetRoomImprovement(string id) {
+            RoomImprovementDynamicModel improvement;
+            _roomImprovements.TryGetValue(id, out improvement);
+            return improvement;
+        }
     }
 }

@@ -1,9 +1,12 @@
+using System.Collections.Generic;
 using zaltanix.buildings;
 using zaltanix.core.model.character;
 using zaltanix.corebase;
 using zaltanix.resources;
 using Zaltanix.Core.Game.Arenas;
 using Zaltanix.Core.Game.Base.Model.Quests;
+using Zaltanix.Zombies.Model.Rooms;
+using Zaltanix.Zombies.Model.Rooms.Improvements;
 
 namespace Zaltanix.Game
 {
@@ -14,5 +17,21 @@ namespace Zaltanix.Game
         LevelingStaticModel, ItemStaticModel, BuildingStaticModel, InventoryStaticModel, ConfigurationStaticModel,
         GachaSpinStaticModel, BundleModel, ArenaStaticModel, QuestStaticModel, QuestGroupStaticModel>
     {
+        public Dictionary<string, RoomStaticModel> rooms = new Dictionary<string, RoomStaticModel>();
+        public Dictionary<string, RoomImprovementStaticModel> roomImprovements = new Dictionary<string, RoomImprovementStaticModel>();
+
+        public RoomStaticModel GetRoom(string id)
+        {
+            RoomStaticModel room;
+            rooms.TryGetValue(id, out room);
+            return room;
+        }
+
+        public RoomImprovementStaticModel GetRoomImprovement(string id)
+        {
+            RoomImprovementStaticModel improvement;
+            roomImprovements.TryGetValue(id, out improvement);
+            return improvement;
+        }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using zaltanix.buildings;
 using zaltanix.coreserver.controllers;
 using zaltanix.ui;
-using zaltanix.userdata.vo;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.Game;
 using Zaltanix.Zombies.Systems;
@@ -48,7 +47,7 @@ namespace Zaltanix.Zombies.UI.Menus
         {
             // The room is finished before the popup hides and before the caller's accept callback
             // runs, so the callback sees the finished room.
-            _roomSystem.FinishInstantly(_suggestedRoom.Id, isWidgetAction: true);
+            _roomSystem.FinishBuildInstantly(_suggestedRoom.Id, isWidgetAction: true);
             Hide(false);
             _onAcceptAction.Invoke();
         }

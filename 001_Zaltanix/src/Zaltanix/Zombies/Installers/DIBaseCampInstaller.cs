@@ -1,0 +1,28 @@
+using zaltanix.buildings;
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Zombies.Controllers.Resources;
+using Zaltanix.Zombies.Model.Rooms;
+using Zaltanix.Zombies.Systems;
+using Zaltanix.Zombies.Warehouses;
+using Zenject;
+
+namespace Zaltanix.Zombies.Installers
+{
+    /// <summary>
+    /// Binds, in a scene that shows the base camp, the player's buildings and rooms, the room system and the
+    /// scene's resources controller.
+    /// </summary>
+    public class DIBaseCampInstaller : MonoInstaller
+    {
+        public ResourcesController resourcesController;
+
+        public override void InstallBindings()
+        {
+            Container.BindFactory<RoomStaticModel, RoomDynamicModel, RoomModel, RoomModel.Factory>();
+            Container.Bind<IWarehouse<Building>>().To<BuildingsWarehouse>().AsSingle();
+            Container.Bind<IWarehouse<RoomModel>>().To<RoomsWarehouse>().AsSingle();
+            Container.Bind<RoomSystem>().AsSingle();
+            Container.Bind<ResourcesController>().FromInstance(resourcesController);
+        }
+    }
+}

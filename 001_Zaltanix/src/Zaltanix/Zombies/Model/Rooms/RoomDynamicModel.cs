@@ -1,0 +1,14 @@
+namespace Zaltanix.Zombies.Model.Rooms
+{
+    /// <summary>
+    /// One of the player's rooms as the player's state holds it ("rooms"): its template and its
+    /// cell in the base camp grid.
+    /// </summary>
+    public class RoomDynamicModel
+    {
+        public string id;
+        public string templateId;
+        public int x;
+        public int y;
+    }
+}

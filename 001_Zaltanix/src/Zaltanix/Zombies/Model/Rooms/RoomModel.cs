@@ -1,0 +1,48 @@
+using zaltanix.buildings;
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Frameworks.MVC;
+using Zaltanix.Zombies.Model.Rooms.Improvements;
+using Zenject;
+
+namespace Zaltanix.Zombies.Model.Rooms
+{
+    /// <summary>
+    /// A room of a base camp: its template, its saved state and the player's building of the same id,
+    /// which holds its level and construction. Improvements has one slot per improvement the template allows;
+    /// an empty slot is null.
+    /// </summary>
+    public class RoomModel : IModel
+    {
+        public RoomStaticModel Template { get; private set; }
+        public RoomDynamicModel Data { get; private set; }
+        public Building Building { get; private set; }
+        public RoomImprovement[] Improvements { get; private set; }
+
+        public RoomModel(RoomStaticModel template, RoomDynamicModel data)
+        {
+            Template = template;
+            Data = data;
+            Improvements = new RoomImprovement[template.improvements == null ? 0 : template.improvements.Length];
+        }
+
+        [Inject]
+        private void InjectBuilding(IWarehouse<Building> buildings)
+        {
+            Building = buildings.Find(Id);
+        }
+
+        public string Id
+        {
+            get { return Data.id; }
+            set { Data.id = value; }
+        }
+
+        public int Level { get { return Building.Level; } }
+
+        public int X { get { return Data.x; } }
+
+        public int Y { get { return Data.y; } }
+
+        public class Factory : Factory<RoomStaticModel, RoomDynamicModel, RoomModel> { }
+    }
+}

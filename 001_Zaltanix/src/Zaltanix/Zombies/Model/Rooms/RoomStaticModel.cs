@@ -1,0 +1,14 @@
+namespace Zaltanix.Zombies.Model.Rooms
+{
+    /// <summary>
+    /// A room's template in the static catalog ("rooms"): its type, the improvements it can hold
+    /// and the building template that gives its levels and costs.
+    /// </summary>
+    public class RoomStaticModel
+    {
+        public string id;
+        public string type;
+        public string[] improvements;
+        public string building_static_id;
+    }
+}

@@ -1,0 +1,141 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using zaltanix.buildings;
+using zaltanix.corebase.user;
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Game;
+using Zaltanix.Zombies.Controllers.Resources;
+using Zaltanix.Zombies.Model.Rooms;
+using Zaltanix.Zombies.Systems;
+using Zaltanix.Zombies.UI.Menus;
+
+namespace ZaltanixTests
+{
+  public class BaseCampTests
+  {
+    static ResourcesController Gate;
+    static UserController User;
+
+    /// <summary>Boots into the main scene, where the base camp's resources controller lives.</summary>
+    static void EnterBaseCamp()
+    {
+      Game.Boot();
+      Engine.StepUntil(() => Object.FindObjectOfType<ResourcesController>() != null && UI.Provider != null);
+      Gate = Object.FindObjectOfType<ResourcesController>();
+      User = Object.FindObjectOfType<UserController>();
+    }
+
+    static T Popup<T>(string name) where T : Component
+    {
+      Engine.StepUntil(() => UI.Provider.IsMenuLoaded(name));
+      Engine.Steps(5);
+      return UI.Provider.GetMenuNow<T>(name);
+    }
+
+    static string Text(Component menu, string child) { return menu.transform.Find(child).GetComponent<TextMeshProUGUI>().text; }
+
+    static void Press(Component menu, string button) { menu.transform.Find(button).GetComponent<Button>().Press(); Engine.Steps(5); }
+
+    /// <summary>The player's rooms, from the login data, each with its building and improvements.</summary>
+    [Fact]
+    public void TheMainSceneHoldsThePlayersRoomsWithTheirBuildingsAndImprovements()
+    {
+      EnterBaseCamp();
+      var rooms = UI.Container.Resolve<IWarehouse<RoomModel>>();
+      Assert.Equal(new[] { "headquarters-player1", "warehouse-player1" }, rooms.Select(r => r.Id).OrderBy(id => id));
+      var headquarters = rooms.Find("headquarters-player1");
+      Assert.Equal(1, headquarters.Level);
+      Assert.Equal("headquarters", headquarters.Building.Template.id);
+      Assert.Equal(new[] { "walls", null }, headquarters.Improvements.Select(i => i == null ? null : i.TemplateId));
+      Assert.Equal(0, rooms.Find("warehouse-player1").Level);
+    }
+
+    /// <summary>Enough of a resource passes at once; short of one, the buy-resources popup prices the
+    /// shortfall in premium and buying converts premium into it.</summary>
+    [Fact]
+    public void CheckResourcePassesOrSellsTheShortfallForPremium()
+    {
+      EnterBaseCamp();
+      int passed = 0, failed = 0;
+      Gate.CheckResource("supplies", 500, () => passed++, () => failed++);
+      Assert.Equal(1, passed);
+
+      Gate.CheckResource("materials", 400, () => passed++, () => failed++);
+      var popup = Popup<BuyResourcesPopup>(Zaltanix.Host.BaseCampScenes.BuyResources);
+      Assert.True(popup.IsVisible);
+      Assert.Equal("100 materials", Text(popup, "Amount"));
+      Assert.Equal("10 gems", Text(popup, "Price"));
+      Press(popup, "BuyButton");
+      Assert.Equal(2, passed);
+      Assert.Equal(400, User.GetResourceAmount("materials"));
+      Assert.Equal(40, User.GetResourceAmount("gems"));
+      Assert.False(popup.IsVisible);
+
+      Gate.CheckResource("materials", 400, () => passed++, () => failed++);
+      Assert.Equal(3, passed);
+      Assert.Equal(0, failed);
+    }
+
+    /// <summary>Short of premium, or of the premium a conversion costs, the buy-premium popup asks for
+    /// what is missing; cancelling fails the request once.</summary>
+    [Fact]
+    public void ShortOfPremiumTheBuyPremiumPopupAsksForTheRest()
+    {
+      EnterBaseCamp();
+      int passed = 0, failed = 0;
+      Gate.CheckResource("gems", 80, () => passed++, () => failed++);
+      var premium = Popup<BuyPremiumPopup>(Zaltanix.Host.BaseCampScenes.BuyPremium);
+      Assert.True(premium.IsVisible);
+      Assert.Equal("30", Text(premium, "Amount"));
+      Press(premium, "CancelButton");
+      Assert.Equal(new[] { 0, 1 }, new[] { passed, failed });
+
+      Gate.CheckResource("materials", 1000, () => passed++, () => failed++);
+      var resources = Popup<BuyResourcesPopup>(Zaltanix.Host.BaseCampScenes.BuyResources);
+      Assert.Equal("70 gems", Text(resources, "Price"));
+      Press(resources, "BuyButton");
+      Assert.True(premium.IsVisible);
+      Assert.Equal("20", Text(premium, "Amount"));
+      Assert.Equal(300, User.GetResourceAmount("materials"));
+      Press(premium, "CancelButton");
+      Assert.Equal(new[] { 0, 2 }, new[] { passed, failed });
+    }
+
+    /// <summary>A free worker passes; a busy one opens the finish-room popup for the room that frees it,
+    /// and accepting finishes that room for its premium cost.</summary>
+    [Fact]
+    public void CheckBuilderOffersToFinishTheRoomThatHoldsTheWorker()
+    {
+      EnterBaseCamp();
+      var catalog = UI.Container.Resolve<GameStaticModel>();
+      var rooms = UI.Container.Resolve<IWarehouse<RoomModel>>();
+      int passed = 0, failed = 0;
+      Gate.CheckBuilder(catalog.GetRoom("orchard"), () => passed++, () => failed++);
+      Assert.Equal(1, passed);
+
+      Assert.True(UI.Container.Resolve<RoomSystem>().Build("warehouse-player1", 1, true));
+      Assert.Equal(100, User.GetResourceAmount("materials"));
+      Assert.True(rooms.Find("warehouse-player1").Building.IsBuilding);
+
+      Gate.CheckBuilder(catalog.GetRoom("orchard"), () => passed++, () => failed++);
+      var popup = Popup<FinishRoomPopup>(Zaltanix.Host.BaseCampScenes.FinishRoom);
+      Assert.True(popup.IsVisible);
+      Assert.Equal("10", Text(popup, "Cost"));
+      Assert.Equal("Finish the Warehouse now to build the Orchard?", Text(popup, "Description"));
+      Press(popup, "RefuseButton");
+      Assert.Equal(new[] { 1, 1 }, new[] { passed, failed });
+
+      Gate.CheckBuilder(catalog.GetRoom("orchard"), () => passed++, () => failed++);
+      Assert.True(popup.IsVisible);
+      Press(popup, "AcceptButton");
+      Assert.Equal(new[] { 2, 1 }, new[] { passed, failed });
+      Assert.Equal(40, User.GetResourceAmount("gems"));
+      var warehouse = rooms.Find("warehouse-player1");
+      Assert.False(warehouse.Building.IsBuilding);
+      Assert.Equal(1, warehouse.Level);
+    }
+  }
+}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -5,6 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using zaltanix.buildings;
 using zaltanix.corebase.user;
+using zaltanix.taskmanager;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Game;
 using Zaltanix.Zombies.Controllers.Resources;
@@ -136,6 +138,32 @@ namespace ZaltanixTests
       var warehouse = rooms.Find("warehouse-player1");
       Assert.False(warehouse.Building.IsBuilding);
       Assert.Equal(1, warehouse.Level);
+    }
+
+    /// <summary>The progress bar harness: the bar follows the average progress of task managers running
+    /// ProgressBarTestTasks, only ever growing, and ends full when they all finish.</summary>
+    [Fact]
+    public void TheProgressBarFollowsItsTaskManagersToFull()
+    {
+      var managers = new List<TaskManager>();
+      for (int i = 0; i < 2; i++)
+      {
+        var manager = new GameObject("Tasks" + i).AddComponent<TaskManager>();
+        for (int t = 0; t < 3; t++) Zaltanix.Host.Scenes.Child(manager.transform, "Task" + t).AddComponent<ProgressBarTestTask>();
+        managers.Add(manager);
+      }
+      var bar = new GameObject("ProgressBar").AddComponent<ProgressBarController>();
+      bar.ProgressImage = new GameObject("Fill").AddComponent<Image>();
+      bar.RefreshRate = 0.2f;
+      managers.ForEach(m => m.StartTasks());
+      bar.StartShowingProgress(managers);
+
+      var fills = new List<float>();
+      Assert.True(Engine.StepUntil(() => { fills.Add(bar.ProgressImage.fillAmount); return managers.All(m => m.bootCompleted); }));
+      Assert.Contains(fills, f => f > 0.2f && f < 0.8f);
+      Assert.Equal(fills.OrderBy(f => f), fills);
+      Engine.StepUntil(() => bar.ProgressImage.fillAmount == 1f, 100);
+      Assert.Equal(1f, bar.ProgressImage.fillAmount);
     }
   }
 }

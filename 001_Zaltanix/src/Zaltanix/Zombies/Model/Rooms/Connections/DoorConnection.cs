@@ -1,0 +1,9 @@
+namespace Zaltanix.Zombies.Model.Rooms.Connections
+{
+    /// <summary>
+    /// A connection of the door kind.
+    /// </summary>
+    public class DoorConnection : Connection
+    {
+    }
+}

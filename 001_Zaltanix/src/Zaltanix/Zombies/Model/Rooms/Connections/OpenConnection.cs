@@ -1,0 +1,9 @@
+namespace Zaltanix.Zombies.Model.Rooms.Connections
+{
+    /// <summary>
+    /// A connection of the open kind.
+    /// </summary>
+    public class OpenConnection : Connection
+    {
+    }
+}

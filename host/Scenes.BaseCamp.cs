@@ -1,14 +1,17 @@
-// The base camp part of the main scene: its installer (the player's rooms, the room system) and the
-// resources controller; and the menu scene of the base camp's popups.
+// The base camp part of the main scene: its installer (the player's rooms, the room system), the
+// resources controller and the connection pools; and the menu scene of the base camp's popups.
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Zenject;
 using zaltanix.ui;
+using Zaltanix.Core.Game.Utils.Pools;
 using Zaltanix.Zombies.Controllers.Resources;
+using Zaltanix.Zombies.Controllers.Rooms.Connections;
 using Zaltanix.Zombies.Installers;
 using Zaltanix.Zombies.UI.Menus;
+using Zaltanix.Zombies.Views.Rooms.Connections;
 using Zaltanix.Zombies.Utils.Localization;
 
 namespace Zaltanix.Host
@@ -23,8 +26,24 @@ namespace Zaltanix.Host
     {
       var installer = context.gameObject.AddComponent<DIBaseCampInstaller>();
       installer.resourcesController = new GameObject("ResourcesController").AddComponent<ResourcesController>();
+      var connections = new GameObject("Connections").transform;
+      installer.connectionController = Pooled<ConnectionController, ConnectionView>(connections);
+      installer.openConnectionController = Pooled<OpenConnectionController, OpenConnectionView>(connections);
+      installer.doorConnectionController = Pooled<DoorConnectionController, DoorConnectionView>(connections);
+      installer.wallConnectionController = Pooled<WallConnectionController, WallConnectionView>(connections);
+      installer.stairsConnectionController = Pooled<StairsConnectionController, StairsConnectionView>(connections);
       context.Installers.Add(installer);
       return context;
+    }
+
+    /// <summary>A pooled controller under the parent, with its pool of blank views.</summary>
+    static C Pooled<C, V>(Transform parent) where C : Component where V : Component
+    {
+      var go = Scenes.Child(parent, typeof(C).Name);
+      var pool = go.AddComponent<ObjectPool>();
+      pool.prefab = UnityEngine.Assets.Prefab(typeof(V).Name);
+      pool.prefab.AddComponent<V>();
+      return go.AddComponent<C>();
     }
 
     /// <summary>The popups' rows of the UISettings table and the builder of their scene.</summary>

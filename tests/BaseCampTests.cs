@@ -8,11 +8,15 @@ using zaltanix.buildings;
 using zaltanix.corebase.user;
 using zaltanix.taskmanager;
 using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Frameworks.MVC;
 using Zaltanix.Game;
 using Zaltanix.Zombies.Controllers.Resources;
+using Zaltanix.Zombies.Controllers.Rooms.Connections;
+using Zaltanix.Zombies.Model.Rooms.Connections;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Systems;
 using Zaltanix.Zombies.UI.Menus;
+using Zaltanix.Zombies.Views.Rooms.Connections;
 
 namespace ZaltanixTests
 {
@@ -164,6 +168,32 @@ namespace ZaltanixTests
       Assert.Equal(fills.OrderBy(f => f), fills);
       Engine.StepUntil(() => bar.ProgressImage.fillAmount == 1f, 100);
       Assert.Equal(1f, bar.ProgressImage.fillAmount);
+    }
+
+    /// <summary>The main scene's connection pools: a connection is shown with the piece of its kind from
+    /// that kind's pool, which gets the piece back when the connection is freed.</summary>
+    [Fact]
+    public void AConnectionShowsThePieceOfItsKind()
+    {
+      EnterBaseCamp();
+      var connections = UI.Container.Resolve<ConnectionController>();
+      var doors = UI.Container.Resolve<DoorConnectionController>();
+      var walls = UI.Container.Resolve<WallConnectionController>();
+      foreach (var c in new IController[] { connections, UI.Container.Resolve<OpenConnectionController>(), doors, walls, UI.Container.Resolve<StairsConnectionController>() })
+        c.Initialize();
+
+      var door = new DoorConnection { Id = "d1" };
+      var view = connections.Show(door);
+      var piece = view.GetComponentInChildren<DoorConnectionView>();
+      Assert.Same(door, piece.Model);
+      Assert.Same(piece, doors.Find(d => d.Id == "d1"));
+
+      Assert.True(connections.FreeView(door));
+      Assert.Null(doors.Find(d => d.Id == "d1"));
+      Assert.False(piece.gameObject.activeSelf);
+      view = connections.Show(new WallConnection { Id = "w1" });
+      Assert.NotNull(view.GetComponentInChildren<WallConnectionView>());
+      Assert.Null(view.GetComponentInChildren<DoorConnectionView>());
     }
   }
 }

@@ -22,7 +22,7 @@ using GridMeasures = Zaltanix.Zombies.Models.Global.GridMeasures;
 namespace Zaltanix.Zombies.States.MainScene
 {
 	/// <summary>
-	/// Editing counterpart of the build improvements state; RoomToEdit and TargetGagdet must be set
+	/// Editing counterpart of the build improvements state; RoomToEdit and TargetGadget must be set
 	/// before entering.
 	/// </summary>
 	public class EditImprovementsState : State
@@ -37,7 +37,7 @@ namespace Zaltanix.Zombies.States.MainScene
 		[Inject(Id = "mainCamera")] private CameraBoxedZoom _camera;
 
 		public RoomModel RoomToEdit;
-		public string TargetGagdet;
+		public string TargetGadget;
 
 		private EditImprovementsMenu _roomImprovementsMenu;
 		
@@ -47,7 +47,7 @@ namespace Zaltanix.Zombies.States.MainScene
 			{
 				_roomImprovementsMenu = menu;
 				_roomImprovementsMenu.Initialize();
-				_roomImprovementsMenu.SetTarget(RoomToEdit, TargetGagdet);
+				_roomImprovementsMenu.SetTarget(RoomToEdit, TargetGadget);
 				_roomImprovementsMenu.Show(false);
 			});
 			

@@ -30,7 +30,8 @@ public class BuildBaseCampTestTask : Task
 
     [Inject] public GameStaticModel gameStaticData;
     [Inject(Id = "localplayer")] public GameDynamicModel gameDynamicData;
-    [Inject] public IWarehouse<Room> roomsWarehouse;
+    [Inject] public IWarehouse<RoomModel> roomsWarehouse;
+    [Inject] public RoomModel.Factory roomFactory;
     [Inject] public RoomSystem roomSystem;
 
     private BaseCamp BaseCamp;
@@ -44,7 +45,7 @@ public class BuildBaseCampTestTask : Task
     private bool BuildRoom(BaseCamp BaseCamp, RoomStaticModel roomTemplate, int x, int y)
     {
         var roomDynamicModel = RoomController.CreateRoomDynamicModel("Room_" + x + "_" + y, 0, 0);
-        var roomModel = RoomModel.Factory.Create(roomTemplate, roomDynamicModel);
+        var roomModel = roomFactory.Create(roomTemplate, roomDynamicModel);
 
         if (BaseCampController.CanBeBuilt(BaseCamp, roomModel, x, y))
         {

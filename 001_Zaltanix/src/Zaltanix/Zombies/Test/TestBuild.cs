@@ -23,6 +23,8 @@ namespace Zaltanix.Zombies.Test
 		[Zenject.Inject]
 		[HideInInspector]
 		public SectorController SectorController;
+		[Zenject.Inject]
+		private RoomModel.Factory _roomFactory;
 
 		[HideInInspector]
 		public BaseCamp BaseCamp;
@@ -310,7 +312,7 @@ namespace Zaltanix.Zombies.Test
             // Id is built from the coordinates only, so two rooms at the same cell get the same
             // id.
             RoomDynamicModel roomDynamicModel = RoomController.CreateRoomDynamicModel("Room_" + x + "_" + y, 0, 0);
-            RoomModel roomModel = RoomModel.Factory.Create(roomTemplate, roomDynamicModel);
+            RoomModel roomModel = _roomFactory.Create(roomTemplate, roomDynamicModel);
             
             // CanBeBuilt gates placement; PlaceRoom is only attempted on cells it accepted.
             if (BaseCampController.CanBeBuilt(BaseCamp, roomModel, x, y) == false)

@@ -226,7 +226,7 @@ namespace Zaltanix.Zombies.UI.Widgets
             // In the tutorial arena finishing is free and skips confirmation.
             if (_battleController.IsTutorialArena)
             {
-                _roomSystem.FinishInstantly(RoomModel.Id, false);
+                _roomSystem.FinishBuildInstantly(RoomModel.Id, false);
                 Hide(false);
             }
             else

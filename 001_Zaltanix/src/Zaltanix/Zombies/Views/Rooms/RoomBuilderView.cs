@@ -113,7 +113,7 @@ namespace Zaltanix.Zombies.Views.Rooms
             }
 
             _greenOverlay.transform.SetParent(transform);
-            _redOverlayPool.transform.SetParent(transform);
+            _redOverlay.transform.SetParent(transform);
             _greenOverlay.transform.position = baseCampController.View.mouseToGrid.ConvertToWorldPosition(model.room.X, model.room.Y);
             _redOverlay.transform.position = baseCampController.View.mouseToGrid.ConvertToWorldPosition(model.room.X, model.room.Y);
 

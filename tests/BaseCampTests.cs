@@ -14,6 +14,7 @@ using Zaltanix.Zombies.Controllers.Resources;
 using Zaltanix.Zombies.Controllers.Rooms.Connections;
 using Zaltanix.Zombies.Model.Rooms.Connections;
 using Zaltanix.Zombies.Model.Rooms;
+using Zaltanix.Zombies.Model.Rooms.Improvements;
 using Zaltanix.Zombies.Systems;
 using Zaltanix.Zombies.UI.Menus;
 using Zaltanix.Zombies.Views.Rooms.Connections;
@@ -56,6 +57,7 @@ namespace ZaltanixTests
       Assert.Equal(1, headquarters.Level);
       Assert.Equal("headquarters", headquarters.Building.Template.id);
       Assert.Equal(new[] { "walls", null }, headquarters.Improvements.Select(i => i == null ? null : i.TemplateId));
+      Assert.Same(UI.Container.Resolve<IWarehouse<RoomImprovement>>().Find("imp1"), headquarters.Improvements[0]);
       Assert.Equal(0, rooms.Find("warehouse-player1").Level);
     }
 

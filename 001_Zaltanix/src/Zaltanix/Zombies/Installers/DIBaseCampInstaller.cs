@@ -3,6 +3,7 @@ using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Zombies.Controllers.Resources;
 using Zaltanix.Zombies.Controllers.Rooms.Connections;
 using Zaltanix.Zombies.Model.Rooms;
+using Zaltanix.Zombies.Model.Rooms.Improvements;
 using Zaltanix.Zombies.Systems;
 using Zaltanix.Zombies.Warehouses;
 using Zenject;
@@ -10,7 +11,7 @@ using Zenject;
 namespace Zaltanix.Zombies.Installers
 {
     /// <summary>
-    /// Binds, in a scene that shows the base camp, the player's buildings and rooms, the room system, and the
+    /// Binds, in a scene that shows the base camp, the player's buildings, rooms and improvements, the room system, and the
     /// scene's resources controller and connection pools.
     /// </summary>
     public class DIBaseCampInstaller : MonoInstaller
@@ -26,6 +27,7 @@ namespace Zaltanix.Zombies.Installers
         {
             Container.BindFactory<RoomStaticModel, RoomDynamicModel, RoomModel, RoomModel.Factory>();
             Container.Bind<IWarehouse<Building>>().To<BuildingsWarehouse>().AsSingle();
+            Container.Bind<IWarehouse<RoomImprovement>>().To<RoomImprovementsWarehouse>().AsSingle();
             Container.Bind<IWarehouse<RoomModel>>().To<RoomsWarehouse>().AsSingle();
             Container.Bind<RoomSystem>().AsSingle();
             Container.Bind<ResourcesController>().FromInstance(resourcesController);

@@ -1,4 +1,5 @@
 using zaltanix.corebase;
+using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Game;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Rooms.Improvements;
@@ -7,8 +8,8 @@ using Zenject;
 namespace Zaltanix.Zombies.Warehouses
 {
     /// <summary>
-    /// The local player's rooms, built from the player's state (after login) by the scene that shows them, each with its
-    /// improvements in their slots.
+    /// The local player's rooms, built from the player's state (after login) by the scene that
+    /// shows them, each with the player's improvements in their slots.
     /// </summary>
     public class RoomsWarehouse : DataWarehouse<RoomModel>
     {
@@ -18,6 +19,8 @@ namespace Zaltanix.Zombies.Warehouses
         private GameStaticModel _staticModel;
         [Inject(Id = "localplayer")]
         private GameDynamicModel _dynamicModel;
+        [Inject]
+        private IWarehouse<RoomImprovement> _improvements;
 
         [Inject]
         private void Build()
@@ -27,11 +30,9 @@ namespace Zaltanix.Zombies.Warehouses
                 RoomDynamicModel data = _dynamicModel.GetRoom(id);
                 Register(id, _roomFactory.Create(_staticModel.GetRoom(data.templateId), data));
             }
-            foreach (string id in _dynamicModel.RoomImprovements)
+            foreach (RoomImprovement improvement in _improvements)
             {
-                RoomImprovementDynamicModel data = _dynamicModel.GetRoomImprovement(id);
-                RoomModel room = Find(data.roomId);
-                room.Improvements[data.index] = new RoomImprovement(_staticModel.GetRoomImprovement(data.templateId), data);
+                Find(improvement.Data.roomId).Improvements[improvement.Data.index] = improvement;
             }
         }
 

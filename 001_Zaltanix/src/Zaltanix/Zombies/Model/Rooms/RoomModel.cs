@@ -7,9 +7,9 @@ using Zenject;
 namespace Zaltanix.Zombies.Model.Rooms
 {
     /// <summary>
-    /// A room of a base camp: its template, its saved state and the player's building of the same id,
-    /// which holds its level and construction. Improvements has one slot per improvement the template allows;
-    /// an empty slot is null.
+    /// A room of a base camp: its template, its saved state and the player's building of the same
+    /// id, which holds its level and construction. Improvements has one slot per improvement the
+    /// template allows; an empty slot is null.
     /// </summary>
     public class RoomModel : IModel
     {

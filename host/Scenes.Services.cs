@@ -70,15 +70,17 @@ namespace Zaltanix.Host
       installers.Add(editorInstaller);
     }
 
-    /// <summary>The boot tasks of the services that need no catalog.</summary>
+    /// <summary>The boot tasks of the services, after login: the user's launch and the video tasks read
+    /// the loaded catalog and player.</summary>
     public static void AddBootTasks(GameObject boot)
     {
       boot.AddComponent<TaskInitAnalytics>();
+      boot.AddComponent<TaskTrackAppLaunch>();
+      AddVideoTasks(boot);
     }
 
-    /// <summary>The video tasks: they read the catalog's configuration, so they go after the content
-    /// has been loaded (login).</summary>
-    public static void AddVideoTasks(GameObject tasks)
+    /// <summary>The video tasks: they read the catalog's configuration.</summary>
+    static void AddVideoTasks(GameObject tasks)
     {
       tasks.AddComponent<TaskInitVideoAds>();
       tasks.AddComponent<TaskPreloadVideoAd>();

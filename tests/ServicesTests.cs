@@ -20,12 +20,14 @@ namespace ZaltanixTests
     // ---- Analytics
 
     [Fact]
-    public void BootInitialisesEveryAnalyticsProvider()
+    public void BootInitialisesEveryAnalyticsProviderAndTracksTheLaunch()
     {
       Game.Boot();
       Assert.True(FB.IsInitialized);
       Assert.Contains("activate", FB.sent);
       Assert.Equal("zaltanix-dev", AppsFlyer.appsFlyerKey);
+      Assert.Equal("player1", AppsFlyer.customerUserId);
+      Assert.Single(AppsFlyer.sent, s => s.StartsWith("SESSION "));
       Application.Pause(true);
       Application.Pause(false);
       Assert.Equal(2, FB.sent.Count(s => s == "activate"));
@@ -136,21 +138,11 @@ namespace ZaltanixTests
 
     // ---- Rewarded video
 
-    static void ForgetVideos()
-    {
-      PlayerPrefs.DeleteKey("VideoAdSystem_watchedVideos");
-      PlayerPrefs.DeleteKey("VideoAdSystem_lastWatchedVideosResetDate");
-    }
-
     [Fact]
-    public void VideoTasksStartTheProviderAndPreloadAVideo()
+    public void BootStartsTheVideoProviderAndPreloadsAVideo()
     {
-      ForgetVideos();
-      Game.Boot();
-      Configure(true, 2);
-      ClearSent();
-      var tasks = RunVideoTasks();
-      Assert.True(tasks.bootCompleted);
+      var kernel = Game.Boot();
+      Assert.True(kernel.tasks.bootCompleted);
       Assert.Equal("zaltanix-ios", Supersonic.Agent.appKey);
       Assert.Contains("design Available:Statistics:VIDEO", GameAnalytics.sent);
     }
@@ -158,10 +150,8 @@ namespace ZaltanixTests
     [Fact]
     public void ShowVideoRewardsUntilTheDailyCap()
     {
-      ForgetVideos();
       Game.Boot();
       Configure(true, 1);
-      RunVideoTasks();
       var videos = Resolve<VideoAdSystem>();
       ClearSent();
       bool? shown = null;
@@ -183,12 +173,11 @@ namespace ZaltanixTests
     [Fact]
     public void VideoCountResetsOnANewDayAndDisabledVideosRefuse()
     {
-      ForgetVideos();
+      Game.FreshPrefs();
       PlayerPrefs.SetInt("VideoAdSystem_watchedVideos", 5);
       PlayerPrefs.SetInt("VideoAdSystem_lastWatchedVideosResetDate", (int)(System.DateTime.UtcNow.AddDays(-1) - new System.DateTime(1970, 1, 1)).TotalSeconds);
-      Game.Boot();
+      Game.Boot(keepPrefs: true);
       Configure(false, 3);
-      RunVideoTasks();
       var videos = Resolve<VideoAdSystem>();
       Assert.Equal(0, videos.watchedVideos);
       bool? shown = null;

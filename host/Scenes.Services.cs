@@ -1,7 +1,10 @@
-// The services of the ProjectContext (analytics, rewarded video, assets, the debug overlay), their boot
+// The services of the ProjectContext (analytics, purchases, rewarded video, assets, the debug overlay), their boot
 // tasks, the Resources atlas, and the two test scenes of the services (TestAnalytics, AtlasBundleTester).
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json.Linq;
 using Facebook.Unity;
 using GameAnalyticsSDK;
 using Prime31;
@@ -12,6 +15,7 @@ using Zaltanix.Analytics.Settings;
 using Zaltanix.Core.Analytics;
 using Zaltanix.Core.Analytics.Test;
 using zaltanix.gameeditor;
+using zaltanix.inapp;
 using zaltanix.video;
 using Zenject;
 
@@ -29,6 +33,14 @@ namespace Zaltanix.Host
       AppsFlyer.sent.Clear();
       Supersonic.Reset();
       GoogleIAB.Reset();
+      // The store console lists the catalog's in-apps, priced in euros from their pseudoprice (cents).
+      foreach (var inApp in CatalogInApps())
+        GoogleIAB.products[(string)inApp["sku"]] = new GoogleSkuInfo
+        {
+          productId = (string)inApp["sku"], title = (string)inApp["code"], description = (string)inApp["id"],
+          price = "\u20ac" + ((int)inApp["pseudoprice"] / 100f).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture),
+          priceCurrencyCode = "EUR", priceAmountMicros = (int)inApp["pseudoprice"] * 10000L
+        };
       AssetBundle.ClearServed();
       // The atlas prefab has no art yet: a blank Atlas with no sprites.
       Resources.Add("SpriteAtlas", () => UnityEngine.Assets.Prefab("SpriteAtlas").AddComponent<Atlas>());
@@ -63,6 +75,15 @@ namespace Zaltanix.Host
       installers.Add(videoInstaller);
 
       installers.Add(root.AddComponent<DIBundleInstaller>());
+
+      var inApp = Scenes.Child(root.transform, "InApp");
+      var inAppInstaller = root.AddComponent<DIInAppInstaller>();
+      inAppInstaller.inAppSystem = inApp.AddComponent<InAppSystem>();
+      inAppInstaller.androidInAppSystem = inApp.AddComponent<NativeInAppSystemGooglePlay>();
+      inAppInstaller.settings = ScriptableObject.CreateInstance<InAppSettings>();
+      Set(inAppInstaller.settings, "_googlePlayPublicKey", "zaltanix-google-play-key");
+      Set(inAppInstaller.settings, "_googlePlaySkus", CatalogInApps().Select(i => (string)i["sku"]).ToArray());
+      installers.Add(inAppInstaller);
 
       Scenes.Child(root.transform, "GameEditor").AddComponent<GameEditor>();
       var editorInstaller = root.AddComponent<DIGameEditorInstaller>();
@@ -104,6 +125,13 @@ namespace Zaltanix.Host
       var tester = new GameObject("AtlasBundleTester").AddComponent<AtlasBundleTester>();
       tester.parent = new GameObject("Loaded");
       tester.asset = AtlasBundleTester.AssetName.goldIcon;
+    }
+
+    /// <summary>The in-apps of the shipped catalog.</summary>
+    static IEnumerable<JToken> CatalogInApps()
+    {
+      var inApps = JObject.Parse(File.ReadAllText(Path.Combine(Server.DefaultData, "login.json")))["staticData"]["inApps"];
+      return inApps == null ? Enumerable.Empty<JToken>() : ((JObject)inApps).Properties().Select(p => p.Value);
     }
 
     /// <summary>Sets a private serialized field, as the inspector does.</summary>

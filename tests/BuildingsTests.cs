@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using haxe.root;
 using haxe.unit;
+using Newtonsoft.Json.Linq;
 using UniRx;
 using UnityEngine;
 using Xunit;
@@ -46,38 +47,39 @@ namespace ZaltanixTests
     [Fact]
     public void TheInjectedControllerAnswersFromTheCatalogThePlayerAndTheServerClock()
     {
-      Game.Boot();
-      var container = ProjectContext.Instance.Container;
-      var catalog = container.Resolve<Zaltanix.Game.GameStaticModel>();
-      catalog.SetResource("gems", new ResourceStaticModel { id = "gems", premium = true });
-      catalog.SetResource("time", new ResourceStaticModel { id = "time", units_per_premium = 10 });
-      catalog.SetResource("wood", new ResourceStaticModel { id = "wood", units_per_premium = 100 });
-      catalog.SetBuilding("WORKSHOP", new BuildingStaticModel
+      var login = JObject.Parse(ServerHelpers.Shipped("login"));
+      var catalog = login["staticData"];
+      catalog["resources"]["time"]["units_per_premium"] = 10;
+      catalog["resources"]["wood"] = JObject.Parse("{ \"id\": \"wood\", \"units_per_premium\": 100 }");
+      catalog["buildings"]["WORKSHOP"] = JObject.Parse("{ \"id\": \"WORKSHOP\", \"main_building_level\": [0, 1], \"build_duration\": [60, 600], " +
+        "\"build_resource_1\": [\"wood\", \"wood\"], \"build_cost_1\": [100, 250] }");
+      login["user"]["resources"]["wood"] = 150;
+      login["player"]["buildings"]["workshop_1"] = JObject.Parse("{ \"id\": \"workshop_1\", \"templateId\": \"WORKSHOP\", \"level\": 0, " +
+        "\"bIsBuilding\": 1, \"targetLevel\": 1, \"buildEndTime\": 1000600 }");
+      ServerHelpers.WithData(() =>
       {
-        id = "WORKSHOP", main_building_level = new Array<int>(new[] { 0, 1 }), build_duration = new Array<int>(new[] { 60, 600 }),
-        build_resource_1 = new Array<string>(new[] { "wood", "wood" }), build_cost_1 = new Array<int>(new[] { 100, 250 }),
-      });
-      var player = container.ResolveId<UserModel>("localplayer");
-      player.resources = new Dictionary<string, ReactiveProperty<int>> { { "wood", new ReactiveProperty<int>(150) } };
-      var serverTime = container.Resolve<ServerTimeController>();
-      serverTime.SetServerTime(1000000);
-      container.Resolve<BuildingSystem>().Init();
-      var controller = container.Resolve<BuildingsController>();
-      controller.SetData("workshop_1", new BuildingDynamicModel { templateId = "WORKSHOP", level = 0, bIsBuilding = 1, targetLevel = 1, buildEndTime = 1000600 });
+        Game.Boot();
+        var container = ProjectContext.Instance.Container;
+        container.Resolve<ServerTimeController>().SetServerTime(1000000);
+        Engine.Step();
+        var controller = container.Resolve<BuildingsController>();
+        Assert.NotNull(controller.GetTemplate("headquarters"));
+        Assert.Equal(1, controller.GetData("b1").level);
 
-      Assert.True(controller.CanBeBuiltByLevel("WORKSHOP", 0));
-      Assert.False(controller.CanBeBuiltByLevel("WORKSHOP", 1));
-      Assert.False(controller.CanBeBuiltByLevel("WORKSHOP", 2));
-      Assert.True(controller.CanBeBuiltByResources("WORKSHOP", 0));
-      player.resources["wood"].Value = 50;
-      Assert.False(controller.CanBeBuiltByResources("WORKSHOP", 0));
-      Assert.Equal(600, controller.CalculateBuildRemainingTime("workshop_1", 1));
-      Time.Skip(100);
-      Engine.Step();
-      Assert.Equal(500, controller.CalculateBuildRemainingTime("workshop_1", 1));
-      Assert.Equal(50, controller.CalculateFinishPremiumCost("workshop_1", 1));
-      Assert.Equal(3 + 60, controller.CalculateBuildPremiumCost("workshop_1", 1));
-      Assert.Equal(3, container.Resolve<BuildingSystem>().GetPremiumForResource("wood", 250));
+        Assert.True(controller.CanBeBuiltByLevel("WORKSHOP", 0));
+        Assert.False(controller.CanBeBuiltByLevel("WORKSHOP", 1));
+        Assert.False(controller.CanBeBuiltByLevel("WORKSHOP", 2));
+        Assert.True(controller.CanBeBuiltByResources("WORKSHOP", 0));
+        container.ResolveId<UserModel>("localplayer").resources["wood"].Value = 50;
+        Assert.False(controller.CanBeBuiltByResources("WORKSHOP", 0));
+        Assert.Equal(600, controller.CalculateBuildRemainingTime("workshop_1", 1));
+        container.Resolve<ServerTimeController>().SetServerTime(1000100);
+        Engine.Step();
+        Assert.Equal(500, controller.CalculateBuildRemainingTime("workshop_1", 1));
+        Assert.Equal(50, controller.CalculateFinishPremiumCost("workshop_1", 1));
+        Assert.Equal(3 + 60, controller.CalculateBuildPremiumCost("workshop_1", 1));
+        Assert.Equal(3, container.Resolve<BuildingSystem>().GetPremiumForResource("wood", 250));
+      }, "login", login.ToString());
     }
   }
 }

@@ -35,8 +35,6 @@ namespace ZaltanixTests
     public void PremiumConvertsToAResourceOnlyWithMoreThanThePriceAndTheCallIsSent()
     {
       Game.Boot();
-      // Nothing in the boot starts the buildings system yet; its own tests start it the same way.
-      Container.Resolve<BuildingSystem>().Init();
       var user = Container.Resolve<UserController>();
       int price = Container.Resolve<BuildingSystem>().GetPremiumForResource("supplies", 100);
       user.AddResourceAmount("gems", price - user.GetResourceAmount("gems"));
@@ -61,7 +59,6 @@ namespace ZaltanixTests
       WithData(() =>
       {
         Game.Boot();
-        Container.Resolve<BuildingSystem>().Init();
         var errors = Record<SyncErrorEvent>();
         Debug.lines.Clear();
         Assert.True(Container.Resolve<UserController>().ConvertResourcesFromPremium("gems", "supplies", 1));

@@ -21,11 +21,12 @@ namespace zaltanix.buildings
         private ServerTimeController _serverTime;
         [Inject(Id = "localplayer")]
         private UserModel _player;
+        [Inject(Id = "localplayer")]
+        private GameDynamicModel _playerState;
 
         /// <summary>
-        /// Call when login has filled the catalog and the player's resources (then give the
-        /// controller the player's buildings with SetData). The warehouse follows the player's
-        /// resource balances from then on.
+        /// Call when login has filled the catalog and the player's state: the controller gets the
+        /// player's buildings. The warehouse follows the player's resource balances from then on.
         /// </summary>
         public void Init()
         {
@@ -40,6 +41,10 @@ namespace zaltanix.buildings
             _buildings.Init(_gameStaticModel.GetSerializedBuildingData());
             _buildings.UpdateTime(_serverTime.GetServerTimestamp());
             _buildings.resources = warehouse;
+            foreach (var id in _playerState.Buildings)
+            {
+                _buildings.SetData(id, _playerState.GetBuilding(id));
+            }
         }
 
         /// <summary>

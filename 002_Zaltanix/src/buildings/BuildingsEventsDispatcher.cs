@@ -1,10 +1,13 @@
 using zaltanix.coreserver.controllers;
+using zaltanix.kernel;
+using Zaltanix.Kernel;
 using Zenject;
 
 namespace zaltanix.buildings
 {
     /// <summary>
-    /// Keeps the buildings controller's clock on the server time, every frame.
+    /// Keeps the buildings controller's clock on the server time, every frame, and starts the
+    /// buildings system on each login.
     /// </summary>
     public class BuildingsEventsDispatcher : IInitializable, ITickable
     {
@@ -12,9 +15,14 @@ namespace zaltanix.buildings
         private BuildingsController _buildings;
         [Inject]
         private ServerTimeController _serverTime;
+        [Inject]
+        private BuildingSystem _buildingSystem;
+        [Inject]
+        private IMessageBusGlobalSubscriber _messageBus;
 
         public void Initialize()
         {
+            _messageBus.SubscribeToGlobalBus<LoginOkEvent>(loginOk => _buildingSystem.Init());
             Tick();
         }
 

@@ -22,6 +22,7 @@ namespace ZaltanixTests
     [Fact]
     public void BootInitialisesEveryAnalyticsProviderAndTracksTheLaunch()
     {
+      AppsFlyer.customerUserId = null;
       Game.Boot();
       Assert.True(FB.IsInitialized);
       Assert.Contains("activate", FB.sent);
@@ -31,6 +32,20 @@ namespace ZaltanixTests
       Application.Pause(true);
       Application.Pause(false);
       Assert.Equal(2, FB.sent.Count(s => s == "activate"));
+    }
+
+    [Fact]
+    public void ALaterSessionOfTheDaySetsTheUserIdButSendsNoSession()
+    {
+      var login = Newtonsoft.Json.Linq.JObject.Parse(ServerHelpers.Shipped("login"));
+      login["user"]["isfirstSessionOfDay"] = false;
+      ServerHelpers.WithData(() =>
+      {
+        AppsFlyer.customerUserId = null;
+        Game.Boot();
+        Assert.Equal("player1", AppsFlyer.customerUserId);
+        Assert.DoesNotContain(AppsFlyer.sent, s => s.StartsWith("SESSION "));
+      }, "login", login.ToString());
     }
 
     [Fact]

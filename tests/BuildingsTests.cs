@@ -64,7 +64,7 @@ namespace ZaltanixTests
         Engine.Step();
         var controller = container.Resolve<BuildingsController>();
         Assert.NotNull(controller.GetTemplate("headquarters"));
-        Assert.Equal(1, controller.GetData("b1").level);
+        Assert.Equal(1, controller.GetData("headquarters-player1").level);
 
         Assert.True(controller.CanBeBuiltByLevel("WORKSHOP", 0));
         Assert.False(controller.CanBeBuiltByLevel("WORKSHOP", 1));

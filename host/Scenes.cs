@@ -121,6 +121,7 @@ namespace Zaltanix.Host
       };
       CoreLibsScenes.Install(root, context);
       context.Installers.AddRange(BuildingsScenes.Installers(root));
+      context.Installers.AddRange(QuestsScenes.Installers(root));
       Services.AddTo(root, context.Installers);
       Server.AddUser(root, context.Installers);
       return root;

@@ -77,12 +77,12 @@ namespace zaltanix.ranking
         //actualiza el ranking desde el servidor
         public void RefreshRanking(string rankingId, OnRefreshRanking successCallback, OnRefreshRanking errorCallback)
         {
-            // The rankingId is not passed to the call, and the callbacks get no data; the cache
-            // updates only if something sets rankings.
+            // The rankingId is not passed to the call, and the callbacks get no data; the answer's
+            // rankings fill the cache before the success callback.
             CallRefreshRanking userRanking = _callFactory.Create<CallRefreshRanking>();
             userRanking.Call
             (
-                (CallBase callObject) => { if ( successCallback != null ) successCallback.Invoke(); },
+                (CallBase callObject) => { if ( userRanking.rankings != null ) rankings = userRanking.rankings.ToObject<Dictionary<string, TRanking>>(); if ( successCallback != null ) successCallback.Invoke(); },
                 (CallBase callObject) => { if ( errorCallback != null ) errorCallback.Invoke(); }
             );
         }

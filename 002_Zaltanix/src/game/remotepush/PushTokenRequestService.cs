@@ -18,7 +18,7 @@ namespace zaltanix.game.remotepush
 	/// Listens on the global bus: every login checks whether the push token must be requested
 	/// again, and an EventRequestToken forces a request.
 	/// </summary>
-	public class PushTokenRRequestService : MonoBehaviour
+	public class PushTokenRequestService : MonoBehaviour
 	{
         [Inject]
         IMessageBusGlobalSubscriber                 _messageBus;

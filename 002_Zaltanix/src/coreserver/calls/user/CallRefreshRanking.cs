@@ -8,6 +8,10 @@ namespace zaltanix.coreserver.calls.user
 	/// </summary>
 	public class CallRefreshRanking : CallBase
 	{
+		/// <summary>
+		/// The answer: the rankings by id, as the rankings cache reads them.
+		/// </summary>
+		public Newtonsoft.Json.Linq.JObject rankings;
 
 		public CallRefreshRanking()
 		{

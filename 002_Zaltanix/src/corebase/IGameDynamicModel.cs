@@ -13,5 +13,11 @@ namespace zaltanix.corebase
         ItemDynamicModel GetItem(string id);
         void SetItem(string id, ItemDynamicModel item);
         InventoryDynamicModel GetInventory(string id);
+        IEnumerable<string> Quests { get; }
+        IEnumerable<string> QuestsGroups { get; }
+        Zaltanix.Core.Game.Base.Model.Quests.QuestDynamicModel GetQuest(string id);
+        Zaltanix.Core.Game.Base.Model.Quests.QuestGroupDynamicModel GetQuestGroup(string id);
+        void RemoveQuest(string id);
+        Zaltanix.Core.Game.Base.Model.Statistics.StatisticsDynamicModel GetStatistic(string id);
     }
 }

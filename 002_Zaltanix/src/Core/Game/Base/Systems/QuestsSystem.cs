@@ -208,7 +208,7 @@ namespace Zaltanix.Core.Game.Base.Systems
             {
                 quest = _questFactory.Create( questStaticModel, questDynamicModel );
 
-                _questsWarehouse.Register( id, quest );
+                _questsWarehouse.Register( questDynamicModel.id, quest );
             }
 
             return quest;
@@ -241,7 +241,7 @@ namespace Zaltanix.Core.Game.Base.Systems
             {
                 group = _questGroupFactory.Create( questGroupStaticModel, questGroupDynamicModel );
 
-                _questsGroupWarehouse.Register( id, group );
+                _questsGroupWarehouse.Register( questGroupDynamicModel.id, group );
             }
 
             return group;

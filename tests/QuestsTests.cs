@@ -10,7 +10,7 @@ namespace ZaltanixTests
   public class QuestsTests
   {
     [Fact]
-    public void TheQuestsInstallerBuildsThePlayersQuestsAResolvedGroupListsThemAndStatisticsReadThePlayersState()
+    public void TheQuestsInstallerBuildsThePlayersQuestsAResolvedGroupListsThemAndProgressesAndStatisticsReadThePlayersState()
     {
       Game.Boot();
       var catalog = Container.Resolve<IGameStaticModel>();
@@ -37,6 +37,9 @@ namespace ZaltanixTests
       var statistics = Container.Resolve<Zaltanix.Frameworks.Statistics.StatisticsSystem>();
       Assert.Equal(3, statistics.GetProgressValue("battles_won"));
       Assert.Equal(0, statistics.GetProgressValue("zombies_killed"));
+      var progress = Container.Resolve<IWarehouse<Zaltanix.Core.Game.Base.Model.Progress.Progress>>().Find("TUTORIAL");
+      Assert.Equal(0, progress.Level);
+      Assert.Same(player.GetProgressByTemplateId("TUTORIAL"), progress.Data);
     }
   }
 }

@@ -19,5 +19,7 @@ namespace zaltanix.corebase
         Zaltanix.Core.Game.Base.Model.Quests.QuestGroupDynamicModel GetQuestGroup(string id);
         void RemoveQuest(string id);
         Zaltanix.Core.Game.Base.Model.Statistics.StatisticsDynamicModel GetStatistic(string id);
+        IEnumerable<string> Progress { get; }
+        Zaltanix.Core.Game.Base.Model.Progress.ProgressDynamicModel GetProgressByTemplateId(string templateId);
     }
 }

@@ -1,4 +1,5 @@
 using Zenject;
+using Zaltanix.Core.Game.Base.Model.Progress;
 using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Frameworks.Statistics;
@@ -7,7 +8,7 @@ namespace Zaltanix.Core.Game.Base.Installers
 {
     /// <summary>
     /// Binds the quests and quest groups warehouses, the factories that build their models, and the
-    /// statistics the quest goals read.
+    /// progresses and statistics the quest goals read.
     /// </summary>
     public class DIQuestsInstaller : MonoInstaller
     {
@@ -17,6 +18,7 @@ namespace Zaltanix.Core.Game.Base.Installers
             Container.Bind<IWarehouse<QuestGroup>>().To<QuestGroupsWarehouse>().AsSingle();
             Container.BindFactory<QuestStaticModel, QuestDynamicModel, Quest, Quest.Factory>();
             Container.BindFactory<QuestGroupStaticModel, QuestGroupDynamicModel, QuestGroup, QuestGroup.Factory>();
+            Container.Bind<IWarehouse<Progress>>().To<ProgressWarehouse>().AsSingle();
             Container.Bind<StatisticsSystem>().AsSingle();
         }
     }

@@ -120,6 +120,7 @@ namespace Zaltanix.Host
         UIScenes.ProjectInstaller(root),
       };
       CoreLibsScenes.Install(root, context);
+      CharactersScenes.Install(root, context);
       context.Installers.AddRange(BuildingsScenes.Installers(root));
       Services.AddTo(root, context.Installers);
       Server.AddUser(root, context.Installers);

@@ -8,5 +8,6 @@ namespace zaltanix.corebase
 		public bool video_ads_enabled;
 		public int max_daily_video_ads;
 		public string[] video_ad_providers_order;
+		public bool restart_on_sync_error;
 	}
 }

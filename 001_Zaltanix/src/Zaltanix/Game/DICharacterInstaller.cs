@@ -1,5 +1,9 @@
 using zaltanix.core.game;
 using zaltanix.core.model.character;
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Zombies.Model.Characters;
+using Zaltanix.Zombies.Systems;
+using Zaltanix.Zombies.Warehouses;
 using Zenject;
 
 namespace zaltanix.game
@@ -11,6 +15,8 @@ namespace zaltanix.game
             Container.Bind<Character>();
             // With no scope given, each resolve creates a new factory.
             Container.Bind<ICharacterFactory<Character, CharacterStaticModel, CharacterDynamicModel>>().To<CharacterFactory>();
+            Container.Bind<IWarehouse<Character>>().To<CharacterWarehouse>().AsSingle();
+            Container.Bind<CharacterSystem>().AsSingle();
         }
     }
 }

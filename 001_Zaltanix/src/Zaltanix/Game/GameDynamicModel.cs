@@ -13,5 +13,35 @@ namespace Zaltanix.Game
     public class GameDynamicModel : GameDynamicModel<PlayerDynamicModel, CharacterDynamicModel, ItemDynamicModel, BuildingDynamicModel,
         InventoryDynamicModel, ProgressDynamicModel, QuestDynamicModel, QuestGroupDynamicModel, StatisticsDynamicModel>
     {
+        /// <summary>
+        /// How many units of an item template the player holds, over all its stacks.
+        /// </summary>
+        public int GetItemQuantity(string templateId)
+        {
+            int quantity = 0;
+            foreach (var item in items.Values)
+            {
+                if (item.templateId == templateId)
+                    quantity += item.quantity;
+            }
+            return quantity;
+        }
+
+        /// <summary>
+        /// Takes up to quantity units of an item template, stack after stack; a stack may be left empty.
+        /// </summary>
+        public void RemoveItemQuantity(string templateId, int quantity)
+        {
+            foreach (var item in items.Values)
+            {
+                if (quantity <= 0)
+                    break;
+                if (item.templateId != templateId)
+                    continue;
+                int taken = System.Math.Min(item.quantity, quantity);
+                item.quantity -= taken;
+                quantity -= taken;
+            }
+        }
     }
 }

@@ -1,26 +1,15 @@
 using Zaltanix.Zombies.Calls.CharacterService.Calls;
 using Zaltanix.Core.Game.Base.Warehouses;
-using Zaltanix.Game.Factories;
 using Zaltanix.Kernel;
-using Zaltanix.Kernel.Authentication.Builders;
 using Zaltanix.Zombies.Model.Characters;
-using Zaltanix.Zombies.Model.FilesSystem;
-using Zaltanix.Zombies.Model.Profiles;
-using Zaltanix.Zombies.Utils.Extensions;
-using Zaltanix.Zombies.Utils.Ids;
 using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.controllers;
-using zaltanix.coreserver.responses;
 using Zaltanix.Game;
-using Zaltanix.Kernel.Analytics;
 using Zaltanix.Messaging;
-using Zaltanix.Zombies.Enums;
-using Zaltanix.Zombies.Model.Config;
 using System;
 using Zenject;
 using zaltanix.corebase;
-using Zaltanix.Core.Game.Base.Serializations.Configs;
 
 namespace Zaltanix.Zombies.Systems
 {
@@ -47,8 +36,8 @@ namespace Zaltanix.Zombies.Systems
         public void LevelUp(string characterId, Action onSuccess)
         {
             var character = _charactersWarehouse.Find(characterId);
-            character.Level++;
             _gameDynamicModel.RemoveItemQuantity(character.LevelUpItem, character.FragmentsRequired);
+            character.Level++;
 
             // A fresh call object is resolved per request, so concurrent level-ups do not share Id
             // or Time.

@@ -5,6 +5,8 @@ using Zaltanix.Game;
 using Zaltanix.Kernel;
 using Zaltanix.Zombies.Model.Characters;
 using Zaltanix.Zombies.Systems;
+using Zaltanix.Zombies.UI.Widgets;
+using UnityEngine.UI;
 using static ZaltanixTests.ServerHelpers;
 
 namespace ZaltanixTests
@@ -51,6 +53,66 @@ namespace ZaltanixTests
         }, "login", Shipped("login").Replace("\"restart_on_sync_error\": true", "\"restart_on_sync_error\": " + (restart ? "true" : "false")),
           "CharacterService/LevelUp", "{ \"errorCode\": 4 }");
       }
+    }
+  
+    [Fact]
+    public void HealthBarFollowsTheCharactersHealthAndStopsWhenCleaned()
+    {
+      Game.Boot();
+      var soldier = Find("char1");
+      var go = new GameObject("HealthBar");
+      var bar = go.AddComponent<HealthBar>();
+      bar.primaryBar = new GameObject("Primary").AddComponent<Slider>();
+      bar.secondaryBar = new GameObject("Secondary").AddComponent<Slider>();
+      bar.secondaryForeground = new GameObject("Foreground").AddComponent<Image>();
+      bar.positiveColor = Color.green;
+      bar.negativeColor = Color.red;
+      Engine.Step();
+      bar.AssociateWith(soldier);
+      soldier.HealthPoints = 60;
+      Assert.Equal(Color.red, bar.secondaryForeground.color);
+      Engine.Steps(40);
+      Assert.Equal(0.5f, bar.primaryBar.value, 3);
+      Assert.Equal(0.5f, bar.secondaryBar.value, 3);
+
+      soldier.HealthPoints = 90;
+      Assert.Equal(Color.green, bar.secondaryForeground.color);
+      Engine.Steps(40);
+      Assert.Equal(0.75f, bar.primaryBar.value, 3);
+
+      Object.Destroy(go);
+      Engine.Step();
+      Assert.Equal(1f, bar.primaryBar.value);
+      soldier.HealthPoints = 10;
+      Engine.Steps(40);
+      Assert.Equal(1f, bar.primaryBar.value);
+    }
+
+    [Fact]
+    public void CooldownImageDrainsOverItsDurationThenFlashesOut()
+    {
+      Engine.Reset();
+      var go = new GameObject("Cooldown");
+      var image = go.AddComponent<CooldownImage>();
+      image._mainImage = go.AddComponent<Image>();
+      image._cooldownOverlayImage = new GameObject("Overlay").AddComponent<Image>();
+      image._cooldownOverlayImage.color = new Color(0, 0, 0, 0.5f);
+      image.flashDuration = 0.2f;
+      Engine.Step();
+      image.StartCooldown(3f);
+      Engine.Steps(45);
+      Assert.InRange(image._cooldownOverlayImage.fillAmount, 0.45f, 0.55f);
+      Assert.True(image._cooldownOverlayImage.gameObject.activeSelf);
+      Engine.Steps(46);
+      Assert.Equal(1f, image._cooldownOverlayImage.fillAmount);
+      Engine.Steps(10);
+      Assert.False(image._cooldownOverlayImage.gameObject.activeSelf);
+      Assert.False(image._mainImage.enabled);
+      Assert.Equal(0f, image._cooldownOverlayImage.color.a);
+
+      image.StartCooldown(1f);
+      Assert.Equal(0.5f, image._cooldownOverlayImage.color.a);
+      Assert.True(image._cooldownOverlayImage.gameObject.activeSelf);
     }
   }
 }

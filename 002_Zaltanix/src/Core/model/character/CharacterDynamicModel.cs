@@ -1,3 +1,6 @@
+using Newtonsoft.Json;
+using UniRx;
+
 namespace zaltanix.core.model.character
 {
     /// <summary>
@@ -9,5 +12,9 @@ namespace zaltanix.core.model.character
         public string id;
         public string templateId;
         public int level;
+
+        /// <summary>The unit's health in play, not saved; health bars follow it.</summary>
+        [JsonIgnore]
+        public ReactiveProperty<float> current_health = new ReactiveProperty<float>();
     }
 }

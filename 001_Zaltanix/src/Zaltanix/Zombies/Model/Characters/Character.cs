@@ -52,6 +52,19 @@ namespace Zaltanix.Zombies.Model.Characters
             get { return Template.EvolutionQuantity[Level + 1]; }
         }
 
+        public bool IsDead { get; set; }
+
+        public int HealthPointCapacity
+        {
+            get { return Template.HP[Level]; }
+        }
+
+        public float HealthPoints
+        {
+            get { return Data.current_health.Value; }
+            set { Data.current_health.Value = value; }
+        }
+
         public float GetAttribute(string name)
         {
             switch (name)

@@ -1,13 +1,6 @@
 using System;
 using DG.Tweening;
-using zaltanix.coreserver.model;
 using Zaltanix.Zombies.Model.Characters;
-using Zaltanix.Zombies.Model.Inventories;
-using Zaltanix.Zombies.Model.Items;
-using Zaltanix.Zombies.Model.Modifiers;
-using Zaltanix.Zombies.Model.User;
-using Zaltanix.Zombies.Utils;
-using Zaltanix.Zombies.View.EventView;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,6 +7,9 @@ using Zaltanix.Zombies.Model.Characters;
 using Zaltanix.Zombies.Systems;
 using Zaltanix.Zombies.UI.Widgets;
 using UnityEngine.UI;
+using Zaltanix.Assets.Zaltanix.Zombies.Utils.Behaviours.Images;
+using Zaltanix.Zombies.Utils.Behaviours;
+using Zaltanix.Zombies.Utils.Behaviours.Particles;
 using static ZaltanixTests.ServerHelpers;
 
 namespace ZaltanixTests
@@ -113,6 +116,49 @@ namespace ZaltanixTests
       image.StartCooldown(1f);
       Assert.Equal(0.5f, image._cooldownOverlayImage.color.a);
       Assert.True(image._cooldownOverlayImage.gameObject.activeSelf);
+    }
+  
+    [Fact]
+    public void ColorablesPaintTheirOwnCopyOrTheSharedMaterialOrTheParticlesOnceInitialized()
+    {
+      Engine.Reset();
+      var shared = new Material((Material)null) { color = Color.white };
+      GameObject Body(string name) { var g = new GameObject(name); g.SetActive(false); g.AddComponent<Renderer>().sharedMaterial = shared; return g; }
+      var a = Body("A"); var single = a.AddComponent<MaterialColor>(); a.SetActive(true);
+      var b = Body("B"); b.SetActive(true);
+      single.Paint(Color.red);
+      Assert.Equal(Color.white, shared.color);
+      Assert.Equal(Color.red, a.GetComponent<Renderer>().material.color);
+      var c = Body("C"); var all = c.AddComponent<MaterialColor>(); all.materialMode = MaterialColor.EMaterialMode.Shared; c.SetActive(true);
+      all.Paint(Color.blue);
+      Assert.Equal(Color.blue, b.GetComponent<Renderer>().sharedMaterial.color);
+      Assert.Equal(Color.red, a.GetComponent<Renderer>().material.color);
+      Assert.Equal(Color.white, all.InitialColor);
+
+      var fx = new GameObject("Fx");
+      var particles = fx.AddComponent<ParticleSystem>();
+      var lifetime = particles.colorOverLifetime;
+      var gradient = new Gradient();
+      gradient.SetKeys(new[] { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) }, new[] { new GradientAlphaKey(0.5f, 0.3f) });
+      lifetime.color = gradient;
+      var main = fx.AddComponent<ParticleMainColor>();
+      var over = fx.AddComponent<ParticleOverLifetimeColor>();
+      main.Paint(Color.green);
+      Assert.Equal(Color.white, particles.main.startColor.color);
+      main.Initialize(); over.Initialize();
+      main.Paint(Color.green); over.Paint(Color.green);
+      Assert.Equal(Color.green, particles.main.startColor.color);
+      var keys = particles.colorOverLifetime.color.gradient;
+      Assert.Equal(new[] { Color.green, Color.green }, System.Array.ConvertAll(keys.colorKeys, k => k.color));
+      Assert.Equal(1f, keys.colorKeys[1].time);
+      Assert.Equal(0.3f, keys.alphaKeys[0].time);
+
+      var icon = new GameObject("Icon"); icon.AddComponent<Image>();
+      var colorable = icon.AddComponent<ColorableImage>();
+      colorable.forceAlpha = true; colorable.alpha = 0.25f;
+      colorable.Initialize();
+      colorable.Paint(Color.red);
+      Assert.Equal(new Color(1, 0, 0, 0.25f), icon.GetComponent<Image>().color);
     }
   }
 }

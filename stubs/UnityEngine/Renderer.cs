@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.Renderer: holds the material an object is drawn with (nothing is drawn).
+// Reading material gives this renderer its own copy of the shared one, once.
+namespace UnityEngine
+{
+  public partial class Renderer : Component
+  {
+    Material _material;
+    public bool enabled { get; set; } = true;
+    public Material sharedMaterial { get; set; }
+    public Material material
+    {
+      get
+      {
+        if (_material == null && sharedMaterial != null) _material = sharedMaterial = new Material(sharedMaterial);
+        return _material;
+      }
+      set { _material = sharedMaterial = value; }
+    }
+  }
+}

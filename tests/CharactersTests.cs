@@ -7,6 +7,8 @@ using Zaltanix.Zombies.Model.Characters;
 using Zaltanix.Zombies.Systems;
 using Zaltanix.Zombies.UI.Widgets;
 using UnityEngine.UI;
+using Zaltanix.Core.Game.Utils.Pools;
+using Zaltanix.Frameworks.MVC;
 using Zaltanix.Assets.Zaltanix.Zombies.Utils.Behaviours.Images;
 using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Utils.Behaviours.Particles;
@@ -159,6 +161,30 @@ namespace ZaltanixTests
       colorable.Initialize();
       colorable.Paint(Color.red);
       Assert.Equal(new Color(1, 0, 0, 0.25f), icon.GetComponent<Image>().color);
+    }
+  
+    [Fact]
+    public void AWeaponIsShownFromThePoolOfItsIdAndTypeSeatedOnItsPivot()
+    {
+      Game.Boot();
+      var viewPrefab = Assets.Prefab("rifle");
+      viewPrefab.AddComponent<WeaponView>();
+      var poolPrefab = Assets.Prefab("RiflePool");
+      poolPrefab.AddComponent<ObjectPool>().prefab = viewPrefab;
+      poolPrefab.AddComponent<GenericPooledController>();
+      var weapons = new GameObject("Weapons").AddComponent<WeaponController>();
+      weapons.pools.Add(new PooledByTypeNode { type = "rifle_normal", Pool = UI.Container.InstantiatePrefab(poolPrefab).GetComponent<GenericPooledController>() });
+      Engine.Step();
+
+      var pivot = new GameObject("Pivot").transform;
+      pivot.position = new Vector3(3, 1, 0);
+      var view = weapons.Show(new Weapon(new WeaponStaticModel { weapon_id = "rifle", weapon_type = "normal" }), pivot);
+      Assert.Same(pivot, view.transform.parent);
+      Assert.Equal(pivot.position, view.transform.position);
+      Assert.Equal("rifle", view.Model.Template.weapon_id);
+
+      Assert.Null(weapons.Show(new Weapon(new WeaponStaticModel { weapon_id = "bow", weapon_type = "normal" }), pivot));
+      Assert.True(Game.Logged("bow_normal"));
     }
   }
 }

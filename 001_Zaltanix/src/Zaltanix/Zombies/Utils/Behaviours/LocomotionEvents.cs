@@ -1,12 +1,4 @@
-using Zaltanix.Zombies.Data.Map;
 using UnityEngine;
-using DG.Tweening;
-using Zenject;
-using Zaltanix.Core.Event;
-using Zaltanix.Multiplayer;
-using Zaltanix.Zombies.Data.Spawners;
-using Zaltanix.Zombies.Controllers.Battle;
-using Zaltanix.Zombies.Utils.Behaviours.Sensors;
 
 namespace Zaltanix.Zombies.Utils.Behaviours
 {

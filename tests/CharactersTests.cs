@@ -9,6 +9,7 @@ using Zaltanix.Zombies.UI.Widgets;
 using UnityEngine.UI;
 using Zaltanix.Core.Game.Utils.Pools;
 using Zaltanix.Frameworks.MVC;
+using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Assets.Zaltanix.Zombies.Utils.Behaviours.Images;
 using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Utils.Behaviours.Particles;
@@ -185,6 +186,53 @@ namespace ZaltanixTests
 
       Assert.Null(weapons.Show(new Weapon(new WeaponStaticModel { weapon_id = "bow", weapon_type = "normal" }), pivot));
       Assert.True(Game.Logged("bow_normal"));
+    }
+  
+    class Side : IFactionRelated { public Faction Faction { get; set; } }
+
+    [Fact]
+    public void FactionsAreFriendsEnemiesOrNeutral()
+    {
+      var player = new Faction(); var other = new Faction();
+      var a = new Side { Faction = player }; var b = new Side { Faction = player }; var c = new Side { Faction = other }; var none = new Side();
+      var factions = new FactionsSystem();
+      Assert.True(factions.IsFriend(a, b) && !factions.IsEnemy(a, b));
+      Assert.True(factions.IsEnemy(a, c) && !factions.IsFriend(a, c));
+      Assert.True(factions.IsNeutral(a, none) && !factions.IsFriend(a, none) && !factions.IsEnemy(none, c));
+    }
+
+    [Fact]
+    public void StatusesRunOutOrAreCancelledAndHealthDiesOnceAndIgnoresMeleeWhenImmune()
+    {
+      Engine.Reset();
+      var unit = new GameObject("Unit");
+      var status = unit.AddComponent<StatusEffectLogic>();
+      var health = unit.AddComponent<HealthLogic>();
+      var log = new System.Collections.Generic.List<string>();
+      status.Initialize(s => { log.Add("+" + s); health.ApplyStatusEffect(s); }, s => { log.Add("-" + s); health.RemoveStatusEffect(s); });
+      health.Initialize(100, 1, null, source => log.Add("hit by " + source.name), () => log.Add("dead"), true);
+
+      status.Apply(StatusEffectLogic.EState.MELEEINMUNITY, 1f);
+      status.Apply(StatusEffectLogic.EState.MELEEINMUNITY, 1f);
+      health.ReceiveDamage(30, true, unit.transform);
+      health.ReceiveDamage(30, false, unit.transform);
+      Assert.Equal(70, health.CurrentLife);
+      Engine.Steps(31);
+      Assert.False(status.Has(StatusEffectLogic.EState.MELEEINMUNITY));
+      health.ReceiveDamage(30, true, unit.transform);
+      Assert.Equal(40, health.CurrentLife);
+
+      status.Apply(StatusEffectLogic.EState.STUNNED, 10f);
+      status.CancelAllStatus();
+      health.IncreaseMaximumHealth(50);
+      Assert.Equal(90, health.CurrentLife);
+      health.UpdateMaximunHealth(60);
+      Assert.Equal(60, health.CurrentLife);
+      Assert.Equal(new[] { "+MELEEINMUNITY", "hit by Unit", "-MELEEINMUNITY", "hit by Unit", "+STUNNED", "-STUNNED" }, log);
+      health.Initialize(100, 1, null, source => { }, () => log.Add("dead"), true);
+      health.ReceiveDamage(150, false, unit.transform);
+      health.ReceiveDamage(1, false, unit.transform);
+      Assert.Equal(1, log.FindAll(l => l == "dead").Count);
     }
   }
 }

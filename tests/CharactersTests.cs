@@ -29,10 +29,11 @@ namespace ZaltanixTests
       var errors = Record<SyncErrorEvent>();
       var soldier = Find("char1");
       Assert.Equal(3, soldier.FragmentsRequired);
+      player.GetItem("i3").quantity = 10;
       bool done = false;
       Container.Resolve<CharacterSystem>().LevelUp("char1", () => done = true);
       Assert.Equal(2, soldier.Level);
-      Assert.Equal(0, player.GetItemQuantity("soldier_fragment"));
+      Assert.Equal(7, player.GetItemQuantity("soldier_fragment"));
       Assert.Equal(4, soldier.FragmentsRequired);
       Engine.StepUntil(() => done);
       Assert.Empty(errors);

@@ -181,7 +181,7 @@ namespace Zaltanix.Zombies.Behaviours
         /// Each tree variable is looked up in its own try block. A missing one is logged and the
         /// rest still get configured, but any later use of that field throws.
         /// </summary>
-        public void InitializeAttack(float timePerAttack, float attackRange, bool enableAttackLoop, int layersToCheck, string projectileType, Faction faction, float damage, Action<Transform> onAttack, Action onEndAttack, Animator animator = null)
+        public void InitializeAttack(float timePerAttack, float attackRange, bool enableAttackLoop, int layersToCheck, string projectileType, Faction faction, float damage, Action<Transform> onAttack, System.Action onEndAttack, Animator animator = null)
         {
             try
             {
@@ -633,7 +633,7 @@ namespace Zaltanix.Zombies.Behaviours
             
             CharView.IsSkillOnProgress = true;
             CharView.AttackPriority = EAttackPriority.SKILL;
-            if (Skill.TargetFocus != Skill.ETargetFocus.NONE)
+            if (Skill.TargetFocus != Skill.ETargetFocus.Self)
             {
                 _isSkillWaitingForTarget.Value = true;
             }

@@ -74,7 +74,7 @@ namespace Zaltanix.Zombies.Behaviours.Entities.Characters.Attack
 
             // If movement goes idle before the checks below pass, following restarts so the owner
             // keeps closing in. This is skipped while it waits for a seeker.
-            if (_movementController != null && _movementController.Locomotion.State == MovementController.EState.IDLE
+            if (_movementController != null && _movementController.Locomotion.State == Utils.Behaviours.AdvancedLocomotion.EState.Idle
                 && !_movementController.WaitingForSeeker)
             {
                 if (DebugEnabled.Value)

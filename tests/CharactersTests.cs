@@ -10,6 +10,7 @@ using UnityEngine.UI;
 using Zaltanix.Core.Game.Utils.Pools;
 using Zaltanix.Frameworks.MVC;
 using Zaltanix.Zombies.Model.Combat;
+using Zaltanix.Zombies.Model.Skills.Values;
 using Zaltanix.Assets.Zaltanix.Zombies.Utils.Behaviours.Images;
 using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Utils.Behaviours.Particles;
@@ -234,6 +235,19 @@ namespace ZaltanixTests
       health.ReceiveDamage(150, false, unit.transform);
       health.ReceiveDamage(1, false, unit.transform);
       Assert.Equal(1, log.FindAll(l => l == "dead").Count);
+    }
+  
+    [Fact]
+    public void SkillValuesAreFlatOrAFactorOfTheCharactersAttributeAtItsLevel()
+    {
+      Game.Boot();
+      var soldier = Find("char1");
+      var values = new[] { new Value(Value.EType.Flat, 3), new Value(Value.EType.StrengthFactor, 0.5f), new Value(Value.EType.HealthFactor, 0.1f),
+        new Value(Value.EType.AttackSpeedFactor, 2), new Value(Value.EType.MovementSpeedFactor, 2) };
+      foreach (var value in values) value.AssociateTo(soldier);
+      Assert.Equal(new[] { 3f, 6f, 12f, 2f, 0f }, System.Array.ConvertAll(values, v => v.FinalValue));
+      soldier.Level = 2;
+      Assert.Equal(7f, values[1].FinalValue);
     }
   }
 }

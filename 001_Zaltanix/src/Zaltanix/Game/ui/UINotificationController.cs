@@ -1,11 +1,9 @@
-using ZaltaNixGameDataModels;
 
 using DG.Tweening;
 
 using UnityEngine;
 using UnityEngine.UI;
 
-using zaltanix.core.ui;
 
 using DoozyUI;
 

@@ -2,6 +2,7 @@ using zaltanix.core.game.chat;
 using Zaltanix.Zombies.Model.Chat;
 using UnityEngine;
 using Zenject;
+using ChatMessage = Zaltanix.Zombies.Model.Chat.ChatMessage;
 
 namespace Zaltanix.Zombies.Installers
 {

@@ -22,6 +22,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using EventSystem = UnityEngine.EventSystems.EventSystem;
+using ChatMessage = Zaltanix.Zombies.Model.Chat.ChatMessage;
 
 namespace Zaltanix.Zombies.UI.Menus
 {

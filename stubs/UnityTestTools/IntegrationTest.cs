@@ -1,0 +1,32 @@
+// Stand-in for Unity Test Tools' IntegrationTest: the attribute that names the scene of a dynamic
+// integration test, and Pass/Fail, which record the outcome of the running test.
+using System;
+using UnityEngine;
+
+public static partial class IntegrationTest
+{
+  /// <summary>The outcome of the last test that ended: null while none has.</summary>
+  public static bool? Passed;
+  public static string Message;
+
+  public static void Pass() { End(true, null); }
+
+  public static void Fail() { End(false, null); }
+
+  public static void Fail(string reason) { End(false, reason); }
+
+  static void End(bool passed, string reason)
+  {
+    Passed = passed;
+    Message = reason;
+    Debug.Log("IntegrationTest: " + (passed ? "passed" : "failed") + (reason != null ? " (" + reason + ")" : ""));
+  }
+
+  [AttributeUsage(AttributeTargets.Class)]
+  public class DynamicTestAttribute : Attribute
+  {
+    public readonly string SceneName;
+
+    public DynamicTestAttribute(string sceneName) { SceneName = sceneName; }
+  }
+}

@@ -40,9 +40,10 @@ namespace Zaltanix.Host
     {
       Resources.Add("ProjectContext", BuildProjectContext);
       UIScenes.Register();
+      ViewsScenes.Register();
       Services.Register();
       SceneManager.AddBuilder(Boot, () => BuildScene("BootSceneController", tasks => tasks.AddComponent<TaskEnterScene>().sceneName = Main));
-      SceneManager.AddBuilder(Main, () => BuildScene("MainSceneController", tasks => { tasks.AddComponent<TaskEnableInactivityCheck>(); tasks.AddComponent<zaltanix.ui.TaskShowMenus>().menuNames = new[] { UIScenes.MainMenu }; }));
+      SceneManager.AddBuilder(Main, () => ViewsScenes.AddToMain(BuildScene("MainSceneController", tasks => { tasks.AddComponent<TaskEnableInactivityCheck>(); tasks.AddComponent<zaltanix.ui.TaskShowMenus>().menuNames = new[] { UIScenes.MainMenu }; })));
       SceneManager.AddBuilder(Battle, () => BuildScene("BattleSceneController", tasks => { }));
     }
 
@@ -122,6 +123,7 @@ namespace Zaltanix.Host
       CoreLibsScenes.Install(root, context);
       context.Installers.AddRange(BuildingsScenes.Installers(root));
       Services.AddTo(root, context.Installers);
+      context.Installers.AddRange(ViewsScenes.Installers(root));
       Server.AddUser(root, context.Installers);
       return root;
     }

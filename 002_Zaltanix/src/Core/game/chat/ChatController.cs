@@ -12,7 +12,8 @@ namespace zaltanix.core.game.chat
 {
     /// <summary>
     /// The global chat. On start it reads the history from the server and announces the connection;
-    /// then every RefreshInterval seconds it reads the newer messages and announces them.
+    /// then every RefreshInterval seconds it reads the newer messages and announces them. A failed
+    /// read announces the disconnection; the next good one connects again.
     /// </summary>
     public class ChatController : MonoBehaviour
     {
@@ -40,7 +41,7 @@ namespace zaltanix.core.game.chat
 
         private void Update()
         {
-            if (IsConnected && !_reading && Time.time >= _nextRefresh)
+            if (!_reading && Time.time >= _nextRefresh)
                 ReadMessages();
         }
 

@@ -1,0 +1,77 @@
+// The views' part of the scenes: the icon manager of the whole game; in the main scene the chat, the
+// snapshot camera with its blur, the version label and the notifications of the scene's UI; and the
+// "TestChat" scene of the in-game chat test.
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Zenject;
+using zaltanix.core.game.chat;
+using zaltanix.game.ui;
+using Zaltanix.Core.ImageEffects;
+using Zaltanix.Tests.Chat;
+using Zaltanix.Zombies.Installers;
+using Zaltanix.Zombies.Utils;
+using Zaltanix.Zombies.Utils.Behaviours;
+using Zaltanix.Zombies.Utils.Data;
+
+namespace Zaltanix.Host
+{
+  public static class ViewsScenes
+  {
+    /// <summary>The icons the inspector would list: a blank placeholder per resource and arena pin.</summary>
+    public static readonly string[] Icons = { "supplies", "materials", "gems", "elo" };
+
+    public static void Register()
+    {
+      SceneManager.AddBuilder("TestChat", () =>
+      {
+        var context = new GameObject("SceneContext").AddComponent<SceneContext>();
+        var installer = context.gameObject.AddComponent<TestChatInstaller>();
+        installer.chatSettings = ScriptableObject.CreateInstance<ChatSettings>();
+        installer.chatController = new GameObject("Chat").AddComponent<ChatController>();
+        context.Installers.Add(installer);
+        new GameObject("TestChatMessagesFactory").AddComponent<TestChatMessagesFactory>();
+      });
+    }
+
+    /// <summary>The project-wide installers: the icon manager.</summary>
+    public static IEnumerable<MonoInstaller> Installers(GameObject root)
+    {
+      var icons = Scenes.Child(root.transform, "IconManager").AddComponent<IconManager>();
+      icons.icons = new IconManager.IconManagerNode[Icons.Length];
+      for (int i = 0; i < Icons.Length; i++)
+        icons.icons[i] = new IconManager.IconManagerNode { name = Icons[i], sprite = new Sprite { name = Icons[i] } };
+      var installer = root.AddComponent<DIIconManagerInstaller>();
+      installer.iconManager = icons;
+      return new MonoInstaller[] { installer };
+    }
+
+    /// <summary>The main scene's chat, snapshot camera, version label and notifications.</summary>
+    public static SceneContext AddToMain(SceneContext context)
+    {
+      var chat = new GameObject("Chat");
+      var chatInstaller = context.gameObject.AddComponent<DIChatInstaller>();
+      chatInstaller.chatSettings = ScriptableObject.CreateInstance<ChatSettings>();
+      chatInstaller.chatController = chat.AddComponent<ChatController>();
+      context.Installers.Add(chatInstaller);
+
+      var snapshot = new GameObject("SnapshotCamera");
+      snapshot.AddComponent<Camera>();
+      var blur = snapshot.AddComponent<BlurEffect>();
+      blur.blurMaterial = new Material((Material)null) { name = "Blur" };
+      blur.iterations = 2;
+      blur.downResolution = 1;
+      var cameraInstaller = context.gameObject.AddComponent<DISnapshotCameraInstaller>();
+      cameraInstaller.camera = snapshot.AddComponent<SnapshotCamera>();
+      context.Installers.Add(cameraInstaller);
+
+      var ui = System.Linq.Enumerable.First(context.gameObject.scene.GetRootGameObjects(), go => go.name == "UI");
+      ui.AddComponent<UINotificationController>();
+      var version = Scenes.Child(ui.transform, "Version");
+      version.AddComponent<TextMeshProUGUI>();
+      version.AddComponent<VersionLabel>();
+      return context;
+    }
+  }
+}

@@ -65,7 +65,7 @@ namespace Zaltanix.Host
       settings.scenes = Table();
       settings.initialSceneId = 0;
       settings.defaultLoadingScreenName = "LoadingScreen";
-      var gameSettings = ScriptableObject.CreateInstance<GameSettings>();
+      var gameSettings = ScriptableObject.CreateInstance<Zaltanix.Zombies.Settings.ZombiesGameSettings>();
       gameSettings.APP_VERSION = 1.0f;
       var serverSettings = Server.Settings();
       var webCallEngine = Child(root.transform, "WebCallEngine").AddComponent<zaltanix.coreserver.engine.WebCallEngine>();

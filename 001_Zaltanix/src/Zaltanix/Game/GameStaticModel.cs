@@ -12,7 +12,7 @@ namespace Zaltanix.Game
     /// </summary>
     public class GameStaticModel : GameStaticModel<InAppStaticModel, InGameStaticModel, ResourceStaticModel, CharacterStaticModel,
         LevelingStaticModel, ItemStaticModel, BuildingStaticModel, InventoryStaticModel, ConfigurationStaticModel,
-        GachaSpinStaticModel, BundleModel, ArenaStaticModel, QuestStaticModel, QuestGroupStaticModel>
+        Zaltanix.Zombies.Model.Gachas.GachaSpinStaticModel, BundleModel, ArenaStaticModel, QuestStaticModel, QuestGroupStaticModel>
     {
     }
 }

@@ -8,7 +8,7 @@ namespace Zaltanix.Game.Installers
     /// Binds the game's static catalog, also as the core's IGameStaticModel, and the local
     /// player's state ("localplayer"), also as the core's IGameDynamicModel; an unnamed
     /// GameDynamicModel is a fresh one (another player's state, e.g. an arena rival). Also the
-    /// item system with the player's items and inventories.
+    /// item system with the player's items and inventories, and the gacha spins of the catalog.
     /// </summary>
     public class DIGameModelInstaller : MonoInstaller
     {
@@ -21,6 +21,7 @@ namespace Zaltanix.Game.Installers
             Container.Bind<IGameDynamicModel>().WithId("localplayer").To<GameDynamicModel>().FromResolve("localplayer");
 
             Container.Bind<ItemSystem>().AsSingle();
+            Container.Bind<zaltanix.gacha.GachaSpinSystem>().AsSingle();
             Container.Bind<Item>().AsTransient();
             Container.Bind<ItemDynamicModel>().AsTransient();
             Container.Bind<Inventory>().AsTransient();

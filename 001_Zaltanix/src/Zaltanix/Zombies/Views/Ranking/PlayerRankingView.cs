@@ -2,7 +2,6 @@ using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.Frameworks.MVC;
 using Zaltanix.Game;
 using Zaltanix.Zombies.Model.Ranking;
-using Zaltanix.Zombies.Utils.Asset;
 using Zaltanix.Zombies.Utils.Data;
 
 using UnityEngine;

@@ -40,9 +40,10 @@ namespace Zaltanix.Host
     {
       Resources.Add("ProjectContext", BuildProjectContext);
       UIScenes.Register();
+      ViewsScenes.Register();
       Services.Register();
       SceneManager.AddBuilder(Boot, () => BuildScene("BootSceneController", tasks => tasks.AddComponent<TaskEnterScene>().sceneName = Main));
-      SceneManager.AddBuilder(Main, () => BaseCampScenes.Build(BuildScene("MainSceneController", tasks => { tasks.AddComponent<TaskEnableInactivityCheck>(); tasks.AddComponent<zaltanix.ui.TaskShowMenus>().menuNames = new[] { UIScenes.MainMenu }; })));
+      SceneManager.AddBuilder(Main, () => BaseCampScenes.Build(ViewsScenes.AddToMain(BuildScene("MainSceneController", tasks => { tasks.AddComponent<TaskEnableInactivityCheck>(); tasks.AddComponent<zaltanix.ui.TaskShowMenus>().menuNames = new[] { UIScenes.MainMenu }; }))));
       SceneManager.AddBuilder(Battle, () => BuildScene("BattleSceneController", tasks => { }));
     }
 
@@ -64,7 +65,7 @@ namespace Zaltanix.Host
       settings.scenes = Table();
       settings.initialSceneId = 0;
       settings.defaultLoadingScreenName = "LoadingScreen";
-      var gameSettings = ScriptableObject.CreateInstance<GameSettings>();
+      var gameSettings = ScriptableObject.CreateInstance<Zaltanix.Zombies.Settings.ZombiesGameSettings>();
       gameSettings.APP_VERSION = 1.0f;
       var serverSettings = Server.Settings();
       var webCallEngine = Child(root.transform, "WebCallEngine").AddComponent<zaltanix.coreserver.engine.WebCallEngine>();
@@ -124,6 +125,7 @@ namespace Zaltanix.Host
       context.Installers.AddRange(BuildingsScenes.Installers(root));
       context.Installers.AddRange(QuestsScenes.Installers(root));
       Services.AddTo(root, context.Installers);
+      context.Installers.AddRange(ViewsScenes.Installers(root));
       Server.AddUser(root, context.Installers);
       return root;
     }

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using zaltanix.core;
 using zaltanix.core.game.chat;
 using zaltanix.core.game.chat.events;
-using zaltanix.core.systems.chat;
 using zaltanix.coreserver.controllers;
 using zaltanix.corebase.user;
-using zaltanix.event_bus;
 using zaltanix.ui;
 using Zaltanix.Frameworks.MVC;
 using Zaltanix.Messaging;
@@ -22,6 +20,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using EventSystem = UnityEngine.EventSystems.EventSystem;
+using ChatMessage = Zaltanix.Zombies.Model.Chat.ChatMessage;
 
 namespace Zaltanix.Zombies.UI.Menus
 {

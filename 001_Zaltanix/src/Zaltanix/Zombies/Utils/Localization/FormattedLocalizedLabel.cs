@@ -1,20 +1,22 @@
-using TMPro;
-using UnityEngine;
-
 namespace Zaltanix.Zombies.Utils.Localization
 {
     /// <summary>
-    /// A label whose text is its key's localised format filled with the values given to Localize
-    /// ("{0}" takes the first).
+    /// A label whose text is a format ("{0} min"): Localize fills it with the given values, and a
+    /// language change fills the new text with the same values.
     /// </summary>
-    public class FormattedLocalizedLabel : MonoBehaviour
+    public class FormattedLocalizedLabel : LocalizedLabel
     {
-        public string key;
-        public LocalizationSystem.ECategory category;
+        private object[] _args = new object[0];
 
-        public void Localize(params object[] values)
+        public void Localize(params object[] args)
         {
-            GetComponent<TextMeshProUGUI>().text = string.Format(LocalizationSystem.Localize(key, category), values);
+            _args = args ?? new object[0];
+            Label.text = string.Format(LocalizedText, _args);
+        }
+
+        protected override void SwitchLanguage(LanguageCode code)
+        {
+            Localize(_args);
         }
     }
 }

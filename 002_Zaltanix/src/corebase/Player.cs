@@ -2,6 +2,7 @@ using Zenject;
 using System.Collections.Generic;
 using Zaltanix.Frameworks.MVC;
 using zaltanix.core.model.character;
+using Zaltanix.Zombies.Model.Characters;
 
 namespace zaltanix.corebase
 {

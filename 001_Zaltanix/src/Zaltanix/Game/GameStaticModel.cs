@@ -15,7 +15,7 @@ namespace Zaltanix.Game
     /// </summary>
     public class GameStaticModel : GameStaticModel<InAppStaticModel, InGameStaticModel, ResourceStaticModel, CharacterStaticModel,
         LevelingStaticModel, ItemStaticModel, BuildingStaticModel, InventoryStaticModel, ConfigurationStaticModel,
-        Zaltanix.Zombies.Model.Gachas.GachaSpinStaticModel, BundleModel, ArenaStaticModel, QuestStaticModel, QuestGroupStaticModel>
+        Zaltanix.Zombies.Model.Gachas.GachaSpinStaticModel, BundleModel, Zaltanix.Zombies.Model.Arena.ArenaStaticModel, QuestStaticModel, QuestGroupStaticModel>
     {
         public Dictionary<string, RoomStaticModel> rooms = new Dictionary<string, RoomStaticModel>();
         public Dictionary<string, RoomImprovementStaticModel> roomImprovements = new Dictionary<string, RoomImprovementStaticModel>();

@@ -27,6 +27,7 @@ namespace Zaltanix.Game.Installers
             Container.Bind<Inventory>().AsTransient();
             Container.Bind<IWarehouse<Item>>().To<ItemWarehouse>().AsSingle();
             Container.Bind<IWarehouse<Inventory>>().To<InventoryWarehouse>().AsSingle();
+            Container.Bind(typeof(IWarehouse<Zaltanix.Core.Game.Arenas.Arena>), typeof(IWarehouse<Zaltanix.Zombies.Model.Arena.Arena>)).To<Zaltanix.Zombies.Warehouses.ArenasWarehouse>().AsSingle();
         }
     }
 }

@@ -30,6 +30,7 @@ namespace Zaltanix.Zombies.Installers
             Container.Bind<IWarehouse<RoomImprovement>>().To<RoomImprovementsWarehouse>().AsSingle();
             Container.Bind<IWarehouse<RoomModel>>().To<RoomsWarehouse>().AsSingle();
             Container.Bind<RoomSystem>().AsSingle();
+            Container.Bind<Zaltanix.Core.Game.Base.Systems.QuestsSystem>().AsSingle().NonLazy();
             Container.Bind<ResourcesController>().FromInstance(resourcesController);
             Container.Bind<ConnectionController>().FromInstance(connectionController);
             Container.Bind<OpenConnectionController>().FromInstance(openConnectionController);

@@ -6,5 +6,7 @@ namespace Zaltanix.Core.Game.Arenas
     public class ArenaStaticModel
     {
         public string id;
+        public int min_elo;
+        public int max_elo;
     }
 }

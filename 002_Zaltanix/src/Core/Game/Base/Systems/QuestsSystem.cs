@@ -15,6 +15,7 @@ using zaltanix.coreserver.controllers;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.quests;
 using zaltanix.core.model.character;
+using Zaltanix.Zombies.Model.Characters;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
 

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.Linq;
+using zaltanix.corebase;
+using zaltanix.kernel;
+using Zaltanix.Core.Game.Base.Model.Progress;
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Game;
+using Zaltanix.Kernel;
+using Zaltanix.Messaging;
+using Zaltanix.Zombies.Model.Arena;
+using Zenject;
+
+namespace Zaltanix.Zombies.Warehouses
+{
+    /// <summary>
+    /// The arenas of the catalog by id, each with the player's progress in it, built on each login.
+    /// The same warehouse serves the core's arenas.
+    /// </summary>
+    public class ArenasWarehouse : DataWarehouse<Arena>, IWarehouse<Core.Game.Arenas.Arena>
+    {
+        [Inject]
+        private GameStaticModel _staticModel;
+        [Inject]
+        private IWarehouse<Progress> _progressWarehouse;
+
+        [Inject]
+        private void OnInject(IMessageBusGlobalSubscriber messageBus)
+        {
+            Rebuild(null);
+            messageBus.SubscribeToGlobalBus<LoginOkEvent>(Rebuild);
+        }
+
+        private void Rebuild(IMessageBusEvent loginOk)
+        {
+            Clear();
+            foreach (string id in _staticModel.Arenas)
+            {
+                Register(id, new Arena(_staticModel.GetArena(id) as ArenaStaticModel));
+            }
+            ResolveAllReferences();
+        }
+
+        /// <summary>
+        /// Links the player's progress in the arena; an arena the player has no progress in keeps none.
+        /// </summary>
+        protected override bool ResolveReferences(Arena model)
+        {
+            model.Progress = _progressWarehouse.Find(model.Id);
+            return model.Template != null;
+        }
+
+        Core.Game.Arenas.Arena IWarehouse<Core.Game.Arenas.Arena>.Find(string id)
+        {
+            return Find(id);
+        }
+
+        void IWarehouse<Core.Game.Arenas.Arena>.Register(string id, Core.Game.Arenas.Arena item)
+        {
+            Register(id, (Arena)item);
+        }
+
+        IEnumerator<Core.Game.Arenas.Arena> IEnumerable<Core.Game.Arenas.Arena>.GetEnumerator()
+        {
+            return _data.Values.Cast<Core.Game.Arenas.Arena>().GetEnumerator();
+        }
+    }
+}

@@ -124,6 +124,7 @@ namespace Zaltanix.Host
       CharactersScenes.Install(root, context);
       context.Installers.AddRange(BuildingsScenes.Installers(root));
       context.Installers.AddRange(QuestsScenes.Installers(root));
+      context.Installers.AddRange(ArenasScenes.Installers(root));
       Services.AddTo(root, context.Installers);
       context.Installers.AddRange(ViewsScenes.Installers(root));
       Server.AddUser(root, context.Installers);

@@ -50,7 +50,7 @@ namespace ZaltanixTests
       var groups = Container.Resolve<IWarehouse<QuestGroup>>();
       bool refreshed = false;
       system.Refresh(call => refreshed = true, null);
-      Engine.StepUntil(() => refreshed, 200);
+      Assert.True(Engine.StepUntil(() => refreshed, 200));
       Assert.Equal("QuestService/Refresh", Server.Instance.Received.Last().Key);
       var quest = quests.Find("q1");
       var group = groups.Find("g1");
@@ -68,7 +68,7 @@ namespace ZaltanixTests
       Assert.Equal(55, user.GetResourceAmount("gems"));
       Assert.Null(quests.Find("q1"));
       Assert.Empty(group.Quests);
-      Engine.StepUntil(() => claimed, 200);
+      Assert.True(Engine.StepUntil(() => claimed, 200));
       Assert.Equal("q1", Server.Instance.Received.Last().Value["QuestId"]);
       Assert.Equal("g1", Server.Instance.Received.Last().Value["QuestGroup"]);
     }

@@ -6,6 +6,8 @@ using Xunit;
 using Zenject;
 using Zaltanix.Host;
 using Zaltanix.Zombies.Actions;
+using Zaltanix.Zombies.Systems.Tutorial;
+using Zaltanix.Zombies.Systems.Tutorial.Actions;
 using Zaltanix.Zombies.Utils.Data;
 using Zaltanix.Zombies.Utils.Injection;
 
@@ -62,6 +64,34 @@ namespace ZaltanixTests
       Assert.NotNull(probe.seen);
       Assert.Same(InjectionSystem.Zenject.Resolve<IconManager>(), probe.seen);
       Assert.True(fsm.Fsm.Finished);
+    }
+      [Fact]
+    public void AnFsmCompletesATutorialStepAndTheTutorialThroughTheProjectsTutorialSystemWhichSendsTheCall()
+    {
+      Game.Boot();
+      var fsm = TutorialFsm();
+      fsm.Fsm.AddState("Step", new CompleteTutorialStepAction { step = new FsmInt { Value = 2 } });
+      fsm.Fsm.AddState("Complete", new CompleteTutorialAction());
+      Assert.True(Engine.StepUntil(() => fsm.Fsm.Finished, 20));
+      Assert.True(Engine.StepUntil(() => Server.Instance.Received.Last().Key == "TutorialService/Complete", 200));
+    }
+
+    [Fact]
+    public void TheTutorialIsFinishedOnlyWhenTheTutorialArenaIsAtItsMaximumProgressAndTheGuidedPartIsDone()
+    {
+      Game.Boot();
+      var tutorial = InjectionSystem.Zenject.Resolve<TutorialSystem>();
+      var user = InjectionSystem.Zenject.ResolveId<Zaltanix.Zombies.Model.User.UserModel>("localplayer");
+      var progress = InjectionSystem.Zenject.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Progress.Progress>>().Find("TUTORIAL");
+      Assert.False(tutorial.IsTutorialGuidedFinished);
+      user.tutorialFinishTime = 0;
+      Assert.True(tutorial.IsTutorialGuidedFinished);
+      Assert.False(tutorial.IsTutorialFinished);
+      progress.Data.currentLevel = 3;
+      Assert.True(tutorial.IsTutorialFinished);
+      progress.Data.currentLevel = 2;
+      InjectionSystem.Zenject.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Arena.Arena>>().Unregister("TUTORIAL");
+      Assert.True(tutorial.IsTutorialFinished);
     }
   }
 }

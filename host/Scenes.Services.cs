@@ -135,7 +135,7 @@ namespace Zaltanix.Host
     }
 
     /// <summary>Sets a private serialized field, as the inspector does.</summary>
-    static void Set(object target, string field, object value)
+    internal static void Set(object target, string field, object value)
     {
       target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }

@@ -20,7 +20,7 @@ namespace Zaltanix.Host
   public static class ViewsScenes
   {
     /// <summary>The icons the inspector would list: a blank placeholder per resource and arena pin.</summary>
-    public static readonly string[] Icons = { "supplies", "materials", "gems", "elo" };
+    public static readonly string[] Icons = { "supplies", "materials", "gems", "elo", "pin_tutorial", "pin_arena_1" };
 
     public static void Register()
     {
@@ -50,6 +50,7 @@ namespace Zaltanix.Host
     /// <summary>The main scene's chat, snapshot camera, version label and notifications.</summary>
     public static SceneContext AddToMain(SceneContext context)
     {
+      RankingScenes.AddToMain(context);
       var chat = new GameObject("Chat");
       var chatInstaller = context.gameObject.AddComponent<DIChatInstaller>();
       chatInstaller.chatSettings = ScriptableObject.CreateInstance<ChatSettings>();

@@ -5,6 +5,10 @@ using Xunit;
 using Zaltanix.Host;
 using Zenject;
 using zaltanix.ranking;
+using TMPro;
+using UnityEngine.UI;
+using Zaltanix.Zombies.Controllers.Ranking;
+using Zaltanix.Zombies.Views.Ranking;
 
 namespace ZaltanixTests
 {
@@ -66,6 +70,36 @@ namespace ZaltanixTests
         Assert.Null(cache.GetRanking("global"));
         Assert.True(cache.IsRankingExpired("global"));
       }, "UserService/RefreshRanking", "{ \"errorCode\": 2 }");
+    }
+      [Fact]
+    public void TheMainScenesRankingViewsShowThePlayersOfARefreshedRankingWithTheirLevelAndArenaIcon()
+    {
+      Game.Boot();
+      var cache = UI.Container.Resolve<IRankingController>();
+      bool ok = false;
+      cache.RefreshRanking("global", () => ok = true, null);
+      Assert.True(Engine.StepUntil(() => ok, 10));
+      var ranking = cache.GetRanking("global");
+      var views = Object.FindObjectOfType<RankingViewController>();
+      var rows = new List<PlayerRankingView>();
+      for (int i = 0; i < ranking.GetRankingCount(); i++)
+      {
+        var row = (PlayerRankingView)views.Show(RankingScenes.PlayerRow, ranking.GetRankingItem(i));
+        row.SetRankingPosition(i + 1);
+        rows.Add(row);
+      }
+      System.Func<PlayerRankingView, string, string> text = (row, label) => row.transform.Find(label).GetComponent<TextMeshProUGUI>().text;
+      Assert.Equal("Survivor", text(rows[1], "playerNameLabel"));
+      Assert.Equal("(5)", text(rows[1], "playerLevelLabel"));
+      Assert.Equal("2", text(rows[1], "positionLabel"));
+      Assert.Equal("pin_arena_1", rows[1].transform.Find("ArenaIcon").GetComponent<Image>().sprite.name);
+      Assert.Equal("guest", text(rows[2], "playerNameLabel"));
+      Assert.Equal("(1)", text(rows[2], "playerLevelLabel"));
+      // A score above every arena's range shows no arena.
+      Assert.Null(rows[0].transform.Find("ArenaIcon").GetComponent<Image>().sprite);
+      Assert.Equal(Color.white, rows[0].transform.Find("PositionFrame").GetComponent<Image>().color);
+      rows[2].SetRankingPosition(12);
+      Assert.NotEqual(Color.white, rows[2].transform.Find("PositionFrame").GetComponent<Image>().color);
     }
   }
 }

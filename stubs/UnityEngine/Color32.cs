@@ -1,0 +1,11 @@
+// Stands in for UnityEngine.Color32: a colour of four bytes, turned into a Color where one is set.
+namespace UnityEngine
+{
+  public struct Color32
+  {
+    public byte r, g, b, a;
+    public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+    public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
+  }
+}

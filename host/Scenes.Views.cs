@@ -51,6 +51,7 @@ namespace Zaltanix.Host
     public static SceneContext AddToMain(SceneContext context)
     {
       RankingScenes.AddToMain(context);
+      QuestsScenes.AddToMain(context);
       var chat = new GameObject("Chat");
       var chatInstaller = context.gameObject.AddComponent<DIChatInstaller>();
       chatInstaller.chatSettings = ScriptableObject.CreateInstance<ChatSettings>();

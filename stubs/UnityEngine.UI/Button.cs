@@ -11,7 +11,7 @@ namespace UnityEngine.UI
 
   public partial class Button : Selectable
   {
-    public partial class ButtonClickedEvent : UnityEvent { }
+    [System.Serializable] public partial class ButtonClickedEvent : UnityEvent { }
     [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
     public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
     /// <summary>What a tap does: clicks when the button is interactable and active.</summary>

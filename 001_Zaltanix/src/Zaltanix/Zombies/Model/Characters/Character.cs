@@ -10,6 +10,11 @@ namespace Zaltanix.Zombies.Model.Characters
     /// </summary>
     public class Character : IModel, IAttributeRelated
     {
+        /// <summary>
+        /// A character's rarity; its name keys the rarity's text (CH_RARITY_) and colour.
+        /// </summary>
+        public enum ERarity { Common, Rare, Epic, Legendary }
+
         public CharacterStaticModel Template { get; private set; }
         public CharacterDynamicModel Data { get; private set; }
 

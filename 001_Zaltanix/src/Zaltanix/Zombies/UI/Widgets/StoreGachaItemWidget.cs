@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using Zenject;
 using zaltanix;
 using zaltanix.coreserver.calls.gachas;
-using zaltanix.coreserver.calls.game;
 using zaltanix.coreserver.controllers;
 using zaltanix.gacha;
 using zaltanix.ui;

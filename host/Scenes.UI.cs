@@ -41,6 +41,7 @@ namespace Zaltanix.Host
         var menus = MenuScene();
         Popup(menus, Shop, 10, "CloseButton", "UI_CANCEL");
         Popup(menus, Confirmation, 20, "AcceptButton", "UI_ACCEPT");
+        StoreScenes.AddConfirmation(menus.Find(Confirmation));
       });
     }
 
@@ -51,6 +52,7 @@ namespace Zaltanix.Host
       installer.settings = ScriptableObject.CreateInstance<UISettings>();
       installer.settings.menus = Table();
       BaseCampScenes.Register(installer.settings.menus);
+      StoreScenes.Register(installer.settings.menus);
       installer.menuController = Scenes.Child(root.transform, "MenuController").AddComponent<MenuController>();
       return installer;
     }

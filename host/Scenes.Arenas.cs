@@ -1,4 +1,5 @@
-// The arenas' part of the scenes: the tutorial system of the whole game.
+// The arenas' part of the scenes: the tutorial system of the whole game; in the main scene, the
+// enemy system that finds the arena's opponents.
 using System.Collections.Generic;
 using UnityEngine;
 using Zenject;
@@ -12,6 +13,10 @@ namespace Zaltanix.Host
     public static IEnumerable<MonoInstaller> Installers(GameObject root)
     {
       return new MonoInstaller[] { root.AddComponent<DITutorialSystemInstaller>() };
+    }
+      public static void AddToMain(SceneContext context)
+    {
+      context.Installers.Add(context.gameObject.AddComponent<DIEnemiesSystemInstaller>());
     }
   }
 }

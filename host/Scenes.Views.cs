@@ -52,6 +52,7 @@ namespace Zaltanix.Host
     {
       RankingScenes.AddToMain(context);
       QuestsScenes.AddToMain(context);
+      ArenasScenes.AddToMain(context);
       var chat = new GameObject("Chat");
       var chatInstaller = context.gameObject.AddComponent<DIChatInstaller>();
       chatInstaller.chatSettings = ScriptableObject.CreateInstance<ChatSettings>();

@@ -1,4 +1,10 @@
+using System.Linq;
+using UnityEngine;
 using Xunit;
+using Zaltanix.Host;
+using Zaltanix.Zombies.Model.Enemies;
+using Zaltanix.Zombies.Systems;
+using Zaltanix.Zombies.UI.Menus;
 using Zaltanix.Core.Game.Base.Model.Progress;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Zombies.Model.Arena;
@@ -24,6 +30,53 @@ namespace ZaltanixTests
       Assert.Equal(100, arena.MinElo);
       Assert.Equal(1000, arena.MaxElo);
       Assert.Null(arena.Progress);
+    }
+      static Zenject.DiContainer Main { get { return Object.FindObjectsOfType<Zenject.SceneContext>().First(c => c.gameObject.scene.name == Scenes.Main).Container; } }
+
+    static IEnemyProvider Enemies()
+    {
+      Game.Boot();
+      var enemies = Main.Resolve<IEnemyProvider>();
+      enemies.Initialize();
+      return enemies;
+    }
+
+    static string[] Checked() { return Server.Instance.Received.Where(r => r.Key == "ChatService/IsConnected").Select(r => r.Value["UserId"]).ToArray(); }
+
+    [Fact]
+    public void TheEnemySearchShowsTheSearchingPopupAsksTheServerForEnemiesAndGivesTheFirstOneNotOnline()
+    {
+      var enemies = Enemies();
+      Enemy found = null;
+      enemies.Provide(e => found = e, () => Assert.True(false));
+      Assert.True(Engine.StepUntil(() => found != null, 300));
+      Assert.Equal("player7", found.Id);
+      Assert.Contains(Server.Instance.Received, r => r.Key == "EnemyService/Refresh");
+      Assert.Equal(new[] { "player7", "player3" }, Checked());
+      Assert.True(UI.Provider.GetMenuNow<LoadingPopup>(StoreScenes.Loading).IsVisible);
+      Assert.Same(found, Main.Resolve<IWarehouse<Enemy>>().Find("player7"));
+    }
+
+    [Fact]
+    public void InSequenceTheSearchSkipsBattledEnemiesAndWithEveryEnemyOnlineItFails()
+    {
+      ServerHelpers.WithData(() =>
+      {
+        var enemies = (EnemySystem)Enemies();
+        ((Zaltanix.Zombies.Model.Config.ConfigurationStaticModel)Container.Resolve<Zaltanix.Game.GameStaticModel>().GetConfiguration()).enemy_search_parallel = false;
+        bool failed = false;
+        enemies.Provide(e => Assert.True(false), () => failed = true);
+        Assert.True(Engine.StepUntil(() => failed, 300));
+        // Asked once for more enemies, then each checked once, in order.
+        Assert.Single(Server.Instance.Received, r => r.Key == "EnemyService/Refresh");
+        Assert.Equal(new[] { "player7", "player3" }, Checked());
+
+        enemies.RegisterBattleWith(enemies.FindEnemy("player7"));
+        failed = false;
+        enemies.Provide(e => Assert.True(false), () => failed = true);
+        Assert.True(Engine.StepUntil(() => failed, 300));
+        Assert.Equal(new[] { "player7", "player3", "player3" }, Checked().Take(3));
+      }, "login", ServerHelpers.Shipped("login"), "ChatService/IsConnected", "{ \"connected\": true }", "EnemyService/Refresh", ServerHelpers.Shipped("EnemyService/Refresh"));
     }
   }
 }

@@ -19,7 +19,7 @@ namespace ZaltanixTests
 
     public static void Configure(bool enabled, int maxVideos)
     {
-      Resolve<Zaltanix.Game.GameStaticModel>().config["config"] = new ConfigurationStaticModel
+      Resolve<Zaltanix.Game.GameStaticModel>().config["config"] = new Zaltanix.Zombies.Model.Config.ConfigurationStaticModel
       {
         video_ads_enabled = enabled, max_daily_video_ads = maxVideos, video_ad_providers_order = new[] { "SSONIC", "UNKNOWN" }
       };

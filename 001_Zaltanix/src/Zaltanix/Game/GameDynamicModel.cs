@@ -6,6 +6,7 @@ using zaltanix.corebase;
 using Zaltanix.Core.Game.Base.Model.Progress;
 using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.Model.Statistics;
+using Zaltanix.Zombies.Model.Enemies;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Rooms.Improvements;
 
@@ -29,6 +30,22 @@ namespace Zaltanix.Game
         public Dictionary<string, RoomImprovementDynamicModel> roomImprovements {
             get { return _roomImprovements; }
             set { _jsonSystem.PopulateDictionary(_roomImprovements, value); }
+        }
+
+        /// <summary>
+        /// The opponents the server offered for the arena, replaced by each refresh.
+        /// </summary>
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
+        public Dictionary<string, EnemyDynamicModel> enemies = new Dictionary<string, EnemyDynamicModel>();
+
+        public IEnumerable<string> Enemies {
+            get { return enemies.Keys; }
+        }
+
+        public EnemyDynamicModel GetEnemy(string id) {
+            EnemyDynamicModel enemy;
+            enemies.TryGetValue(id, out enemy);
+            return enemy;
         }
 
         public IEnumerable<string> Rooms {

@@ -14,7 +14,7 @@ namespace Zaltanix.Game
     /// The game's static catalog: the core catalog closed over the game's template types.
     /// </summary>
     public class GameStaticModel : GameStaticModel<InAppStaticModel, InGameStaticModel, ResourceStaticModel, CharacterStaticModel,
-        LevelingStaticModel, ItemStaticModel, BuildingStaticModel, InventoryStaticModel, ConfigurationStaticModel,
+        LevelingStaticModel, ItemStaticModel, BuildingStaticModel, InventoryStaticModel, Zaltanix.Zombies.Model.Config.ConfigurationStaticModel,
         Zaltanix.Zombies.Model.Gachas.GachaSpinStaticModel, BundleModel, Zaltanix.Zombies.Model.Arena.ArenaStaticModel, QuestStaticModel, QuestGroupStaticModel>
     {
         public Dictionary<string, RoomStaticModel> rooms = new Dictionary<string, RoomStaticModel>();

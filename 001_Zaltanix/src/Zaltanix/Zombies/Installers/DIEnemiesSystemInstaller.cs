@@ -9,6 +9,8 @@ namespace Zaltanix.Zombies.Installers
         public override void InstallBindings()
         {
             Container.Bind<CallRefreshEnemies>();
+            Container.BindFactory<zaltanix.coreserver.calls.ChatIsConnected, zaltanix.coreserver.calls.ChatIsConnected.Factory>();
+            Container.Bind<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Enemies.Enemy>>().To<Zaltanix.Zombies.Warehouses.EnemiesWarehouse>().AsSingle();
 
             // FromResolve makes IEnemyProvider return the same EnemySystem single instance bound
             // below.

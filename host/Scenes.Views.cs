@@ -53,6 +53,17 @@ namespace Zaltanix.Host
       RankingScenes.AddToMain(context);
       QuestsScenes.AddToMain(context);
       ArenasScenes.AddToMain(context);
+      var resource = UnityEngine.Assets.Prefab("ResourceView");
+      var resourceView = resource.AddComponent<Zaltanix.Zombies.Views.Resources.ResourceView>();
+      resourceView.amountLabel = Scenes.Child(resource.transform, "Amount").AddComponent<TextMeshProUGUI>();
+      resourceView.iconImage = Scenes.Child(resource.transform, "Icon").AddComponent<UnityEngine.UI.Image>();
+      resourceView.progressBar = Scenes.Child(resource.transform, "Bar").AddComponent<UnityEngine.UI.Slider>();
+      resourceView.particles = Scenes.Child(resource.transform, "Particles").AddComponent<ParticleSystem>();
+      resourceView.tweenDuration = 0.5f;
+      var resources = new GameObject("ResourcesUIController");
+      var resourcesPool = resources.AddComponent<Zaltanix.Core.Game.Utils.Pools.ObjectPool>();
+      resourcesPool.prefab = resource;
+      resources.AddComponent<Zaltanix.Zombies.Controllers.Resources.ResourcesUIController>().pool = resourcesPool;
       var chat = new GameObject("Chat");
       var chatInstaller = context.gameObject.AddComponent<DIChatInstaller>();
       chatInstaller.chatSettings = ScriptableObject.CreateInstance<ChatSettings>();

@@ -1,5 +1,5 @@
 // The base camp part of the main scene: its installer (the player's rooms, the room system), the
-// resources controller and the connection pools; and the menu scene of the base camp's popups.
+// resources controller, the connection pools, the rooms' building info pool and the one-shot effects; and the menu scene of the base camp's popups.
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -8,6 +8,11 @@ using Zenject;
 using zaltanix.ui;
 using Zaltanix.Core.Game.Utils.Pools;
 using Zaltanix.Zombies.Controllers.Resources;
+using Zaltanix.Zombies.Systems;
+using Zaltanix.Zombies.Utils.Behaviours;
+using Zaltanix.Zombies.Utils.Behaviours.Particles;
+using Zaltanix.Zombies.Utils.Data;
+using Zaltanix.Zombies.Views.Rooms;
 using Zaltanix.Zombies.Controllers.Rooms.Connections;
 using Zaltanix.Zombies.Installers;
 using Zaltanix.Zombies.UI.Menus;
@@ -32,8 +37,46 @@ namespace Zaltanix.Host
       installer.doorConnectionController = Pooled<DoorConnectionController, DoorConnectionView>(connections);
       installer.wallConnectionController = Pooled<WallConnectionController, WallConnectionView>(connections);
       installer.stairsConnectionController = Pooled<StairsConnectionController, StairsConnectionView>(connections);
+      var rooms = new GameObject("Rooms").transform;
+      installer.roomBuildingInfoController = Pooled<RoomBuildingInfoController, RoomBuildingInfoView>(rooms);
+      var infoPool = installer.roomBuildingInfoController.GetComponent<ObjectPool>();
+      infoPool.sceneContext = context;
+      var info = infoPool.prefab.GetComponent<RoomBuildingInfoView>();
+      info.RemainingTimeLabel = Text(info.transform, "RemainingTime");
+      info.TimeFilledImage = Scenes.Child(info.transform, "TimeFilled").AddComponent<Image>();
+      info.BuildingAssetPivot = Scenes.Child(info.transform, "BuildingAssetPivot").transform;
+      info.ContentCanvas = Scenes.Child(info.transform, "Content").AddComponent<Canvas>();
+      installer.roomBuildingAssetPool = ByType<Component>(rooms, "RoomBuildingAssetPool", "1x1", "2x1", "2x2", "orchard");
+      installer.oneShotFXSystem = Scenes.Child(null, "OneShotFXSystem").AddComponent<OneShotFXSystem>();
+      installer.oneShotFXSystem.effects = ByType<OneShotFx>(installer.oneShotFXSystem.transform, "Effects", Effects);
+      installer.oneShotFXSystem.effects.FindPool("FX_FlyingMaterials").prefab = OneFx<TravelParticle>("FX_FlyingMaterials");
       context.Installers.Add(installer);
       return context;
+    }
+
+    /// <summary>The one-shot effects the code plays by name.</summary>
+    static readonly string[] Effects = { "FX_BuildRoom", "FX_LevelUpBar", "FX_FlyingMaterials", "FX_TouchDeploySquad", "FX_DestroyWarehouseMaterials",
+      "FX_SurpriseBox", "FX_GrenadeLauncherShoot", "FX_AutomaticMachineGunShoot", "FX_CanonMachineShoot" };
+
+    /// <summary>A pool by type under the parent, one pool of blank objects (with a C, when C is an effect) per type.</summary>
+    static PoolByType ByType<C>(Transform parent, string name, params string[] types) where C : Component
+    {
+      var byType = Scenes.Child(parent, name).AddComponent<PoolByType>();
+      foreach (var type in types)
+      {
+        var pool = Scenes.Child(byType.transform, type).AddComponent<ObjectPool>();
+        pool.prefab = typeof(C) == typeof(OneShotFx) ? OneFx<OneShotFx>(type) : UnityEngine.Assets.Prefab(type);
+        byType.pools.Add(new PoolByType.Node { type = type, pool = pool });
+      }
+      return byType;
+    }
+
+    static GameObject OneFx<F>(string name) where F : OneShotFx
+    {
+      var prefab = UnityEngine.Assets.Prefab(name);
+      prefab.AddComponent<ParticleSystem>();
+      prefab.AddComponent<F>();
+      return prefab;
     }
 
     /// <summary>A pooled controller under the parent, with its pool of blank views.</summary>

@@ -17,6 +17,7 @@ using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Rooms.Improvements;
 using Zaltanix.Zombies.Systems;
 using Zaltanix.Zombies.UI.Menus;
+using Zaltanix.Zombies.Views.Rooms;
 using Zaltanix.Zombies.Views.Rooms.Connections;
 
 namespace ZaltanixTests
@@ -197,5 +198,48 @@ namespace ZaltanixTests
       Assert.NotNull(view.GetComponentInChildren<WallConnectionView>());
       Assert.Null(view.GetComponentInChildren<DoorConnectionView>());
     }
-  }
+  
+    /// <summary>A room being built shows its time left and a fill over the build's whole time (the
+    /// level being built), on its size's building asset, which goes back to its pool when cleaned.</summary>
+    [Fact]
+    public void ARoomUnderConstructionShowsItsRemainingTimeOnItsBuildingAsset()
+    {
+      EnterBaseCamp();
+      var headquarters = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("headquarters-player1");
+      var rooms = UI.Container.Resolve<RoomSystem>();
+      Assert.True(rooms.Build(headquarters.Id, 2, false));
+      var info = UI.Container.Resolve<RoomBuildingInfoController>();
+      info.Initialize();
+      var view = info.Show(headquarters);
+      Engine.Steps(2);
+      Assert.True(view.ContentCanvas.enabled);
+      Assert.Equal(rooms.FormatBuildingTime(1200), view.RemainingTimeLabel.text);
+      Assert.Equal(0f, view.TimeFilledImage.fillAmount);
+      var asset = view.BuildingAssetPivot.GetChild(0).gameObject;
+      Assert.Equal("2x2", asset.name.Replace("(Clone)", ""));
+      Assert.Equal(-3.5f, view.BuildingAssetPivot.localPosition.y);
+
+      Assert.True(rooms.FinishBuildInstantly(headquarters.Id, false));
+      Engine.Steps(2);
+      Assert.Equal(1f, view.TimeFilledImage.fillAmount);
+      Assert.True(info.FreeView(headquarters));
+      Assert.False(asset.activeSelf);
+    }
+
+    /// <summary>An effect played by name plays where asked, stops after its lifetime and goes back to
+    /// its pool for the next play; an unknown name plays nothing.</summary>
+    [Fact]
+    public void OneShotEffectsPlayByNameAndReturnToTheirPool()
+    {
+      EnterBaseCamp();
+      var effects = UI.Container.Resolve<OneShotFXSystem>();
+      var fx = effects.Play("FX_BuildRoom", new Vector3(1, 2, 3));
+      Assert.True(fx.IsPlaying && fx.gameObject.activeSelf);
+      Assert.Equal(new Vector3(1, 2, 3), fx.transform.position);
+      Engine.StepUntil(() => !fx.IsPlaying);
+      Assert.False(fx.gameObject.activeSelf);
+      Assert.Same(fx, effects.Play("FX_BuildRoom", Vector3.zero));
+      Assert.Null(effects.Play("FX_None", Vector3.zero));
+    }
+}
 }

@@ -2,17 +2,19 @@ using zaltanix.buildings;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Zombies.Controllers.Resources;
 using Zaltanix.Zombies.Controllers.Rooms.Connections;
+using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Rooms.Improvements;
 using Zaltanix.Zombies.Systems;
+using Zaltanix.Zombies.Utils.Data;
 using Zaltanix.Zombies.Warehouses;
 using Zenject;
 
 namespace Zaltanix.Zombies.Installers
 {
     /// <summary>
-    /// Binds, in a scene that shows the base camp, the player's buildings, rooms and improvements, the room system, and the
-    /// scene's resources controller and connection pools.
+    /// Binds, in a scene that shows the base camp, the player's side, buildings, rooms and improvements, the room system, and the
+    /// scene's resources controller, connection pools, building info pool and one-shot effects.
     /// </summary>
     public class DIBaseCampInstaller : MonoInstaller
     {
@@ -22,9 +24,13 @@ namespace Zaltanix.Zombies.Installers
         public DoorConnectionController doorConnectionController;
         public WallConnectionController wallConnectionController;
         public StairsConnectionController stairsConnectionController;
+        public RoomBuildingInfoController roomBuildingInfoController;
+        public PoolByType roomBuildingAssetPool;
+        public OneShotFXSystem oneShotFXSystem;
 
         public override void InstallBindings()
         {
+            Container.Bind<Faction>().WithId("player").FromInstance(new Faction { Id = "player" });
             Container.BindFactory<RoomStaticModel, RoomDynamicModel, RoomModel, RoomModel.Factory>();
             Container.Bind<IWarehouse<Building>>().To<BuildingsWarehouse>().AsSingle();
             Container.Bind<IWarehouse<RoomImprovement>>().To<RoomImprovementsWarehouse>().AsSingle();
@@ -36,6 +42,9 @@ namespace Zaltanix.Zombies.Installers
             Container.Bind<DoorConnectionController>().FromInstance(doorConnectionController);
             Container.Bind<WallConnectionController>().FromInstance(wallConnectionController);
             Container.Bind<StairsConnectionController>().FromInstance(stairsConnectionController);
+            Container.Bind<RoomBuildingInfoController>().FromInstance(roomBuildingInfoController);
+            Container.Bind<PoolByType>().WithId("RoomBuildingAssetPool").FromInstance(roomBuildingAssetPool);
+            Container.Bind<OneShotFXSystem>().FromInstance(oneShotFXSystem);
         }
     }
 }

@@ -1,7 +1,5 @@
 using zaltanix.taskmanager;
 using Zaltanix.Core.Game.Base.Warehouses;
-using Zaltanix.Zombies.Controllers.Battle;
-using Zaltanix.Zombies.Model.Arena;
 using UnityEngine;
 using Zenject;
 

@@ -1,6 +1,7 @@
 using zaltanix.corebase;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Game;
+using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Rooms.Improvements;
 using Zenject;
@@ -9,7 +10,7 @@ namespace Zaltanix.Zombies.Warehouses
 {
     /// <summary>
     /// The local player's rooms, built from the player's state (after login) by the scene that
-    /// shows them, each with the player's improvements in their slots.
+    /// shows them, each with the player's improvements in their slots, on the player's side.
     /// </summary>
     public class RoomsWarehouse : DataWarehouse<RoomModel>
     {
@@ -21,6 +22,8 @@ namespace Zaltanix.Zombies.Warehouses
         private GameDynamicModel _dynamicModel;
         [Inject]
         private IWarehouse<RoomImprovement> _improvements;
+        [Inject(Id = "player")]
+        private Faction _playerFaction;
 
         [Inject]
         private void Build()
@@ -28,7 +31,9 @@ namespace Zaltanix.Zombies.Warehouses
             foreach (string id in _dynamicModel.Rooms)
             {
                 RoomDynamicModel data = _dynamicModel.GetRoom(id);
-                Register(id, _roomFactory.Create(_staticModel.GetRoom(data.templateId), data));
+                RoomModel room = _roomFactory.Create(_staticModel.GetRoom(data.templateId), data);
+                room.Faction = _playerFaction;
+                Register(id, room);
             }
             foreach (RoomImprovement improvement in _improvements)
             {

@@ -1,6 +1,7 @@
 using zaltanix.buildings;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Frameworks.MVC;
+using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Model.Rooms.Improvements;
 using Zenject;
 
@@ -9,14 +10,15 @@ namespace Zaltanix.Zombies.Model.Rooms
     /// <summary>
     /// A room of a base camp: its template, its saved state and the player's building of the same
     /// id, which holds its level and construction. Improvements has one slot per improvement the
-    /// template allows; an empty slot is null.
+    /// template allows; an empty slot is null. Faction is the side of the base camp that holds it.
     /// </summary>
-    public class RoomModel : IModel
+    public class RoomModel : IModel, IFactionRelated
     {
         public RoomStaticModel Template { get; private set; }
         public RoomDynamicModel Data { get; private set; }
         public Building Building { get; private set; }
         public RoomImprovement[] Improvements { get; private set; }
+        public Faction Faction { get; set; }
 
         public RoomModel(RoomStaticModel template, RoomDynamicModel data)
         {
@@ -42,6 +44,10 @@ namespace Zaltanix.Zombies.Model.Rooms
         public int X { get { return Data.x; } }
 
         public int Y { get { return Data.y; } }
+
+        public int Width { get { return Template.width; } }
+
+        public int Height { get { return Template.height; } }
 
         public class Factory : Factory<RoomStaticModel, RoomDynamicModel, RoomModel> { }
     }

@@ -1,7 +1,7 @@
 namespace Zaltanix.Zombies.Model.Rooms
 {
     /// <summary>
-    /// A room's template in the static catalog ("rooms"): its type, the improvements it can hold
+    /// A room's template in the static catalog ("rooms"): its type, its size in grid cells, the improvements it can hold
     /// and the building template that gives its levels and costs.
     /// </summary>
     public class RoomStaticModel
@@ -10,5 +10,7 @@ namespace Zaltanix.Zombies.Model.Rooms
         public string type;
         public string[] improvements;
         public string building_static_id;
+        public int width;
+        public int height;
     }
 }

@@ -33,7 +33,7 @@ namespace Zaltanix.Zombies.Views.Rooms
             if (_playerFaction == model.Faction)
             {
                 ContentCanvas.enabled = true;
-                _totalBuildingTime = model.Building.GetBuildDuration(model.Level);
+                _totalBuildingTime = model.Building.GetBuildDuration(model.Level + 1);
                 _timeElapsed = 0f;
                 TimeFilledImage.fillAmount = 0f;
                 RemainingTimeLabel.text = _roomsSystem.FormatBuildingTime(_roomsSystem.CalculateBuildRemainingTime(Model.Id, Model.Level + 1));

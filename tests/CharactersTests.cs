@@ -249,5 +249,38 @@ namespace ZaltanixTests
       soldier.Level = 2;
       Assert.Equal(7f, values[1].FinalValue);
     }
-  }
+  
+    /// <summary>A character's progress shows its fragments against the next level's need and the
+    /// cost, ready when enough; an animated refresh plays the bar's effect, counts up and settles on
+    /// the inventory's count.</summary>
+    [Fact]
+    public void TheProgressViewShowsFragmentsAgainstTheNextLevelAndCountsUp()
+    {
+      Game.Boot();
+      Engine.StepUntil(() => Object.FindObjectOfType<OneShotFXSystem>() != null);
+      var prefab = Assets.Prefab("CharacterProgressView");
+      var view = prefab.AddComponent<Zaltanix.Zombies.Views.Characters.CharacterProgressView>();
+      foreach (var label in new[] { "Current", "Required", "Cost" }) new GameObject(label).transform.SetParent(prefab.transform);
+      view.currentLabel = prefab.transform.Find("Current").gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+      view.requiredLabel = prefab.transform.Find("Required").gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+      view.upgradeCostLabel = prefab.transform.Find("Cost").gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+      view.progressBar = prefab.AddComponent<Slider>();
+      view.animator = prefab.AddComponent<Animation>();
+      view.animator.clips.AddRange(new[] { "CharacterProgressView@UpgradeAvailable", "CharacterProgressView@Idle", "CharacterProgressView@Upgrading" });
+      view = UI.Container.InstantiatePrefab(prefab).GetComponent<Zaltanix.Zombies.Views.Characters.CharacterProgressView>();
+
+      view.UpdateView(Find("char1"));
+      Assert.Equal(new[] { "3", "3", "20" }, new[] { view.currentLabel.text, view.requiredLabel.text, view.upgradeCostLabel.text });
+      Assert.Equal(1f, view.progressBar.value);
+      Assert.Equal("CharacterProgressView@UpgradeAvailable", view.animator.playing);
+
+      Container.ResolveId<GameDynamicModel>("localplayer").GetItem("i3").quantity = 2;
+      view.RefreshProgress(2, 3);
+      Assert.Equal("CharacterProgressView@Upgrading", view.animator.playing);
+      Assert.Contains(Object.FindObjectsOfType<OneShotFx>(), fx => fx.name.StartsWith("FX_LevelUpBar") && fx.IsPlaying);
+      Assert.True(Engine.StepUntil(() => view.animator.playing == "CharacterProgressView@Idle"));
+      Assert.Equal("2", view.currentLabel.text);
+      Assert.Equal(2f / 3f, view.progressBar.value, 3);
+    }
+}
 }

@@ -10,6 +10,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
+using zaltanix.core.model.character;
+using IInitializable = Zaltanix.Zombies.Utils.Behaviours.IInitializable;
 
 namespace Zaltanix.Zombies.Views.Characters
 {
@@ -56,10 +58,10 @@ namespace Zaltanix.Zombies.Views.Characters
 
             foreach (var initializable in _initializables)
                 initializable.Initialize();
-            RefreshProgress(0, template.level_up_quantity[0], false);
+            RefreshProgress(0, template.EvolutionQuantity[0], false);
             // The cost label shows the same value as the required quantity here, not an evolution
             // amount.
-            upgradeCostLabel.text = template.level_up_quantity[0].ToDotSeparated();
+            upgradeCostLabel.text = template.EvolutionQuantity[0].ToDotSeparated();
         }
 
         /// <summary>

@@ -1,11 +1,12 @@
 // The base camp part of the main scene: its installer (the player's rooms, the room system), the
-// resources controller, the connection pools, the rooms' building info pool and the one-shot effects; and the menu scene of the base camp's popups.
+// resources controller, the connection pools, the rooms' building info pool, the one-shot effects and the audio; and the menu scene of the base camp's popups.
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Zenject;
 using zaltanix.ui;
+using Zaltanix.Core.Game.Audio;
 using Zaltanix.Core.Game.Utils.Pools;
 using Zaltanix.Zombies.Controllers.Resources;
 using Zaltanix.Zombies.Systems;
@@ -50,9 +51,14 @@ namespace Zaltanix.Host
       installer.oneShotFXSystem = Scenes.Child(null, "OneShotFXSystem").AddComponent<OneShotFXSystem>();
       installer.oneShotFXSystem.effects = ByType<OneShotFx>(installer.oneShotFXSystem.transform, "Effects", Effects);
       installer.oneShotFXSystem.effects.FindPool("FX_FlyingMaterials").prefab = OneFx<TravelParticle>("FX_FlyingMaterials");
+      installer.audioSystem = Scenes.Child(null, "AudioSystem").AddComponent<AudioSystem>();
+      foreach (var clip in Clips) installer.audioSystem.clips.Add(new AudioClip { name = clip, length = 2 });
       context.Installers.Add(installer);
       return context;
     }
+
+    /// <summary>The clips the code plays by name (blank, two seconds long).</summary>
+    static readonly string[] Clips = { "zombies_music_combat", "zombies_jingle_splash", "deploy_characters", "UI-CountMaterials", "UI-BuildRoom" };
 
     /// <summary>The one-shot effects the code plays by name.</summary>
     static readonly string[] Effects = { "FX_BuildRoom", "FX_LevelUpBar", "FX_FlyingMaterials", "FX_TouchDeploySquad", "FX_DestroyWarehouseMaterials",

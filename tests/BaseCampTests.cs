@@ -241,5 +241,32 @@ namespace ZaltanixTests
       Assert.Same(fx, effects.Play("FX_BuildRoom", Vector3.zero));
       Assert.Null(effects.Play("FX_None", Vector3.zero));
     }
+
+    /// <summary>Audio by category: music loops and is not cut when asked to skip while playing, a
+    /// normal hero line does not cut a high-priority one, sounds overlap, unknown clips play nothing.</summary>
+    [Fact]
+    public void TheAudioSystemPlaysClipsOnTheChannelOfTheirCategory()
+    {
+      EnterBaseCamp();
+      var audio = UI.Container.Resolve<Zaltanix.Core.Game.Audio.AudioSystem>();
+      audio.Play("zombies_jingle_splash", Zaltanix.Core.Game.Audio.AudioSystem.ECategory.MUSIC);
+      var music = audio.GetComponent<AudioSource>();
+      audio.Play("zombies_music_combat", Zaltanix.Core.Game.Audio.AudioSystem.ECategory.MUSIC, 1, Zaltanix.Core.Game.Audio.AudioSystem.EPlayMode.SKIP_IF_PLAYING);
+      Assert.Equal("zombies_jingle_splash", music.clip.name);
+      Assert.True(music.loop);
+      audio.Play("deploy_characters", Zaltanix.Core.Game.Audio.AudioSystem.ECategory.HERO, 1, Zaltanix.Core.Game.Audio.AudioSystem.EPlayMode.REPLACE, Zaltanix.Core.Game.Audio.AudioSystem.EPriority.HIGH);
+      audio.Play("UI-BuildRoom", Zaltanix.Core.Game.Audio.AudioSystem.ECategory.HERO);
+      var hero = audio.GetComponents<AudioSource>()[1];
+      Assert.Equal("deploy_characters", hero.clip.name);
+      audio.Play("UI-CountMaterials");
+      audio.Play("UI-CountMaterials");
+      audio.Play("no-such-clip");
+      Assert.Equal(3, audio.GetComponents<AudioSource>().Length);
+      Engine.Steps(200);
+      Assert.True(music.isPlaying);
+      Assert.False(hero.isPlaying);
+      audio.Stop(Zaltanix.Core.Game.Audio.AudioSystem.ECategory.MUSIC);
+      Assert.False(music.isPlaying);
+    }
 }
 }

@@ -1,4 +1,5 @@
 using zaltanix.buildings;
+using Zaltanix.Core.Game.Audio;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Zombies.Controllers.Resources;
 using Zaltanix.Zombies.Controllers.Rooms.Connections;
@@ -14,7 +15,7 @@ namespace Zaltanix.Zombies.Installers
 {
     /// <summary>
     /// Binds, in a scene that shows the base camp, the player's side, buildings, rooms and improvements, the room system, and the
-    /// scene's resources controller, connection pools, building info pool and one-shot effects.
+    /// scene's resources controller, connection pools, building info pool, one-shot effects and audio.
     /// </summary>
     public class DIBaseCampInstaller : MonoInstaller
     {
@@ -27,6 +28,7 @@ namespace Zaltanix.Zombies.Installers
         public RoomBuildingInfoController roomBuildingInfoController;
         public PoolByType roomBuildingAssetPool;
         public OneShotFXSystem oneShotFXSystem;
+        public AudioSystem audioSystem;
 
         public override void InstallBindings()
         {
@@ -45,6 +47,7 @@ namespace Zaltanix.Zombies.Installers
             Container.Bind<RoomBuildingInfoController>().FromInstance(roomBuildingInfoController);
             Container.Bind<PoolByType>().WithId("RoomBuildingAssetPool").FromInstance(roomBuildingAssetPool);
             Container.Bind<OneShotFXSystem>().FromInstance(oneShotFXSystem);
+            Container.Bind<AudioSystem>().FromInstance(audioSystem);
         }
     }
 }

@@ -1,5 +1,5 @@
 // The base camp part of the main scene: its installer (the player's rooms, the room system), the
-// resources controller, the connection pools, the rooms' building info pool, the one-shot effects and the audio; and the menu scene of the base camp's popups.
+// resources controller, the connection pools, the rooms' building info pool, the one-shot effects and the audio; and the menu scenes of the base camp's popups and menus.
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -25,7 +25,15 @@ namespace Zaltanix.Host
   public static class BaseCampScenes
   {
     public const string FinishRoom = "UI_FinishRoomPopup", BuyPremium = "UI_BuyPremiumPopup", BuyResources = "UI_BuyResourcesPopup";
-    const string PopupsScene = "UI_BaseCampPopups";
+    public const string BuildMenuName = "UI_BuildMenu", BuildingMenuName = "UI_BuildingMenu", BaseCampMenuName = "UI_BaseCampMenu";
+    const string PopupsScene = "UI_BaseCampPopups", MenusScene = "UI_BaseCampMenus";
+
+    /// <summary>The main menu's arena button.</summary>
+    public static MainMenu MainMenu(MainMenu menu)
+    {
+      menu.arenaButton = Scenes.Child(menu.transform, "ArenaButton").AddComponent<Button>();
+      return menu;
+    }
 
     /// <summary>Adds the base camp to a scene.</summary>
     public static SceneContext Build(SceneContext context)
@@ -120,6 +128,16 @@ namespace Zaltanix.Host
         resources.priceLabel = Text(resources.transform, "Price");
         Button(resources.transform, "BuyButton", resources.OnBuyButtonClicked);
         Button(resources.transform, "CancelButton", resources.OnCancelButtonClicked);
+      });
+      foreach (var name in new[] { BuildMenuName, BuildingMenuName, BaseCampMenuName })
+        table.Add(new MenuModel { menuName = name, sceneName = MenusScene });
+      SceneManager.AddBuilder(MenusScene, () =>
+      {
+        var menus = UIScenes.MenuScene();
+        UIScenes.Menu<BuildMenu>(menus, BuildMenuName, 10);
+        UIScenes.Menu<BaseCampMenu>(menus, BaseCampMenuName, 10);
+        var building = UIScenes.Menu<BuildingMenu>(menus, BuildingMenuName, 10);
+        building.SaveButton = Scenes.Child(building.transform, "SaveButton").AddComponent<Button>();
       });
     }
 

@@ -268,5 +268,29 @@ namespace ZaltanixTests
       audio.Stop(Zaltanix.Core.Game.Audio.AudioSystem.ECategory.MUSIC);
       Assert.False(music.isPlaying);
     }
+
+    /// <summary>The menus the base camp opens by name: the main menu (whose arena button the tutorial
+    /// enables) and the build, building and base camp menus, which hide.</summary>
+    [Fact]
+    public void TheBaseCampMenusOpenByName()
+    {
+      EnterBaseCamp();
+      var main = Popup<MainMenu>(Zaltanix.Host.UIScenes.MainMenu);
+      main.arenaButton.interactable = false;
+      main.EnableArenaButton();
+      Assert.True(main.arenaButton.interactable);
+      UI.Provider.GetMenu<BuildingMenu>(Zaltanix.Host.BaseCampScenes.BuildingMenuName, menu => menu.Show(false));
+      var building = Popup<BuildingMenu>(Zaltanix.Host.BaseCampScenes.BuildingMenuName);
+      Assert.True(building.IsVisible);
+      Assert.NotNull(building.SaveButton);
+      foreach (var name in new[] { Zaltanix.Host.BaseCampScenes.BuildMenuName, Zaltanix.Host.BaseCampScenes.BaseCampMenuName })
+      {
+        UI.Provider.GetMenu<Menu>(name, m => m.Show(false));
+        var menu = Popup<Menu>(name);
+        menu.Hide(false);
+        Engine.Steps(5);
+        Assert.False(menu.IsVisible);
+      }
+    }
 }
 }

@@ -1,5 +1,5 @@
 // The base camp part of the main scene: its installer (the player's rooms, the room system), the
-// resources controller, the connection pools, the rooms' building info pool, the one-shot effects and the audio; and the menu scenes of the base camp's popups and menus.
+// resources controller, the connection pools, the rooms' building info pool, the one-shot effects, the audio and the main camera; and the menu scenes of the base camp's popups and menus.
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -10,6 +10,7 @@ using Zaltanix.Core.Game.Audio;
 using Zaltanix.Core.Game.Utils.Pools;
 using Zaltanix.Zombies.Controllers.Resources;
 using Zaltanix.Zombies.Systems;
+using Zaltanix.Zombies.Utils;
 using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Utils.Behaviours.Particles;
 using Zaltanix.Zombies.Utils.Data;
@@ -59,6 +60,11 @@ namespace Zaltanix.Host
       installer.oneShotFXSystem = Scenes.Child(null, "OneShotFXSystem").AddComponent<OneShotFXSystem>();
       installer.oneShotFXSystem.effects = ByType<OneShotFx>(installer.oneShotFXSystem.transform, "Effects", Effects);
       installer.oneShotFXSystem.effects.FindPool("FX_FlyingMaterials").prefab = OneFx<TravelParticle>("FX_FlyingMaterials");
+      var camera = Scenes.Child(null, "MainCamera");
+      camera.tag = "MainCamera";
+      installer.mainCamera = camera.AddComponent<CameraBoxedZoom>();
+      installer.mainCamera.Camera = camera.AddComponent<Camera>();
+      installer.mainCamera.Camera.orthographicSize = 10;
       installer.audioSystem = Scenes.Child(null, "AudioSystem").AddComponent<AudioSystem>();
       foreach (var clip in Clips) installer.audioSystem.clips.Add(new AudioClip { name = clip, length = 2 });
       context.Installers.Add(installer);

@@ -292,5 +292,28 @@ namespace ZaltanixTests
         Assert.False(menu.IsVisible);
       }
     }
+
+    /// <summary>The main camera focuses within its box and zoom limits (or beyond when unboxed), goes
+    /// back to where it was, and moves keeping its zoom.</summary>
+    [Fact]
+    public void TheMainCameraFocusesWithinItsBoxAndRevertsToWhereItWas()
+    {
+      EnterBaseCamp();
+      var camera = UI.Container.ResolveId<Zaltanix.Zombies.Utils.CameraBoxedZoom>("mainCamera");
+      Assert.Same(camera.Camera, Camera.main);
+      var start = camera.Camera.transform.position;
+      var focus = camera.FocusOnPoint(new Vector3(100, 5, 0), 1, 0.5f);
+      Assert.True(Engine.StepUntil(() => focus.IsComplete()));
+      Assert.Equal(new Vector3(50, 5, start.z), camera.Camera.transform.position);
+      Assert.Equal(3f, camera.Camera.orthographicSize);
+      camera.FocusOnPoint(new Vector3(100, 5, 0), 1, 0, true);
+      Assert.Equal(100f, camera.Camera.transform.position.x);
+      var back = camera.RevertToPreviousPosition();
+      Assert.True(Engine.StepUntil(() => back.IsComplete()));
+      Assert.Equal(new Vector3(50, 5, start.z), camera.Camera.transform.position);
+      camera.MoveTo(new Vector3(0, -80, 0), 0);
+      Assert.Equal(new Vector3(0, -50, start.z), camera.Camera.transform.position);
+      Assert.Equal(3f, camera.Camera.orthographicSize);
+    }
 }
 }

@@ -7,6 +7,7 @@ using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Rooms.Improvements;
 using Zaltanix.Zombies.Systems;
+using Zaltanix.Zombies.Utils;
 using Zaltanix.Zombies.Utils.Data;
 using Zaltanix.Zombies.Warehouses;
 using Zenject;
@@ -15,7 +16,7 @@ namespace Zaltanix.Zombies.Installers
 {
     /// <summary>
     /// Binds, in a scene that shows the base camp, the player's side, buildings, rooms and improvements, the room system, and the
-    /// scene's resources controller, connection pools, building info pool, one-shot effects and audio.
+    /// scene's resources controller, connection pools, building info pool, one-shot effects, audio and main camera.
     /// </summary>
     public class DIBaseCampInstaller : MonoInstaller
     {
@@ -29,6 +30,7 @@ namespace Zaltanix.Zombies.Installers
         public PoolByType roomBuildingAssetPool;
         public OneShotFXSystem oneShotFXSystem;
         public AudioSystem audioSystem;
+        public CameraBoxedZoom mainCamera;
 
         public override void InstallBindings()
         {
@@ -48,6 +50,7 @@ namespace Zaltanix.Zombies.Installers
             Container.Bind<PoolByType>().WithId("RoomBuildingAssetPool").FromInstance(roomBuildingAssetPool);
             Container.Bind<OneShotFXSystem>().FromInstance(oneShotFXSystem);
             Container.Bind<AudioSystem>().FromInstance(audioSystem);
+            Container.Bind<CameraBoxedZoom>().WithId("mainCamera").FromInstance(mainCamera);
         }
     }
 }

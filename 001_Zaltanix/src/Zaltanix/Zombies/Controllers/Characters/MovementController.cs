@@ -4,7 +4,6 @@ using Zaltanix.Zombies.Controllers.Squads;
 using Zaltanix.Zombies.Model.Characters;
 using Zaltanix.Zombies.Model.Pathfinder;
 using Zaltanix.Zombies.Utils.Behaviours;
-using Zaltanix.Zombies.Views.Battle;
 using Zaltanix.Zombies.Views.Characters;
 using Zaltanix.Zombies.Views.Obstacles.Static;
 using Zaltanix.Zombies.Views.Rooms;

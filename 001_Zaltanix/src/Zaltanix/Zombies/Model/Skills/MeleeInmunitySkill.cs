@@ -44,7 +44,7 @@ namespace Zaltanix.Zombies.Model.Skills
 
             // An idle, stopped owner is sent to the target room again so it keeps advancing after
             // each fight.
-            if (!OwnerView.AiController.IsAttacking && OwnerView.MovementController.Locomotion.State == Utils.Behaviours.CharacterLocomotion.EState.STOPPED)
+            if (!OwnerView.AiController.IsAttacking && OwnerView.MovementController.Locomotion.State == Utils.Behaviours.AdvancedLocomotion.EState.Idle)
             {
                 int gridTargetX = OwnerView.AiController.Skill.GridTargetingX;
                 int gridTargetY = OwnerView.AiController.Skill.GridTargetingY;

@@ -46,7 +46,7 @@ namespace Zaltanix.Zombies.Model.Skills
 
             // A stopped, idle owner is re-sent to the target room so movement resumes after each
             // fight.
-            if (!OwnerView.AiController.IsAttacking && OwnerView.MovementController.Locomotion.State == Utils.Behaviours.CharacterLocomotion.EState.STOPPED)
+            if (!OwnerView.AiController.IsAttacking && OwnerView.MovementController.Locomotion.State == Utils.Behaviours.AdvancedLocomotion.EState.Idle)
             {
                 int gridTargetX = OwnerView.AiController.Skill.GridTargetingX;
                 int gridTargetY = OwnerView.AiController.Skill.GridTargetingY;

@@ -43,7 +43,7 @@ namespace Zaltanix.Zombies.Model.Skills
 
             // An idle owner that is not attacking is sent back to the grid cell it targets.
             // Because this returns, target selection only happens while the owner is moving.
-            if (!OwnerView.AiController.IsAttacking && OwnerView.MovementController.Locomotion.State == ELocomotionState.IDLE)
+            if (!OwnerView.AiController.IsAttacking && OwnerView.MovementController.Locomotion.State == Utils.Behaviours.AdvancedLocomotion.EState.Idle)
             {
                 var x = OwnerView.AiController.Skill.GridTargetingX;
                 var y = OwnerView.AiController.Skill.GridTargetingY;

@@ -41,7 +41,7 @@ namespace Zaltanix.Zombies.Model.Skills
                 return;
             }
 
-            if (OwnerView.AiController.IsAttacking == false && OwnerView.MovementController.Locomotion.State == ELocomotionState.IDLE)
+            if (OwnerView.AiController.IsAttacking == false && OwnerView.MovementController.Locomotion.State == Utils.Behaviours.AdvancedLocomotion.EState.Idle)
             {
                 var x = OwnerView.AiController.Skill.GridTargetingX;
                 var y = OwnerView.AiController.Skill.GridTargetingY;

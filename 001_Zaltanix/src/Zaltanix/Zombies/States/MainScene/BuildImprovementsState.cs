@@ -8,16 +8,11 @@ using Zaltanix.Zombies.Systems;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Rooms.Improvements;
 using DG.Tweening;
-using Zaltanix.Zombies.Paths;
-using Zaltanix.Zombies.Model.Buildings;
 using Zaltanix.Zombies.Utils.Behaviours.States;
-using Zaltanix.Zombies.Utils.FlyingObjects;
 using Zaltanix.Zombies.Utils.Input.Events;
-using Zaltanix.Zombies.Utils.Overlay.Json;
 using UnityEngine;
 using Zenject;
 using BaseCampDoorsSystem = Zaltanix.Zombies.Systems.BaseCampDoorsSystem;
-using GridMeasures = Zaltanix.Zombies.Models.Global.GridMeasures;
 
 namespace Zaltanix.Zombies.States.MainScene
 {

@@ -1,29 +1,18 @@
 using zaltanix.ui;
-using Zaltanix.Networking.GlobalChat;
-using Zaltanix.Zombies.Application;
-using Zaltanix.Zombies.Constants;
-using Zaltanix.Zombies.Controllers.Building;
 using Zaltanix.Zombies.Model.Rooms.Improvements;
-using Zaltanix.Zombies.Model.Shop;
 using Zaltanix.Zombies.UI.Menus;
 using Zaltanix.Zombies.Utils;
 using Zaltanix.Zombies.Controllers.BaseCamps;
 using Zaltanix.Zombies.Controllers.Characters;
-using Zaltanix.Zombies.Controllers.Connection;
 using Zaltanix.Zombies.Controllers.Rooms;
 using Zaltanix.Zombies.Model.Rooms;
-using Zaltanix.Zombies.UI.Templates;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Zenject;
 using Zaltanix.Zombies.UI;
 using Zaltanix.Zombies.Utils.Behaviours.States;
-using Zaltanix.Zombies.Utils.FlyingObjects;
-using Zaltanix.Zombies.Utils.Input;
 using Zaltanix.Zombies.Utils.Input.Events;
-using Zaltanix.Zombies.Utils.Timeline;
 using Zaltanix.Zombies.Views.Rooms;
-using GridMeasures = Zaltanix.Zombies.Models.Global.GridMeasures;
 
 namespace Zaltanix.Zombies.States.MainScene
 {

@@ -72,7 +72,7 @@ namespace Zaltanix.Zombies.Behaviours.Entities.Characters.Skills.Actions
                         // The move is only reissued when the owner is idle, not attacking and not
                         // waiting for a seeker. This stops a walk already under way from being
                         // restarted every tick.
-                        if (!_ownerView.AiController.IsAttacking && _ownerView.MovementController.Locomotion.State == MovementController.EState.IDLE && !_ownerView.MovementController.WaitingForSeeker)
+                        if (!_ownerView.AiController.IsAttacking && _ownerView.MovementController.Locomotion.State == Utils.Behaviours.AdvancedLocomotion.EState.Idle && !_ownerView.MovementController.WaitingForSeeker)
                         {
                             Debug.Log(_ownerView.AiController.name + "Forcing movement to target room to trigger skill");
                             int x = _ownerView.AiController.Skill.GridTargetingX;

@@ -1,5 +1,5 @@
 // The base camp part of the main scene: its installer (the player's rooms, the room system), the
-// resources controller, the connection pools, the rooms' building info pool, the one-shot effects, the audio and the main camera; and the menu scenes of the base camp's popups and menus.
+// resources controller, the connection pools, the rooms' building info pool, the one-shot effects, the audio, the main camera and the building grid; and the menu scenes of the base camp's popups and menus.
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -65,6 +65,9 @@ namespace Zaltanix.Host
       installer.mainCamera = camera.AddComponent<CameraBoxedZoom>();
       installer.mainCamera.Camera = camera.AddComponent<Camera>();
       installer.mainCamera.Camera.orthographicSize = 10;
+      installer.uiController = Scenes.Child(null, "UIController").AddComponent<Zaltanix.Zombies.UI.UIController>();
+      installer.uiController.buildingGrid = Scenes.Child(installer.uiController.transform, "BuildingGrid");
+      installer.uiController.buildingGrid.SetActive(false);
       installer.audioSystem = Scenes.Child(null, "AudioSystem").AddComponent<AudioSystem>();
       foreach (var clip in Clips) installer.audioSystem.clips.Add(new AudioClip { name = clip, length = 2 });
       context.Installers.Add(installer);

@@ -7,6 +7,7 @@ using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Rooms.Improvements;
 using Zaltanix.Zombies.Systems;
+using Zaltanix.Zombies.UI;
 using Zaltanix.Zombies.Utils;
 using Zaltanix.Zombies.Utils.Data;
 using Zaltanix.Zombies.Warehouses;
@@ -16,7 +17,7 @@ namespace Zaltanix.Zombies.Installers
 {
     /// <summary>
     /// Binds, in a scene that shows the base camp, the player's side, buildings, rooms and improvements, the room system, and the
-    /// scene's resources controller, connection pools, building info pool, one-shot effects, audio and main camera.
+    /// scene's resources controller, connection pools, building info pool, one-shot effects, audio, main camera and scene UI.
     /// </summary>
     public class DIBaseCampInstaller : MonoInstaller
     {
@@ -31,6 +32,7 @@ namespace Zaltanix.Zombies.Installers
         public OneShotFXSystem oneShotFXSystem;
         public AudioSystem audioSystem;
         public CameraBoxedZoom mainCamera;
+        public UIController uiController;
 
         public override void InstallBindings()
         {
@@ -51,6 +53,7 @@ namespace Zaltanix.Zombies.Installers
             Container.Bind<OneShotFXSystem>().FromInstance(oneShotFXSystem);
             Container.Bind<AudioSystem>().FromInstance(audioSystem);
             Container.Bind<CameraBoxedZoom>().WithId("mainCamera").FromInstance(mainCamera);
+            Container.Bind<UIController>().FromInstance(uiController);
         }
     }
 }

@@ -13,7 +13,6 @@ using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Skills.Actions;
 using Zaltanix.Zombies.Utils;
 using Zaltanix.Zombies.Utils.Behaviours;
-using Zaltanix.Zombies.Utils.TicToc;
 using Zaltanix.Zombies.Views.Obstacles;
 using Zaltanix.Zombies.Views.Obstacles.Static;
 using Zaltanix.Zombies.Views.Rooms;

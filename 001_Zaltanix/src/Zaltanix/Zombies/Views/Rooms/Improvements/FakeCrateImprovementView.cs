@@ -2,8 +2,6 @@ using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Rooms.Improvements;
 using Zaltanix.Zombies.Controllers.Battle;
 using Zaltanix.Zombies.UI.Menus;
-using Zaltanix.Zombies.Utils.Constants;
-using Zaltanix.Zombies.Views.Combat;
 
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System;
-using Zaltanix.Frameworks.Logger;
 using Zaltanix.Zombies.Behaviours.Entities.Characters.Patrol;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;

@@ -1,7 +1,6 @@
 using System;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using Zaltanix.Frameworks.Logger;
 using Zaltanix.Zombies.Behaviours.Entities.Characters.Patrol;
 using UnityEngine;
 

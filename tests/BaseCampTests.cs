@@ -315,5 +315,62 @@ namespace ZaltanixTests
       Assert.Equal(new Vector3(0, -50, start.z), camera.Camera.transform.position);
       Assert.Equal(3f, camera.Camera.orthographicSize);
     }
+
+    class TapState : Zaltanix.Zombies.Utils.Behaviours.States.State
+    {
+      public readonly List<string> Heard = new List<string>();
+      public Zaltanix.Zombies.Utils.Behaviours.States.StatesController Controller;
+      public string NextOnExit;
+      protected override void OnExit() { NextOnExit = Controller.CurrentStateId; }
+      protected override void OnClickOnGrid(Zaltanix.Zombies.Utils.Input.Events.ClickOnGridEvent e) { Heard.Add("click " + e.position); }
+      protected override void OnLongClickOnGrid(Zaltanix.Zombies.Utils.Input.Events.LongClickOnGridEvent e) { Heard.Add("long " + e.position); }
+      protected override void OnClickOnPlane(Zaltanix.Zombies.Utils.Input.Events.ClickOnPlaneEvent e) { Heard.Add("plane"); }
+    }
+
+    static void Tap(float x, float y, int held = 2)
+    {
+      Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+      Input.Press(0);
+      Engine.Steps(held);
+      Input.Release(0);
+      Engine.Steps(3);
+    }
+
+    /// <summary>Taps on a subscribed grid reach the current state as clicks on a cell, long clicks or
+    /// clicks on the plane outside it; a state change updates both ids before the old state exits.</summary>
+    [Fact]
+    public void GridTapsReachTheCurrentStateOnly()
+    {
+      EnterBaseCamp();
+      var grid = new GameObject("Grid").AddComponent<Zaltanix.Zombies.Utils.Input.MouseToGrid>();
+      grid.width = 4; grid.height = 3;
+      UI.Container.Inject(grid);
+      var states = new GameObject("States").AddComponent<Zaltanix.Zombies.Utils.Behaviours.States.StatesController>();
+      foreach (var id in new[] { "Management", "Building" })
+      {
+        var state = new GameObject(id).AddComponent<TapState>();
+        state.Id = id; state.Controller = states;
+        UI.Container.Inject(state);
+        states.states.Add(state);
+      }
+      var management = (TapState)states.states[0]; var building = (TapState)states.states[1];
+      states.ChangeState("Management");
+      Tap(1.5f, 0.5f);
+      grid.SubscribeToEvents();
+      Tap(1.5f, 0.5f);
+      Tap(3.5f, 2.5f, 60);
+      Tap(-0.5f, 0.5f);
+      Assert.Equal(new[] { "click (1.0, 0.0)", "long (3.0, 2.0)", "plane" }, management.Heard);
+
+      states.ChangeState("Building");
+      Assert.Equal("Building", management.NextOnExit);
+      Assert.Equal("Management", states.PreviousStateId);
+      Tap(0.5f, 0.5f);
+      Assert.Equal(3, management.Heard.Count);
+      Assert.Equal(new[] { "click (0.0, 0.0)" }, building.Heard);
+      grid.UnsubscribeToEvents();
+      Tap(0.5f, 0.5f);
+      Assert.Single(building.Heard);
+    }
 }
 }

@@ -372,5 +372,37 @@ namespace ZaltanixTests
       Tap(0.5f, 0.5f);
       Assert.Single(building.Heard);
     }
+
+    /// <summary>Dragging an object pressed on its cell snaps it cell by cell (plus its offset) within the
+    /// area, telling each new cell and the drop; a disabled dragger does not move.</summary>
+    [Fact]
+    public void ADraggedObjectSnapsToTheGridWithinItsArea()
+    {
+      EnterBaseCamp();
+      var grid = new GameObject("Grid").AddComponent<Zaltanix.Zombies.Utils.Input.MouseToGrid>();
+      var crate = new GameObject("Crate");
+      crate.transform.position = new Vector3(1.5f, 0.5f, 0);
+      var drag = crate.AddComponent<Zaltanix.Zombies.Utils.Input.SnappedDragOverGrid>();
+      drag.Initialize(grid, 0.5f, 0.5f, 4, 3);
+      var cells = new List<Vector2>(); var drops = new List<Vector2>();
+      drag.OnPositionChanged += cells.Add; drag.OnDragEnd += drops.Add;
+
+      Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(1.5f, 0.5f, 0));
+      Input.Press(0);
+      Engine.Steps(2);
+      Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(2.5f, 1.5f, 0));
+      Engine.Step();
+      Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(9, 9, 0));
+      Engine.Step();
+      Input.Release(0);
+      Engine.Steps(3);
+      Assert.Equal(new[] { new Vector2(2, 1), new Vector2(3, 2) }, cells);
+      Assert.Equal(new[] { new Vector2(3, 2) }, drops);
+      Assert.Equal(new Vector3(3.5f, 2.5f, 0), crate.transform.position);
+
+      drag.enabled = false;
+      Tap(3.5f, 2.5f);
+      Assert.Single(drops);
+    }
 }
 }

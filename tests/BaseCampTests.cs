@@ -17,6 +17,7 @@ using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Rooms.Improvements;
 using Zaltanix.Zombies.Systems;
 using Zaltanix.Zombies.UI.Menus;
+using Zaltanix.Zombies.Views.Rooms;
 using Zaltanix.Zombies.Views.Rooms.Connections;
 
 namespace ZaltanixTests
@@ -197,5 +198,211 @@ namespace ZaltanixTests
       Assert.NotNull(view.GetComponentInChildren<WallConnectionView>());
       Assert.Null(view.GetComponentInChildren<DoorConnectionView>());
     }
-  }
+  
+    /// <summary>A room being built shows its time left and a fill over the build's whole time (the
+    /// level being built), on its size's building asset, which goes back to its pool when cleaned.</summary>
+    [Fact]
+    public void ARoomUnderConstructionShowsItsRemainingTimeOnItsBuildingAsset()
+    {
+      EnterBaseCamp();
+      var headquarters = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("headquarters-player1");
+      var rooms = UI.Container.Resolve<RoomSystem>();
+      Assert.True(rooms.Build(headquarters.Id, 2, false));
+      var info = UI.Container.Resolve<RoomBuildingInfoController>();
+      info.Initialize();
+      var view = info.Show(headquarters);
+      Engine.Steps(2);
+      Assert.True(view.ContentCanvas.enabled);
+      Assert.Equal(rooms.FormatBuildingTime(1200), view.RemainingTimeLabel.text);
+      Assert.Equal(0f, view.TimeFilledImage.fillAmount);
+      var asset = view.BuildingAssetPivot.GetChild(0).gameObject;
+      Assert.Equal("2x2", asset.name.Replace("(Clone)", ""));
+      Assert.Equal(-3.5f, view.BuildingAssetPivot.localPosition.y);
+
+      Assert.True(rooms.FinishBuildInstantly(headquarters.Id, false));
+      Engine.Steps(2);
+      Assert.Equal(1f, view.TimeFilledImage.fillAmount);
+      Assert.True(info.FreeView(headquarters));
+      Assert.False(asset.activeSelf);
+    }
+
+    /// <summary>An effect played by name plays where asked, stops after its lifetime and goes back to
+    /// its pool for the next play; an unknown name plays nothing.</summary>
+    [Fact]
+    public void OneShotEffectsPlayByNameAndReturnToTheirPool()
+    {
+      EnterBaseCamp();
+      var effects = UI.Container.Resolve<OneShotFXSystem>();
+      var fx = effects.Play("FX_BuildRoom", new Vector3(1, 2, 3));
+      Assert.True(fx.IsPlaying && fx.gameObject.activeSelf);
+      Assert.Equal(new Vector3(1, 2, 3), fx.transform.position);
+      Engine.StepUntil(() => !fx.IsPlaying);
+      Assert.False(fx.gameObject.activeSelf);
+      Assert.Same(fx, effects.Play("FX_BuildRoom", Vector3.zero));
+      Assert.Null(effects.Play("FX_None", Vector3.zero));
+    }
+
+    /// <summary>Audio by category: music loops and is not cut when asked to skip while playing, a
+    /// normal hero line does not cut a high-priority one, sounds overlap, unknown clips play nothing.</summary>
+    [Fact]
+    public void TheAudioSystemPlaysClipsOnTheChannelOfTheirCategory()
+    {
+      EnterBaseCamp();
+      var audio = UI.Container.Resolve<Zaltanix.Core.Game.Audio.AudioSystem>();
+      audio.Play("zombies_jingle_splash", Zaltanix.Core.Game.Audio.AudioSystem.ECategory.MUSIC);
+      var music = audio.GetComponent<AudioSource>();
+      audio.Play("zombies_music_combat", Zaltanix.Core.Game.Audio.AudioSystem.ECategory.MUSIC, 1, Zaltanix.Core.Game.Audio.AudioSystem.EPlayMode.SKIP_IF_PLAYING);
+      Assert.Equal("zombies_jingle_splash", music.clip.name);
+      Assert.True(music.loop);
+      audio.Play("deploy_characters", Zaltanix.Core.Game.Audio.AudioSystem.ECategory.HERO, 1, Zaltanix.Core.Game.Audio.AudioSystem.EPlayMode.REPLACE, Zaltanix.Core.Game.Audio.AudioSystem.EPriority.HIGH);
+      audio.Play("UI-BuildRoom", Zaltanix.Core.Game.Audio.AudioSystem.ECategory.HERO);
+      var hero = audio.GetComponents<AudioSource>()[1];
+      Assert.Equal("deploy_characters", hero.clip.name);
+      audio.Play("UI-CountMaterials");
+      audio.Play("UI-CountMaterials");
+      audio.Play("no-such-clip");
+      Assert.Equal(3, audio.GetComponents<AudioSource>().Length);
+      Engine.Steps(200);
+      Assert.True(music.isPlaying);
+      Assert.False(hero.isPlaying);
+      audio.Stop(Zaltanix.Core.Game.Audio.AudioSystem.ECategory.MUSIC);
+      Assert.False(music.isPlaying);
+    }
+
+    /// <summary>The menus the base camp opens by name: the main menu (whose arena button the tutorial
+    /// enables) and the build, building and base camp menus, which hide.</summary>
+    [Fact]
+    public void TheBaseCampMenusOpenByName()
+    {
+      EnterBaseCamp();
+      var main = Popup<MainMenu>(Zaltanix.Host.UIScenes.MainMenu);
+      main.arenaButton.interactable = false;
+      main.EnableArenaButton();
+      Assert.True(main.arenaButton.interactable);
+      UI.Provider.GetMenu<BuildingMenu>(Zaltanix.Host.BaseCampScenes.BuildingMenuName, menu => menu.Show(false));
+      var building = Popup<BuildingMenu>(Zaltanix.Host.BaseCampScenes.BuildingMenuName);
+      Assert.True(building.IsVisible);
+      Assert.NotNull(building.SaveButton);
+      foreach (var name in new[] { Zaltanix.Host.BaseCampScenes.BuildMenuName, Zaltanix.Host.BaseCampScenes.BaseCampMenuName })
+      {
+        UI.Provider.GetMenu<Menu>(name, m => m.Show(false));
+        var menu = Popup<Menu>(name);
+        menu.Hide(false);
+        Engine.Steps(5);
+        Assert.False(menu.IsVisible);
+      }
+    }
+
+    /// <summary>The main camera focuses within its box and zoom limits (or beyond when unboxed), goes
+    /// back to where it was, and moves keeping its zoom.</summary>
+    [Fact]
+    public void TheMainCameraFocusesWithinItsBoxAndRevertsToWhereItWas()
+    {
+      EnterBaseCamp();
+      var camera = UI.Container.ResolveId<Zaltanix.Zombies.Utils.CameraBoxedZoom>("mainCamera");
+      Assert.Same(camera.Camera, Camera.main);
+      var start = camera.Camera.transform.position;
+      var focus = camera.FocusOnPoint(new Vector3(100, 5, 0), 1, 0.5f);
+      Assert.True(Engine.StepUntil(() => focus.IsComplete()));
+      Assert.Equal(new Vector3(50, 5, start.z), camera.Camera.transform.position);
+      Assert.Equal(3f, camera.Camera.orthographicSize);
+      camera.FocusOnPoint(new Vector3(100, 5, 0), 1, 0, true);
+      Assert.Equal(100f, camera.Camera.transform.position.x);
+      var back = camera.RevertToPreviousPosition();
+      Assert.True(Engine.StepUntil(() => back.IsComplete()));
+      Assert.Equal(new Vector3(50, 5, start.z), camera.Camera.transform.position);
+      camera.MoveTo(new Vector3(0, -80, 0), 0);
+      Assert.Equal(new Vector3(0, -50, start.z), camera.Camera.transform.position);
+      Assert.Equal(3f, camera.Camera.orthographicSize);
+    }
+
+    class TapState : Zaltanix.Zombies.Utils.Behaviours.States.State
+    {
+      public readonly List<string> Heard = new List<string>();
+      public Zaltanix.Zombies.Utils.Behaviours.States.StatesController Controller;
+      public string NextOnExit;
+      protected override void OnExit() { NextOnExit = Controller.CurrentStateId; }
+      protected override void OnClickOnGrid(Zaltanix.Zombies.Utils.Input.Events.ClickOnGridEvent e) { Heard.Add("click " + e.position); }
+      protected override void OnLongClickOnGrid(Zaltanix.Zombies.Utils.Input.Events.LongClickOnGridEvent e) { Heard.Add("long " + e.position); }
+      protected override void OnClickOnPlane(Zaltanix.Zombies.Utils.Input.Events.ClickOnPlaneEvent e) { Heard.Add("plane"); }
+    }
+
+    static void Tap(float x, float y, int held = 2)
+    {
+      Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+      Input.Press(0);
+      Engine.Steps(held);
+      Input.Release(0);
+      Engine.Steps(3);
+    }
+
+    /// <summary>Taps on a subscribed grid reach the current state as clicks on a cell, long clicks or
+    /// clicks on the plane outside it; a state change updates both ids before the old state exits.</summary>
+    [Fact]
+    public void GridTapsReachTheCurrentStateOnly()
+    {
+      EnterBaseCamp();
+      var grid = new GameObject("Grid").AddComponent<Zaltanix.Zombies.Utils.Input.MouseToGrid>();
+      grid.width = 4; grid.height = 3;
+      UI.Container.Inject(grid);
+      var states = new GameObject("States").AddComponent<Zaltanix.Zombies.Utils.Behaviours.States.StatesController>();
+      foreach (var id in new[] { "Management", "Building" })
+      {
+        var state = new GameObject(id).AddComponent<TapState>();
+        state.Id = id; state.Controller = states;
+        UI.Container.Inject(state);
+        states.states.Add(state);
+      }
+      var management = (TapState)states.states[0]; var building = (TapState)states.states[1];
+      states.ChangeState("Management");
+      Tap(1.5f, 0.5f);
+      grid.SubscribeToEvents();
+      Tap(1.5f, 0.5f);
+      Tap(3.5f, 2.5f, 60);
+      Tap(-0.5f, 0.5f);
+      Assert.Equal(new[] { "click (1.0, 0.0)", "long (3.0, 2.0)", "plane" }, management.Heard);
+
+      states.ChangeState("Building");
+      Assert.Equal("Building", management.NextOnExit);
+      Assert.Equal("Management", states.PreviousStateId);
+      Tap(0.5f, 0.5f);
+      Assert.Equal(3, management.Heard.Count);
+      Assert.Equal(new[] { "click (0.0, 0.0)" }, building.Heard);
+      grid.UnsubscribeToEvents();
+      Tap(0.5f, 0.5f);
+      Assert.Single(building.Heard);
+    }
+
+    /// <summary>Dragging an object pressed on its cell snaps it cell by cell (plus its offset) within the
+    /// area, telling each new cell and the drop; a disabled dragger does not move.</summary>
+    [Fact]
+    public void ADraggedObjectSnapsToTheGridWithinItsArea()
+    {
+      EnterBaseCamp();
+      var grid = new GameObject("Grid").AddComponent<Zaltanix.Zombies.Utils.Input.MouseToGrid>();
+      var crate = new GameObject("Crate");
+      crate.transform.position = new Vector3(1.5f, 0.5f, 0);
+      var drag = crate.AddComponent<Zaltanix.Zombies.Utils.Input.SnappedDragOverGrid>();
+      drag.Initialize(grid, 0.5f, 0.5f, 4, 3);
+      var cells = new List<Vector2>(); var drops = new List<Vector2>();
+      drag.OnPositionChanged += cells.Add; drag.OnDragEnd += drops.Add;
+
+      Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(1.5f, 0.5f, 0));
+      Input.Press(0);
+      Engine.Steps(2);
+      Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(2.5f, 1.5f, 0));
+      Engine.Step();
+      Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(9, 9, 0));
+      Engine.Step();
+      Input.Release(0);
+      Engine.Steps(3);
+      Assert.Equal(new[] { new Vector2(2, 1), new Vector2(3, 2) }, cells);
+      Assert.Equal(new[] { new Vector2(3, 2) }, drops);
+      Assert.Equal(new Vector3(3.5f, 2.5f, 0), crate.transform.position);
+
+      drag.enabled = false;
+      Tap(3.5f, 2.5f);
+      Assert.Single(drops);
+    }
+}
 }

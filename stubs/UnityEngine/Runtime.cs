@@ -74,23 +74,25 @@ namespace UnityEngine
 
   public static partial class Input
   {
-    static readonly HashSet<int> held = new HashSet<int>(), down = new HashSet<int>(), up = new HashSet<int>();
-    static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+    static readonly HashSet<int> held = new HashSet<int>();
+    // The frame in which a press or a release is seen: the next frame the loop runs.
+    static readonly Dictionary<int, int> downAt = new Dictionary<int, int>(), upAt = new Dictionary<int, int>();
+    static readonly Dictionary<KeyCode, int> keyAt = new Dictionary<KeyCode, int>();
     public static Vector3 mousePosition { get; set; }
     public static int touchCount { get { return 0; } }
     public static bool GetMouseButton(int button) { return held.Contains(button); }
-    public static bool GetMouseButtonDown(int button) { return down.Contains(button); }
-    public static bool GetMouseButtonUp(int button) { return up.Contains(button); }
-    public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-    public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
+    public static bool GetMouseButtonDown(int button) { return At(downAt, button); }
+    public static bool GetMouseButtonUp(int button) { return At(upAt, button); }
+    public static bool GetKeyDown(KeyCode key) { return At(keyAt, key); }
+    public static bool GetKey(KeyCode key) { return At(keyAt, key); }
     public static bool GetButtonDown(string name) { return false; }
+    static bool At<T>(Dictionary<T, int> frames, T key) { int f; return frames.TryGetValue(key, out f) && f == Time.frameCount; }
 
-    /// <summary>A touch for one frame: the host's "touch" command (press then release).</summary>
-    public static void Press(int button) { held.Add(button); down.Add(button); Engine.nextFrame.Add(ClearEdgesLater); }
-    public static void Release(int button) { held.Remove(button); up.Add(button); Engine.nextFrame.Add(ClearEdgesLater); }
-    public static void PressKey(KeyCode key) { keysDown.Add(key); Engine.nextFrame.Add(ClearEdgesLater); }
-    static void ClearEdgesLater() { Engine.nextFrame.Add(() => { down.Clear(); up.Clear(); keysDown.Clear(); }); }
-    internal static void ResetState() { held.Clear(); down.Clear(); up.Clear(); keysDown.Clear(); }
+    /// <summary>The player's hands (the host's "touch" and "back" commands): seen in the next frame.</summary>
+    public static void Press(int button) { held.Add(button); downAt[button] = Time.frameCount; }
+    public static void Release(int button) { held.Remove(button); upAt[button] = Time.frameCount; }
+    public static void PressKey(KeyCode key) { keyAt[key] = Time.frameCount; }
+    internal static void ResetState() { held.Clear(); downAt.Clear(); upAt.Clear(); keyAt.Clear(); }
   }
 
   public enum KeyCode { None = 0, Escape = 27, Space = 32, Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, A = 97, B = 98, C = 99, D = 100, E = 101, R = 114, S = 115 }

@@ -1,7 +1,4 @@
 using Zenject;
-using Zaltanix.Kernel;
-using Zaltanix.Messaging;
-using zaltanix.kernel;
 
 namespace zaltanix.corebase
 {
@@ -9,7 +6,7 @@ namespace zaltanix.corebase
 	/// The inventories the local player owns, built from the player's state on each login; each
 	/// keeps the very slots the state holds.
 	/// </summary>
-	public class InventoryWarehouse : DataWarehouse<Inventory>
+	public class InventoryWarehouse : LoginWarehouse<Inventory>
 	{
 		[Inject]
 		private DiContainer _container;
@@ -18,16 +15,8 @@ namespace zaltanix.corebase
 		[Inject(Id = "localplayer")]
 		private IGameDynamicModel _dynamicModel;
 
-		[Inject]
-		private void OnInject(IMessageBusGlobalSubscriber messageBus)
+		protected override void Fill()
 		{
-			Rebuild(null);
-			messageBus.SubscribeToGlobalBus<LoginOkEvent>(Rebuild);
-		}
-
-		private void Rebuild(IMessageBusEvent loginOk)
-		{
-			Clear();
 			foreach (string id in _dynamicModel.Inventories)
 			{
 				InventoryDynamicModel data = _dynamicModel.GetInventory(id);

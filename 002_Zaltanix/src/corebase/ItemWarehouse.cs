@@ -1,14 +1,11 @@
 using Zenject;
-using Zaltanix.Kernel;
-using Zaltanix.Messaging;
-using zaltanix.kernel;
 
 namespace zaltanix.corebase
 {
 	/// <summary>
 	/// The items the local player owns, built from the player's state on each login.
 	/// </summary>
-	public class ItemWarehouse : DataWarehouse<Item>
+	public class ItemWarehouse : LoginWarehouse<Item>
 	{
 		[Inject]
 		private DiContainer _container;
@@ -17,16 +14,8 @@ namespace zaltanix.corebase
 		[Inject(Id = "localplayer")]
 		private IGameDynamicModel _dynamicModel;
 
-		[Inject]
-		private void OnInject(IMessageBusGlobalSubscriber messageBus)
+		protected override void Fill()
 		{
-			Rebuild(null);
-			messageBus.SubscribeToGlobalBus<LoginOkEvent>(Rebuild);
-		}
-
-		private void Rebuild(IMessageBusEvent loginOk)
-		{
-			Clear();
 			foreach (string id in _dynamicModel.Items)
 			{
 				ItemDynamicModel data = _dynamicModel.GetItem(id);

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using zaltanix.corebase;
-using zaltanix.kernel;
 using Zaltanix.Core.Game.Base.Model.Progress;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Game;
-using Zaltanix.Kernel;
-using Zaltanix.Messaging;
 using Zaltanix.Zombies.Model.Arena;
 using Zenject;
 
@@ -16,23 +13,15 @@ namespace Zaltanix.Zombies.Warehouses
     /// The arenas of the catalog by id, each with the player's progress in it, built on each login.
     /// The same warehouse serves the core's arenas.
     /// </summary>
-    public class ArenasWarehouse : DataWarehouse<Arena>, IWarehouse<Core.Game.Arenas.Arena>
+    public class ArenasWarehouse : LoginWarehouse<Arena>, IWarehouse<Core.Game.Arenas.Arena>
     {
         [Inject]
         private GameStaticModel _staticModel;
         [Inject]
         private IWarehouse<Progress> _progressWarehouse;
 
-        [Inject]
-        private void OnInject(IMessageBusGlobalSubscriber messageBus)
+        protected override void Fill()
         {
-            Rebuild(null);
-            messageBus.SubscribeToGlobalBus<LoginOkEvent>(Rebuild);
-        }
-
-        private void Rebuild(IMessageBusEvent loginOk)
-        {
-            Clear();
             foreach (string id in _staticModel.Arenas)
             {
                 Register(id, new Arena(_staticModel.GetArena(id) as ArenaStaticModel));

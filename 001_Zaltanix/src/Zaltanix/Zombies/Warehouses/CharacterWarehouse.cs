@@ -1,10 +1,7 @@
 using zaltanix.core.game;
 using zaltanix.core.model.character;
 using zaltanix.corebase;
-using zaltanix.kernel;
 using Zaltanix.Game;
-using Zaltanix.Kernel;
-using Zaltanix.Messaging;
 using Zaltanix.Zombies.Model.Characters;
 using Zenject;
 
@@ -13,7 +10,7 @@ namespace Zaltanix.Zombies.Warehouses
     /// <summary>
     /// The characters the local player owns, built from the player's state on each login.
     /// </summary>
-    public class CharacterWarehouse : DataWarehouse<Character>
+    public class CharacterWarehouse : LoginWarehouse<Character>
     {
         [Inject]
         private ICharacterFactory<Character, CharacterStaticModel, CharacterDynamicModel> _factory;
@@ -22,16 +19,8 @@ namespace Zaltanix.Zombies.Warehouses
         [Inject(Id = "localplayer")]
         private GameDynamicModel _dynamicModel;
 
-        [Inject]
-        private void OnInject(IMessageBusGlobalSubscriber messageBus)
+        protected override void Fill()
         {
-            Rebuild(null);
-            messageBus.SubscribeToGlobalBus<LoginOkEvent>(Rebuild);
-        }
-
-        private void Rebuild(IMessageBusEvent loginOk)
-        {
-            Clear();
             foreach (string id in _dynamicModel.Characters)
             {
                 CharacterDynamicModel data = _dynamicModel.GetCharacter(id);

@@ -1,8 +1,5 @@
 using Zenject;
-using Zaltanix.Kernel;
-using Zaltanix.Messaging;
 using zaltanix.corebase;
-using zaltanix.kernel;
 using Zaltanix.Core.Game.Base.Model.Progress;
 
 namespace Zaltanix.Core.Game.Base.Warehouses
@@ -10,21 +7,13 @@ namespace Zaltanix.Core.Game.Base.Warehouses
     /// <summary>
     /// The player's progresses by id, built from the player's state on each login.
     /// </summary>
-    public class ProgressWarehouse : DataWarehouse<Progress>
+    public class ProgressWarehouse : LoginWarehouse<Progress>
     {
         [Inject(Id = "localplayer")]
         private IGameDynamicModel _gameDynamicModel;
 
-        [Inject]
-        private void OnInject(IMessageBusGlobalSubscriber messageBus)
+        protected override void Fill()
         {
-            Rebuild(null);
-            messageBus.SubscribeToGlobalBus<LoginOkEvent>(Rebuild);
-        }
-
-        private void Rebuild(IMessageBusEvent loginOk)
-        {
-            Clear();
             foreach (string id in _gameDynamicModel.Progress)
             {
                 Register(id, new Progress(_gameDynamicModel.GetProgressByTemplateId(id)));

@@ -27,6 +27,6 @@ public class AttackTriggerLogic : MonoBehaviour
             _charView = AiController.OwnerTargeteable as CharacterView;
         }
 
-        _charView.OnSkillTrigger();
+        _charView?.OnSkillTrigger();
     }
 }

@@ -74,7 +74,7 @@ namespace Zaltanix.Zombies.Behaviours
         public float PatrolWaitingTime = 2f;
 
         public ITargeteable OwnerTargeteable { get; private set; }
-        public bool IsAttacking => _attackEnabled.Value;
+        public bool IsAttacking => _attackEnabled != null && _attackEnabled.Value;
         public CharacterView CharView { get; private set; }
         public Skill Skill { get; private set; }
         public StatusEffectLogic.EState Status { get; private set; }
@@ -103,8 +103,8 @@ namespace Zaltanix.Zombies.Behaviours
                     
                     _debugEnabled = new SharedBool();
                     // This replaces the fresh SharedBool with the tree's own variable. If the tree
-                    // has no "DebugEnabled" bool, this is null and the debug checks below throw.
-                    _debugEnabled = BehaviorTree.GetVariable("DebugEnabled") as SharedBool;
+                    // has no "DebugEnabled" bool, the fresh one (off) is kept.
+                    _debugEnabled = BehaviorTree.GetVariable("DebugEnabled") as SharedBool ?? _debugEnabled;
                 }
         
                 EntitySight = sight;
@@ -170,7 +170,7 @@ namespace Zaltanix.Zombies.Behaviours
 
         public void EndPatrol()
         {
-            _mustPatrol.Value = false;
+            if (_mustPatrol != null) _mustPatrol.Value = false;
         }
 
         #endregion
@@ -200,7 +200,7 @@ namespace Zaltanix.Zombies.Behaviours
             }
             catch (Exception e)
             {
-                Debug.LogError("VAR TimePerAttack NULL " + e.Message);
+                Debug.LogError("VAR AttackRange NULL " + e.Message);
             }
             
             try
@@ -493,7 +493,7 @@ namespace Zaltanix.Zombies.Behaviours
                 _statusDuration = 0;
                 _skillDuration = 0;
                 SetSkillAsExecuted(true);
-                Skill.OnSkillHideFeedback.Invoke();
+                Skill.OnSkillHideFeedback?.Invoke();
             }
         }
 
@@ -560,7 +560,7 @@ namespace Zaltanix.Zombies.Behaviours
                     _statusDuration = 0;
                     _skillDuration = 0;
                     SetSkillAsExecuted(false);
-                    Skill.OnSkillHideFeedback.Invoke();
+                    Skill.OnSkillHideFeedback?.Invoke();
                 }
             }
         }
@@ -651,7 +651,7 @@ namespace Zaltanix.Zombies.Behaviours
         /// </summary>
         public void SetSkillAsExecuted(bool success)
         {
-            Skill.OnSkillExecution.Invoke(success);
+            Skill.OnSkillExecution?.Invoke(success);
             if (!success)
             {
                 SetSkillAsFinished();
@@ -712,13 +712,13 @@ namespace Zaltanix.Zombies.Behaviours
 
         public void OnDeath()
         {
-            ToggleAttack(false);
+            if (_mustAttack != null) ToggleAttack(false);
             EndPatrol();
         }
 
         /// <summary>
-        /// Each step is guarded by whether that part was ever initialised. EndPatrol is not
-        /// guarded, so ConfigurePatrol must have run.
+        /// Each step is guarded by whether that part was ever initialised (EndPatrol guards
+        /// itself).
         /// </summary>
         public void Clean()
         {

@@ -16,7 +16,6 @@ using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Views.Obstacles;
 using Zaltanix.Zombies.Views.Obstacles.Static;
 using Zaltanix.Zombies.Views.Rooms;
-using GameEvents;
 using System.Collections;
 using System.Collections.Generic;
 using Zenject;
@@ -262,7 +261,7 @@ namespace Zaltanix.Zombies.Views.Characters
             Model.IsDead = true;
             Model.HealthPoints = 0;
 
-            if (Model.Skill != null) Model.Skill.OnSkillDisabled();
+            if (Model.Skill != null) Model.Skill.OnSkillDisabled?.Invoke();
 
             // The battle controller is told about the death while sight, collider and health still
             // hold their live state. They are shut down right after.

@@ -23,7 +23,7 @@ namespace Zaltanix.Zombies.Behaviours.Entities.Characters
         {
             if (_movementController.Locomotion.State == Utils.Behaviours.AdvancedLocomotion.EState.Idle)
             {
-                return TaskStatus.Success;
+                return TaskStatus.Failure;
             }
 
             return TaskStatus.Success;

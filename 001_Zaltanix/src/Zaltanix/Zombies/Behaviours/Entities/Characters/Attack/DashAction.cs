@@ -1,5 +1,6 @@
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
+using Zaltanix.Frameworks.MVC;
 using Zaltanix.Zombies.Model.Skills;
 using Zaltanix.Zombies.Model.Skills.Actions;
 using Zaltanix.Zombies.Utils.Behaviours;
@@ -93,6 +94,7 @@ namespace Zaltanix.Zombies.Behaviours.Entities.Characters.Attack
 
         public override TaskStatus OnUpdate()
         {
+            if (_moveTweener == null) return TaskStatus.Failure;
             if (!_arrivedToDestination) return TaskStatus.Running;
             _moveTweener.Kill(false);
             _moveTweener = null;

@@ -39,7 +39,7 @@ namespace Zaltanix.Zombies.Behaviours.Entities.Characters.Attack
             // MovementController, so for other types it stays null and the idle re-follow below is
             // skipped.
             if (_sightLogic == null) _sightLogic = OwnerEntity.Value.EntitySight;
-            if (_movementController == null && OwnerEntity.Value.OwnerTargeteable.TargeteableType == Model.Skills.Actions.ETargeteableType.SOLDIER)
+            if (_movementController == null && OwnerEntity.Value.OwnerTargeteable.TargeteableType == Model.Skills.Actions.ETargeteableType.CHARACTER)
             {
                 _movementController = OwnerEntity.Value.OwnerTargeteable.Health.GetComponent<MovementController>();
             }
@@ -64,7 +64,7 @@ namespace Zaltanix.Zombies.Behaviours.Entities.Characters.Attack
                             Debug.Log(OwnerEntity.Value.OwnerTargeteable.AiController.name + " -> Updating to the closest target! " + target[0].AiController.name);
                         }
                         TargeteableEntity.Value = target[0].AiController;
-                        _movementController.FollowTarget(TargeteableEntity.Value.transform);
+                        _movementController?.FollowTarget(TargeteableEntity.Value.transform);
                         _targetEntityTransform = TargeteableEntity.Value.OwnerTargeteable.Health.transform;
                         _refollowTimer = 0;
                         return TaskStatus.Running;

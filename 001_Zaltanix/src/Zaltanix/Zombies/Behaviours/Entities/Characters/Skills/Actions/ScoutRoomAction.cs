@@ -79,6 +79,7 @@ namespace Zaltanix.Zombies.Behaviours.Entities.Characters.Skills.Actions
         public override TaskStatus OnUpdate()
         {
             // Fog is only disabled while enabled. A room that is already revealed is left alone.
+            if (_roomView == null) return TaskStatus.Failure;
             if (_roomView.IsFogOfWarEnabled)
             {
                 _roomView.DisableFogOfWar();

@@ -1,10 +1,22 @@
 using zaltanix.corebase;
 using Newtonsoft.Json;
+using Zaltanix.Core.Game.Utils.ExtensionMethods;
 
 namespace zaltanix.core.model.character
 {
     public class CharacterStaticModel
     {
+        /// <summary>
+        /// What a character does in a base camp: fighters defend and attack, zombies attack with
+        /// their skill, workers only work.
+        /// </summary>
+        public enum ERole
+        {
+            Fighter,
+            Zombie,
+            Worker
+        }
+
         [JsonProperty]
         public readonly string id;
         
@@ -108,6 +120,46 @@ namespace zaltanix.core.model.character
         public int[] Damage
         {
             get { return (int[])damage.Clone();  }
+        }
+
+        [JsonProperty]
+        private string role;
+        /// <summary>
+        /// A missing or unknown role reads as Fighter.
+        /// </summary>
+        public ERole Role
+        {
+            get { return role.ToEnum(ERole.Fighter); }
+        }
+
+        [JsonProperty]
+        private string weapon;
+        /// <summary>
+        /// The id of the weapon the character carries; "none" when it carries none.
+        /// </summary>
+        public string Weapon
+        {
+            get { return string.IsNullOrEmpty(weapon) ? "none" : weapon; }
+        }
+
+        [JsonProperty]
+        private float[] attack_range;
+        /// <summary>
+        /// Per level, like the other per-level arrays: how far the character hits.
+        /// </summary>
+        public float[] AttackRange
+        {
+            get { return (float[])attack_range.Clone(); }
+        }
+
+        [JsonProperty]
+        private float[] sight_range;
+        /// <summary>
+        /// Per level: how far the character sees its enemies.
+        /// </summary>
+        public float[] SightRange
+        {
+            get { return (float[])sight_range.Clone(); }
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Zaltanix.Zombies.Controllers.Rooms;
 using Zaltanix.Zombies.Controllers.Squads;
 using Zaltanix.Zombies.Model.Characters;
+using zaltanix.core.model.character;
 using Zaltanix.Zombies.Model.Pathfinder;
 using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Views.Characters;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Zaltanix.Zombies.Model.Characters;
+using zaltanix.core.model.character;
 using Zaltanix.Zombies.Views.Characters;
 using UnityEngine;
 

@@ -8,6 +8,7 @@ using Zaltanix.Zombies.Controllers.Projectiles;
 using Zaltanix.Zombies.Controllers.Skills;
 using Zaltanix.Zombies.Controllers.Squads;
 using Zaltanix.Zombies.Model.Characters;
+using zaltanix.core.model.character;
 using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Skills.Actions;

@@ -2,7 +2,8 @@ namespace Zaltanix.Zombies.Model.Rooms.Improvements
 {
     /// <summary>
     /// One of the player's improvements as the player's state holds it ("roomImprovements"): its
-    /// template, level, the room it stands in and its slot there.
+    /// template, level, the room it stands in, its slot there, its cell in the room and where it
+    /// faces.
     /// </summary>
     public class RoomImprovementDynamicModel
     {
@@ -11,5 +12,8 @@ namespace Zaltanix.Zombies.Model.Rooms.Improvements
         public int level;
         public string roomId;
         public int index;
+        public int x;
+        public int y;
+        public RoomImprovement.EOrientation orientation;
     }
 }

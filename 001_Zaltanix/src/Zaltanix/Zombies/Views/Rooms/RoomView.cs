@@ -65,7 +65,11 @@ namespace Zaltanix.Zombies.Views.Rooms
             {
                 mouseToGrid.width = model.Width;
                 mouseToGrid.height = model.Height;
-                mouseToGrid.gameObject.SetActive(false);
+                // The room's grid takes taps only while its improvements are edited.
+                if (mouseToGrid.gameObject != gameObject)
+                {
+                    mouseToGrid.gameObject.SetActive(false);
+                }
             }
             ToggleFogOfWar(model.Faction != null && model.Faction != _playerFaction);
             BuildingRemainingTime = 0;
@@ -170,6 +174,10 @@ namespace Zaltanix.Zombies.Views.Rooms
                 {
                     continue;
                 }
+                if (improvement.Faction == null)
+                {
+                    improvement.Faction = Model.Faction;
+                }
                 RoomImprovementView view = ShowImprovement(improvement);
                 if (view != null)
                 {
@@ -188,25 +196,43 @@ namespace Zaltanix.Zombies.Views.Rooms
         }
 
         /// <summary>
-        /// What an attacker may hit in the room: its characters (the targeteables under it) and,
-        /// with includeDefenses, its improvements; only those still alive.
+        /// What an attacker may hit in the room: the targeteables alive that stand inside its
+        /// cells (its characters, its doors) and, with includeDefenses, its improvements.
         /// </summary>
         public List<ITargeteable> GetAliveTargeteablesFromRoom(bool includeDefenses)
         {
             var targets = new List<ITargeteable>();
-            ITargeteable[] children = GetComponentsInChildren<ITargeteable>();
-            for (int i = 0; i < children.Length; i++)
+            MonoBehaviour[] behaviours = FindObjectsOfType<MonoBehaviour>();
+            for (int i = 0; i < behaviours.Length; i++)
             {
-                if (!includeDefenses && children[i] is RoomImprovementView)
+                var target = behaviours[i] as ITargeteable;
+                if (target == null || !behaviours[i].gameObject.activeInHierarchy || targets.Contains(target))
                 {
                     continue;
                 }
-                if (children[i].Health != null && children[i].Health.IsAlive() && !targets.Contains(children[i]))
+                if (!includeDefenses && target.TargeteableType == ETargeteableType.DEFENSE)
                 {
-                    targets.Add(children[i]);
+                    continue;
+                }
+                if (target.Health == null || !target.Health.IsAlive())
+                {
+                    continue;
+                }
+                if (IsInside(target.Position))
+                {
+                    targets.Add(target);
                 }
             }
             return targets;
+        }
+
+        /// <summary>
+        /// Whether a world point falls in one of the room's cells.
+        /// </summary>
+        public bool IsInside(Vector3 worldPosition)
+        {
+            Vector2 cell = mouseToGrid.ConvertToGridPosition(worldPosition);
+            return cell.x >= 0 && cell.y >= 0 && cell.x < Model.Width && cell.y < Model.Height;
         }
 
         #endregion

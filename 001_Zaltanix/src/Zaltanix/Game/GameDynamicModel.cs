@@ -68,6 +68,14 @@ namespace Zaltanix.Game
             return improvement;
         }
 
+        public void SetRoom(string id, RoomDynamicModel room) {
+            _rooms[id] = room;
+        }
+
+        public void SetRoomImprovement(string id, RoomImprovementDynamicModel improvement) {
+            _roomImprovements[id] = improvement;
+        }
+
         /// <summary>
         /// How many units of an item template the player holds, over all its stacks.
         /// </summary>

@@ -20,7 +20,7 @@ namespace Zaltanix.Zombies.Actions
 			// Ids with no character in the warehouse are skipped, as are non-hero roles.
 			foreach (var id in characters) {
 				Character character = controller.characterWarehouse.Find(id);
-				if (character != null && character.Role == CharacterRole.HERO) {
+				if (character != null && character.Role == CharacterStaticModel.ERole.Fighter) {
 					var charView = controller.charactersController.FindView(character);
 					// Restores sight to the range stored on the view's model, undoing any tutorial
 					// override.

@@ -12,7 +12,7 @@ namespace Zaltanix.Zombies.Model.Rooms
     /// id, which holds its level and construction. Improvements has one slot per improvement the
     /// template allows; an empty slot is null. Faction is the side of the base camp that holds it.
     /// </summary>
-    public class RoomModel : IModel, IFactionRelated
+    public partial class RoomModel : IModel, IFactionRelated
     {
         public RoomStaticModel Template { get; private set; }
         public RoomDynamicModel Data { get; private set; }

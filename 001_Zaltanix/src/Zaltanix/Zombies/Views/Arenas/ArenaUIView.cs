@@ -3,12 +3,9 @@
 using Zaltanix.Core.Analytics;
 using Zaltanix.Core.Game.Base.Model.Progress;
 using Zaltanix.Core.Game.Base.Warehouses;
-using Zaltanix.Core.Game.Manager;
-using Zaltanix.Core.Game.Manager.InventoryCharacters;
 using Zaltanix.Frameworks.MVC;
 using Zaltanix.Game;
 using Zaltanix.Zombies.Controllers.Arena;
-using Zaltanix.Zombies.Helpers;
 using Zaltanix.Zombies.Model;
 using Zaltanix.Zombies.Model.Arena;
 using Zaltanix.Zombies.Model.Characters;
@@ -17,6 +14,7 @@ using Zaltanix.Zombies.Model.Config;
 using Zaltanix.Zombies.Model.Enemies;
 using Zaltanix.Zombies.Model.PvE;
 using Zaltanix.Zombies.Model.Rooms;
+using Zaltanix.Zombies.Model.Rooms.Improvements;
 using Zaltanix.Zombies.Systems;
 using Zaltanix.Zombies.UI.Menus;
 using Zaltanix.Zombies.Utils.Data;
@@ -32,7 +30,6 @@ using zaltanix.core.model.character;
 using zaltanix.kernel;
 using zaltanix.ui;
 using zaltanix.buildings;
-using Zaltanix.Core.Game.PvE;
 
 using TMPro;
 using Zenject;
@@ -332,7 +329,7 @@ namespace Zaltanix.Zombies.Views.Arenas
 
 				for (int j = 0; j < roomModel.Improvements.Length; j++)
 				{
-					RoomImprovementModel roomImprovementModel = roomModel.Improvements[j];
+					RoomImprovement roomImprovementModel = roomModel.Improvements[j];
 
 					// Empty improvement slots are skipped rather than written.
 					if (roomImprovementModel == null)

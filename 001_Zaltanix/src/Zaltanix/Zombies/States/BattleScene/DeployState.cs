@@ -247,8 +247,7 @@ namespace Zaltanix.Zombies.States.BattleScene
                 }
 
                 var view = _charactersController.Show(character.TemplateId, character) as CharacterView;
-                // Left-side spawns assign the player faction here, while right-side spawns keep
-                // whatever faction the character already has.
+                // Spawns on either side take the player's faction.
                 character.Faction = _playerFaction;
                 _baseCampController.View.MoveToLeftSpawnPoint(view);
             }
@@ -267,6 +266,7 @@ namespace Zaltanix.Zombies.States.BattleScene
                 }
 
                 var view = _charactersController.Show(squad.Characters[i].TemplateId, squad.Characters[i]) as CharacterView;
+                c.Faction = _playerFaction;
                 _baseCampController.View.MoveToRightSpawnPoint(view);
             }
         }

@@ -29,7 +29,7 @@ namespace Zaltanix.Zombies.UI.Menus.Arenas
         private CameraBoxedZoom _mainCamera;
         [Inject]
         private GameStaticModel _staticModel;
-        [Inject]
+        [Inject(Id = "localplayer")]
         private GameDynamicModel _dynamicModel;
         [Inject]
         private IAnalyticsProvider _analytics;

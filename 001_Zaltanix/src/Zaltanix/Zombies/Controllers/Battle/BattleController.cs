@@ -49,6 +49,25 @@ namespace Zaltanix.Zombies.Controllers.Battle
 
         public int PlunderedWarehouses { get; private set; }
 
+        /// <summary>
+        /// What all the opponent's warehouses hold together.
+        /// </summary>
+        public int TotalPlunderable
+        {
+            get
+            {
+                int total = 0;
+                if (_battle != null)
+                {
+                    foreach (var amount in _battle.plunderables.Values)
+                    {
+                        total += amount;
+                    }
+                }
+                return total;
+            }
+        }
+
         public int DeadCharacters
         {
             get { return _deadCharacters.Count; }

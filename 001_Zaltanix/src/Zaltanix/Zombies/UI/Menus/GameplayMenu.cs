@@ -4,6 +4,7 @@ using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Zombies.Controllers.Battle;
 using Zaltanix.Zombies.Model.Characters;
 using Zaltanix.Zombies.Model.Squads;
+using Zaltanix.Zombies.UI.Menus.Plunder;
 using Zaltanix.Zombies.Utils.Localization;
 using Zaltanix.Zombies.Views.Rooms;
 using Zenject;
@@ -11,14 +12,15 @@ using Zenject;
 namespace Zaltanix.Zombies.UI.Menus
 {
     /// <summary>
-    /// The battle's HUD: the squad's characters still alive, the resources plundered so far and,
-    /// once the battle ends, whether it was won.
+    /// The battle's HUD: the squad's characters still alive, the plunder bar (its PlunderMenu,
+    /// filled with what each plundered warehouse held) and, once the battle ends, whether it was
+    /// won.
     /// </summary>
     public class GameplayMenu : Menu
     {
         public TextMeshProUGUI charactersLabel;
-        public TextMeshProUGUI plunderLabel;
         public TextMeshProUGUI resultLabel;
+        public PlunderMenu plunderMenu;
 
         [Inject] private BattleController _battleController;
         [Inject] private IWarehouse<Squad> _squadWarehouse;
@@ -26,6 +28,9 @@ namespace Zaltanix.Zombies.UI.Menus
         private readonly List<Character> _characters = new List<Character>();
         private readonly List<string> _plunderedRooms = new List<string>();
 
+        /// <summary>
+        /// What the warehouses plundered in this battle held.
+        /// </summary>
         public int PlunderedResources { get; private set; }
 
         /// <summary>
@@ -49,7 +54,8 @@ namespace Zaltanix.Zombies.UI.Menus
         }
 
         /// <summary>
-        /// A warehouse was plundered: what it held is added to the plunder shown.
+        /// A warehouse was plundered: what it held flies from the room to the plunder bar. Each
+        /// room counts once.
         /// </summary>
         public void OnWarehousePlundered(RoomView room)
         {
@@ -58,8 +64,10 @@ namespace Zaltanix.Zombies.UI.Menus
                 return;
             }
             _plunderedRooms.Add(room.Model.Id);
-            PlunderedResources += _battleController.GetWarehouseMaterialAmount(room.Model.Id);
-            RefreshPlunder();
+            int amount = _battleController.GetWarehouseMaterialAmount(room.Model.Id);
+            PlunderedResources += amount;
+            plunderMenu.LastPlunderedRoom = room;
+            plunderMenu.Plunder(amount);
         }
 
         protected override void InitializeMenu()
@@ -68,17 +76,20 @@ namespace Zaltanix.Zombies.UI.Menus
             _battleController.OnCharacterDied += OnCharacterDied;
             _battleController.OnBattleFinished -= OnBattleFinished;
             _battleController.OnBattleFinished += OnBattleFinished;
+            plunderMenu.AvailableToPlunderAmount = _battleController.TotalPlunderable - PlunderedResources;
+            plunderMenu.Initialize();
         }
 
         protected override void ShowMenu()
         {
             RefreshCharacters();
-            RefreshPlunder();
             resultLabel.gameObject.SetActive(_battleController.IsFinished);
+            plunderMenu.Show(false);
         }
 
         protected override void HideMenu()
         {
+            plunderMenu.Hide(false);
         }
 
         protected override void CleanMenu()
@@ -109,11 +120,6 @@ namespace Zaltanix.Zombies.UI.Menus
                 }
             }
             charactersLabel.text = alive + "/" + _characters.Count;
-        }
-
-        private void RefreshPlunder()
-        {
-            plunderLabel.text = PlunderedResources.ToString();
         }
     }
 }

@@ -17,6 +17,7 @@ namespace Zaltanix.Zombies.Model.BaseCamps
         public IList<Character> Characters { get; private set; }
 
         private readonly List<RoomModel> _rooms = new List<RoomModel>();
+        private Sector[,] _sectors;
 
         public BaseCamp(BaseCampStaticModel template, BaseCampDynamicModel data)
         {
@@ -45,6 +46,26 @@ namespace Zaltanix.Zombies.Model.BaseCamps
         public bool RemoveRoom(RoomModel room)
         {
             return _rooms.Remove(room);
+        }
+
+        /// <summary>
+        /// The cell at a column and row of the grid; null outside it.
+        /// </summary>
+        public Sector GetSector(int x, int y)
+        {
+            if (x < 0 || y < 0 || x >= Width || y >= Height)
+            {
+                return null;
+            }
+            if (_sectors == null)
+            {
+                _sectors = new Sector[Width, Height];
+            }
+            if (_sectors[x, y] == null)
+            {
+                _sectors[x, y] = new Sector(x, y);
+            }
+            return _sectors[x, y];
         }
 
         public IEnumerator<RoomModel> GetEnumerator()

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using zaltanix.buildings;
+using zaltanix.corebase.user;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Zombies.Controllers.Pathfinder;
 using Zaltanix.Zombies.Controllers.Rooms;
@@ -41,6 +42,11 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
         [Inject(Optional = true)] private ConnectionController _connectionController;
         [Inject(Optional = true)] private IWarehouse<RoomModel> _roomsWarehouse;
         [Inject(Id = "player", Optional = true)] private Faction _playerFaction;
+        [Inject(Optional = true)] private BuildingsController _buildingsController;
+        [Inject(Optional = true)] private IWarehouse<Building> _buildingsWarehouse;
+        [Inject(Optional = true)] private UserController _userController;
+        [Inject(Id = "localplayer", Optional = true)] private UserModel _userModel;
+        [Inject] private DiContainer _container;
 
         public BaseCampDoorsSystem BaseDoorsSystem { get; private set; }
 
@@ -360,9 +366,10 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
         }
 
         /// <summary>
-        /// A new room of the template at the cell, on the player's side, registered in the rooms
-        /// warehouse, placed and shown. Placeholders lying there make way for it. The main
-        /// improvement, if any, takes its first free slot.
+        /// A new room of the template at the cell, on the player's side: its building is started
+        /// (paid), it is registered in the rooms warehouse, placed and shown. Placeholders lying
+        /// there make way for it. The main improvement, if any, takes its first free slot. Null
+        /// when the building cannot be started.
         /// </summary>
         public RoomModel CreateRoom(BaseCamp baseCamp, RoomStaticModel template, int x, int y, RoomImprovement mainImprovement)
         {
@@ -375,7 +382,14 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
                 }
             }
 
-            RoomModel room = NewRoom(baseCamp, template, template.id + "_" + (++_createdRooms), x, y);
+            string id = NewRoomId(baseCamp, template, template.id);
+            if (!CreateBuilding(id, template))
+            {
+                Debug.LogWarning("BaseCampController: the building of a new " + template.id + " could not be started");
+                return null;
+            }
+
+            RoomModel room = NewRoom(template, id, x, y);
             if (_roomsWarehouse != null && _roomsWarehouse.Find(room.Id) == null)
             {
                 _roomsWarehouse.Register(room.Id, room);
@@ -401,15 +415,56 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
             return CreateRoom(baseCamp, template, (int)gridPosition.x, (int)gridPosition.y, null);
         }
 
-        private RoomModel NewRoom(BaseCamp baseCamp, RoomStaticModel template, string id, int x, int y)
+        private string NewRoomId(BaseCamp baseCamp, RoomStaticModel template, string prefix)
         {
-            while (GetRoomById(baseCamp, id) != null || (_roomsWarehouse != null && _roomsWarehouse.Find(id) != null))
+            string id;
+            do
             {
-                id = template.id + "_" + (++_createdRooms);
+                id = prefix + "_" + (++_createdRooms);
             }
+            while (GetRoomById(baseCamp, id) != null || (_roomsWarehouse != null && _roomsWarehouse.Find(id) != null)
+                || (_buildingsController != null && _buildingsController.GetData(id) != null));
+            return id;
+        }
+
+        private RoomModel NewRoom(RoomStaticModel template, string id, int x, int y)
+        {
             RoomModel room = _roomFactory.Create(template, new RoomDynamicModel { id = id, templateId = template.id, x = x, y = y });
             room.Faction = _playerFaction;
             return room;
+        }
+
+        /// <summary>
+        /// Starts the construction of the room's building (same id), paying its first level; what
+        /// it costs is taken from the player's balances. True when there is no building to make.
+        /// </summary>
+        private bool CreateBuilding(string id, RoomStaticModel template)
+        {
+            if (_buildingsController == null || _buildingsWarehouse == null || string.IsNullOrEmpty(template.building_static_id))
+            {
+                return true;
+            }
+            if (!_buildingsController.Create(id, template.building_static_id, null))
+            {
+                return false;
+            }
+
+            if (_userController != null && _userModel != null)
+            {
+                foreach (var pair in _userModel.resources)
+                {
+                    int change = _buildingsController.resources.Get(pair.Key) - pair.Value.Value;
+                    if (change != 0)
+                    {
+                        _userController.AddResourceAmount(pair.Key, change);
+                    }
+                }
+            }
+
+            Building building = _container.Instantiate<Building>();
+            building.Id = id;
+            _buildingsWarehouse.Register(id, building);
+            return true;
         }
 
         /// <summary>
@@ -422,7 +477,7 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
             {
                 return null;
             }
-            RoomModel room = NewRoom(baseCamp, template, "placeholder_" + template.id + "_" + (++_createdRooms), (int)gridPosition.x, (int)gridPosition.y);
+            RoomModel room = NewRoom(template, NewRoomId(baseCamp, template, "placeholder_" + template.id), (int)gridPosition.x, (int)gridPosition.y);
             _placeholders.Add(room);
             ShowRoom(room);
             return room;

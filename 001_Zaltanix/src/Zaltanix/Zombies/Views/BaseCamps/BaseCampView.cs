@@ -36,8 +36,8 @@ namespace Zaltanix.Zombies.Views.BaseCamps
         public RoomModel SelectedRoom { get; private set; }
 
         /// <summary>
-        /// Sizes the grid to the camp, and shows each room (reusing its view when it has one) at
-        /// its cell.
+        /// Sizes the grid to the camp, and shows each room at its cell (a view it already has is
+        /// refreshed).
         /// </summary>
         protected override void Show(BaseCamp model)
         {
@@ -50,22 +50,29 @@ namespace Zaltanix.Zombies.Views.BaseCamps
             }
             foreach (RoomModel room in model)
             {
-                RoomView view = ShowRoom(room);
-                if (view != null)
+                RoomView shown = _roomController.FindView(room);
+                if (shown != null)
                 {
-                    view.UpdateView(room);
+                    shown.UpdateView(room);
                 }
+                ShowRoom(room);
             }
         }
 
         /// <summary>
-        /// The room's view at its cell; a room without a view gets one.
+        /// The room's view at its cell; a room without a view gets one from its template's pool
+        /// (null when there is no such pool).
         /// </summary>
         public RoomView ShowRoom(RoomModel room)
         {
             RoomView view = _roomController.FindView(room);
             if (view == null)
             {
+                if (_roomController.FindPool(room.Template.id) == null)
+                {
+                    Debug.LogWarning("BaseCampView: no view pool for room template " + room.Template.id);
+                    return null;
+                }
                 view = _roomController.Show(room, roomsParent != null ? roomsParent : transform);
             }
             if (view != null)

@@ -215,7 +215,7 @@ public class RoomImprovementsBuildController : MonoBehaviour
                         improvView.UpdateView(improvView.Model);
                         improvView.SetPivotPosition(new Vector2(i, j));
 
-                        roomView.Model.ImprovementsGrid[originX, originY] = null;
+                        if (roomView.Model.ImprovementsGrid[originX, originY] == _roomBackup[i, j]) roomView.Model.ImprovementsGrid[originX, originY] = null;
                         roomView.Model.ImprovementsGrid[i, j] = _roomBackup[i, j];
                     }
                 }

@@ -146,7 +146,7 @@ public class RoomImprovementsEditorController : MonoBehaviour
                 Vector3 roomPos = _baseCampController.View.mouseToGrid.ConvertToWorldPosition(roomView.Model.X, roomView.Model.Y);
                 roomPos.x += _baseCampController.View.mouseToGrid.cellWidth * roomView.Model.Width * 0.5f;
                 roomPos.y += _baseCampController.View.mouseToGrid.cellHeight * roomView.Model.Height * 0.5f;
-                _fxSystem.Play("FX_BuildRoom", roomView.transform.position);
+                _fxSystem.Play("FX_BuildRoom", roomPos);
                 _audioSystem.Play("UI-BuildRoom");
                 // Creation happens at commit time, using the room's main gadget.
                 _baseCampController.CreateRoom(_baseCampController.View.Model, roomView.Model.Template, roomView.Model.X, roomView.Model.Y, roomView.Model.MainImprovement);
@@ -187,9 +187,9 @@ public class RoomImprovementsEditorController : MonoBehaviour
 
                         ImprovementView.SetPivotPosition(new Vector2(x, y));
 
-                        // If the old cell was already overwritten by another restored gadget,
-                        // setting it to null can erase that gadget.
-                        roomView.Model.ImprovementsGrid[imprOldX, imprOldY] = null;
+                        // The old cell is cleared only while it still holds this gadget, so a gadget
+                        // already restored there is kept.
+                        if (roomView.Model.ImprovementsGrid[imprOldX, imprOldY] == _roomBackup[x, y]) roomView.Model.ImprovementsGrid[imprOldX, imprOldY] = null;
                         roomView.Model.ImprovementsGrid[x, y] = _roomBackup[x, y];
                     }
                 }

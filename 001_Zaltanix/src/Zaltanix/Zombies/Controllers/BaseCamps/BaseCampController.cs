@@ -228,15 +228,16 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
         }
 
         /// <summary>
-        /// The rooms of the building template (the placed ones at the cell first) would stand
-        /// with their corner at the cell.
+        /// The room of the building template (the one placed at the cell first; a null template
+        /// stands for rooms without a building) would stand with its corner at the cell.
         /// </summary>
         public bool CheckRoomFoundations(BaseCamp baseCamp, BuildingStaticModel building, Vector2 gridPosition)
         {
             RoomModel room = null;
             foreach (RoomModel candidate in baseCamp)
             {
-                bool ofBuilding = candidate.Template != null && building != null && candidate.Template.building_static_id == building.id;
+                bool ofBuilding = candidate.Template != null && (building == null
+                    ? string.IsNullOrEmpty(candidate.Template.building_static_id) : candidate.Template.building_static_id == building.id);
                 if (ofBuilding && (room == null || (candidate.X == (int)gridPosition.x && candidate.Y == (int)gridPosition.y)))
                 {
                     room = candidate;

@@ -74,7 +74,7 @@ namespace Zaltanix.Zombies.States.MainScene
 				// with a null room.
 				if (!_baseCampController.PlaceRoom(_baseCampController.View.Model, _placeholderRoom, position, true))
 				{
-					Debug.Log($"Failed to place new room {_placeholderRoom.Id}");
+					Debug.Log($"Failed to place new room {_placeholderRoom?.Id}");
 				}
 
 				var worldPosition = _baseCampController.View.mouseToGrid.ConvertToWorldPosition(position);

@@ -185,7 +185,7 @@ namespace Zaltanix.Zombies.Views.Rooms
         {
             baseCampController.CheckLayoutConnectivity(baseCampController.View.Model);
 			var gridPosition = dragger.GridPosition;
-            if (!baseCampController.CheckRoomFoundations(baseCampController.View.Model, EditedRoomView.Model.Building.Template, gridPosition))
+            if (!baseCampController.CheckRoomFoundations(baseCampController.View.Model, _buildingsController.GetTemplate(EditedRoomView.Model.Template.building_static_id), gridPosition))
             {
                 return false;
             }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Zaltanix.Core.Game.Utils.Pools;
 using Zaltanix.Zombies.Controllers.Obstacles;
 using Zaltanix.Zombies.Controllers.Rooms;
 using Zaltanix.Zombies.Model.BaseCamps;
@@ -35,7 +36,8 @@ namespace Zaltanix.Zombies.Systems
         public void CreateDoors(BaseCamp baseCamp, MouseToGrid grid)
         {
             CleanDoors(baseCamp);
-            if (_doorObstaclesController == null || _roomController == null)
+            if (_doorObstaclesController == null || _roomController == null
+                || (_doorObstaclesController.pool == null && _doorObstaclesController.GetComponent<ObjectPool>() == null))
             {
                 return;
             }

@@ -494,11 +494,6 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
             ShowUndergroundTile(baseCamp, placeholder.X, placeholder.Y, placeholder.Width, placeholder.Height);
         }
 
-        public bool IsPlaceholder(RoomModel room)
-        {
-            return _placeholders.Contains(room);
-        }
-
         /// <summary>
         /// The first cell where a room of the template can be built: rows from the ground up, then
         /// the rows below it, each from left to right. (-1, -1) when there is none.
@@ -656,13 +651,17 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
         }
 
         /// <summary>
-        /// Brings the camp's pieces up to its layout: the connectivity, the walls and the
-        /// underground tiles (shown where no room is dug).
+        /// Brings the camp's pieces up to its layout: the connectivity, the walls, the doors and
+        /// the underground tiles (shown where no room is dug).
         /// </summary>
         public void RefreshBaseProps(BaseCamp baseCamp)
         {
             CheckLayoutConnectivity(baseCamp);
             RefreshExteriorWalls(baseCamp);
+            if (View != null && View.mouseToGrid != null)
+            {
+                BaseDoorsSystem.CreateDoors(baseCamp, View.mouseToGrid);
+            }
             for (int x = 0; x < baseCamp.Width; x++)
             {
                 for (int y = 0; y < baseCamp.GroundLevel; y++)

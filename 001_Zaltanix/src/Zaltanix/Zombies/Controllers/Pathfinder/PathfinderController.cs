@@ -110,34 +110,6 @@ namespace Zaltanix.Zombies.Controllers.Pathfinder
         }
 
         /// <summary>
-        /// The node holding a world position.
-        /// </summary>
-        public Vector2 WorldToNodePosition(Vector3 position)
-        {
-            return new Vector2(Mathf.Round(position.x / SectorDimensions.x),
-                Mathf.Floor((position.y - NodeYAxisOffset) / SectorDimensions.y + 0.5f));
-        }
-
-        /// <summary>
-        /// The world points of the shortest walk between two positions; empty when none.
-        /// </summary>
-        public List<Vector3> FindPath(Vector3 from, Vector3 to)
-        {
-            var points = new List<Vector3>();
-            if (Data == null)
-            {
-                return points;
-            }
-            Vector2 start = WorldToNodePosition(from);
-            Vector2 end = WorldToNodePosition(to);
-            foreach (Vector2 node in Data.FindPath((int)start.x, (int)start.y, (int)end.x, (int)end.y))
-            {
-                points.Add(NodeToWorldPosition((int)node.x, (int)node.y));
-            }
-            return points;
-        }
-
-        /// <summary>
         /// One marker object per walkable node, named after its kind and cell.
         /// </summary>
         public void Show(PathfinderData data)

@@ -3,6 +3,8 @@ using UnityEngine;
 using zaltanix.buildings;
 using zaltanix.corebase.user;
 using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Core.Game.Utils.Pools;
+using Zaltanix.Frameworks.MVC;
 using Zaltanix.Zombies.Controllers.Pathfinder;
 using Zaltanix.Zombies.Controllers.Rooms;
 using Zaltanix.Zombies.Controllers.Rooms.Connections;
@@ -677,7 +679,7 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
         /// </summary>
         public void RefreshExteriorWalls(BaseCamp baseCamp)
         {
-            if (_connectionController == null || _connectionController.pool == null || View == null)
+            if (!ConnectionsReady() || View == null)
             {
                 return;
             }
@@ -691,6 +693,39 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
                     ShowConnection(baseCamp, footprint, footprint.X - 1, y, footprint.X);
                     ShowConnection(baseCamp, footprint, footprint.X + footprint.Width, y, footprint.X + footprint.Width);
                 }
+            }
+        }
+
+        /// <summary>
+        /// The connection pools are initialized at their first use here (those nobody initialized
+        /// yet); false when there is no connection controller or pool.
+        /// </summary>
+        private bool ConnectionsReady()
+        {
+            if (_connectionController == null)
+            {
+                return false;
+            }
+            if (_connectionController.pool == null)
+            {
+                if (_connectionController.GetComponent<ObjectPool>() == null)
+                {
+                    return false;
+                }
+                _connectionController.Initialize();
+                InitializePool(_connectionController.OpenConnectionController);
+                InitializePool(_connectionController.DoorConnectionController);
+                InitializePool(_connectionController.WallConnectionController);
+                InitializePool(_connectionController.StairsConnectionController);
+            }
+            return true;
+        }
+
+        private static void InitializePool<T, R>(PooledController<T, R> controller) where T : class, IModel where R : View<T>
+        {
+            if (controller != null && controller.pool == null && controller.GetComponent<ObjectPool>() != null)
+            {
+                controller.Initialize();
             }
         }
 

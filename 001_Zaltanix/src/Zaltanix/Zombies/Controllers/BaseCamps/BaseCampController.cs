@@ -371,11 +371,18 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
         /// <summary>
         /// A new room of the template at the cell, on the player's side: its building is started
         /// (paid), it is registered in the rooms warehouse, placed and shown. Placeholders lying
-        /// there make way for it. The main improvement, if any, takes its first free slot. Null
-        /// when the building cannot be started.
+        /// there make way for it. The main improvement, if any, moves into its first free slot.
+        /// Null (and nothing changed) when the building cannot be started.
         /// </summary>
         public RoomModel CreateRoom(BaseCamp baseCamp, RoomStaticModel template, int x, int y, RoomImprovement mainImprovement)
         {
+            string id = NewRoomId(baseCamp, template, template.id);
+            if (!CreateBuilding(id, template))
+            {
+                Debug.LogWarning("BaseCampController: the building of a new " + template.id + " could not be started");
+                return null;
+            }
+
             var footprint = new Footprint(new RoomModel(template, new RoomDynamicModel()), x, y);
             foreach (RoomModel placeholder in new List<RoomModel>(_placeholders))
             {
@@ -383,13 +390,6 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
                 {
                     RemoveRoomPlaceholder(baseCamp, placeholder);
                 }
-            }
-
-            string id = NewRoomId(baseCamp, template, template.id);
-            if (!CreateBuilding(id, template))
-            {
-                Debug.LogWarning("BaseCampController: the building of a new " + template.id + " could not be started");
-                return null;
             }
 
             RoomModel room = NewRoom(template, id, x, y);
@@ -404,6 +404,8 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
                 if (slot >= 0)
                 {
                     room.Improvements[slot] = mainImprovement;
+                    mainImprovement.Data.roomId = room.Id;
+                    mainImprovement.Data.index = slot;
                 }
             }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Zaltanix.Frameworks.MVC;
 using Zaltanix.Zombies.Model.BaseCamps;
@@ -12,10 +13,12 @@ namespace Zaltanix.Zombies.Controllers.Rooms.Sectors
     public class SectorController : PooledController<Sector, SectorView>
     {
         private bool _initialized;
+        private readonly HashSet<string> _highlighted = new HashSet<string>();
 
         /// <summary>
         /// Frees the previous camp's cells and shows one view per cell of this camp, each at its
-        /// cell of the grid. Cells below the ground show their underground tile.
+        /// cell of the grid, highlighted if it was. Cells below the ground show their underground
+        /// tile.
         /// </summary>
         public void Show(BaseCamp baseCamp, MouseToGrid grid, Transform parent)
         {
@@ -38,6 +41,7 @@ namespace Zaltanix.Zombies.Controllers.Rooms.Sectors
                     SectorView view = Show(baseCamp.GetSector(x, y), parent);
                     view.transform.position = grid.ConvertToWorldPosition(x, y);
                     view.ToggleUndergroundTile(y < baseCamp.GroundLevel);
+                    view.Highlight(_highlighted.Contains(view.Model.Id));
                 }
             }
         }
@@ -61,10 +65,19 @@ namespace Zaltanix.Zombies.Controllers.Rooms.Sectors
         }
 
         /// <summary>
-        /// A sector with no view (not shown yet) is skipped.
+        /// The highlight is kept by id, so a sector shown later (or shown again) comes highlighted.
         /// </summary>
         public void Highlight(string sectorId, bool toggle)
         {
+            if (toggle)
+            {
+                _highlighted.Add(sectorId);
+            }
+            else
+            {
+                _highlighted.Remove(sectorId);
+            }
+
             SectorView view = FindView(sectorId);
             if (view != null)
             {

@@ -82,6 +82,7 @@ namespace Zaltanix.Host
 
       var ui = System.Linq.Enumerable.First(context.gameObject.scene.GetRootGameObjects(), go => go.name == "UI");
       ui.AddComponent<UINotificationController>();
+      chatInstaller.chatMessagesController = ChatScenes.AddToMain(ui);
       var version = Scenes.Child(ui.transform, "Version");
       version.AddComponent<TextMeshProUGUI>();
       version.AddComponent<VersionLabel>();

@@ -53,6 +53,7 @@ namespace Zaltanix.Host
       RankingScenes.AddToMain(context);
       QuestsScenes.AddToMain(context);
       ArenasScenes.AddToMain(context);
+      TutorialScenes.AddToMain();
       var resource = UnityEngine.Assets.Prefab("ResourceView");
       var resourceView = resource.AddComponent<Zaltanix.Zombies.Views.Resources.ResourceView>();
       resourceView.amountLabel = Scenes.Child(resource.transform, "Amount").AddComponent<TextMeshProUGUI>();

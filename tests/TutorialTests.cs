@@ -5,7 +5,14 @@ using UnityEngine;
 using Xunit;
 using Zenject;
 using Zaltanix.Host;
+using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Zombies.Actions;
+using Zaltanix.Zombies.Controllers.BaseCamps;
+using Zaltanix.Zombies.Model.Characters;
+using Zaltanix.Zombies.Model.Rooms;
+using Zaltanix.Zombies.UI.Menus;
+using Zaltanix.Zombies.Utils;
+using Zaltanix.Zombies.Utils.Input.Events;
 using Zaltanix.Zombies.Systems.Tutorial;
 using Zaltanix.Zombies.Systems.Tutorial.Actions;
 using Zaltanix.Zombies.Utils.Data;
@@ -15,35 +22,70 @@ namespace ZaltanixTests
 {
   public class TutorialTests
   {
-    /// <summary>A tutorial FSM's object in the main scene, injected as the scene injects its objects.</summary>
+    /// <summary>The main scene's tutorial FSM object (inactive until a tutorial step is set up).</summary>
     static PlayMakerFSM TutorialFsm()
     {
-      var go = new GameObject("Tutorial");
-      var fsm = go.AddComponent<PlayMakerFSM>();
-      var injector = go.AddComponent<PlayMakerActionInjector>();
-      Object.FindObjectsOfType<SceneContext>().First(c => c.gameObject.scene.name == Scenes.Main).Container.Inject(injector);
-      return fsm;
+      return MainContext.gameObject.scene.GetRootGameObjects().First(g => g.name == TutorialScenes.Tutorial).GetComponent<PlayMakerFSM>();
+    }
+
+    static SceneContext MainContext { get { return Object.FindObjectsOfType<SceneContext>().First(c => c.gameObject.scene.name == Scenes.Main); } }
+
+    static DiContainer Main { get { return MainContext.Container; } }
+
+    [Fact]
+    public void TheTutorialFsmHidesAndShowsElementsLocksTheBaseCampUntilAnElementIsShownThenUnlocksItEnablesTheArenaButtonAndCompletesTheTutorial()
+    {
+      Game.Boot();
+      var fsm = TutorialFsm();
+      var view = Main.Resolve<BaseCampController>().View;
+      var camera = Main.ResolveId<CameraBoxedZoom>("mainCamera");
+      var arena = Object.FindObjectOfType<MainMenu>().arenaButton;
+      arena.interactable = false;
+      var taps = ServerHelpers.Record<ClickOnPlaneEvent>();
+      fsm.Fsm.AddState("Lock", new HideElement { elementName = UIScenes.MainMenu }, new LockBaseCampNavigation());
+      fsm.Fsm.AddState("WaitShown", new WaitUntilElementVisible { elementName = UIScenes.MainMenu, shouldBeVisible = true });
+      fsm.Fsm.AddState("Unlock", new ShowElement { elementName = "PopupBackground", instant = true }, new UnlockBaseCampNavigation(), new EnableArenaButton());
+      fsm.Fsm.AddState("Complete", new CompleteTutorialStepAction { step = 2 }, new CompleteTutorialAction());
+      fsm.gameObject.SetActive(true);
+
+      Engine.Steps(5);
+      Program.Run("touch");
+      Assert.Equal("WaitShown", fsm.ActiveStateName);
+      Assert.DoesNotContain(UIScenes.MainMenu, UIManager.GetVisibleUIElementElementNames());
+      Assert.True(view.IsNavigationLocked);
+      Assert.False(camera.IsMovementEnabled);
+      Assert.Empty(taps);
+      Assert.False(arena.interactable);
+
+      UIManager.ShowUiElement(UIScenes.MainMenu);
+      Assert.True(Engine.StepUntil(() => fsm.Fsm.Finished, 20));
+      Assert.Contains("PopupBackground", UIManager.GetVisibleUIElementElementNames());
+      Assert.True(camera.IsMovementEnabled);
+      Program.Run("touch");
+      Assert.Single(taps);
+      Assert.True(arena.interactable);
+      Assert.True(Engine.StepUntil(() => Server.Instance.Received.Last().Key == "TutorialService/Complete", 200));
     }
 
     [Fact]
-    public void AnFsmOfTutorialActionsHidesAnElementWaitsUntilItIsShownAndGoesOn()
+    public void TheAssignLeaderStepResumesOnlyWhileTheHeadquartersHasNoFighterInItsFirstSlot()
     {
       Game.Boot();
-      Assert.Contains(UIScenes.MainMenu, UIManager.GetVisibleUIElementElementNames());
       var fsm = TutorialFsm();
-      fsm.Fsm.AddState("Hide", new HideElement { elementName = UIScenes.MainMenu });
-      fsm.Fsm.AddState("WaitShown", new WaitUntilElementVisible { elementName = UIScenes.MainMenu, shouldBeVisible = true });
-      fsm.Fsm.AddState("Show", new ShowElement { elementName = "PopupBackground", instant = true });
-
-      Engine.Steps(5);
-      Assert.Equal("WaitShown", fsm.ActiveStateName);
-      Assert.DoesNotContain(UIScenes.MainMenu, UIManager.GetVisibleUIElementElementNames());
-      Assert.DoesNotContain("PopupBackground", UIManager.GetVisibleUIElementElementNames());
-
-      UIManager.ShowUiElement(UIScenes.MainMenu);
+      var step = new AssignLeaderResumeStep();
+      fsm.Fsm.AddState("AssignLeader", step);
+      fsm.gameObject.SetActive(true);
       Engine.Step();
       Assert.True(fsm.Fsm.Finished);
-      Assert.Contains("PopupBackground", UIManager.GetVisibleUIElementElementNames());
+      // The player's headquarters holds char1, the leader.
+      Assert.False(step.ShouldResume());
+
+      var rooms = Main.Resolve<IWarehouse<RoomModel>>();
+      var leader = InjectionSystem.Zenject.Resolve<IWarehouse<Character>>().Find("char1");
+      rooms.Find("warehouse-player1").AssignCharacter(leader);
+      Assert.True(step.ShouldResume());
+      rooms.Find("headquarters-player1").AssignCharacter(leader);
+      Assert.False(step.ShouldResume());
     }
 
     class InjectedProbe : InjectedAction
@@ -60,22 +102,12 @@ namespace ZaltanixTests
       var fsm = TutorialFsm();
       var probe = new InjectedProbe();
       fsm.Fsm.AddState("Injected", probe);
+      fsm.gameObject.SetActive(true);
       Engine.Step();
       Assert.NotNull(probe.seen);
       Assert.Same(InjectionSystem.Zenject.Resolve<IconManager>(), probe.seen);
       Assert.True(fsm.Fsm.Finished);
     }
-      [Fact]
-    public void AnFsmCompletesATutorialStepAndTheTutorialThroughTheProjectsTutorialSystemWhichSendsTheCall()
-    {
-      Game.Boot();
-      var fsm = TutorialFsm();
-      fsm.Fsm.AddState("Step", new CompleteTutorialStepAction { step = new FsmInt { Value = 2 } });
-      fsm.Fsm.AddState("Complete", new CompleteTutorialAction());
-      Assert.True(Engine.StepUntil(() => fsm.Fsm.Finished, 20));
-      Assert.True(Engine.StepUntil(() => Server.Instance.Received.Last().Key == "TutorialService/Complete", 200));
-    }
-
     [Fact]
     public void TheTutorialIsFinishedOnlyWhenTheTutorialArenaIsAtItsMaximumProgressAndTheGuidedPartIsDone()
     {

@@ -1,6 +1,7 @@
 using zaltanix.buildings;
 using Zaltanix.Core.Game.Audio;
 using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Zombies.Controllers.BaseCamps;
 using Zaltanix.Zombies.Controllers.Resources;
 using Zaltanix.Zombies.Controllers.Rooms.Connections;
 using Zaltanix.Zombies.Model.Combat;
@@ -17,7 +18,8 @@ namespace Zaltanix.Zombies.Installers
 {
     /// <summary>
     /// Binds, in a scene that shows the base camp, the player's side, buildings, rooms and improvements, the room system, and the
-    /// scene's resources controller, connection pools, building info pool, one-shot effects, audio, main camera and scene UI.
+    /// scene's resources controller, connection pools, building info pool, one-shot effects, audio, main camera, scene UI and
+    /// the base camp's controller.
     /// </summary>
     public class DIBaseCampInstaller : MonoInstaller
     {
@@ -33,6 +35,7 @@ namespace Zaltanix.Zombies.Installers
         public AudioSystem audioSystem;
         public CameraBoxedZoom mainCamera;
         public UIController uiController;
+        public BaseCampController baseCampController;
 
         public override void InstallBindings()
         {
@@ -55,6 +58,7 @@ namespace Zaltanix.Zombies.Installers
             Container.Bind<AudioSystem>().FromInstance(audioSystem);
             Container.Bind<CameraBoxedZoom>().WithId("mainCamera").FromInstance(mainCamera);
             Container.Bind<UIController>().FromInstance(uiController);
+            Container.Bind<BaseCampController>().FromInstance(baseCampController);
         }
     }
 }

@@ -24,6 +24,7 @@ namespace Zaltanix.Zombies.Controllers.Tutorial
         [Inject] public BaseCampController baseCampController;
         [Inject(Id = "localplayer")] public GameDynamicModel gameDynamicModel;
         [Inject] public IWarehouse<Character> characterWarehouse;
-        [Inject] public CharactersController charactersController;
+        // Bound only in a scene that shows characters.
+        [Inject(Optional = true)] public CharactersController charactersController;
     }
 }

@@ -107,6 +107,11 @@ namespace ZaltanixTests
         go.SetActive(true);
         Engine.Step();
         Assert.Equal("gems", price.transform.Find("Icon").GetComponent<Image>().sprite.name);
+        // The price is coloured as its resource, the guaranteed character as its rarity.
+        var colors = ServerHelpers.Container.Resolve<Zaltanix.Core.Game.Utils.IColorLibrary>();
+        Assert.Equal(colors.GetAssociatedColor("gems"), price.transform.Find("_amountLabel").GetComponent<TextMeshProUGUI>().color);
+        Assert.Equal(colors.GetAssociatedColor("Epic"), guaranteed.transform.Find("_rarityLabel").GetComponent<TextMeshProUGUI>().color);
+        Assert.NotEqual(colors.GetAssociatedColor("gems"), colors.GetAssociatedColor("Epic"));
         Assert.True(guaranteed.gameObject.activeSelf);
         Assert.False(go.transform.Find("Character1").gameObject.activeSelf);
 

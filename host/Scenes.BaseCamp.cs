@@ -69,10 +69,10 @@ namespace Zaltanix.Host
       installer.uiController.buildingGrid = Scenes.Child(installer.uiController.transform, "BuildingGrid");
       installer.uiController.buildingGrid.SetActive(false);
       installer.audioSystem = Scenes.Child(null, "AudioSystem").AddComponent<AudioSystem>();
+      foreach (var clip in Clips) installer.audioSystem.clips.Add(new AudioClip { name = clip, length = 2 });
       installer.baseCampController = Scenes.Child(null, "BaseCampController").AddComponent<Zaltanix.Zombies.Controllers.BaseCamps.BaseCampController>();
       installer.baseCampController.View = Scenes.Child(installer.baseCampController.transform, "BaseCampView").AddComponent<Zaltanix.Zombies.Views.BaseCamps.BaseCampView>();
       installer.baseCampController.View.mouseToGrid = installer.baseCampController.View.gameObject.AddComponent<Zaltanix.Zombies.Utils.Input.MouseToGrid>();
-      foreach (var clip in Clips) installer.audioSystem.clips.Add(new AudioClip { name = clip, length = 2 });
       context.Installers.Add(installer);
       return context;
     }

@@ -53,6 +53,7 @@ namespace Zaltanix.Host
       RankingScenes.AddToMain(context);
       QuestsScenes.AddToMain(context);
       ArenasScenes.AddToMain(context);
+      TutorialScenes.AddToMain();
       var resource = UnityEngine.Assets.Prefab("ResourceView");
       var resourceView = resource.AddComponent<Zaltanix.Zombies.Views.Resources.ResourceView>();
       resourceView.amountLabel = Scenes.Child(resource.transform, "Amount").AddComponent<TextMeshProUGUI>();
@@ -82,6 +83,7 @@ namespace Zaltanix.Host
 
       var ui = System.Linq.Enumerable.First(context.gameObject.scene.GetRootGameObjects(), go => go.name == "UI");
       ui.AddComponent<UINotificationController>();
+      chatInstaller.chatMessagesController = ChatScenes.AddToMain(ui);
       var version = Scenes.Child(ui.transform, "Version");
       version.AddComponent<TextMeshProUGUI>();
       version.AddComponent<VersionLabel>();

@@ -1,16 +1,223 @@
-// The characters' part of the scenes: the character installer in the ProjectContext.
+// The characters' part of the scenes: the character installer in the ProjectContext; in a scene that
+// shows characters (the main scene, the battle), the characters' pools with their unit prefabs (views,
+// movement, health, sight, the AI's behaviour tree asset), the squads, the pathfinder grid, the
+// projectiles and weapons pools and the skills controller.
+using System.Collections.Generic;
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
+using BehaviorDesigner.Runtime.Tasks.Basic.Reflection;
+using BehaviorDesigner.Runtime.Tasks.Unity.SharedVariables;
 using UnityEngine;
 using Zenject;
 using zaltanix.game;
+using Zaltanix.Core.Game.Utils.Pools;
+using Zaltanix.Frameworks.MVC;
+using Zaltanix.Zombies.Behaviours;
+using Zaltanix.Zombies.Behaviours.Entities.Characters.Attack;
+using Zaltanix.Zombies.Behaviours.Entities.Characters.Patrol;
+using Zaltanix.Zombies.Controllers.BaseCamps;
+using Zaltanix.Zombies.Controllers.Battle;
+using Zaltanix.Zombies.Controllers.Characters;
+using Zaltanix.Zombies.Controllers.Pathfinder;
+using Zaltanix.Zombies.Controllers.Obstacles;
+using Zaltanix.Zombies.Controllers.Projectiles;
+using Zaltanix.Zombies.Controllers.Rooms;
+using Zaltanix.Zombies.Controllers.Rooms.Improvements;
+using Zaltanix.Zombies.Controllers.Rooms.Sectors;
+using Zaltanix.Zombies.Controllers.Skills;
+using Zaltanix.Zombies.Controllers.Squads;
+using Zaltanix.Zombies.Installers;
+using Zaltanix.Zombies.Utils.Behaviours;
+using Zaltanix.Zombies.Utils.Input;
+using Zaltanix.Zombies.Views.BaseCamps;
+using Zaltanix.Zombies.Views.Characters;
+using Zaltanix.Zombies.Views.Obstacles.Static;
+using Zaltanix.Zombies.Views.Projectiles;
+using Zaltanix.Zombies.Views.Rooms.Sectors;
 
 namespace Zaltanix.Host
 {
   public static class CharactersScenes
   {
+    /// <summary>The character templates that have a unit prefab, the weapons and the projectile types.</summary>
+    public static readonly string[] Templates = { "soldier", "zombie" }, Weapons = { "rifle" }, Projectiles = { "Bullet", "Cannon", "Grenade" };
+
+    /// <summary>The grid the units walk: cells 4 wide and 3 high, the walking line at depth -2.5.</summary>
+    public static readonly Vector2 Sector = new Vector2(4, 3);
+    public const float NodeZDepth = -2.5f;
+
     /// <summary>The character model, its factory and warehouse, and the character system, for the whole run.</summary>
     public static void Install(GameObject root, ProjectContext context)
     {
       context.Installers.Add(root.AddComponent<DICharacterInstaller>());
+    }
+
+    /// <summary>Adds the characters' controllers to a scene; the battle, base camp and rooms' controllers
+    /// that an earlier builder of the scene made are used, otherwise bare ones are made and bound here.</summary>
+    public static SceneContext Build(SceneContext context)
+    {
+      var installer = context.gameObject.AddComponent<DICharactersControllersInstaller>();
+      installer.charactersController = Pooled<CharactersController>(context, "CharactersController", Templates, Unit);
+      installer.weaponController = Pooled<WeaponController>(context, "WeaponController", System.Array.ConvertAll(Weapons, w => w + "_normal"),
+        name => { var prefab = UnityEngine.Assets.Prefab(name); prefab.AddComponent<WeaponView>(); return prefab; });
+      installer.projectilesController = Pooled<ProjectilesController>(context, "ProjectilesController", Projectiles,
+        name => { var prefab = UnityEngine.Assets.Prefab(name); prefab.AddComponent<ProjectileView>(); return prefab; });
+      installer.squadController = new GameObject("SquadController").AddComponent<SquadController>();
+      installer.pathfinderController = new GameObject("PathfinderController").AddComponent<PathfinderController>();
+      installer.pathfinderController.SectorDimensions = Sector;
+      installer.pathfinderController.NodeZDepth = NodeZDepth;
+      installer.skillController = new GameObject("SkillController").AddComponent<SkillController>();
+      if (Object.FindObjectOfType<BattleController>() == null)
+        installer.battleController = new GameObject("BattleController").AddComponent<BattleController>();
+      if (Object.FindObjectOfType<BaseCampController>() == null)
+      {
+        installer.baseCampController = new GameObject("BaseCampController").AddComponent<BaseCampController>();
+        installer.baseCampController.View = Scenes.Child(installer.baseCampController.transform, "BaseCampView").AddComponent<BaseCampView>();
+        installer.baseCampController.View.mouseToGrid = installer.baseCampController.View.gameObject.AddComponent<MouseToGrid>();
+        installer.baseCampController.View.mouseToGrid.cellWidth = Sector.x;
+        installer.baseCampController.View.mouseToGrid.cellHeight = Sector.y;
+      }
+      if (Object.FindObjectOfType<RoomController>() == null)
+      {
+        var rooms = new GameObject("Rooms").transform;
+        installer.roomController = Scenes.Child(rooms, "RoomController").AddComponent<RoomController>();
+        installer.roomController.SectorDimensions = Sector;
+        installer.sectorController = Pool<SectorController, SectorView>(context, rooms);
+        installer.doorObstaclesController = Pool<DoorObstaclesController, DoorObstacleView>(context, rooms);
+        installer.roomImprovementsController = Scenes.Child(rooms, "RoomImprovementsController").AddComponent<RoomImprovementsController>();
+      }
+      context.Installers.Add(installer);
+      return context;
+    }
+
+    /// <summary>A pooled controller with its pool of blank views.</summary>
+    static C Pool<C, V>(SceneContext context, Transform parent) where C : Component where V : Component
+    {
+      var go = Scenes.Child(parent, typeof(C).Name);
+      var pool = go.AddComponent<ObjectPool>();
+      pool.sceneContext = context;
+      pool.prefab = UnityEngine.Assets.Prefab(typeof(V).Name);
+      pool.prefab.AddComponent<V>();
+      return go.AddComponent<C>();
+    }
+
+    /// <summary>A controller with one pool per type, each of copies of the prefab made for the type.</summary>
+    static C Pooled<C>(SceneContext context, string name, string[] types, System.Func<string, GameObject> prefab) where C : PooledByTypeController
+    {
+      var controller = new GameObject(name).AddComponent<C>();
+      foreach (var type in types)
+      {
+        var go = Scenes.Child(controller.transform, type);
+        var pool = go.AddComponent<ObjectPool>();
+        pool.sceneContext = context;
+        pool.prefab = prefab(type);
+        controller.pools.Add(new PooledByTypeNode { type = type, Pool = go.AddComponent<GenericPooledController>() });
+      }
+      return controller;
+    }
+
+    /// <summary>A unit prefab: the view, movement and health on the root (layer "Characters", its core
+    /// collider), the model with the animator and its attack events, a weapon pivot, the AI with its
+    /// tree and the sight.</summary>
+    static GameObject Unit(string template)
+    {
+      var prefab = UnityEngine.Assets.Prefab(template);
+      prefab.layer = LayerMask.NameToLayer("Characters");
+      var view = prefab.AddComponent<CharacterView>();
+      prefab.AddComponent<MovementController>();
+      var locomotion = prefab.GetComponent<AdvancedLocomotion>() ?? prefab.AddComponent<AdvancedLocomotion>();
+      locomotion.character = prefab.AddComponent<CharacterController>();
+      locomotion.character.center = new Vector3(0, 1, 0);
+      locomotion.body = prefab.AddComponent<Rigidbody>();
+      locomotion.arrivalDistance = 0.1f;
+      locomotion.turnSpeed = 10;
+      locomotion.movementSpeed = 3;
+      locomotion.climbSpeed = 2;
+      locomotion.climbThreshold = 0.5f;
+      locomotion.warmupDistance = 1;
+      locomotion.warmupSpeedCurve = AnimationCurve.Linear(0, 0.25f, 1, 1);
+      locomotion.cooldownDistance = 1;
+      locomotion.cooldownSpeedCurve = AnimationCurve.Linear(0, 1, 1, 0.25f);
+      prefab.AddComponent<HealthLogic>();
+      prefab.AddComponent<StatusEffectLogic>();
+      view.CoreCollider = prefab.AddComponent<BoxCollider>();
+      view.CoreCollider.center = new Vector3(0, 1, 0);
+      view.CoreCollider.size = new Vector3(1, 2, 1);
+      view.allyFactionColor = Color.green;
+      view.enemyFactionColor = Color.red;
+
+      view.ModelContainer = Scenes.Child(prefab.transform, "Model");
+      view.ModelContainer.AddComponent<Renderer>().sharedMaterial = new Material((Material)null) { color = Color.white };
+      view.ModelContainer.AddComponent<MaterialColor>();
+      locomotion.animator = view.ModelContainer.AddComponent<Animator>();
+      locomotion.animator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "Attack", length = 0.5f } } };
+      var events = view.ModelContainer.AddComponent<AttackTriggerLogic>();
+      view.WeaponPivots = new List<Transform> { Scenes.Child(view.ModelContainer.transform, "WeaponPivot").transform };
+
+      var ai = Scenes.Child(prefab.transform, "AI");
+      events.AiController = ai.AddComponent<AIEntityController>();
+      events.AiController.ProjectilePivots = new List<Transform>();
+      events.AiController.BehaviorTree = ai.AddComponent<BehaviorTree>();
+      events.AiController.BehaviorTree.ExternalBehavior = UnitTree();
+      if (template == "zombie") events.AiController.SkillBhvrTree = ScriptableObject.CreateInstance<ExternalBehaviorTree>();
+      view.SightLogic = Scenes.Child(prefab.transform, "Sight").AddComponent<SightLogic>();
+      return prefab;
+    }
+
+    /// <summary>The unit's tree asset: a selector of the skill (while one is active), the attack (pre-attack
+    /// until locked, then an attack each TimePerAttack while the target lives, then the finish) and the
+    /// patrol (to the next point, then a wait), with the variables the AI looks up.</summary>
+    static ExternalBehaviorTree UnitTree()
+    {
+      var tree = ScriptableObject.CreateInstance<ExternalBehaviorTree>();
+      tree.variables.AddRange(new SharedVariable[]
+      {
+        Var(new SharedFloat(), "TimePerAttack"), Var(new SharedFloat(), "AttackRange"), Var(new SharedBool(), "EnableAttackLoop"),
+        Var(new SharedBool(), "PreAttacking"), Var(new SharedBool(), "Attacking"), Var(new SharedAIEntityController(), "TargeteableEntity"),
+        Var(new SharedFloat(), "AttackTimer"), Var(new SharedBool(), "AttackEnabled"), Var(new SharedBool(), "DebugEnabled"),
+        Var(new SharedBool(), "TargetAlive"),
+      });
+      tree.root = new Selector
+      {
+        children =
+        {
+          new Sequence { children = { Is("IsSkillActive", true), new BehaviorTreeReference { FriendlyName = "Skill Tree Reference" } } },
+          new Sequence
+          {
+            children =
+            {
+              Is("MustAttack", true),
+              new Selector { children = { Is("PreAttacking", false), new PreAttackCheckAction() } },
+              new Selector
+              {
+                children =
+                {
+                  new Sequence
+                  {
+                    children =
+                    {
+                      new InvokeMethod { componentName = "AIEntityController", methodName = "IsAttackTargetAlive", storeResult = Var(new SharedBool(), "TargetAlive") },
+                      Is("TargetAlive", true),
+                      new AttackEntityAction { FriendlyName = "Attack Entity Action" },
+                      new Wait { waitTime = Var(new SharedFloat(), "TimePerAttack") },
+                    }
+                  },
+                  new FinishAttackAction { FriendlyName = "Finish Attack Action" },
+                }
+              },
+            }
+          },
+          new Sequence { children = { Is("MustPatrol", true), new PatrolAction(), new Wait { waitTime = Var(new SharedFloat(), "PatrolWaitingTime") } } },
+        }
+      };
+      return tree;
+    }
+
+    static T Var<T>(T variable, string name) where T : SharedVariable { variable.Name = name; return variable; }
+
+    static CompareSharedBool Is(string variable, bool value)
+    {
+      return new CompareSharedBool { variable = Var(new SharedBool(), variable), compareTo = value };
     }
   }
 }

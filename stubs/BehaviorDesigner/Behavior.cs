@@ -81,7 +81,7 @@ namespace BehaviorDesigner.Runtime
       }
     }
 
-    /// <summary>A task's public shared-variable field takes the tree's variable of its field name.</summary>
+    /// <summary>A task's public shared-variable field takes the tree's variable of the name it holds, or else of its field name.</summary>
     void Join(Task task)
     {
       task.Owner = this;
@@ -89,8 +89,9 @@ namespace BehaviorDesigner.Runtime
       foreach (var field in task.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
       {
         if (!typeof(SharedVariable).IsAssignableFrom(field.FieldType)) continue;
-        SharedVariable variable;
-        if (variables.TryGetValue(field.Name, out variable) && field.FieldType.IsInstanceOfType(variable)) field.SetValue(task, variable);
+        SharedVariable variable, named = field.GetValue(task) as SharedVariable;
+        string name = named != null && !string.IsNullOrEmpty(named.Name) ? named.Name : field.Name;
+        if (variables.TryGetValue(name, out variable) && field.FieldType.IsInstanceOfType(variable)) field.SetValue(task, variable);
       }
     }
 

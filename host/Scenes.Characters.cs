@@ -116,9 +116,9 @@ namespace Zaltanix.Host
       return controller;
     }
 
-    /// <summary>A unit prefab: the view, movement and health on the root (layer "Characters", its core
-    /// collider), the model with the animator and its attack events, a weapon pivot, the AI with its
-    /// tree and the sight.</summary>
+    /// <summary>A unit prefab: the view, movement, health and the AI with its tree on the root (layer
+    /// "Characters", its core collider), the model with the animator and its attack events, a weapon
+    /// pivot in each hand, and the sight.</summary>
     static GameObject Unit(string template)
     {
       var prefab = UnityEngine.Assets.Prefab(template);
@@ -152,12 +152,17 @@ namespace Zaltanix.Host
       locomotion.animator = view.ModelContainer.AddComponent<Animator>();
       locomotion.animator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "Attack", length = 0.5f } } };
       var events = view.ModelContainer.AddComponent<AttackTriggerLogic>();
-      view.WeaponPivots = new List<Transform> { Scenes.Child(view.ModelContainer.transform, "WeaponPivot").transform };
+      view.WeaponPivots = new List<Transform>();
+      foreach (var side in new[] { -0.3f, 0.3f })
+      {
+        var pivot = Scenes.Child(view.ModelContainer.transform, side < 0 ? "WeaponPivotL" : "WeaponPivotR").transform;
+        pivot.localPosition = new Vector3(side, 1, 0);
+        view.WeaponPivots.Add(pivot);
+      }
 
-      var ai = Scenes.Child(prefab.transform, "AI");
-      events.AiController = ai.AddComponent<AIEntityController>();
+      events.AiController = prefab.AddComponent<AIEntityController>();
       events.AiController.ProjectilePivots = new List<Transform>();
-      events.AiController.BehaviorTree = ai.AddComponent<BehaviorTree>();
+      events.AiController.BehaviorTree = prefab.AddComponent<BehaviorTree>();
       events.AiController.BehaviorTree.ExternalBehavior = UnitTree();
       if (template == "zombie") events.AiController.SkillBhvrTree = ScriptableObject.CreateInstance<ExternalBehaviorTree>();
       view.SightLogic = Scenes.Child(prefab.transform, "Sight").AddComponent<SightLogic>();

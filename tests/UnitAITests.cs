@@ -1,7 +1,12 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using zaltanix.core.game;
+using zaltanix.core.model.character;
 using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Zombies.Controllers.Battle;
+using Zaltanix.Zombies.Controllers.Squads;
+using Zaltanix.Zombies.Views.Projectiles;
 using Zaltanix.Zombies.Controllers.Characters;
 using Zaltanix.Zombies.Model.Characters;
 using Zaltanix.Zombies.Model.Combat;
@@ -17,6 +22,14 @@ namespace ZaltanixTests
     static Character Find(string id) { return Container.Resolve<IWarehouse<Character>>().Find(id); }
     static Faction Player { get { return UI.Container.ResolveId<Faction>("player"); } }
 
+    /// <summary>A new character of the template, at level 0.</summary>
+    static Character Make(string template, string id)
+    {
+      var templates = Container.Resolve<Zaltanix.Game.GameStaticModel>();
+      return Container.Resolve<ICharacterFactory<Character, CharacterStaticModel, CharacterDynamicModel>>()
+        .Create(templates.GetCharacter(template), new CharacterDynamicModel { id = id, templateId = template });
+    }
+
     /// <summary>Shows the character from its template's pool, on the walking line at x.</summary>
     static CharacterView Show(Character character, Faction faction, float x)
     {
@@ -31,7 +44,7 @@ namespace ZaltanixTests
     {
       Game.Boot();
       var view = Show(Find("char1"), Player, 0);
-      Assert.Equal("rifle", view.weaponViews.Single().Model.Template.weapon_id);
+      Assert.Equal(new[] { "rifle", "rifle" }, view.weaponViews.Select(w => w.Model.Template.weapon_id));
       Assert.Same(view.WeaponPivots[0], view.weaponViews[0].transform.parent);
       Assert.Equal(Color.green, view.ModelContainer.GetComponent<Renderer>().material.color);
       Assert.True(view.AiController.BehaviorTree.IsRunning);
@@ -47,6 +60,66 @@ namespace ZaltanixTests
         if (!view.MovementController.IsOnMovement && (xs.Count == 0 || xs.Last() != x)) xs.Add(x);
       }
       Assert.Equal(new[] { -1f, 5f, -1f }, xs);
+    }
+  
+
+    [Fact]
+    public void AUnitWalksItsPathSpeedingUpThenSlowingDownAndStopsFollowsATargetAndDeadDoesNotMove()
+    {
+      Game.Boot();
+      var view = Show(Find("char1"), Player, 0);
+      Engine.Step();
+      var speeds = new System.Collections.Generic.List<float>();
+      UI.Container.Resolve<SquadController>().MoveCharacterToPosition(view, new Vector3(8, 0, -2.5f));
+      Assert.True(Engine.StepUntil(() => { speeds.Add(view.MovementController.Locomotion.character.velocity.magnitude); return !view.MovementController.IsOnMovement; }));
+      Assert.InRange(view.transform.position.x, 7.85f, 8f);
+      speeds.RemoveAll(speed => speed == 0);
+      Assert.InRange(speeds[0], 0.5f, 1.5f);
+      Assert.Equal(3f, speeds.Max(), 2);
+      Assert.InRange(speeds[speeds.Count - 1], 0.5f, 1.5f);
+      Assert.Equal(AdvancedLocomotion.EState.Idle, view.MovementController.Locomotion.State);
+
+      var target = new GameObject("Target").transform;
+      target.position = new Vector3(2, 0.2f, -2.5f);
+      view.MovementController.FollowTarget(target);
+      Assert.True(Engine.StepUntil(() => !view.MovementController.IsOnMovement));
+      Assert.InRange(view.transform.position.x, 2f, 2.15f);
+      Assert.True(view.MovementController.IsFollowingTarget);
+
+      view.Health.ReceiveDamage(500, false, target);
+      Assert.True(view.Model.IsDead);
+      view.MovementController.Move(new System.Collections.Generic.List<Vector3> { new Vector3(6, 0, -2.5f) });
+      Engine.Steps(30);
+      Assert.InRange(view.transform.position.x, 2f, 2.15f);
+      Assert.True(Game.Logged("Trying to move a dead or not active character"));
+    }
+
+    [Fact]
+    public void AUnitThatSeesAnEnemyClosesInLocksShootsFromEachWeaponInTurnAndFinishesWhenItDies()
+    {
+      Game.Boot();
+      UI.Container.Resolve<BattleController>().UnpauseGame();
+      var soldier = Show(Find("char1"), Player, 0);
+      var zombie = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 5.5f);
+      Assert.True(Engine.StepUntil(() => soldier.AiController.IsAttacking && !soldier.AiController.IsPreAttacking(), 300));
+      Assert.InRange(zombie.transform.position.x - soldier.transform.position.x, 1f, 2f);
+      Assert.Equal(AdvancedLocomotion.EState.Attack, soldier.MovementController.Locomotion.State);
+      Assert.True(soldier.MovementController.GetAnimator().GetBool("AttackToggle"));
+
+      // The attack animation's event fires the shots: 12 damage split over the two weapons.
+      var origins = new System.Collections.Generic.List<Vector3>();
+      for (int shot = 0; shot < 5; shot++)
+      {
+        soldier.ModelContainer.SendMessage("AttackStartAction");
+        var projectile = Object.FindObjectsOfType<ProjectileView>().Single(p => p.IsFlying);
+        origins.Add(projectile.transform.position);
+        Assert.Equal(6f, projectile.Model.damage);
+        Assert.True(Engine.StepUntil(() => !projectile.IsFlying));
+      }
+      Assert.Equal(new[] { soldier.WeaponPivots[0].position, soldier.WeaponPivots[1].position, soldier.WeaponPivots[0].position }, origins.Take(3));
+      Assert.True(zombie.Model.IsDead);
+      Assert.True(Engine.StepUntil(() => !soldier.AiController.IsAttacking, 90));
+      Assert.Null(soldier.AiController.TargeteableEntity.Value);
     }
   }
 }

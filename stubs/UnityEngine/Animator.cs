@@ -8,7 +8,8 @@ namespace UnityEngine
   {
     readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
     public float speed { get; set; } = 1f;
-    public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+    [SerializeField] RuntimeAnimatorController _controller;
+    public RuntimeAnimatorController runtimeAnimatorController { get { return _controller; } set { _controller = value; } }
 
     public void SetBool(string name, bool value) { parameters[name] = value; }
     public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }

@@ -15,6 +15,7 @@ using Zaltanix.Frameworks.MVC;
 using Zaltanix.Zombies.Behaviours;
 using Zaltanix.Zombies.Behaviours.Entities.Characters.Attack;
 using Zaltanix.Zombies.Behaviours.Entities.Characters.Patrol;
+using Zaltanix.Zombies.Behaviours.Entities.Characters.Skills.Actions;
 using Zaltanix.Zombies.Controllers.BaseCamps;
 using Zaltanix.Zombies.Controllers.Battle;
 using Zaltanix.Zombies.Controllers.Characters;
@@ -164,7 +165,7 @@ namespace Zaltanix.Host
       events.AiController.ProjectilePivots = new List<Transform>();
       events.AiController.BehaviorTree = prefab.AddComponent<BehaviorTree>();
       events.AiController.BehaviorTree.ExternalBehavior = UnitTree();
-      if (template == "zombie") events.AiController.SkillBhvrTree = ScriptableObject.CreateInstance<ExternalBehaviorTree>();
+      if (template == "zombie") events.AiController.SkillBhvrTree = StunningBlowTree();
       view.SightLogic = Scenes.Child(prefab.transform, "Sight").AddComponent<SightLogic>();
       return prefab;
     }
@@ -180,7 +181,8 @@ namespace Zaltanix.Host
         Var(new SharedFloat(), "TimePerAttack"), Var(new SharedFloat(), "AttackRange"), Var(new SharedBool(), "EnableAttackLoop"),
         Var(new SharedBool(), "PreAttacking"), Var(new SharedBool(), "Attacking"), Var(new SharedAIEntityController(), "TargeteableEntity"),
         Var(new SharedFloat(), "AttackTimer"), Var(new SharedBool(), "AttackEnabled"), Var(new SharedBool(), "DebugEnabled"),
-        Var(new SharedBool(), "TargetAlive"),
+        Var(new SharedBool(), "TargetAlive"), Var(new SharedAIEntityController(), "SkillTargeteableEntity"), Var(new SharedFloat(), "SkillDuration"),
+        Var(new SharedFloat(), "StatusDuration"),
       });
       tree.root = new Selector
       {
@@ -213,6 +215,23 @@ namespace Zaltanix.Host
             }
           },
           new Sequence { children = { Is("MustPatrol", true), new PatrolAction(), new Wait { waitTime = Var(new SharedFloat(), "PatrolWaitingTime") } } },
+        }
+      };
+      return tree;
+    }
+
+    /// <summary>The zombie's skill tree asset: to the skill's cell, wait for a target in its room, stun it
+    /// for the first value's seconds, make the next shot weaken, hold the second value's seconds, finish.</summary>
+    static ExternalBehaviorTree StunningBlowTree()
+    {
+      var tree = ScriptableObject.CreateInstance<ExternalBehaviorTree>();
+      tree.root = new Sequence
+      {
+        children =
+        {
+          new MoveToAction(), new CheckForSkillTarget(), new ApplyStatusAction { Status = StatusEffectLogic.EState.STUNNED },
+          new SetOffensiveStatusAction { Status = StatusEffectLogic.EState.WEAKNESS, IsOneShot = true }, new AttackIntervalAction(),
+          new InvokeMethod { componentName = "AIEntityController", methodName = "SetSkillAsFinished" },
         }
       };
       return tree;

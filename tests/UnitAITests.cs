@@ -10,6 +10,7 @@ using Zaltanix.Zombies.Views.Projectiles;
 using Zaltanix.Zombies.Controllers.Characters;
 using Zaltanix.Zombies.Model.Characters;
 using Zaltanix.Zombies.Model.Combat;
+using Zaltanix.Zombies.Model.Skills;
 using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Views.Characters;
 using static ZaltanixTests.ServerHelpers;
@@ -120,6 +121,67 @@ namespace ZaltanixTests
       Assert.True(zombie.Model.IsDead);
       Assert.True(Engine.StepUntil(() => !soldier.AiController.IsAttacking, 90));
       Assert.Null(soldier.AiController.TargeteableEntity.Value);
+    }
+  
+
+    [Fact]
+    public void AZombiesStunningBlowStunsATargetInItsRoomWeakensItsNextShotAndFinishesAfterItsInterval()
+    {
+      Game.Boot();
+      UI.Container.Resolve<BattleController>().UnpauseGame();
+      var soldier = Show(Find("char1"), Player, 0);
+      var zombie = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 5.5f);
+      var skill = new Skill(new SkillStaticModel { id = "stunning_blow", target_focus = "EnemyCharacters", range = "Same", values_type = new[] { "Flat", "Flat" }, values = new[] { 2f, 1f } });
+      zombie.Model.Skill = skill;
+      skill.AssociateTo(zombie);
+      var executions = new System.Collections.Generic.List<bool>();
+      skill.OnSkillExecution += executions.Add;
+      skill.GridTargetingX = soldier.RoomGridX;
+      skill.GridTargetingY = soldier.RoomGridY;
+      Engine.Step();
+      zombie.AiController.StartSkill(skill.GridTargetingX, skill.GridTargetingY, true);
+      Assert.True(zombie.IsSkillOnProgress);
+
+      Assert.True(Engine.StepUntil(() => soldier.StatusEffect.Has(StatusEffectLogic.EState.STUNNED), 5));
+      Assert.True(soldier.MovementController.GetAnimator().GetBool("StunToggle"));
+      Assert.False(soldier.AiController.IsAttacking || soldier.SightLogic.IsLooking());
+      Assert.Equal(StatusEffectLogic.EState.WEAKNESS, zombie.AiController.Status);
+      Engine.Steps(25);
+      Assert.True(zombie.IsSkillOnProgress);
+      Assert.True(Engine.StepUntil(() => !zombie.IsSkillOnProgress, 10));
+      Assert.Equal(EAttackPriority.ATTACK, zombie.AttackPriority);
+      Assert.True(Engine.StepUntil(() => !soldier.StatusEffect.Has(StatusEffectLogic.EState.STUNNED), 40));
+      Assert.False(soldier.MovementController.GetAnimator().GetBool("StunToggle"));
+
+      Assert.True(Engine.StepUntil(() => zombie.AiController.IsAttacking && !zombie.AiController.IsPreAttacking()));
+      zombie.ModelContainer.SendMessage("AttackStartAction");
+      var blow = Object.FindObjectsOfType<ProjectileView>().Single(p => p.IsFlying);
+      Assert.Equal(StatusEffectLogic.EState.WEAKNESS, blow.Model.Status);
+      Assert.Equal(StatusEffectLogic.EState.NONE, zombie.AiController.Status);
+      Assert.Equal(new[] { true }, executions);
+      Assert.True(Engine.StepUntil(() => soldier.StatusEffect.Has(StatusEffectLogic.EState.WEAKNESS), 10));
+    }
+
+    [Fact]
+    public void ADeadUnitStopsSeeingFightingAndBeingHitAndIsRecycledWholeForTheNextCharacter()
+    {
+      Game.Boot();
+      var zombie = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 3);
+      var killer = new GameObject("Killer").transform;
+      zombie.Health.ReceiveDamage(40, false, killer);
+      Assert.True(zombie.Model.IsDead);
+      Assert.Equal(0f, zombie.Model.HealthPoints);
+      Assert.False(zombie.SightLogic.IsLooking() || zombie.CoreCollider.enabled || zombie.AiController.IsAttacking);
+      Assert.Equal(1, UI.Container.Resolve<BattleController>().DeadCharacters);
+
+      var characters = UI.Container.Resolve<CharactersController>();
+      Assert.True(characters.FreeView(zombie));
+      Assert.Null(characters.FindView(zombie.Model));
+      var next = Show(Make("zombie", "z2"), new Faction { Id = "enemy" }, 3);
+      Assert.Same(zombie, next);
+      Assert.False(next.Model.IsDead);
+      Assert.Equal(30f, next.Health.CurrentLife);
+      Assert.True(next.SightLogic.IsLooking() && next.CoreCollider.enabled && next.AiController.BehaviorTree.IsRunning);
     }
   }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Behavior Designer's composite tasks: a sequence runs its children in order until one fails,
 // a selector until one succeeds; both go on within the frame while children finish at once. A tree
-// reference runs the root of the external tree it holds.
+// reference runs its own copy of the root of the external tree it holds.
 using System.Collections.Generic;
 
 namespace BehaviorDesigner.Runtime.Tasks
@@ -43,7 +43,26 @@ namespace BehaviorDesigner.Runtime.Tasks
   public partial class BehaviorTreeReference : Action
   {
     public ExternalBehavior[] externalBehaviors = new ExternalBehavior[1];
-    Task Root { get { return externalBehaviors.Length > 0 && externalBehaviors[0] != null ? externalBehaviors[0].root : null; } }
+    ExternalBehavior copiedFrom;
+    Task copy;
+    /// <summary>This reference's own copy of the external tree's root (made once per external tree).</summary>
+    Task Root
+    {
+      get
+      {
+        var external = externalBehaviors.Length > 0 ? externalBehaviors[0] : null;
+        if (external != copiedFrom) { copiedFrom = external; copy = external != null && external.root != null ? external.root.Copy() : null; }
+        return copy;
+      }
+    }
+    internal override Task Copy()
+    {
+      var task = (BehaviorTreeReference)base.Copy();
+      task.externalBehaviors = (ExternalBehavior[])externalBehaviors.Clone();
+      task.copiedFrom = null;
+      task.copy = null;
+      return task;
+    }
     internal override IEnumerable<Task> Children { get { if (Root != null) yield return Root; } }
     public override TaskStatus OnUpdate() { return Root == null ? TaskStatus.Failure : Root.Tick(); }
     internal override void Stop() { if (Root != null) Root.Stop(); base.Stop(); }

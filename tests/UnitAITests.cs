@@ -183,5 +183,42 @@ namespace ZaltanixTests
       Assert.Equal(30f, next.Health.CurrentLife);
       Assert.True(next.SightLogic.IsLooking() && next.CoreCollider.enabled && next.AiController.BehaviorTree.IsRunning);
     }
+  
+
+    [Fact]
+    public void WhileClosingInAUnitSwitchesToANearerEnemyAndLocksOnIt()
+    {
+      Game.Boot();
+      UI.Container.Resolve<BattleController>().UnpauseGame();
+      var soldier = Show(Find("char1"), Player, 0);
+      var far = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 5.8f);
+      Assert.True(Engine.StepUntil(() => soldier.AiController.IsPreAttacking(), 15));
+      Assert.Same(far.AiController, soldier.AiController.TargeteableEntity.Value);
+      var near = Show(Make("zombie", "z2"), far.Model.Faction, -1.5f);
+      Assert.True(Engine.StepUntil(() => !soldier.AiController.IsPreAttacking(), 30));
+      Assert.Same(near.AiController, soldier.AiController.TargeteableEntity.Value);
+      Assert.True(soldier.AiController.IsAttacking);
+    }
+
+    [Fact]
+    public void TheLegacyMeleeImmunitySkillMakesItsOwnerImmuneForAFactorOfItsHealth()
+    {
+      Game.Boot();
+      var zombie = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 3);
+      var skill = new MeleeInmunitySkill(new SkillStaticModel { id = "melee_inmunity", values_type = new[] { "HealthFactor" }, values = new[] { 0.05f } });
+      zombie.Model.Skill = skill;
+      skill.AssociateTo(zombie);
+      bool? executed = null;
+      Assert.True(skill.Perform(success => executed = success));
+      Engine.Step();
+      Assert.True(executed);
+      Assert.True(zombie.StatusEffect.Has(StatusEffectLogic.EState.MELEEINMUNITY));
+      zombie.Health.ReceiveDamage(10, true, zombie.transform);
+      Assert.Equal(30f, zombie.Health.CurrentLife);
+      Engine.Steps(46);
+      Assert.False(zombie.StatusEffect.Has(StatusEffectLogic.EState.MELEEINMUNITY));
+      zombie.Health.ReceiveDamage(10, true, zombie.transform);
+      Assert.Equal(20f, zombie.Health.CurrentLife);
+    }
   }
 }

@@ -220,5 +220,52 @@ namespace ZaltanixTests
       zombie.Health.ReceiveDamage(10, true, zombie.transform);
       Assert.Equal(20f, zombie.Health.CurrentLife);
     }
+  
+
+    [Fact]
+    public void AStunnedUnitNeitherSeesMovesNorAttacksUntilItWearsOffAndAStunCancelledByDeathWakesNothing()
+    {
+      Game.Boot();
+      var soldier = Show(Find("char1"), Player, 0);
+      Engine.Step();
+      soldier.StatusEffect.Apply(StatusEffectLogic.EState.STUNNED, 1f);
+      Assert.False(soldier.SightLogic.IsLooking() || soldier.MovementController.IsActive || soldier.AiController.IsAttacking);
+      soldier.MovementController.Move(new Vector3(4, 0, -2.5f));
+      Engine.Steps(10);
+      Assert.Equal(0f, soldier.transform.position.x);
+      Engine.Steps(21);
+      Assert.True(soldier.SightLogic.IsLooking() && soldier.MovementController.IsActive);
+      Assert.False(soldier.MovementController.GetAnimator().GetBool("StunToggle"));
+
+      soldier.StatusEffect.Apply(StatusEffectLogic.EState.STUNNED, 1f);
+      soldier.Health.ReceiveDamage(500, false, soldier.transform);
+      Engine.Steps(31);
+      Assert.False(soldier.SightLogic.IsLooking() || soldier.MovementController.IsActive);
+    }
+
+    [Fact]
+    public void AnOffensiveStatusRunsOutAfterTheSkillsTimeOrRidesOneShotAndAOneShotLostWhenTheAttackStopsFailsTheSkill()
+    {
+      Game.Boot();
+      var zombie = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 3);
+      var skill = new Skill(new SkillStaticModel { id = "weakening", target_focus = "Self", range = "Infinity", values_type = new string[0], values = new float[0] });
+      skill.AssociateTo(zombie);
+      var executions = new System.Collections.Generic.List<bool>();
+      skill.OnSkillExecution += executions.Add;
+      zombie.AiController.SetOffensiveStatus(StatusEffectLogic.EState.WEAKNESS, 1f, 2f);
+      Engine.Steps(29);
+      Assert.Equal(StatusEffectLogic.EState.WEAKNESS, zombie.AiController.Status);
+      Engine.Steps(2);
+      Assert.Equal(StatusEffectLogic.EState.NONE, zombie.AiController.Status);
+
+      zombie.AiController.StartSkill(0, 0, false);
+      zombie.AiController.SetOffensiveStatus(StatusEffectLogic.EState.WEAKNESS, -1f, 2f);
+      Engine.Steps(60);
+      Assert.Equal(StatusEffectLogic.EState.WEAKNESS, zombie.AiController.Status);
+      zombie.AiController.ToggleAttack(false);
+      Assert.Equal(StatusEffectLogic.EState.NONE, zombie.AiController.Status);
+      Assert.Equal(new[] { false }, executions);
+      Assert.False(zombie.IsSkillOnProgress);
+    }
   }
 }

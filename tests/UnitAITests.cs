@@ -5,14 +5,14 @@ using zaltanix.core.game;
 using zaltanix.core.model.character;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Zombies.Controllers.Battle;
-using Zaltanix.Zombies.Controllers.Squads;
-using Zaltanix.Zombies.Views.Projectiles;
 using Zaltanix.Zombies.Controllers.Characters;
+using Zaltanix.Zombies.Controllers.Squads;
 using Zaltanix.Zombies.Model.Characters;
 using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Model.Skills;
 using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Views.Characters;
+using Zaltanix.Zombies.Views.Projectiles;
 using static ZaltanixTests.ServerHelpers;
 
 namespace ZaltanixTests
@@ -41,7 +41,7 @@ namespace ZaltanixTests
     }
 
     [Fact]
-    public void AShownCharacterCarriesItsWeaponInItsSidesColourWithItsTreeRunningAndPatrolsItsRoom()
+    public void AShownCharacterCarriesAWeaponInEachHandInItsSidesColourWithItsTreeRunningAndFullHealth()
     {
       Game.Boot();
       var view = Show(Find("char1"), Player, 0);
@@ -50,7 +50,16 @@ namespace ZaltanixTests
       Assert.Equal(Color.green, view.ModelContainer.GetComponent<Renderer>().material.color);
       Assert.True(view.AiController.BehaviorTree.IsRunning);
       Assert.Equal(120, view.Health.CurrentLife);
+      var enemy = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 3);
+      Assert.Equal(Color.red, enemy.ModelContainer.GetComponent<Renderer>().material.color);
+      Assert.Null(enemy.weaponViews);
+    }
 
+    [Fact]
+    public void APatrollingFighterWalksToTheFarEdgesOfItsRoomInTurn()
+    {
+      Game.Boot();
+      var view = Show(Find("char1"), Player, 0);
       view.StartPatrol();
       Assert.True(view.MovementController.Patrolling);
       var xs = new System.Collections.Generic.List<float>();

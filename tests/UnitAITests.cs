@@ -1,0 +1,280 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using zaltanix.core.game;
+using zaltanix.core.model.character;
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Zombies.Controllers.Battle;
+using Zaltanix.Zombies.Controllers.Characters;
+using Zaltanix.Zombies.Controllers.Squads;
+using Zaltanix.Zombies.Model.Characters;
+using Zaltanix.Zombies.Model.Combat;
+using Zaltanix.Zombies.Model.Skills;
+using Zaltanix.Zombies.Utils.Behaviours;
+using Zaltanix.Zombies.Views.Characters;
+using Zaltanix.Zombies.Views.Projectiles;
+using static ZaltanixTests.ServerHelpers;
+
+namespace ZaltanixTests
+{
+  /// <summary>Units in the main scene: shown from the characters' pools, walking, patrolling, fighting.</summary>
+  public class UnitAITests
+  {
+    static Character Find(string id) { return Container.Resolve<IWarehouse<Character>>().Find(id); }
+    static Faction Player { get { return UI.Container.ResolveId<Faction>("player"); } }
+
+    /// <summary>A new character of the template, at level 0.</summary>
+    static Character Make(string template, string id)
+    {
+      var templates = Container.Resolve<Zaltanix.Game.GameStaticModel>();
+      return Container.Resolve<ICharacterFactory<Character, CharacterStaticModel, CharacterDynamicModel>>()
+        .Create(templates.GetCharacter(template), new CharacterDynamicModel { id = id, templateId = template });
+    }
+
+    /// <summary>Shows the character from its template's pool, on the walking line at x.</summary>
+    static CharacterView Show(Character character, Faction faction, float x)
+    {
+      character.Faction = faction;
+      var view = (CharacterView)UI.Container.Resolve<CharactersController>().Show(character.TemplateId, character);
+      view.MovementController.Teleport(new Vector3(x, 0, -2.5f), Quaternion.identity);
+      return view;
+    }
+
+    [Fact]
+    public void AShownCharacterCarriesAWeaponInEachHandInItsSidesColourWithItsTreeRunningAndFullHealth()
+    {
+      Game.Boot();
+      var view = Show(Find("char1"), Player, 0);
+      Assert.Equal(new[] { "rifle", "rifle" }, view.weaponViews.Select(w => w.Model.Template.weapon_id));
+      Assert.Same(view.WeaponPivots[0], view.weaponViews[0].transform.parent);
+      Assert.Equal(Color.green, view.ModelContainer.GetComponent<Renderer>().material.color);
+      Assert.True(view.AiController.BehaviorTree.IsRunning);
+      Assert.Equal(120, view.Health.CurrentLife);
+      var enemy = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 3);
+      Assert.Equal(Color.red, enemy.ModelContainer.GetComponent<Renderer>().material.color);
+      Assert.Null(enemy.weaponViews);
+    }
+
+    [Fact]
+    public void APatrollingFighterWalksToTheFarEdgesOfItsRoomInTurn()
+    {
+      Game.Boot();
+      var view = Show(Find("char1"), Player, 0);
+      view.StartPatrol();
+      Assert.True(view.MovementController.Patrolling);
+      var xs = new System.Collections.Generic.List<float>();
+      for (int i = 0; i < 600 && xs.Count < 3; i++)
+      {
+        Engine.Step();
+        float x = Mathf.Round(view.transform.position.x);
+        if (!view.MovementController.IsOnMovement && (xs.Count == 0 || xs.Last() != x)) xs.Add(x);
+      }
+      Assert.Equal(new[] { -1f, 5f, -1f }, xs);
+    }
+  
+
+    [Fact]
+    public void AUnitWalksItsPathSpeedingUpThenSlowingDownAndStopsFollowsATargetAndDeadDoesNotMove()
+    {
+      Game.Boot();
+      var view = Show(Find("char1"), Player, 0);
+      Engine.Step();
+      var speeds = new System.Collections.Generic.List<float>();
+      UI.Container.Resolve<SquadController>().MoveCharacterToPosition(view, new Vector3(8, 0, -2.5f));
+      Assert.True(Engine.StepUntil(() => { speeds.Add(view.MovementController.Locomotion.character.velocity.magnitude); return !view.MovementController.IsOnMovement; }));
+      Assert.InRange(view.transform.position.x, 7.85f, 8f);
+      speeds.RemoveAll(speed => speed == 0);
+      Assert.InRange(speeds[0], 0.5f, 1.5f);
+      Assert.Equal(3f, speeds.Max(), 2);
+      Assert.InRange(speeds[speeds.Count - 1], 0.5f, 1.5f);
+      Assert.Equal(AdvancedLocomotion.EState.Idle, view.MovementController.Locomotion.State);
+
+      var target = new GameObject("Target").transform;
+      target.position = new Vector3(2, 0.2f, -2.5f);
+      view.MovementController.FollowTarget(target);
+      Assert.True(Engine.StepUntil(() => !view.MovementController.IsOnMovement));
+      Assert.InRange(view.transform.position.x, 2f, 2.15f);
+      Assert.True(view.MovementController.IsFollowingTarget);
+
+      view.Health.ReceiveDamage(500, false, target);
+      Assert.True(view.Model.IsDead);
+      view.MovementController.Move(new System.Collections.Generic.List<Vector3> { new Vector3(6, 0, -2.5f) });
+      Engine.Steps(30);
+      Assert.InRange(view.transform.position.x, 2f, 2.15f);
+      Assert.True(Game.Logged("Trying to move a dead or not active character"));
+    }
+
+    [Fact]
+    public void AUnitThatSeesAnEnemyClosesInLocksShootsFromEachWeaponInTurnAndFinishesWhenItDies()
+    {
+      Game.Boot();
+      UI.Container.Resolve<BattleController>().UnpauseGame();
+      var soldier = Show(Find("char1"), Player, 0);
+      var zombie = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 5.5f);
+      Assert.True(Engine.StepUntil(() => soldier.AiController.IsAttacking && !soldier.AiController.IsPreAttacking(), 300));
+      Assert.InRange(zombie.transform.position.x - soldier.transform.position.x, 1f, 2f);
+      Assert.Equal(AdvancedLocomotion.EState.Attack, soldier.MovementController.Locomotion.State);
+      Assert.True(soldier.MovementController.GetAnimator().GetBool("AttackToggle"));
+
+      // The attack animation's event fires the shots: 12 damage split over the two weapons.
+      var origins = new System.Collections.Generic.List<Vector3>();
+      for (int shot = 0; shot < 5; shot++)
+      {
+        soldier.ModelContainer.SendMessage("AttackStartAction");
+        var projectile = Object.FindObjectsOfType<ProjectileView>().Single(p => p.IsFlying);
+        origins.Add(projectile.transform.position);
+        Assert.Equal(6f, projectile.Model.damage);
+        Assert.True(Engine.StepUntil(() => !projectile.IsFlying));
+      }
+      Assert.Equal(new[] { soldier.WeaponPivots[0].position, soldier.WeaponPivots[1].position, soldier.WeaponPivots[0].position }, origins.Take(3));
+      Assert.True(zombie.Model.IsDead);
+      Assert.True(Engine.StepUntil(() => !soldier.AiController.IsAttacking, 90));
+      Assert.Null(soldier.AiController.TargeteableEntity.Value);
+    }
+  
+
+    [Fact]
+    public void AZombiesStunningBlowStunsATargetInItsRoomWeakensItsNextShotAndFinishesAfterItsInterval()
+    {
+      Game.Boot();
+      UI.Container.Resolve<BattleController>().UnpauseGame();
+      var soldier = Show(Find("char1"), Player, 0);
+      var zombie = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 5.5f);
+      var skill = new Skill(new SkillStaticModel { id = "stunning_blow", target_focus = "EnemyCharacters", range = "Same", values_type = new[] { "Flat", "Flat" }, values = new[] { 2f, 1f } });
+      zombie.Model.Skill = skill;
+      skill.AssociateTo(zombie);
+      var executions = new System.Collections.Generic.List<bool>();
+      skill.OnSkillExecution += executions.Add;
+      skill.GridTargetingX = soldier.RoomGridX;
+      skill.GridTargetingY = soldier.RoomGridY;
+      Engine.Step();
+      zombie.AiController.StartSkill(skill.GridTargetingX, skill.GridTargetingY, true);
+      Assert.True(zombie.IsSkillOnProgress);
+
+      Assert.True(Engine.StepUntil(() => soldier.StatusEffect.Has(StatusEffectLogic.EState.STUNNED), 5));
+      Assert.True(soldier.MovementController.GetAnimator().GetBool("StunToggle"));
+      Assert.False(soldier.AiController.IsAttacking || soldier.SightLogic.IsLooking());
+      Assert.Equal(StatusEffectLogic.EState.WEAKNESS, zombie.AiController.Status);
+      Engine.Steps(25);
+      Assert.True(zombie.IsSkillOnProgress);
+      Assert.True(Engine.StepUntil(() => !zombie.IsSkillOnProgress, 10));
+      Assert.Equal(EAttackPriority.ATTACK, zombie.AttackPriority);
+      Assert.True(Engine.StepUntil(() => !soldier.StatusEffect.Has(StatusEffectLogic.EState.STUNNED), 40));
+      Assert.False(soldier.MovementController.GetAnimator().GetBool("StunToggle"));
+
+      Assert.True(Engine.StepUntil(() => zombie.AiController.IsAttacking && !zombie.AiController.IsPreAttacking()));
+      zombie.ModelContainer.SendMessage("AttackStartAction");
+      var blow = Object.FindObjectsOfType<ProjectileView>().Single(p => p.IsFlying);
+      Assert.Equal(StatusEffectLogic.EState.WEAKNESS, blow.Model.Status);
+      Assert.Equal(StatusEffectLogic.EState.NONE, zombie.AiController.Status);
+      Assert.Equal(new[] { true }, executions);
+      Assert.True(Engine.StepUntil(() => soldier.StatusEffect.Has(StatusEffectLogic.EState.WEAKNESS), 10));
+    }
+
+    [Fact]
+    public void ADeadUnitStopsSeeingFightingAndBeingHitAndIsRecycledWholeForTheNextCharacter()
+    {
+      Game.Boot();
+      var zombie = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 3);
+      var killer = new GameObject("Killer").transform;
+      zombie.Health.ReceiveDamage(40, false, killer);
+      Assert.True(zombie.Model.IsDead);
+      Assert.Equal(0f, zombie.Model.HealthPoints);
+      Assert.False(zombie.SightLogic.IsLooking() || zombie.CoreCollider.enabled || zombie.AiController.IsAttacking);
+      Assert.Equal(1, UI.Container.Resolve<BattleController>().DeadCharacters);
+
+      var characters = UI.Container.Resolve<CharactersController>();
+      Assert.True(characters.FreeView(zombie));
+      Assert.Null(characters.FindView(zombie.Model));
+      var next = Show(Make("zombie", "z2"), new Faction { Id = "enemy" }, 3);
+      Assert.Same(zombie, next);
+      Assert.False(next.Model.IsDead);
+      Assert.Equal(30f, next.Health.CurrentLife);
+      Assert.True(next.SightLogic.IsLooking() && next.CoreCollider.enabled && next.AiController.BehaviorTree.IsRunning);
+    }
+  
+
+    [Fact]
+    public void WhileClosingInAUnitSwitchesToANearerEnemyAndLocksOnIt()
+    {
+      Game.Boot();
+      UI.Container.Resolve<BattleController>().UnpauseGame();
+      var soldier = Show(Find("char1"), Player, 0);
+      var far = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 5.8f);
+      Assert.True(Engine.StepUntil(() => soldier.AiController.IsPreAttacking(), 15));
+      Assert.Same(far.AiController, soldier.AiController.TargeteableEntity.Value);
+      var near = Show(Make("zombie", "z2"), far.Model.Faction, -1.5f);
+      Assert.True(Engine.StepUntil(() => !soldier.AiController.IsPreAttacking(), 30));
+      Assert.Same(near.AiController, soldier.AiController.TargeteableEntity.Value);
+      Assert.True(soldier.AiController.IsAttacking);
+    }
+
+    [Fact]
+    public void TheLegacyMeleeImmunitySkillMakesItsOwnerImmuneForAFactorOfItsHealth()
+    {
+      Game.Boot();
+      var zombie = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 3);
+      var skill = new MeleeInmunitySkill(new SkillStaticModel { id = "melee_inmunity", values_type = new[] { "HealthFactor" }, values = new[] { 0.05f } });
+      zombie.Model.Skill = skill;
+      skill.AssociateTo(zombie);
+      bool? executed = null;
+      Assert.True(skill.Perform(success => executed = success));
+      Engine.Step();
+      Assert.True(executed);
+      Assert.True(zombie.StatusEffect.Has(StatusEffectLogic.EState.MELEEINMUNITY));
+      zombie.Health.ReceiveDamage(10, true, zombie.transform);
+      Assert.Equal(30f, zombie.Health.CurrentLife);
+      Engine.Steps(46);
+      Assert.False(zombie.StatusEffect.Has(StatusEffectLogic.EState.MELEEINMUNITY));
+      zombie.Health.ReceiveDamage(10, true, zombie.transform);
+      Assert.Equal(20f, zombie.Health.CurrentLife);
+    }
+  
+
+    [Fact]
+    public void AStunnedUnitNeitherSeesMovesNorAttacksUntilItWearsOffAndAStunCancelledByDeathWakesNothing()
+    {
+      Game.Boot();
+      var soldier = Show(Find("char1"), Player, 0);
+      Engine.Step();
+      soldier.StatusEffect.Apply(StatusEffectLogic.EState.STUNNED, 1f);
+      Assert.False(soldier.SightLogic.IsLooking() || soldier.MovementController.IsActive || soldier.AiController.IsAttacking);
+      soldier.MovementController.Move(new Vector3(4, 0, -2.5f));
+      Engine.Steps(10);
+      Assert.Equal(0f, soldier.transform.position.x);
+      Engine.Steps(21);
+      Assert.True(soldier.SightLogic.IsLooking() && soldier.MovementController.IsActive);
+      Assert.False(soldier.MovementController.GetAnimator().GetBool("StunToggle"));
+
+      soldier.StatusEffect.Apply(StatusEffectLogic.EState.STUNNED, 1f);
+      soldier.Health.ReceiveDamage(500, false, soldier.transform);
+      Engine.Steps(31);
+      Assert.False(soldier.SightLogic.IsLooking() || soldier.MovementController.IsActive);
+    }
+
+    [Fact]
+    public void AnOffensiveStatusRunsOutAfterTheSkillsTimeOrRidesOneShotAndAOneShotLostWhenTheAttackStopsFailsTheSkill()
+    {
+      Game.Boot();
+      var zombie = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 3);
+      var skill = new Skill(new SkillStaticModel { id = "weakening", target_focus = "Self", range = "Infinity", values_type = new string[0], values = new float[0] });
+      skill.AssociateTo(zombie);
+      var executions = new System.Collections.Generic.List<bool>();
+      skill.OnSkillExecution += executions.Add;
+      zombie.AiController.SetOffensiveStatus(StatusEffectLogic.EState.WEAKNESS, 1f, 2f);
+      Engine.Steps(29);
+      Assert.Equal(StatusEffectLogic.EState.WEAKNESS, zombie.AiController.Status);
+      Engine.Steps(2);
+      Assert.Equal(StatusEffectLogic.EState.NONE, zombie.AiController.Status);
+
+      zombie.AiController.StartSkill(0, 0, false);
+      zombie.AiController.SetOffensiveStatus(StatusEffectLogic.EState.WEAKNESS, -1f, 2f);
+      Engine.Steps(60);
+      Assert.Equal(StatusEffectLogic.EState.WEAKNESS, zombie.AiController.Status);
+      zombie.AiController.ToggleAttack(false);
+      Assert.Equal(StatusEffectLogic.EState.NONE, zombie.AiController.Status);
+      Assert.Equal(new[] { false }, executions);
+      Assert.False(zombie.IsSkillOnProgress);
+    }
+  }
+}

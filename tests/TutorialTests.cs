@@ -125,5 +125,22 @@ namespace ZaltanixTests
       InjectionSystem.Zenject.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Arena.Arena>>().Unregister("TUTORIAL");
       Assert.True(tutorial.IsTutorialFinished);
     }
+
+    [Fact]
+    public void ResetRangeOfSightGivesEveryShownHeroOfThePlayerItsModelsRangeAgain()
+    {
+      Game.Boot();
+      var hero = InjectionSystem.Zenject.Resolve<IWarehouse<Character>>().Find("char1");
+      hero.Faction = Main.ResolveId<Zaltanix.Zombies.Model.Combat.Faction>("player");
+      var view = (Zaltanix.Zombies.Views.Characters.CharacterView)Main.Resolve<Zaltanix.Zombies.Controllers.Characters.CharactersController>().Show(hero.TemplateId, hero);
+      view.SightLogic.SetRangeOfSight(0.5f);
+      var fsm = TutorialFsm();
+      fsm.Fsm.AddState("Sight", new ResetRangeOfSight());
+      fsm.gameObject.SetActive(true);
+      Engine.Step();
+      Assert.True(fsm.Fsm.Finished);
+      Assert.Equal(hero.RangeOfSight, view.SightLogic.Range);
+      Assert.NotEqual(0.5f, hero.RangeOfSight);
+    }
   }
 }

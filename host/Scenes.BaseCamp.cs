@@ -33,6 +33,7 @@ namespace Zaltanix.Host
     public static MainMenu MainMenu(MainMenu menu)
     {
       menu.arenaButton = Scenes.Child(menu.transform, "ArenaButton").AddComponent<Button>();
+      ArenasScenes.OpenOnClick(menu.arenaButton);
       return menu;
     }
 

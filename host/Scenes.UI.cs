@@ -35,7 +35,7 @@ namespace Zaltanix.Host
     public static void Register()
     {
       SceneManager.AddBuilder("UI_MainMenu", () => BaseCampScenes.MainMenu(Menu<Zaltanix.Zombies.UI.Menus.MainMenu>(MenuScene(), MainMenu, 0)));
-      SceneManager.AddBuilder("UI_Arenas", () => Menu<BasicMenu>(MenuScene(), Arenas, 0));
+      SceneManager.AddBuilder("UI_Arenas", ArenasScenes.BuildMenu);
       SceneManager.AddBuilder("UI_Popups", () =>
       {
         var menus = MenuScene();

@@ -8,6 +8,9 @@ using Zaltanix.Zombies.UI.Menus;
 using Zaltanix.Core.Game.Base.Model.Progress;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Zombies.Model.Arena;
+using Zaltanix.Zombies.UI.Menus.Arenas;
+using Zaltanix.Zombies.Utils;
+using Zaltanix.Zombies.Views.Arenas;
 using static ZaltanixTests.ServerHelpers;
 
 namespace ZaltanixTests
@@ -31,7 +34,32 @@ namespace ZaltanixTests
       Assert.Equal(1000, arena.MaxElo);
       Assert.Null(arena.Progress);
     }
-      static Zenject.DiContainer Main { get { return Object.FindObjectsOfType<Zenject.SceneContext>().First(c => c.gameObject.scene.name == Scenes.Main).Container; } }
+      /// <summary>The main menu's arena button opens the arenas menu: one card per arena of the catalog.</summary>
+    static Transform[] OpenArenas()
+    {
+      GameObject.Find("ArenaButton").GetComponent<UnityEngine.UI.Button>().Press();
+      Assert.True(Engine.StepUntil(() => UI.Provider.GetMenuNow<ArenasMenu>(UIScenes.Arenas) != null && UI.Provider.GetMenuNow<ArenasMenu>(UIScenes.Arenas).IsVisible, 100));
+      return UI.Provider.GetMenuNow<ArenasMenu>(UIScenes.Arenas).scrollRect.content.Cast<Transform>().ToArray();
+    }
+
+    static string Text(Transform card, string child) { return card.Find(child).GetComponent<TMPro.TextMeshProUGUI>().text; }
+
+    [Fact]
+    public void TheArenaButtonOpensTheArenasMenuWithEachArenasProgressRewardsAndState()
+    {
+      Game.Boot();
+      var cards = OpenArenas();
+      Assert.Equal(new[] { "Training camp", "Scrapyard" }, cards.Select(c => Text(c, "Name")));
+      Assert.Equal(new[] { "0/3", "100+" }, cards.Select(c => Text(c, "RequiredElo")));
+      Assert.Equal("Zone 1", Text(cards[1], "Zone"));
+      Assert.All(cards, c => Assert.Equal("soldier", c.Find("Rewards").GetChild(0).GetComponent<ArenaRewardView>().Model.RewardId));
+      // The tutorial is to be played; the arena beyond stays locked (grey) until it is done.
+      Assert.Equal(new[] { true, false }, cards.Select(c => c.Find("BattleButton").gameObject.activeSelf));
+      Assert.Equal(new[] { "Normal", "Greyscale" }, cards.Select(c => c.GetComponent<ArenaUIView>().featuredImage.material.name));
+      Assert.False(Main.ResolveId<CameraBoxedZoom>("mainCamera").Camera.enabled);
+    }
+
+    static Zenject.DiContainer Main { get { return Object.FindObjectsOfType<Zenject.SceneContext>().First(c => c.gameObject.scene.name == Scenes.Main).Container; } }
 
     static IEnemyProvider Enemies()
     {

@@ -309,7 +309,7 @@ namespace UnityEngine
   }
 
   /// <summary>Builds prefabs in code: objects kept as assets, outside every scene, never awake.</summary>
-  public static class Assets
+  public static partial class Assets
   {
     public static GameObject Prefab(string name)
     {

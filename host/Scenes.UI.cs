@@ -53,6 +53,7 @@ namespace Zaltanix.Host
       installer.settings.menus = Table();
       BaseCampScenes.Register(installer.settings.menus);
       StoreScenes.Register(installer.settings.menus);
+      BattleScenes.Register(installer.settings.menus);
       installer.menuController = Scenes.Child(root.transform, "MenuController").AddComponent<MenuController>();
       return installer;
     }

@@ -44,7 +44,7 @@ namespace Zaltanix.Host
       Services.Register();
       SceneManager.AddBuilder(Boot, () => BuildScene("BootSceneController", tasks => tasks.AddComponent<TaskEnterScene>().sceneName = Main));
       SceneManager.AddBuilder(Main, () => BaseCampScenes.Build(ViewsScenes.AddToMain(BuildScene("MainSceneController", tasks => { tasks.AddComponent<TaskEnableInactivityCheck>(); tasks.AddComponent<zaltanix.ui.TaskShowMenus>().menuNames = new[] { UIScenes.MainMenu }; }))));
-      SceneManager.AddBuilder(Battle, () => BuildScene("BattleSceneController", tasks => { }));
+      SceneManager.AddBuilder(Battle, () => BattleScenes.Build(BuildScene("BattleSceneController", BattleScenes.EnterTasks)));
     }
 
     public static GameObject Child(Transform parent, string name)

@@ -59,6 +59,24 @@ namespace ZaltanixTests
       Assert.False(Main.ResolveId<CameraBoxedZoom>("mainCamera").Camera.enabled);
     }
 
+    /// <summary>Past the tutorial, with the Elo of the first arena, its fight button searches an opponent and
+    /// enters the battle scene against it.</summary>
+    [Fact]
+    public void AFoundOpponentEntersTheBattleScene()
+    {
+      var login = Shipped("login").Replace("\"currentLevel\": 0", "\"currentLevel\": 3").Replace("\"elo\": 0", "\"elo\": 150");
+      ServerHelpers.WithData(() =>
+      {
+        Game.Boot();
+        var card = OpenArenas()[1];
+        Assert.True(card.Find("BattleButton").gameObject.activeSelf);
+        card.Find("BattleButton").GetComponent<UnityEngine.UI.Button>().Press();
+        Assert.True(Engine.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Scenes.Battle, 600));
+        Assert.Equal("player7", Container.Resolve<Zaltanix.Zombies.Model.Combat.Battle>().opponentId);
+        Assert.True(Engine.StepUntil(() => Object.FindObjectOfType<zaltanix.kernel.SceneController>() != null && Object.FindObjectOfType<zaltanix.kernel.SceneController>().enterTasks.bootCompleted, 300));
+      }, "login", login, "ChatService/IsConnected", "{ \"connected\": false }", "EnemyService/Refresh", Shipped("EnemyService/Refresh"));
+    }
+
     static Zenject.DiContainer Main { get { return Object.FindObjectsOfType<Zenject.SceneContext>().First(c => c.gameObject.scene.name == Scenes.Main).Container; } }
 
     static IEnemyProvider Enemies()

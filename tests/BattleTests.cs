@@ -3,11 +3,44 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using zaltanix.taskmanager;
 using Zaltanix.Zombies.Tasks;
+using System.Linq;
+using UnityEngine.UI;
+using Zenject;
+using zaltanix.kernel;
+using Zaltanix.Game;
+using Zaltanix.Zombies.Controllers.Battle;
+using Zaltanix.Zombies.Model.Combat;
 
 namespace ZaltanixTests
 {
   public class BattleTests
   {
+    /// <summary>The arenas menu's first card (the tutorial arena) fights its tutorial level.</summary>
+    static void FightTutorial()
+    {
+      Game.Boot();
+      GameObject.Find("ArenaButton").GetComponent<Button>().Press();
+      Assert.True(Engine.StepUntil(() => GameObject.Find("BattleButton") != null, 100));
+      GameObject.Find("BattleButton").GetComponent<Button>().Press();
+      Assert.True(Engine.StepUntil(() => SceneManager.GetActiveScene().name == Zaltanix.Host.Scenes.Battle, 600));
+      Assert.True(Engine.StepUntil(() => Object.FindObjectOfType<SceneController>().enterTasks.bootCompleted, 300));
+    }
+
+    /// <summary>The tutorial arena's fight loads its level's camp as the rival, with its warehouses to plunder,
+    /// and the battle scene's tasks tell it is the tutorial arena.</summary>
+    [Fact]
+    public void TheTutorialArenasFightLoadsItsLevelAndTheBattleSceneKnowsItIsTheTutorial()
+    {
+      FightTutorial();
+      var battle = ProjectContext.Instance.Container.Resolve<Battle>();
+      Assert.True(battle.isTutorial);
+      Assert.Equal("arena_0", battle.opponentId);
+      Assert.Equal(new[] { "hq-lvl0", "warehouse-lvl0" }, battle.opponent.Rooms.OrderBy(r => r).ToArray());
+      Assert.Equal(50, battle.plunderables["warehouse-lvl0"]);
+      Assert.Same(battle.opponent, ProjectContext.Instance.Container.ResolveId<GameDynamicModel>("rival"));
+      Assert.True(Object.FindObjectOfType<BattleController>().IsTutorialArena);
+    }
+
     /// <summary>The behaviour-manager task keeps the named manager through scene loads, and completes
     /// its list when there is none.</summary>
     [Fact]

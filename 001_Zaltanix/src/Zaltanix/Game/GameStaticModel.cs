@@ -19,6 +19,7 @@ namespace Zaltanix.Game
     {
         public Dictionary<string, RoomStaticModel> rooms = new Dictionary<string, RoomStaticModel>();
         public Dictionary<string, RoomImprovementStaticModel> roomImprovements = new Dictionary<string, RoomImprovementStaticModel>();
+        public Dictionary<string, Zaltanix.Zombies.Model.PvE.ChapterStaticModel> chapters = new Dictionary<string, Zaltanix.Zombies.Model.PvE.ChapterStaticModel>();
 
         public RoomStaticModel GetRoom(string id)
         {

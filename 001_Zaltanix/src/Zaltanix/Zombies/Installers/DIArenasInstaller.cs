@@ -20,6 +20,7 @@ namespace Zaltanix.Zombies.Installers
             Container.Bind<IInitializable>().FromInstance(this);
             Container.Bind<ArenaController>().FromInstance(arenaController);
             Container.Bind<ArenaRewardsController>().FromInstance(arenaRewardsController);
+            Container.Bind<Systems.RivalCampSystem>().AsSingle();
             Container.Bind<IWarehouse<Chapter>>().To<ChaptersWarehouse>().AsSingle();
         }
     

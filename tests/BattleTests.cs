@@ -10,6 +10,9 @@ using zaltanix.kernel;
 using Zaltanix.Game;
 using Zaltanix.Zombies.Controllers.Battle;
 using Zaltanix.Zombies.Model.Combat;
+using Zaltanix.Zombies.Controllers.BaseCamps;
+using Zaltanix.Zombies.UI.Menus;
+using Zaltanix.Zombies.Utils;
 
 namespace ZaltanixTests
 {
@@ -39,6 +42,44 @@ namespace ZaltanixTests
       Assert.Equal(50, battle.plunderables["warehouse-lvl0"]);
       Assert.Same(battle.opponent, ProjectContext.Instance.Container.ResolveId<GameDynamicModel>("rival"));
       Assert.True(Object.FindObjectOfType<BattleController>().IsTutorialArena);
+    }
+
+    static void Tap(float x, float y)
+    {
+      Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+      Input.Press(0);
+      Engine.Steps(2);
+      Input.Release(0);
+      Engine.Steps(3);
+    }
+
+    static T Scene<T>() { return Object.FindObjectOfType<SceneContext>().Container.Resolve<T>(); }
+
+    /// <summary>Entering the battle, the deploy areas lie at both sides of the rival's camp, the camera pans
+    /// from one to the other and the HUD shows; a tap near the left area deploys the squad there and the
+    /// battle starts: the squad counts in the HUD, combat music plays, the game runs.</summary>
+    [Fact]
+    public void TheSquadDeploysAtATappedAreaAndTheBattleStarts()
+    {
+      FightTutorial();
+      var camp = Scene<BaseCampController>();
+      Assert.Equal("Deploy", camp.View.statesController.CurrentStateId);
+      Assert.Equal(new Vector3(10, 9, 2), camp.View.leftDeployArea.position);
+      Assert.Equal(new Vector3(30, 9, 2), camp.View.rightDeployArea.position);
+      var camera = Scene<Zenject.DiContainer>().ResolveId<CameraBoxedZoom>("mainCamera");
+      Engine.Steps(100);
+      Assert.Equal(13, camera.transform.position.y, 1);
+      var menu = UI.Provider.GetMenuNow<GameplayMenu>(Zaltanix.Host.BattleScenes.Gameplay);
+      Assert.True(menu.IsVisible);
+      Assert.True(Scene<BattleController>().IsBattlePaused());
+
+      Tap(10, -1);
+      Assert.True(Engine.StepUntil(() => camp.View.statesController.CurrentStateId == "Battle", 100));
+      Assert.False(Scene<BattleController>().IsBattlePaused());
+      Assert.Equal("1/1", menu.charactersLabel.text);
+      var music = Scene<Zaltanix.Core.Game.Audio.AudioSystem>().GetComponent<AudioSource>();
+      Assert.True(music.isPlaying);
+      Assert.Equal("zombies_music_combat", music.clip.name);
     }
 
     /// <summary>The behaviour-manager task keeps the named manager through scene loads, and completes

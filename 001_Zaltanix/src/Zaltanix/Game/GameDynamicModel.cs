@@ -38,6 +38,12 @@ namespace Zaltanix.Game
         [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public Dictionary<string, EnemyDynamicModel> enemies = new Dictionary<string, EnemyDynamicModel>();
 
+        /// <summary>
+        /// The player's squads, the characters each takes to battle by slot.
+        /// </summary>
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
+        public Dictionary<string, Zaltanix.Zombies.Model.Squads.SquadDynamicModel> squads = new Dictionary<string, Zaltanix.Zombies.Model.Squads.SquadDynamicModel>();
+
         public IEnumerable<string> Enemies {
             get { return enemies.Keys; }
         }

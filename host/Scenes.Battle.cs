@@ -21,6 +21,7 @@ using Zaltanix.Zombies.Controllers.Rooms.Improvements;
 using Zaltanix.Zombies.Controllers.Rooms.Sectors;
 using Zaltanix.Zombies.Controllers.Squads;
 using Zaltanix.Zombies.States.BattleScene;
+using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Utils.Behaviours.States;
 using Zaltanix.Zombies.Utils.Input;
 using Zaltanix.Zombies.Views.BaseCamps;
@@ -136,7 +137,9 @@ namespace Zaltanix.Host
         installer.roomController.pools.Add(new PooledByTypeNode { type = template, Pool = Pool<GenericPooledController>(context, installer.roomController.transform, template, prefab) });
       }
       installer.sectorController = Pool<SectorController>(context, rooms, "SectorController", Blank<SectorView>());
-      installer.doorObstaclesController = Pool<DoorObstaclesController>(context, rooms, "DoorObstaclesController", Blank<DoorObstacleView>());
+      var door = Blank<DoorObstacleView>();
+      door.AddComponent<HealthLogic>();
+      installer.doorObstaclesController = Pool<DoorObstaclesController>(context, rooms, "DoorObstaclesController", door);
       installer.roomImprovementsController = Scenes.Child(rooms, "RoomImprovementsController").AddComponent<RoomImprovementsController>();
     }
 

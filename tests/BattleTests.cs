@@ -64,8 +64,10 @@ namespace ZaltanixTests
       FightTutorial();
       var camp = Scene<BaseCampController>();
       Assert.Equal("Deploy", camp.View.statesController.CurrentStateId);
-      Assert.Equal(new Vector3(10, 9, 2), camp.View.leftDeployArea.position);
-      Assert.Equal(new Vector3(30, 9, 2), camp.View.rightDeployArea.position);
+      // Half a cell outside the free cells beside the rooms' corners on the ground row (cells 4 by 3), nearer the camera.
+      var rooms = camp.View.Model.ToList();
+      Assert.Equal(new Vector3((rooms.Min(r => r.X) - 1) * 4 - 2, 9, 2), camp.View.leftDeployArea.position);
+      Assert.Equal(new Vector3(rooms.Max(r => r.X + r.Width) * 4 + 2, 9, 2), camp.View.rightDeployArea.position);
       var camera = Scene<Zenject.DiContainer>().ResolveId<CameraBoxedZoom>("mainCamera");
       Engine.Steps(100);
       Assert.Equal(13, camera.transform.position.y, 1);
@@ -80,6 +82,26 @@ namespace ZaltanixTests
       var music = Scene<Zaltanix.Core.Game.Audio.AudioSystem>().GetComponent<AudioSource>();
       Assert.True(music.isPlaying);
       Assert.Equal("zombies_music_combat", music.clip.name);
+    }
+
+    /// <summary>In battle a tap on a room sends the squad there; a door broken down lets the squad into
+    /// the rooms on both its sides.</summary>
+    [Fact]
+    public void ATapSendsTheSquadToARoomAndABrokenDoorLetsItIn()
+    {
+      FightTutorial();
+      Tap(10, -1);
+      Assert.True(Engine.StepUntil(() => Scene<BaseCampController>().View.statesController.CurrentStateId == "Battle", 100));
+      var warehouse = Scene<Zaltanix.Zombies.Controllers.Rooms.RoomController>().FindView(Scene<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Rooms.RoomModel>>().Find("warehouse-lvl0"));
+      var cell = warehouse.transform.position;
+      Tap(cell.x + 1, cell.y + 1);
+      Assert.True(warehouse.IsSelected);
+      Assert.True(Game.Logged("Gameplay:Movement:TAP_MOVEMENT"));
+
+      var door = Object.FindObjectsOfType<Zaltanix.Zombies.Views.Obstacles.Static.DoorObstacleView>().First(d => d.NeighborRooms.Count == 2);
+      door.Health.ReceiveDamage(door.Health.MaxLife, true, null);
+      var battle = Scene<BattleController>();
+      Assert.True(battle.HasEnteredRoom("hq-lvl0") && battle.HasEnteredRoom("warehouse-lvl0"));
     }
 
     /// <summary>The behaviour-manager task keeps the named manager through scene loads, and completes

@@ -16,6 +16,7 @@ using Zaltanix.Zombies.Controllers.Battle;
 using Zaltanix.Zombies.Controllers.Characters;
 using Zaltanix.Zombies.Controllers.Obstacles;
 using Zaltanix.Zombies.Controllers.Pathfinder;
+using Zaltanix.Zombies.Controllers.Projectiles;
 using Zaltanix.Zombies.Controllers.Rooms;
 using Zaltanix.Zombies.Controllers.Rooms.Improvements;
 using Zaltanix.Zombies.Controllers.Rooms.Sectors;
@@ -27,6 +28,7 @@ using Zaltanix.Zombies.Utils.Input;
 using Zaltanix.Zombies.Views.BaseCamps;
 using Zaltanix.Zombies.Views.Obstacles.Static;
 using Zaltanix.Zombies.Views.Rooms;
+using Zaltanix.Zombies.Views.Rooms.Improvements;
 using Zaltanix.Zombies.Views.Rooms.Sectors;
 using Zaltanix.Zombies.Installers;
 using Zaltanix.Zombies.Tasks;
@@ -68,6 +70,7 @@ namespace Zaltanix.Host
         installer.squadController = new GameObject("SquadController").AddComponent<SquadController>();
         installer.pathfinderController = new GameObject("PathfinderController").AddComponent<PathfinderController>();
         installer.pathfinderController.SectorDimensions = Cell;
+        installer.projectilesController = new GameObject("ProjectilesController").AddComponent<ProjectilesController>();
       }
       var deploy = new GameObject("DeployAreas").AddComponent<ObjectPool>();
       deploy.sceneContext = context;
@@ -141,6 +144,31 @@ namespace Zaltanix.Host
       door.AddComponent<HealthLogic>();
       installer.doorObstaclesController = Pool<DoorObstaclesController>(context, rooms, "DoorObstaclesController", door);
       installer.roomImprovementsController = Scenes.Child(rooms, "RoomImprovementsController").AddComponent<RoomImprovementsController>();
+      foreach (var template in new[] { "walls", "materialCrate" })
+        installer.roomImprovementsController.pools.Add(new PooledByTypeNode { type = template, Pool = Pool<GenericPooledController>(context, installer.roomImprovementsController.transform, template, Improvement(template)) });
+    }
+
+    /// <summary>An improvement: its view (a crate's with its crate and rubbish) with its model container, rotate button, core collider, health, status and AI.</summary>
+    static GameObject Improvement(string template)
+    {
+      var prefab = UnityEngine.Assets.Prefab(template);
+      RoomImprovementView view;
+      if (template == "materialCrate")
+      {
+        var crate = prefab.AddComponent<MaterialCrateImprovementView>();
+        crate.CrateObj = Scenes.Child(prefab.transform, "Crate");
+        crate.CrateRubbishObj = Scenes.Child(prefab.transform, "Rubbish");
+        view = crate;
+      }
+      else view = prefab.AddComponent<RoomImprovementView>();
+      view.ImprovemntContainer = Scenes.Child(prefab.transform, "Model").transform;
+      view.RotateButton = Scenes.Child(prefab.transform, "RotateButton");
+      view.coreCollider = prefab.AddComponent<BoxCollider>();
+      prefab.AddComponent<SnappedDragOverGrid>();
+      prefab.AddComponent<HealthLogic>();
+      prefab.AddComponent<StatusEffectLogic>();
+      Scenes.Child(prefab.transform, "AI").AddComponent<Zaltanix.Zombies.Behaviours.AIEntityController>();
+      return prefab;
     }
 
     static GameObject Blank<V>() where V : Component

@@ -13,6 +13,7 @@ using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Controllers.BaseCamps;
 using Zaltanix.Zombies.UI.Menus;
 using Zaltanix.Zombies.Utils;
+using Zaltanix.Zombies.Views.Rooms.Improvements;
 
 namespace ZaltanixTests
 {
@@ -102,6 +103,35 @@ namespace ZaltanixTests
       door.Health.ReceiveDamage(door.Health.MaxLife, true, null);
       var battle = Scene<BattleController>();
       Assert.True(battle.HasEnteredRoom("hq-lvl0") && battle.HasEnteredRoom("warehouse-lvl0"));
+    }
+
+    static string Text(Component menu, string child) { return menu.transform.Find(child).GetComponent<TMPro.TextMeshProUGUI>().text; }
+
+    /// <summary>A material crate broken in battle plunders its warehouse: the room is plundered, the
+    /// materials fly to the HUD's counter, which counts them against the player's capacity, and with
+    /// every warehouse plundered the battle is won.</summary>
+    [Fact]
+    public void ACrateBrokenInBattlePlundersItsWarehouseAndTheLastOneWins()
+    {
+      FightTutorial();
+      Tap(10, -1);
+      Assert.True(Engine.StepUntil(() => Scene<BaseCampController>().View.statesController.CurrentStateId == "Battle", 100));
+      var crate = Object.FindObjectOfType<MaterialCrateImprovementView>();
+      crate.Health.ReceiveDamage(crate.Health.MaxLife, true, null);
+      Assert.True(Scene<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Rooms.RoomModel>>().Find("warehouse-lvl0").hasBeenPlundered);
+      Assert.True(crate.CrateRubbishObj.activeSelf);
+      var flying = Object.FindObjectOfType<Zaltanix.Zombies.Utils.Behaviours.Particles.TravelParticle>();
+      Assert.NotNull(flying);
+
+      Engine.Steps(90);
+      var menu = UI.Provider.GetMenuNow<GameplayMenu>(Zaltanix.Host.BattleScenes.Gameplay);
+      Assert.Equal(flying.targetPoint, flying.transform.position);
+      Assert.Equal("0", Text(menu.plunderMenu, "Available"));
+      Assert.Equal("350", Text(menu.plunderMenu, "Plundered"));
+      var battle = Scene<BattleController>();
+      Assert.Equal(50, battle.PlunderedResources);
+      Assert.True(battle.IsFinished && battle.IsVictory && battle.IsBattlePaused());
+      Assert.Equal("Victory", menu.resultLabel.text);
     }
 
     /// <summary>The behaviour-manager task keeps the named manager through scene loads, and completes

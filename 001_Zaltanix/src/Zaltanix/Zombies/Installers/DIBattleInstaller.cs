@@ -5,6 +5,7 @@ using Zaltanix.Zombies.Controllers.Battle;
 using Zaltanix.Zombies.Controllers.Characters;
 using Zaltanix.Zombies.Controllers.Obstacles;
 using Zaltanix.Zombies.Controllers.Pathfinder;
+using Zaltanix.Zombies.Controllers.Projectiles;
 using Zaltanix.Zombies.Controllers.Rooms;
 using Zaltanix.Zombies.Controllers.Rooms.Improvements;
 using Zaltanix.Zombies.Controllers.Rooms.Sectors;
@@ -38,6 +39,7 @@ namespace Zaltanix.Zombies.Installers
         public CharactersController charactersController;
         public SquadController squadController;
         public PathfinderController pathfinderController;
+        public ProjectilesController projectilesController;
 
         public override void InstallBindings()
         {
@@ -68,6 +70,7 @@ namespace Zaltanix.Zombies.Installers
                 Container.Bind<CharactersController>().FromInstance(charactersController);
                 Container.Bind<SquadController>().FromInstance(squadController);
                 Container.Bind<PathfinderController>().FromInstance(pathfinderController);
+                Container.Bind<ProjectilesController>().FromInstance(projectilesController);
             }
         }
     }

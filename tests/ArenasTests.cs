@@ -73,8 +73,34 @@ namespace ZaltanixTests
         card.Find("BattleButton").GetComponent<UnityEngine.UI.Button>().Press();
         Assert.True(Engine.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Scenes.Battle, 600));
         Assert.Equal("player7", Container.Resolve<Zaltanix.Zombies.Model.Combat.Battle>().opponentId);
+        Assert.False(Object.FindObjectOfType<Zaltanix.Zombies.Controllers.Battle.BattleController>().IsTutorialArena);
         Assert.True(Engine.StepUntil(() => Object.FindObjectOfType<zaltanix.kernel.SceneController>() != null && Object.FindObjectOfType<zaltanix.kernel.SceneController>().enterTasks.bootCompleted, 300));
       }, "login", login, "ChatService/IsConnected", "{ \"connected\": false }", "EnemyService/Refresh", Shipped("EnemyService/Refresh"));
+    }
+
+    /// <summary>A fight without supplies only tells so; with every opponent online the search fails and
+    /// says so, and the player stays in the main scene.</summary>
+    [Fact]
+    public void WithoutSuppliesOrAnOpponentTheFightButtonOnlyNotifies()
+    {
+      var login = Shipped("login").Replace("\"currentLevel\": 0", "\"currentLevel\": 3").Replace("\"elo\": 0", "\"elo\": 150");
+      ServerHelpers.WithData(() =>
+      {
+        Game.Boot();
+        var button = OpenArenas()[1].Find("BattleButton").GetComponent<UnityEngine.UI.Button>();
+        var user = Container.Resolve<zaltanix.corebase.user.UserController>();
+        user.AddResourceAmount("supplies", -user.GetResourceAmount("supplies"));
+        button.Press();
+        Engine.Steps(5);
+        Assert.True(Game.Logged("Notification Notification-Zombies (3.5 s): Not enough supplies"));
+        Assert.DoesNotContain(Server.Instance.Received, r => r.Key == "EnemyService/Refresh");
+
+        user.AddResourceAmount("supplies", 10);
+        button.Press();
+        Assert.True(Engine.StepUntil(() => Game.Logged("No opponent found"), 600));
+        Engine.Steps(30);
+        Assert.Equal(Scenes.Main, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+      }, "login", login, "ChatService/IsConnected", "{ \"connected\": true }", "EnemyService/Refresh", Shipped("EnemyService/Refresh"));
     }
 
     static Zenject.DiContainer Main { get { return Object.FindObjectsOfType<Zenject.SceneContext>().First(c => c.gameObject.scene.name == Scenes.Main).Container; } }

@@ -134,6 +134,30 @@ namespace ZaltanixTests
       Assert.Equal("Victory", menu.resultLabel.text);
     }
 
+    /// <summary>A crate broken while the battle is paused (before the deploy) is not plundered; the battle is
+    /// lost once the whole squad is dead, and a finished battle stays paused.</summary>
+    [Fact]
+    public void APausedCrateIsNotPlunderedAndTheDeadSquadLosesTheBattle()
+    {
+      FightTutorial();
+      var crate = Object.FindObjectOfType<MaterialCrateImprovementView>();
+      crate.Health.ReceiveDamage(crate.Health.MaxLife, true, null);
+      Assert.True(crate.CrateRubbishObj.activeSelf);
+      Assert.False(Scene<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Rooms.RoomModel>>().Find("warehouse-lvl0").hasBeenPlundered);
+
+      Tap(10, -1);
+      Assert.True(Engine.StepUntil(() => Scene<BaseCampController>().View.statesController.CurrentStateId == "Battle", 100));
+      var battle = Scene<BattleController>();
+      battle.OnCharacterDead("char1");
+      Assert.True(battle.IsFinished);
+      Assert.False(battle.IsVictory);
+      var menu = UI.Provider.GetMenuNow<GameplayMenu>(Zaltanix.Host.BattleScenes.Gameplay);
+      Assert.Equal("0/1", menu.charactersLabel.text);
+      Assert.Equal("Defeat", menu.resultLabel.text);
+      battle.UnpauseGame();
+      Assert.True(battle.IsBattlePaused());
+    }
+
     /// <summary>The behaviour-manager task keeps the named manager through scene loads, and completes
     /// its list when there is none.</summary>
     [Fact]

@@ -60,7 +60,7 @@ namespace ZaltanixTests
     }
 
     /// <summary>Past the tutorial, with the Elo of the first arena, its fight button searches an opponent and
-    /// enters the battle scene against it.</summary>
+    /// enters the battle scene against it (not the tutorial arena).</summary>
     [Fact]
     public void AFoundOpponentEntersTheBattleScene()
     {
@@ -68,13 +68,17 @@ namespace ZaltanixTests
       ServerHelpers.WithData(() =>
       {
         Game.Boot();
-        var card = OpenArenas()[1];
+        var cards = OpenArenas();
+        // The tutorial done, its card is only unlocked; the arena of the player's Elo is to be played.
+        Assert.False(cards[0].Find("BattleButton").gameObject.activeSelf);
+        Assert.Equal("Normal", cards[0].GetComponent<ArenaUIView>().featuredImage.material.name);
+        var card = cards[1];
         Assert.True(card.Find("BattleButton").gameObject.activeSelf);
         card.Find("BattleButton").GetComponent<UnityEngine.UI.Button>().Press();
         Assert.True(Engine.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Scenes.Battle, 600));
         Assert.Equal("player7", Container.Resolve<Zaltanix.Zombies.Model.Combat.Battle>().opponentId);
-        Assert.False(Object.FindObjectOfType<Zaltanix.Zombies.Controllers.Battle.BattleController>().IsTutorialArena);
         Assert.True(Engine.StepUntil(() => Object.FindObjectOfType<zaltanix.kernel.SceneController>() != null && Object.FindObjectOfType<zaltanix.kernel.SceneController>().enterTasks.bootCompleted, 300));
+        Assert.False(Object.FindObjectOfType<Zaltanix.Zombies.Controllers.Battle.BattleController>().IsTutorialArena);
       }, "login", login, "ChatService/IsConnected", "{ \"connected\": false }", "EnemyService/Refresh", Shipped("EnemyService/Refresh"));
     }
 

@@ -23,7 +23,9 @@ namespace Zaltanix.Host
     {
       return new MonoInstaller[] { root.AddComponent<DITutorialSystemInstaller>() };
     }
-      public static void AddToMain(SceneContext context)
+
+    /// <summary>The main scene's enemy system, arena cards and their rewards, and the chapters of levels.</summary>
+    public static void AddToMain(SceneContext context)
     {
       context.Installers.Add(context.gameObject.AddComponent<DIEnemiesSystemInstaller>());
       var installer = context.gameObject.AddComponent<DIArenasInstaller>();

@@ -8,7 +8,8 @@ namespace Zaltanix.Zombies.Installers
 {
     /// <summary>
     /// Binds, in the scene that opens the arenas menu, the pooled arena cards and their rewards, and
-    /// the chapters of levels (the tutorial arena's battles are the "arena" chapter).
+    /// the chapters of levels (the tutorial arena's battles are the "arena" chapter), whose camps
+    /// are built on the enemy's side.
     /// </summary>
     public class DIArenasInstaller : MonoInstaller, IInitializable
     {
@@ -23,7 +24,6 @@ namespace Zaltanix.Zombies.Installers
             Container.Bind<Systems.RivalCampSystem>().AsSingle();
             Container.Bind<IWarehouse<Chapter>>().To<ChaptersWarehouse>().AsSingle();
         }
-    
 
         /// <summary>
         /// Readies the pools once the scene is injected, so the cards are made in this scene's

@@ -8,6 +8,9 @@ using Zaltanix.Zombies.UI.Menus;
 using Zaltanix.Core.Game.Base.Model.Progress;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Zombies.Model.Arena;
+using Zaltanix.Zombies.UI.Menus.Arenas;
+using Zaltanix.Zombies.Utils;
+using Zaltanix.Zombies.Views.Arenas;
 using static ZaltanixTests.ServerHelpers;
 
 namespace ZaltanixTests
@@ -31,7 +34,80 @@ namespace ZaltanixTests
       Assert.Equal(1000, arena.MaxElo);
       Assert.Null(arena.Progress);
     }
-      static Zenject.DiContainer Main { get { return Object.FindObjectsOfType<Zenject.SceneContext>().First(c => c.gameObject.scene.name == Scenes.Main).Container; } }
+      /// <summary>The main menu's arena button opens the arenas menu: one card per arena of the catalog.</summary>
+    static Transform[] OpenArenas()
+    {
+      GameObject.Find("ArenaButton").GetComponent<UnityEngine.UI.Button>().Press();
+      Assert.True(Engine.StepUntil(() => UI.Provider.GetMenuNow<ArenasMenu>(UIScenes.Arenas) != null && UI.Provider.GetMenuNow<ArenasMenu>(UIScenes.Arenas).IsVisible, 100));
+      return UI.Provider.GetMenuNow<ArenasMenu>(UIScenes.Arenas).scrollRect.content.Cast<Transform>().ToArray();
+    }
+
+    static string Text(Transform card, string child) { return card.Find(child).GetComponent<TMPro.TextMeshProUGUI>().text; }
+
+    [Fact]
+    public void TheArenaButtonOpensTheArenasMenuWithEachArenasProgressRewardsAndState()
+    {
+      Game.Boot();
+      var cards = OpenArenas();
+      Assert.Equal(new[] { "Training camp", "Scrapyard" }, cards.Select(c => Text(c, "Name")));
+      Assert.Equal(new[] { "0/3", "100+" }, cards.Select(c => Text(c, "RequiredElo")));
+      Assert.Equal("Zone 1", Text(cards[1], "Zone"));
+      Assert.All(cards, c => Assert.Equal("soldier", c.Find("Rewards").GetChild(0).GetComponent<ArenaRewardView>().Model.RewardId));
+      // The tutorial is to be played; the arena beyond stays locked (grey) until it is done.
+      Assert.Equal(new[] { true, false }, cards.Select(c => c.Find("BattleButton").gameObject.activeSelf));
+      Assert.Equal(new[] { "Normal", "Greyscale" }, cards.Select(c => c.GetComponent<ArenaUIView>().featuredImage.material.name));
+      Assert.False(Main.ResolveId<CameraBoxedZoom>("mainCamera").Camera.enabled);
+    }
+
+    /// <summary>Past the tutorial, with the Elo of the first arena, its fight button searches an opponent and
+    /// enters the battle scene against it (not the tutorial arena).</summary>
+    [Fact]
+    public void AFoundOpponentEntersTheBattleScene()
+    {
+      var login = Shipped("login").Replace("\"currentLevel\": 0", "\"currentLevel\": 3").Replace("\"elo\": 0", "\"elo\": 150");
+      ServerHelpers.WithData(() =>
+      {
+        Game.Boot();
+        var cards = OpenArenas();
+        // The tutorial done, its card is only unlocked; the arena of the player's Elo is to be played.
+        Assert.False(cards[0].Find("BattleButton").gameObject.activeSelf);
+        Assert.Equal("Normal", cards[0].GetComponent<ArenaUIView>().featuredImage.material.name);
+        var card = cards[1];
+        Assert.True(card.Find("BattleButton").gameObject.activeSelf);
+        card.Find("BattleButton").GetComponent<UnityEngine.UI.Button>().Press();
+        Assert.True(Engine.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Scenes.Battle, 600));
+        Assert.Equal("player7", Container.Resolve<Zaltanix.Zombies.Model.Combat.Battle>().opponentId);
+        Assert.True(Engine.StepUntil(() => Object.FindObjectOfType<zaltanix.kernel.SceneController>() != null && Object.FindObjectOfType<zaltanix.kernel.SceneController>().enterTasks.bootCompleted, 300));
+        Assert.False(Object.FindObjectOfType<Zaltanix.Zombies.Controllers.Battle.BattleController>().IsTutorialArena);
+      }, "login", login, "ChatService/IsConnected", "{ \"connected\": false }", "EnemyService/Refresh", Shipped("EnemyService/Refresh"));
+    }
+
+    /// <summary>A fight without supplies only tells so; with every opponent online the search fails and
+    /// says so, and the player stays in the main scene.</summary>
+    [Fact]
+    public void WithoutSuppliesOrAnOpponentTheFightButtonOnlyNotifies()
+    {
+      var login = Shipped("login").Replace("\"currentLevel\": 0", "\"currentLevel\": 3").Replace("\"elo\": 0", "\"elo\": 150");
+      ServerHelpers.WithData(() =>
+      {
+        Game.Boot();
+        var button = OpenArenas()[1].Find("BattleButton").GetComponent<UnityEngine.UI.Button>();
+        var user = Container.Resolve<zaltanix.corebase.user.UserController>();
+        user.AddResourceAmount("supplies", -user.GetResourceAmount("supplies"));
+        button.Press();
+        Engine.Steps(5);
+        Assert.True(Game.Logged("Notification Notification-Zombies (3.5 s): Not enough supplies"));
+        Assert.DoesNotContain(Server.Instance.Received, r => r.Key == "EnemyService/Refresh");
+
+        user.AddResourceAmount("supplies", 10);
+        button.Press();
+        Assert.True(Engine.StepUntil(() => Game.Logged("No opponent found"), 600));
+        Engine.Steps(30);
+        Assert.Equal(Scenes.Main, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+      }, "login", login, "ChatService/IsConnected", "{ \"connected\": true }", "EnemyService/Refresh", Shipped("EnemyService/Refresh"));
+    }
+
+    static Zenject.DiContainer Main { get { return Object.FindObjectsOfType<Zenject.SceneContext>().First(c => c.gameObject.scene.name == Scenes.Main).Container; } }
 
     static IEnemyProvider Enemies()
     {

@@ -3,11 +3,161 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using zaltanix.taskmanager;
 using Zaltanix.Zombies.Tasks;
+using System.Linq;
+using UnityEngine.UI;
+using Zenject;
+using zaltanix.kernel;
+using Zaltanix.Game;
+using Zaltanix.Zombies.Controllers.Battle;
+using Zaltanix.Zombies.Model.Combat;
+using Zaltanix.Zombies.Controllers.BaseCamps;
+using Zaltanix.Zombies.UI.Menus;
+using Zaltanix.Zombies.Utils;
+using Zaltanix.Zombies.Views.Rooms.Improvements;
 
 namespace ZaltanixTests
 {
   public class BattleTests
   {
+    /// <summary>The arenas menu's first card (the tutorial arena) fights its tutorial level.</summary>
+    static void FightTutorial()
+    {
+      Game.Boot();
+      GameObject.Find("ArenaButton").GetComponent<Button>().Press();
+      Assert.True(Engine.StepUntil(() => GameObject.Find("BattleButton") != null, 100));
+      GameObject.Find("BattleButton").GetComponent<Button>().Press();
+      Assert.True(Engine.StepUntil(() => SceneManager.GetActiveScene().name == Zaltanix.Host.Scenes.Battle, 600));
+      Assert.True(Engine.StepUntil(() => Object.FindObjectOfType<SceneController>().enterTasks.bootCompleted, 300));
+    }
+
+    /// <summary>The tutorial arena's fight loads its level's camp as the rival, with its warehouses to plunder,
+    /// and the battle scene's tasks tell it is the tutorial arena.</summary>
+    [Fact]
+    public void TheTutorialArenasFightLoadsItsLevelAndTheBattleSceneKnowsItIsTheTutorial()
+    {
+      FightTutorial();
+      var battle = ProjectContext.Instance.Container.Resolve<Battle>();
+      Assert.True(battle.isTutorial);
+      Assert.Equal("arena_0", battle.opponentId);
+      Assert.Equal(new[] { "hq-lvl0", "warehouse-lvl0" }, battle.opponent.Rooms.OrderBy(r => r).ToArray());
+      Assert.Equal(50, battle.plunderables["warehouse-lvl0"]);
+      Assert.Same(battle.opponent, ProjectContext.Instance.Container.ResolveId<GameDynamicModel>("rival"));
+      Assert.True(Object.FindObjectOfType<BattleController>().IsTutorialArena);
+    }
+
+    static void Tap(float x, float y)
+    {
+      Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+      Input.Press(0);
+      Engine.Steps(2);
+      Input.Release(0);
+      Engine.Steps(3);
+    }
+
+    static T Scene<T>() { return Object.FindObjectOfType<SceneContext>().Container.Resolve<T>(); }
+
+    /// <summary>Entering the battle, the deploy areas lie at both sides of the rival's camp, the camera pans
+    /// from one to the other and the HUD shows; a tap near the left area deploys the squad there and the
+    /// battle starts: the squad counts in the HUD, combat music plays, the game runs.</summary>
+    [Fact]
+    public void TheSquadDeploysAtATappedAreaAndTheBattleStarts()
+    {
+      FightTutorial();
+      var camp = Scene<BaseCampController>();
+      Assert.Equal("Deploy", camp.View.statesController.CurrentStateId);
+      // Half a cell outside the free cells beside the rooms' corners on the ground row (cells 4 by 3), nearer the camera.
+      var rooms = camp.View.Model.ToList();
+      Assert.Equal(new Vector3((rooms.Min(r => r.X) - 1) * 4 - 2, 9, 2), camp.View.leftDeployArea.position);
+      Assert.Equal(new Vector3(rooms.Max(r => r.X + r.Width) * 4 + 2, 9, 2), camp.View.rightDeployArea.position);
+      var camera = Scene<Zenject.DiContainer>().ResolveId<CameraBoxedZoom>("mainCamera");
+      Engine.Steps(100);
+      Assert.Equal(13, camera.transform.position.y, 1);
+      var menu = UI.Provider.GetMenuNow<GameplayMenu>(Zaltanix.Host.BattleScenes.Gameplay);
+      Assert.True(menu.IsVisible);
+      Assert.True(Scene<BattleController>().IsBattlePaused());
+
+      Tap(10, -1);
+      Assert.True(Engine.StepUntil(() => camp.View.statesController.CurrentStateId == "Battle", 100));
+      Assert.False(Scene<BattleController>().IsBattlePaused());
+      Assert.Equal("1/1", menu.charactersLabel.text);
+      var music = Scene<Zaltanix.Core.Game.Audio.AudioSystem>().GetComponent<AudioSource>();
+      Assert.True(music.isPlaying);
+      Assert.Equal("zombies_music_combat", music.clip.name);
+    }
+
+    /// <summary>In battle a tap on a room sends the squad there; a door broken down lets the squad into
+    /// the rooms on both its sides.</summary>
+    [Fact]
+    public void ATapSendsTheSquadToARoomAndABrokenDoorLetsItIn()
+    {
+      FightTutorial();
+      Tap(10, -1);
+      Assert.True(Engine.StepUntil(() => Scene<BaseCampController>().View.statesController.CurrentStateId == "Battle", 100));
+      var warehouse = Scene<Zaltanix.Zombies.Controllers.Rooms.RoomController>().FindView(Scene<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Rooms.RoomModel>>().Find("warehouse-lvl0"));
+      var cell = warehouse.transform.position;
+      Tap(cell.x + 1, cell.y + 1);
+      Assert.True(warehouse.IsSelected);
+      Assert.True(Game.Logged("Gameplay:Movement:TAP_MOVEMENT"));
+
+      var door = Object.FindObjectsOfType<Zaltanix.Zombies.Views.Obstacles.Static.DoorObstacleView>().First(d => d.NeighborRooms.Count == 2);
+      door.Health.ReceiveDamage(door.Health.MaxLife, true, null);
+      var battle = Scene<BattleController>();
+      Assert.True(battle.HasEnteredRoom("hq-lvl0") && battle.HasEnteredRoom("warehouse-lvl0"));
+    }
+
+    static string Text(Component menu, string child) { return menu.transform.Find(child).GetComponent<TMPro.TextMeshProUGUI>().text; }
+
+    /// <summary>A material crate broken in battle plunders its warehouse: the room is plundered, the
+    /// materials fly to the HUD's counter, which counts them against the player's capacity, and with
+    /// every warehouse plundered the battle is won.</summary>
+    [Fact]
+    public void ACrateBrokenInBattlePlundersItsWarehouseAndTheLastOneWins()
+    {
+      FightTutorial();
+      Tap(10, -1);
+      Assert.True(Engine.StepUntil(() => Scene<BaseCampController>().View.statesController.CurrentStateId == "Battle", 100));
+      var crate = Object.FindObjectOfType<MaterialCrateImprovementView>();
+      crate.Health.ReceiveDamage(crate.Health.MaxLife, true, null);
+      Assert.True(Scene<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Rooms.RoomModel>>().Find("warehouse-lvl0").hasBeenPlundered);
+      Assert.True(crate.CrateRubbishObj.activeSelf);
+      var flying = Object.FindObjectOfType<Zaltanix.Zombies.Utils.Behaviours.Particles.TravelParticle>();
+      Assert.NotNull(flying);
+
+      Engine.Steps(90);
+      var menu = UI.Provider.GetMenuNow<GameplayMenu>(Zaltanix.Host.BattleScenes.Gameplay);
+      Assert.Equal(flying.targetPoint, flying.transform.position);
+      Assert.Equal("0", Text(menu.plunderMenu, "Available"));
+      Assert.Equal("350", Text(menu.plunderMenu, "Plundered"));
+      var battle = Scene<BattleController>();
+      Assert.Equal(50, battle.PlunderedResources);
+      Assert.True(battle.IsFinished && battle.IsVictory && battle.IsBattlePaused());
+      Assert.Equal("Victory", menu.resultLabel.text);
+    }
+
+    /// <summary>A crate broken while the battle is paused (before the deploy) is not plundered; the battle is
+    /// lost once the whole squad is dead, and a finished battle stays paused.</summary>
+    [Fact]
+    public void APausedCrateIsNotPlunderedAndTheDeadSquadLosesTheBattle()
+    {
+      FightTutorial();
+      var crate = Object.FindObjectOfType<MaterialCrateImprovementView>();
+      crate.Health.ReceiveDamage(crate.Health.MaxLife, true, null);
+      Assert.True(crate.CrateRubbishObj.activeSelf);
+      Assert.False(Scene<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Rooms.RoomModel>>().Find("warehouse-lvl0").hasBeenPlundered);
+
+      Tap(10, -1);
+      Assert.True(Engine.StepUntil(() => Scene<BaseCampController>().View.statesController.CurrentStateId == "Battle", 100));
+      var battle = Scene<BattleController>();
+      battle.OnCharacterDead("char1");
+      Assert.True(battle.IsFinished);
+      Assert.False(battle.IsVictory);
+      var menu = UI.Provider.GetMenuNow<GameplayMenu>(Zaltanix.Host.BattleScenes.Gameplay);
+      Assert.Equal("0/1", menu.charactersLabel.text);
+      Assert.Equal("Defeat", menu.resultLabel.text);
+      battle.UnpauseGame();
+      Assert.True(battle.IsBattlePaused());
+    }
+
     /// <summary>The behaviour-manager task keeps the named manager through scene loads, and completes
     /// its list when there is none.</summary>
     [Fact]

@@ -20,6 +20,24 @@ using Zaltanix.Zombies.Installers;
 using Zaltanix.Zombies.UI.Menus;
 using Zaltanix.Zombies.Views.Rooms.Connections;
 using Zaltanix.Zombies.Utils.Localization;
+using Zaltanix.Frameworks.MVC;
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Zombies.Model.BaseCamps;
+using Zaltanix.Zombies.Model.Rooms;
+using Zaltanix.Zombies.Behaviours;
+using Zaltanix.Zombies.Controllers.BaseCamps;
+using Zaltanix.Zombies.Controllers.Battle;
+using Zaltanix.Zombies.Controllers.Obstacles;
+using Zaltanix.Zombies.Controllers.Rooms;
+using Zaltanix.Zombies.Controllers.Rooms.Improvements;
+using Zaltanix.Zombies.Controllers.Rooms.Sectors;
+using Zaltanix.Zombies.States.MainScene;
+using Zaltanix.Zombies.Utils.Behaviours.States;
+using Zaltanix.Zombies.Utils.Input;
+using Zaltanix.Zombies.Views.BaseCamps;
+using Zaltanix.Zombies.Views.Obstacles.Static;
+using Zaltanix.Zombies.Views.Rooms.Improvements;
+using Zaltanix.Zombies.Views.Rooms.Sectors;
 
 namespace Zaltanix.Host
 {
@@ -70,8 +88,155 @@ namespace Zaltanix.Host
       installer.uiController.buildingGrid.SetActive(false);
       installer.audioSystem = Scenes.Child(null, "AudioSystem").AddComponent<AudioSystem>();
       foreach (var clip in Clips) installer.audioSystem.clips.Add(new AudioClip { name = clip, length = 2 });
+      AddCamp(context, installer);
       context.Installers.Add(installer);
+      GameObject.Find("EnterTasks").AddComponent<TaskShowPlayerCamp>();
       return context;
+    }
+
+    /// <summary>The main scene's last enter task: the player's camp (12 by 6 cells, the ground on row 3) holds the
+    /// player's rooms at their cells and is shown; then it rests in management mode, its grid taking taps.</summary>
+    public class TaskShowPlayerCamp : zaltanix.taskmanager.Task
+    {
+      [Inject] BaseCampController _controller;
+      [Inject] IWarehouse<RoomModel> _rooms;
+
+      protected override void DoStart()
+      {
+        ShowCamp(_controller, "basecamp-player", _rooms);
+        _controller.View.EnterManagementMode();
+        _controller.View.UnlockNavigation();
+        Complete();
+      }
+    }
+
+    /// <summary>Shows a camp of the rooms (each at its cell) with the controller, and returns it.</summary>
+    public static BaseCamp ShowCamp(BaseCampController controller, string id, System.Collections.Generic.IEnumerable<RoomModel> rooms)
+    {
+      var camp = new BaseCamp(new BaseCampStaticModel { id = "basecamp", width = 12, height = 6, ground_level = 3 },
+        new BaseCampDynamicModel { id = id, templateId = "basecamp" });
+      foreach (var room in rooms) camp.AddRoom(room);
+      controller.Show(camp);
+      return camp;
+    }
+
+    /// <summary>A cell of the camp's grid (and of a room's grid), in world units.</summary>
+    public static readonly Vector2 Cell = new Vector2(4, 3);
+
+    /// <summary>The room templates and improvements that have a view, and the room sizes of the builder's overlays.</summary>
+    public static readonly string[] Rooms = { "headquarters", "warehouse", "orchard" }, Improvements = { "walls", "cannon" },
+      Sizes = { "1x1", "2x1", "1x2", "2x2", "orchard" };
+
+    /// <summary>The camp's part of a scene (the main scene's own camp; an enemy's in battle): its controller and view
+    /// (the grid, the rooms' parent, the deploy areas, the states), the rooms' and improvements' pools by template,
+    /// the cells, the doors, the room builder with its overlays, and a battle controller.</summary>
+    public static BaseCampController AddCamp(SceneContext context, DIBaseCampInstaller installer)
+    {
+      var camp = new GameObject("BaseCamp");
+      var controller = installer.baseCampController = camp.AddComponent<BaseCampController>();
+      var view = controller.View = Scenes.Child(camp.transform, "BaseCampView").AddComponent<BaseCampView>();
+      view.mouseToGrid = Grid(view.transform);
+      view.roomsParent = Scenes.Child(view.transform, "Rooms").transform;
+      view.leftDeployArea = Scenes.Child(view.transform, "LeftDeployArea").transform;
+      view.rightDeployArea = Scenes.Child(view.transform, "RightDeployArea").transform;
+      view.statesController = Scenes.Child(view.transform, "States").AddComponent<StatesController>();
+      State<ManagementState>(view.statesController, "Management");
+      State<BuildingState>(view.statesController, "Building");
+      State<BuildImprovementsState>(view.statesController, "BuildImprovements");
+      State<EditImprovementsState>(view.statesController, "EditImprovements");
+      installer.battleController = new GameObject("BattleController").AddComponent<BattleController>();
+
+      installer.roomController = ByTemplate<RoomController>(context, "RoomController", Rooms, RoomPrefab);
+      installer.roomController.SectorDimensions = Cell;
+      installer.roomImprovementsController = ByTemplate<RoomImprovementsController>(context, "RoomImprovementsController", Improvements, ImprovementPrefab);
+      installer.sectorController = Pooled<SectorController, SectorView>(camp.transform);
+      var sector = installer.sectorController.GetComponent<ObjectPool>().prefab.GetComponent<SectorView>();
+      sector.highlight = Scenes.Child(sector.transform, "Highlight");
+      sector.undergroundTile = Scenes.Child(sector.transform, "UndergroundTile");
+      installer.doorObstaclesController = Pooled<DoorObstaclesController, DoorObstacleView>(camp.transform);
+      installer.doorObstaclesController.GetComponent<ObjectPool>().prefab.AddComponent<HealthLogic>();
+      foreach (var pool in camp.GetComponentsInChildren<ObjectPool>(true)) pool.sceneContext = context;
+
+      installer.roomBuilderController = Scenes.Child(camp.transform, "RoomBuilderController").AddComponent<RoomBuilderController>();
+      var builder = Scenes.Child(installer.roomBuilderController.transform, "RoomBuilderView").AddComponent<RoomBuilderView>();
+      builder.Initialize(Cell.x, Cell.y);
+      builder.leftArrowContainer = Scenes.Child(builder.transform, "LeftArrow").transform;
+      builder.rightArrowContainer = Scenes.Child(builder.transform, "RightArrow").transform;
+      builder.bottomArrowContainer = Scenes.Child(builder.transform, "BottomArrow").transform;
+      builder.topArrowContainer = Scenes.Child(builder.transform, "TopArrow").transform;
+      builder.gameObject.SetActive(false);
+      installer.roomBuilderController.View = builder;
+      installer.greenOverlayPool = ByType<Component>(camp.transform, "GreenOverlays", Sizes);
+      installer.redOverlayPool = ByType<Component>(camp.transform, "RedOverlays", Sizes);
+      return controller;
+    }
+
+    /// <summary>Bare characters and projectiles controllers, which the improvement views inject, in a scene whose
+    /// characters' part does not make them.</summary>
+    public static SceneContext AddCharacterControllers(SceneContext context)
+    {
+      var installer = context.GetComponent<DIBaseCampInstaller>();
+      installer.charactersController = new GameObject("CharactersController").AddComponent<Zaltanix.Zombies.Controllers.Characters.CharactersController>();
+      installer.projectilesController = new GameObject("ProjectilesController").AddComponent<Zaltanix.Zombies.Controllers.Projectiles.ProjectilesController>();
+      return context;
+    }
+
+    static MouseToGrid Grid(Transform parent)
+    {
+      var grid = Scenes.Child(parent, "Grid").AddComponent<MouseToGrid>();
+      grid.cellWidth = Cell.x;
+      grid.cellHeight = Cell.y;
+      return grid;
+    }
+
+    static void State<S>(StatesController states, string id) where S : State
+    {
+      var state = Scenes.Child(states.transform, id).AddComponent<S>();
+      state.Id = id;
+      states.states.Add(state);
+    }
+
+    /// <summary>A controller with one pool per template, each of copies of the prefab made for it.</summary>
+    static C ByTemplate<C>(SceneContext context, string name, string[] types, System.Func<string, GameObject> prefab) where C : PooledByTypeController
+    {
+      var controller = new GameObject(name).AddComponent<C>();
+      foreach (var type in types)
+      {
+        var go = Scenes.Child(controller.transform, type);
+        var pool = go.AddComponent<ObjectPool>();
+        pool.sceneContext = context;
+        pool.prefab = prefab(type);
+        controller.pools.Add(new PooledByTypeNode { type = type, Pool = go.AddComponent<GenericPooledController>() });
+      }
+      return controller;
+    }
+
+    /// <summary>A room: its view with its grid of improvement cells, highlight, fog and building marks, dragged over the camp.</summary>
+    static GameObject RoomPrefab(string template)
+    {
+      var prefab = UnityEngine.Assets.Prefab(template);
+      var view = prefab.AddComponent<RoomView>();
+      view.mouseToGrid = Grid(prefab.transform);
+      view.highlight = Scenes.Child(prefab.transform, "Highlight");
+      view.fogOfWar = Scenes.Child(prefab.transform, "FogOfWar");
+      view.buildingInProgress = Scenes.Child(prefab.transform, "BuildingInProgress");
+      prefab.AddComponent<SnappedDragOverGrid>();
+      return prefab;
+    }
+
+    /// <summary>An improvement: its view with its model container, rotate button, core collider, health, status and AI.</summary>
+    static GameObject ImprovementPrefab(string template)
+    {
+      var prefab = UnityEngine.Assets.Prefab(template);
+      var view = prefab.AddComponent<RoomImprovementView>();
+      view.ImprovemntContainer = Scenes.Child(prefab.transform, "Model").transform;
+      view.RotateButton = Scenes.Child(prefab.transform, "RotateButton");
+      view.coreCollider = prefab.AddComponent<BoxCollider>();
+      prefab.AddComponent<SnappedDragOverGrid>();
+      prefab.AddComponent<HealthLogic>();
+      prefab.AddComponent<StatusEffectLogic>();
+      Scenes.Child(prefab.transform, "AI").AddComponent<AIEntityController>();
+      return prefab;
     }
 
     /// <summary>The clips the code plays by name (blank, two seconds long).</summary>

@@ -43,7 +43,7 @@ namespace Zaltanix.Host
       ViewsScenes.Register();
       Services.Register();
       SceneManager.AddBuilder(Boot, () => BuildScene("BootSceneController", tasks => tasks.AddComponent<TaskEnterScene>().sceneName = Main));
-      SceneManager.AddBuilder(Main, () => BaseCampScenes.Build(ViewsScenes.AddToMain(BuildScene("MainSceneController", tasks => { tasks.AddComponent<TaskEnableInactivityCheck>(); tasks.AddComponent<zaltanix.ui.TaskShowMenus>().menuNames = new[] { UIScenes.MainMenu }; }))));
+      SceneManager.AddBuilder(Main, () => BaseCampScenes.AddCharacterControllers(BaseCampScenes.Build(ViewsScenes.AddToMain(BuildScene("MainSceneController", tasks => { tasks.AddComponent<TaskEnableInactivityCheck>(); tasks.AddComponent<zaltanix.ui.TaskShowMenus>().menuNames = new[] { UIScenes.MainMenu }; })))));
       SceneManager.AddBuilder(Battle, () => BuildScene("BattleSceneController", tasks => { }));
     }
 

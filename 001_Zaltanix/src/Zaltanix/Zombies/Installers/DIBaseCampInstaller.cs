@@ -1,7 +1,15 @@
 using zaltanix.buildings;
 using Zaltanix.Core.Game.Audio;
 using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Zombies.Controllers.BaseCamps;
+using Zaltanix.Zombies.Controllers.Battle;
+using Zaltanix.Zombies.Controllers.Characters;
+using Zaltanix.Zombies.Controllers.Obstacles;
+using Zaltanix.Zombies.Controllers.Projectiles;
 using Zaltanix.Zombies.Controllers.Resources;
+using Zaltanix.Zombies.Controllers.Rooms;
+using Zaltanix.Zombies.Controllers.Rooms.Improvements;
+using Zaltanix.Zombies.Controllers.Rooms.Sectors;
 using Zaltanix.Zombies.Controllers.Rooms.Connections;
 using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Model.Rooms;
@@ -17,7 +25,8 @@ namespace Zaltanix.Zombies.Installers
 {
     /// <summary>
     /// Binds, in a scene that shows the base camp, the player's side, buildings, rooms and improvements, the room system, and the
-    /// scene's resources controller, connection pools, building info pool, one-shot effects, audio, main camera and scene UI.
+    /// scene's resources controller, connection pools, building info pool, one-shot effects, audio, main camera and scene UI;
+    /// and the camp's controller, rooms, improvements, cells, doors and builder, and the scene's battle controller, characters and projectiles controllers when the scene has them here.
     /// </summary>
     public class DIBaseCampInstaller : MonoInstaller
     {
@@ -33,6 +42,17 @@ namespace Zaltanix.Zombies.Installers
         public AudioSystem audioSystem;
         public CameraBoxedZoom mainCamera;
         public UIController uiController;
+        public BaseCampController baseCampController;
+        public BattleController battleController;
+        public RoomController roomController;
+        public RoomImprovementsController roomImprovementsController;
+        public SectorController sectorController;
+        public DoorObstaclesController doorObstaclesController;
+        public RoomBuilderController roomBuilderController;
+        public PoolByType greenOverlayPool;
+        public PoolByType redOverlayPool;
+        public CharactersController charactersController;
+        public ProjectilesController projectilesController;
 
         public override void InstallBindings()
         {
@@ -55,6 +75,24 @@ namespace Zaltanix.Zombies.Installers
             Container.Bind<AudioSystem>().FromInstance(audioSystem);
             Container.Bind<CameraBoxedZoom>().WithId("mainCamera").FromInstance(mainCamera);
             Container.Bind<UIController>().FromInstance(uiController);
+            Container.Bind<FactionsSystem>().AsSingle();
+            Container.Bind<BaseCampController>().FromInstance(baseCampController);
+            if (battleController != null)
+            {
+                Container.Bind<BattleController>().FromInstance(battleController);
+            }
+            if (charactersController != null)
+            {
+                Container.Bind<CharactersController>().FromInstance(charactersController);
+                Container.Bind<ProjectilesController>().FromInstance(projectilesController);
+            }
+            Container.Bind<RoomController>().FromInstance(roomController);
+            Container.Bind<RoomImprovementsController>().FromInstance(roomImprovementsController);
+            Container.Bind<SectorController>().FromInstance(sectorController);
+            Container.Bind<DoorObstaclesController>().FromInstance(doorObstaclesController);
+            Container.Bind<RoomBuilderController>().FromInstance(roomBuilderController);
+            Container.Bind<PoolByType>().WithId("greenOverlayPool").FromInstance(greenOverlayPool);
+            Container.Bind<PoolByType>().WithId("redOverlayPool").FromInstance(redOverlayPool);
         }
     }
 }

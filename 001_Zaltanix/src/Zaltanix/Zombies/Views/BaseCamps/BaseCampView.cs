@@ -61,7 +61,7 @@ namespace Zaltanix.Zombies.Views.BaseCamps
 
         /// <summary>
         /// The room's view at its cell; a room without a view gets one from its template's pool
-        /// (null when there is no such pool).
+        /// (null when there is no such pool), its dragger on the camp's grid.
         /// </summary>
         public RoomView ShowRoom(RoomModel room)
         {
@@ -78,6 +78,14 @@ namespace Zaltanix.Zombies.Views.BaseCamps
             if (view != null)
             {
                 view.transform.position = mouseToGrid.ConvertToWorldPosition(room.X, room.Y);
+                // The room is dragged over the camp's grid (cell by cell, its corner on the cell)
+                // while it is placed.
+                var dragger = view.GetComponent<SnappedDragOverGrid>();
+                if (dragger != null)
+                {
+                    dragger.Initialize(mouseToGrid, 0, 0, Model != null ? Model.Width : mouseToGrid.width, Model != null ? Model.Height : mouseToGrid.height);
+                    dragger.enabled = view.IsMovable;
+                }
             }
             return view;
         }

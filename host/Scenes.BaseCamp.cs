@@ -45,6 +45,7 @@ namespace Zaltanix.Host
   {
     public const string FinishRoom = "UI_FinishRoomPopup", BuyPremium = "UI_BuyPremiumPopup", BuyResources = "UI_BuyResourcesPopup";
     public const string BuildMenuName = "UI_BuildMenu", BuildingMenuName = "UI_BuildingMenu", BaseCampMenuName = "UI_BaseCampMenu";
+    public const string BuildImprovementsMenuName = "UI_BuildImprovementsMenu", EditImprovementsMenuName = "UI_EditImprovementsMenu";
     const string PopupsScene = "UI_BaseCampPopups", MenusScene = "UI_BaseCampMenus";
 
     /// <summary>The main menu's arena button.</summary>
@@ -166,6 +167,9 @@ namespace Zaltanix.Host
       builder.topArrowContainer = Scenes.Child(builder.transform, "TopArrow").transform;
       builder.gameObject.SetActive(false);
       installer.roomBuilderController.View = builder;
+      installer.roomGadgetsSectorController = Pooled<RoomGadgetsSectorController, Transform>(camp.transform);
+      installer.roomImprovementsBuildController = Scenes.Child(camp.transform, "RoomImprovementsBuildController").AddComponent<RoomImprovementsBuildController>();
+      installer.roomImprovementsEditorController = Scenes.Child(camp.transform, "RoomImprovementsEditorController").AddComponent<RoomImprovementsEditorController>();
       installer.greenOverlayPool = ByType<Component>(camp.transform, "GreenOverlays", Sizes);
       installer.redOverlayPool = ByType<Component>(camp.transform, "RedOverlays", Sizes);
       return controller;
@@ -303,7 +307,7 @@ namespace Zaltanix.Host
         Button(resources.transform, "BuyButton", resources.OnBuyButtonClicked);
         Button(resources.transform, "CancelButton", resources.OnCancelButtonClicked);
       });
-      foreach (var name in new[] { BuildMenuName, BuildingMenuName, BaseCampMenuName })
+      foreach (var name in new[] { BuildMenuName, BuildingMenuName, BaseCampMenuName, BuildImprovementsMenuName, EditImprovementsMenuName })
         table.Add(new MenuModel { menuName = name, sceneName = MenusScene });
       SceneManager.AddBuilder(MenusScene, () =>
       {
@@ -312,6 +316,14 @@ namespace Zaltanix.Host
         UIScenes.Menu<BaseCampMenu>(menus, BaseCampMenuName, 10);
         var building = UIScenes.Menu<BuildingMenu>(menus, BuildingMenuName, 10);
         building.SaveButton = Scenes.Child(building.transform, "SaveButton").AddComponent<Button>();
+        building.SaveButton.onClick.AddListener(building.OnSaveButtonClick);
+        Button(building.transform, "CancelButton", building.OnCancelButtonClick);
+        var build = UIScenes.Menu<BuildImprovementsMenu>(menus, BuildImprovementsMenuName, 10);
+        Button(build.transform, "SaveButton", build.OnSaveButtonClick);
+        Button(build.transform, "CancelButton", build.OnCancelButtonClick);
+        var edit = UIScenes.Menu<EditImprovementsMenu>(menus, EditImprovementsMenuName, 10);
+        Button(edit.transform, "SaveButton", edit.OnSaveButtonClick);
+        Button(edit.transform, "CancelButton", edit.OnCancelButtonClick);
       });
     }
 

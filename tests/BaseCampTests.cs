@@ -342,6 +342,8 @@ namespace ZaltanixTests
     public void GridTapsReachTheCurrentStateOnly()
     {
       EnterBaseCamp();
+      Engine.StepUntil(() => Object.FindObjectOfType<Zaltanix.Zombies.Controllers.BaseCamps.BaseCampController>().View.Model != null);
+      Object.FindObjectOfType<Zaltanix.Zombies.Controllers.BaseCamps.BaseCampController>().View.LockNavigation();
       var grid = new GameObject("Grid").AddComponent<Zaltanix.Zombies.Utils.Input.MouseToGrid>();
       grid.width = 4; grid.height = 3;
       UI.Container.Inject(grid);

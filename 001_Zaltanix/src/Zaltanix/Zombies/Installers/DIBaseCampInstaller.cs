@@ -51,6 +51,9 @@ namespace Zaltanix.Zombies.Installers
         public RoomBuilderController roomBuilderController;
         public PoolByType greenOverlayPool;
         public PoolByType redOverlayPool;
+        public RoomGadgetsSectorController roomGadgetsSectorController;
+        public RoomImprovementsBuildController roomImprovementsBuildController;
+        public RoomImprovementsEditorController roomImprovementsEditorController;
         public CharactersController charactersController;
         public ProjectilesController projectilesController;
 
@@ -91,6 +94,9 @@ namespace Zaltanix.Zombies.Installers
             Container.Bind<SectorController>().FromInstance(sectorController);
             Container.Bind<DoorObstaclesController>().FromInstance(doorObstaclesController);
             Container.Bind<RoomBuilderController>().FromInstance(roomBuilderController);
+            Container.Bind<RoomGadgetsSectorController>().FromInstance(roomGadgetsSectorController);
+            Container.Bind<RoomImprovementsBuildController>().FromInstance(roomImprovementsBuildController);
+            Container.Bind<RoomImprovementsEditorController>().FromInstance(roomImprovementsEditorController);
             Container.Bind<PoolByType>().WithId("greenOverlayPool").FromInstance(greenOverlayPool);
             Container.Bind<PoolByType>().WithId("redOverlayPool").FromInstance(redOverlayPool);
         }

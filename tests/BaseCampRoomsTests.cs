@@ -1,0 +1,86 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using zaltanix.corebase.user;
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Game;
+using Zaltanix.Zombies.Controllers.BaseCamps;
+using Zaltanix.Zombies.Controllers.Rooms;
+using Zaltanix.Zombies.Model.Rooms;
+using Zaltanix.Zombies.States.MainScene;
+using Zaltanix.Zombies.UI.Menus;
+using Menus = Zaltanix.Host.BaseCampScenes;
+
+namespace ZaltanixTests
+{
+  public class BaseCampRoomsTests
+  {
+    static BaseCampController Camp;
+
+    /// <summary>Boots into the main scene and waits for the player's camp to be shown.</summary>
+    static BaseCampController EnterCamp()
+    {
+      Game.Boot();
+      Engine.StepUntil(() => (Camp = Object.FindObjectOfType<BaseCampController>()) != null && Camp.View.Model != null && UI.Provider != null);
+      return Camp;
+    }
+
+    static T Menu<T>(string name) where T : Component
+    {
+      Engine.StepUntil(() => UI.Provider.IsMenuLoaded(name));
+      Engine.Steps(5);
+      return UI.Provider.GetMenuNow<T>(name);
+    }
+
+    static void Press(Component menu, string button) { menu.transform.Find(button).GetComponent<Button>().Press(); Engine.Steps(5); }
+
+    static void Build(string template)
+    {
+      var states = Camp.View.statesController;
+      states.states.OfType<BuildingState>().Single().RoomToBuild = UI.Container.Resolve<GameStaticModel>().GetRoom(template);
+      states.ChangeState("Building");
+    }
+
+    /// <summary>Entering the main scene shows the player's rooms at their cells with their improvements,
+    /// a door at each side of the rooms' bottom row (one between neighbours), in management mode.</summary>
+    [Fact]
+    public void EnteringTheMainSceneShowsThePlayersRoomsWithTheirImprovementsAndDoors()
+    {
+      var camp = EnterCamp();
+      var headquarters = camp.GetRoomInBaseById("headquarters-player1");
+      Assert.Equal(camp.View.mouseToGrid.ConvertToWorldPosition(0, 3), headquarters.transform.position);
+      Assert.Equal(new[] { "walls" }, headquarters.RoomImprovementViews.Select(v => v.Model.TemplateId));
+      Assert.True(headquarters.RoomImprovementViews[0].gameObject.activeSelf);
+      Assert.Equal(camp.View.mouseToGrid.ConvertToWorldPosition(2, 3), camp.GetRoomInBaseById("warehouse-player1").transform.position);
+      Assert.Equal(3, camp.BaseDoorsSystem.DoorsCount);
+      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
+    }
+
+    /// <summary>Choosing a room places it at the first free cell with the builder; saving it goes on to its
+    /// improvements, and saving them builds the room (its building started and paid, in the warehouse).</summary>
+    [Fact]
+    public void AChosenRoomIsPlacedThenBuiltWhenItsImprovementsAreSaved()
+    {
+      var camp = EnterCamp();
+      var user = Object.FindObjectOfType<UserController>();
+      Build("orchard");
+      var menu = Menu<BuildingMenu>(Menus.BuildingMenuName);
+      var placeholder = camp.GetRoom(camp.View.Model, 3, 3);
+      Assert.Equal("orchard", placeholder.Template.id);
+      Assert.Same(placeholder, UI.Container.Resolve<RoomBuilderController>().View.EditedRoomView.Model);
+      Press(menu, "SaveButton");
+      Assert.Equal("EditImprovements", camp.View.statesController.CurrentStateId);
+
+      Press(Menu<EditImprovementsMenu>(Menus.EditImprovementsMenuName), "SaveButton");
+      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
+      var room = camp.GetRoom(camp.View.Model, 3, 3);
+      Assert.NotSame(placeholder, room);
+      Assert.Same(room, UI.Container.Resolve<IWarehouse<RoomModel>>().Find(room.Id));
+      Assert.True(room.Building.IsBuilding);
+      Assert.Equal(450, user.GetResourceAmount("supplies"));
+      Assert.NotNull(camp.GetRoomInBaseById(room.Id));
+    }
+  }
+}

@@ -125,7 +125,7 @@ namespace Zaltanix.Host
     public static readonly Vector2 Cell = new Vector2(4, 3);
 
     /// <summary>The room templates and improvements that have a view, and the room sizes of the builder's overlays.</summary>
-    public static readonly string[] Rooms = { "headquarters", "warehouse", "orchard" }, Improvements = { "walls", "cannon" },
+    public static readonly string[] Rooms = { "headquarters", "warehouse", "orchard" }, Improvements = { "walls", "cannon", "materialCrate" },
       Sizes = { "1x1", "2x1", "1x2", "2x2", "orchard" };
 
     /// <summary>The camp's part of a scene (the main scene's own camp; an enemy's in battle): its controller and view
@@ -228,11 +228,19 @@ namespace Zaltanix.Host
       return prefab;
     }
 
-    /// <summary>An improvement: its view with its model container, rotate button, core collider, health, status and AI.</summary>
+    /// <summary>An improvement: its view (a cannon's, a crate's with its crate and rubbish) with its model container, rotate button, core collider, health, status and AI.</summary>
     static GameObject ImprovementPrefab(string template)
     {
       var prefab = UnityEngine.Assets.Prefab(template);
-      var view = prefab.AddComponent<RoomImprovementView>();
+      RoomImprovementView view;
+      if (template == "materialCrate")
+      {
+        var crate = prefab.AddComponent<MaterialCrateImprovementView>();
+        crate.CrateObj = Scenes.Child(prefab.transform, "Crate");
+        crate.CrateRubbishObj = Scenes.Child(prefab.transform, "Rubbish");
+        view = crate;
+      }
+      else view = template == "cannon" ? prefab.AddComponent<CannonImprovementView>() : prefab.AddComponent<RoomImprovementView>();
       view.ImprovemntContainer = Scenes.Child(prefab.transform, "Model").transform;
       view.RotateButton = Scenes.Child(prefab.transform, "RotateButton");
       view.coreCollider = prefab.AddComponent<BoxCollider>();

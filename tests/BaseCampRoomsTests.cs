@@ -11,6 +11,7 @@ using Zaltanix.Zombies.Controllers.Rooms;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.States.MainScene;
 using Zaltanix.Zombies.UI.Menus;
+using Zaltanix.Zombies.Views.Rooms.Improvements;
 using Menus = Zaltanix.Host.BaseCampScenes;
 
 namespace ZaltanixTests
@@ -67,7 +68,7 @@ namespace ZaltanixTests
       var user = Object.FindObjectOfType<UserController>();
       Build("orchard");
       var menu = Menu<BuildingMenu>(Menus.BuildingMenuName);
-      var placeholder = camp.GetRoom(camp.View.Model, 3, 3);
+      var placeholder = camp.GetRoom(camp.View.Model, 4, 3);
       Assert.Equal("orchard", placeholder.Template.id);
       Assert.Same(placeholder, UI.Container.Resolve<RoomBuilderController>().View.EditedRoomView.Model);
       Press(menu, "SaveButton");
@@ -75,12 +76,59 @@ namespace ZaltanixTests
 
       Press(Menu<EditImprovementsMenu>(Menus.EditImprovementsMenuName), "SaveButton");
       Assert.Equal("Management", camp.View.statesController.CurrentStateId);
-      var room = camp.GetRoom(camp.View.Model, 3, 3);
+      var room = camp.GetRoom(camp.View.Model, 4, 3);
       Assert.NotSame(placeholder, room);
       Assert.Same(room, UI.Container.Resolve<IWarehouse<RoomModel>>().Find(room.Id));
       Assert.True(room.Building.IsBuilding);
       Assert.Equal(450, user.GetResourceAmount("supplies"));
       Assert.NotNull(camp.GetRoomInBaseById(room.Id));
+    }
+  
+    /// <summary>Cancelling drops the placed room and its view, nothing paid; a room with no place in the
+    /// camp leaves it in management mode.</summary>
+    [Fact]
+    public void CancellingDropsThePlacedRoomAndARoomWithNoPlaceIsNotPlaced()
+    {
+      var camp = EnterCamp();
+      Build("warehouse");
+      var placeholder = camp.GetRoom(camp.View.Model, 4, 3);
+      Assert.NotNull(camp.GetRoomInBaseById(placeholder.Id));
+      Press(Menu<BuildingMenu>(Menus.BuildingMenuName), "CancelButton");
+      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
+      Assert.Null(camp.GetRoom(camp.View.Model, 4, 3));
+      Assert.Null(UI.Container.Resolve<RoomController>().FindView(placeholder));
+      Assert.Equal(300, Object.FindObjectOfType<UserController>().GetResourceAmount("materials"));
+
+      camp.View.statesController.states.OfType<BuildingState>().Single().RoomToBuild = new RoomStaticModel { id = "hall", width = 13, height = 1 };
+      camp.View.statesController.ChangeState("Building");
+      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
+      Assert.Equal(2, camp.View.Model.Count());
+    }
+  
+    /// <summary>A new gadget is placed in the room's first free cell, selected, with the room's sector markers
+    /// (four a cell); saving it pays it and keeps it in the room, with the view of its kind.</summary>
+    [Fact]
+    public void ANewGadgetIsPlacedInAFreeCellAndSavedIntoTheRoom()
+    {
+      var camp = EnterCamp();
+      var warehouse = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("warehouse-player1");
+      var state = camp.View.statesController.states.OfType<BuildImprovementsState>().Single();
+      state.RoomToEdit = warehouse;
+      state.TargetGadget = "materialCrate";
+      camp.View.statesController.ChangeState("BuildImprovements");
+      var menu = Menu<BuildImprovementsMenu>(Menus.BuildImprovementsMenuName);
+      var view = camp.GetRoomInBaseById(warehouse.Id);
+      var crate = view.RoomImprovementViews.Single(v => v.Model.TemplateId == "materialCrate");
+      Assert.IsType<MaterialCrateImprovementView>(crate);
+      Assert.True(crate.IsSelected && ((MaterialCrateImprovementView)crate).CrateObj.activeSelf);
+      Assert.Equal(new[] { 0, 0 }, new[] { crate.Model.X, crate.Model.Y });
+      Assert.Equal(8, view.GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("Transform")));
+
+      Press(menu, "SaveButton");
+      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
+      Assert.Equal(280, Object.FindObjectOfType<UserController>().GetResourceAmount("materials"));
+      Assert.Contains(crate.Model, warehouse.Improvements);
+      Assert.False(view.mouseToGrid.gameObject.activeSelf);
     }
   }
 }

@@ -22,7 +22,7 @@ namespace Zaltanix.Zombies.Warehouses
             foreach (string id in _dynamicModel.RoomImprovements)
             {
                 RoomImprovementDynamicModel data = _dynamicModel.GetRoomImprovement(id);
-                Register(id, new RoomImprovement(_staticModel.GetRoomImprovement(data.templateId), data));
+                Register(id, RoomImprovement.Create(_staticModel.GetRoomImprovement(data.templateId), data));
             }
         }
 

@@ -130,5 +130,49 @@ namespace ZaltanixTests
       Assert.Contains(crate.Model, warehouse.Improvements);
       Assert.False(view.mouseToGrid.gameObject.activeSelf);
     }
+  
+    static void Drag(Vector3 from, Vector3 to)
+    {
+      Input.mousePosition = Camera.main.WorldToScreenPoint(from);
+      Input.Press(0);
+      Engine.Steps(2);
+      Input.mousePosition = Camera.main.WorldToScreenPoint(to);
+      Engine.Steps(2);
+      Input.Release(0);
+      Engine.Steps(3);
+    }
+
+    static void Edit(RoomModel room, string gadget)
+    {
+      var state = Camp.View.statesController.states.OfType<EditImprovementsState>().Single();
+      state.RoomToEdit = room;
+      state.TargetGadget = gadget;
+      Camp.View.statesController.ChangeState("EditImprovements");
+    }
+
+    /// <summary>Editing a room's gadgets: the chosen one is lifted and dragged cell by cell; saving keeps it
+    /// where it was dropped, cancelling puts it back; the camp goes back to the state it came from.</summary>
+    [Fact]
+    public void AnEditedGadgetMovesOnSaveAndGoesBackOnCancel()
+    {
+      var camp = EnterCamp();
+      var headquarters = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("headquarters-player1");
+      var origin = camp.View.mouseToGrid.ConvertToWorldPosition(0, 3) + new Vector3(2, 1.5f, 0);
+      Edit(headquarters, "walls");
+      var menu = Menu<EditImprovementsMenu>(Menus.EditImprovementsMenuName);
+      var walls = camp.GetRoomInBaseById(headquarters.Id).RoomImprovementViews.Single();
+      Assert.True(walls.IsSelected);
+      Drag(origin, origin + new Vector3(4, 0, 0));
+      Press(menu, "SaveButton");
+      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
+      Assert.Same(walls.Model, headquarters.GetImprovement(1, 0));
+      Assert.Null(headquarters.GetImprovement(0, 0));
+
+      Edit(headquarters, "walls");
+      Drag(origin + new Vector3(4, 0, 0), origin);
+      Press(menu, "CancelButton");
+      Assert.Same(walls.Model, headquarters.GetImprovement(1, 0));
+      Assert.Equal(new[] { 1, 0 }, new[] { walls.Model.X, walls.Model.Y });
+    }
   }
 }

@@ -52,17 +52,6 @@ public class RoomImprovementsEditorController : MonoBehaviour
             return null;
         }
 
-        // A null gadget id skips preselection; an id with no matching gadget leaves
-        // _improvementView null.
-        if (targetGagdet != null)
-        {
-            _improvementView = view.RoomImprovementViews.Find(x => x.Model.Template.id == targetGagdet);
-            if (_improvementView != null)
-            {
-                _improvementView.Select();
-            }
-        }
-
         // Shallow copy of the grid: cells keep references to the same RoomImprovement objects, so
         // CancelChanges restores positions but not other edits made to those objects.
         _roomBackup = new RoomImprovement[view.Model.ImprovementsGrid.GetLength(0), view.Model.ImprovementsGrid.GetLength(1)];
@@ -71,6 +60,18 @@ public class RoomImprovementsEditorController : MonoBehaviour
             for (int y = 0; y < _roomBackup.GetLength(1); y++)
             {
                 _roomBackup[x, y] = view.Model.ImprovementsGrid[x, y];
+            }
+        }
+
+        // Preselected after the backup, which selecting (it lifts the gadget from the grid) would
+        // miss. A null gadget id skips preselection; an id with no matching gadget leaves
+        // _improvementView null.
+        if (targetGagdet != null)
+        {
+            _improvementView = view.RoomImprovementViews.Find(x => x.Model.Template.id == targetGagdet);
+            if (_improvementView != null)
+            {
+                _improvementView.Select();
             }
         }
 

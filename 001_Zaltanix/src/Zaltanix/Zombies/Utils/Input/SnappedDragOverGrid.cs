@@ -15,7 +15,18 @@ namespace Zaltanix.Zombies.Utils.Input
         public event Action<Vector2> OnDragEnd;
 
         public MouseToGrid MouseToGrid { get; private set; }
-        public Vector2 GridPosition { get; private set; }
+        /// <summary>
+        /// The cell the object stands on: the nearest cell whose corner plus the offset is the
+        /// object's position (it follows the object when its owner moves it).
+        /// </summary>
+        public Vector2 GridPosition
+        {
+            get
+            {
+                Vector3 local = transform.position - _offset - MouseToGrid.transform.position;
+                return new Vector2(Mathf.Floor(local.x / MouseToGrid.cellWidth + 0.5f), Mathf.Floor(local.y / MouseToGrid.cellHeight + 0.5f));
+            }
+        }
 
         private Vector3 _offset;
         private int _width;
@@ -28,7 +39,6 @@ namespace Zaltanix.Zombies.Utils.Input
             _offset = new Vector3(offsetX, offsetY, 0);
             _width = width;
             _height = height;
-            GridPosition = mouseToGrid.ConvertToGridPosition(transform.position - _offset);
         }
 
         private void OnDisable()
@@ -68,7 +78,6 @@ namespace Zaltanix.Zombies.Utils.Input
             pointer.y = Mathf.Clamp(pointer.y, 0, _height - 1);
             if (pointer != GridPosition)
             {
-                GridPosition = pointer;
                 Vector3 position = MouseToGrid.ConvertToWorldPosition(pointer) + _offset;
                 position.z = transform.position.z;
                 transform.position = position;

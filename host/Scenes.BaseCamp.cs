@@ -18,6 +18,7 @@ using Zaltanix.Zombies.Views.Rooms;
 using Zaltanix.Zombies.Controllers.Rooms.Connections;
 using Zaltanix.Zombies.Installers;
 using Zaltanix.Zombies.UI.Menus;
+using Zaltanix.Zombies.UI.Widgets;
 using Zaltanix.Zombies.Views.Rooms.Connections;
 using Zaltanix.Zombies.Utils.Localization;
 using Zaltanix.Frameworks.MVC;
@@ -91,8 +92,41 @@ namespace Zaltanix.Host
       foreach (var clip in Clips) installer.audioSystem.clips.Add(new AudioClip { name = clip, length = 2 });
       AddCamp(context, installer);
       context.Installers.Add(installer);
-      GameObject.Find("EnterTasks").AddComponent<TaskShowPlayerCamp>();
+      var tasks = GameObject.Find("EnterTasks");
+      tasks.AddComponent<TaskShowPlayerCamp>();
+      RoomWidget(System.Linq.Enumerable.First(context.gameObject.scene.GetRootGameObjects(), go => go.name == "UI").transform);
       return context;
+    }
+
+    /// <summary>The room's contextual widget in the scene's UI: its name, level and warning labels, its premium and
+    /// resources offers and its modify button.</summary>
+    static ContextualRoomWidget RoomWidget(Transform ui)
+    {
+      var go = Scenes.Child(ui, "ContextualRoomWidget");
+      var widget = go.AddComponent<ContextualRoomWidget>();
+      widget.UiElement = go.AddComponent<DoozyUI.UIElement>();
+      widget.UiElement.elementName = "ContextualRoomWidget";
+      widget.UiElement.startHidden = true;
+      widget.UpdateCycle = 0.5f;
+      widget.RoomNameLabel = Text(go.transform, "RoomName");
+      widget.RoomLevelLabel = Text(go.transform, "RoomLevel").gameObject.AddComponent<FormattedLocalizedLabel>();
+      widget.RoomWarningMessage = Text(go.transform, "Warning").gameObject.AddComponent<FormattedLocalizedLabel>();
+      widget.FreeCrossImage = Scenes.Child(go.transform, "FreeCross");
+      widget.PremiumOfferButton = Offer(go.transform, "PremiumOffer", widget.OnPremiumUpdateButtonClicked);
+      widget.PremiumOfferTitle = Text(widget.PremiumOfferButton.transform, "Title").gameObject.AddComponent<LocalizedLabel>();
+      widget.PremiumOfferTitle.key = "UI_PREMIUM_UPGRADE_BUTTON";
+      widget.ResourcesOfferButton = Offer(go.transform, "ResourcesOffer", widget.OnResourceUpdateClicked);
+      Button(go.transform, "ModifyButton", widget.OnModifyButtonClicked);
+      return widget;
+    }
+
+    static PriceButton Offer(Transform parent, string name, UnityEngine.Events.UnityAction click)
+    {
+      var go = Scenes.Child(parent, name);
+      go.AddComponent<Button>().onClick.AddListener(click);
+      var offer = go.AddComponent<PriceButton>();
+      offer.priceLabel = Text(go.transform, "Price");
+      return offer;
     }
 
     /// <summary>The main scene's last enter task: the player's camp (12 by 6 cells, the ground on row 3) holds the

@@ -174,5 +174,37 @@ namespace ZaltanixTests
       Assert.Same(walls.Model, headquarters.GetImprovement(1, 0));
       Assert.Equal(new[] { 1, 0 }, new[] { walls.Model.X, walls.Model.Y });
     }
+  
+    static string Text(Component parent, string path) { return parent.transform.Find(path).GetComponent<TMPro.TextMeshProUGUI>().text; }
+
+    /// <summary>A room's contextual widget offers its next level for resources (after a confirmation, with a
+    /// free worker) and then, while it is built, to finish it now for premium.</summary>
+    [Fact]
+    public void TheRoomWidgetUpgradesARoomThenFinishesItForPremium()
+    {
+      var camp = EnterCamp();
+      UI.Provider.GetMenu<Zaltanix.Zombies.UI.Menus.ConfirmationPopup>(Zaltanix.Host.UIScenes.Confirmation); // the widget takes it loaded
+      Engine.StepUntil(() => UI.Provider.IsMenuLoaded(Zaltanix.Host.UIScenes.Confirmation));
+      var user = Object.FindObjectOfType<UserController>();
+      var warehouse = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("warehouse-player1");
+      var widget = GameObject.Find("UI").transform.Find("ContextualRoomWidget").GetComponent<Zaltanix.Zombies.UI.Widgets.ContextualRoomWidget>();
+      widget.Show(warehouse, true);
+      Engine.Steps(2);
+      Assert.Equal(new[] { "Warehouse", "Level 1", "200", "30" },
+        new[] { Text(widget, "RoomName"), Text(widget, "RoomLevel"), Text(widget, "ResourcesOffer/Price"), Text(widget, "PremiumOffer/Price") });
+      var confirmation = UI.Provider.GetMenuNow<Zaltanix.Zombies.UI.Menus.ConfirmationPopup>(Zaltanix.Host.UIScenes.Confirmation);
+      Press(widget, "ResourcesOffer");
+      Assert.True(confirmation.IsVisible);
+      Press(confirmation, "AcceptButton");
+      Assert.Equal(100, user.GetResourceAmount("materials"));
+      Assert.True(warehouse.Building.IsBuilding);
+      Assert.False(widget.transform.Find("ResourcesOffer").gameObject.activeSelf);
+      Assert.Equal(new[] { "10", "Finish now" }, new[] { Text(widget, "PremiumOffer/Price"), Text(widget, "PremiumOffer/Title") });
+      Press(widget, "PremiumOffer");
+      Press(confirmation, "AcceptButton");
+      Assert.Equal(40, user.GetResourceAmount("gems"));
+      Assert.False(warehouse.Building.IsBuilding);
+      Assert.Equal("Level 2", Text(widget, "RoomLevel"));
+    }
   }
 }

@@ -67,7 +67,7 @@ namespace ZaltanixTests
         Assert.Equal(1, controller.GetData("headquarters-player1").level);
 
         Assert.True(controller.CanBeBuiltByLevel("WORKSHOP", 0));
-        Assert.False(controller.CanBeBuiltByLevel("WORKSHOP", 1));
+        Assert.True(controller.CanBeBuiltByLevel("WORKSHOP", 1)); // the main building, the headquarters, is at level 1
         Assert.False(controller.CanBeBuiltByLevel("WORKSHOP", 2));
         Assert.True(controller.CanBeBuiltByResources("WORKSHOP", 0));
         container.ResolveId<UserModel>("localplayer").resources["wood"].Value = 50;

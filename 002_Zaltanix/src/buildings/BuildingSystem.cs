@@ -26,7 +26,7 @@ namespace zaltanix.buildings
 
         /// <summary>
         /// Call when login has filled the catalog and the player's state: the controller gets the
-        /// player's buildings. The warehouse follows the player's resource balances from then on.
+        /// player's buildings, and their headquarters as the main building. The warehouse follows the player's resource balances from then on.
         /// </summary>
         public void Init()
         {
@@ -41,6 +41,9 @@ namespace zaltanix.buildings
             _buildings.Init(_gameStaticModel.GetSerializedBuildingData());
             _buildings.UpdateTime(_serverTime.GetServerTimestamp());
             _buildings.resources = warehouse;
+            // The player's main building is their headquarters, named after them as the game names
+            // the headquarters room ("headquarters-<user id>").
+            _buildings.main_building_id = "headquarters-" + _player.id_user;
             foreach (var id in _playerState.Buildings)
             {
                 _buildings.SetData(id, _playerState.GetBuilding(id));

@@ -94,7 +94,9 @@ namespace Zaltanix.Host
       context.Installers.Add(installer);
       var tasks = GameObject.Find("EnterTasks");
       tasks.AddComponent<TaskShowPlayerCamp>();
-      RoomWidget(System.Linq.Enumerable.First(context.gameObject.scene.GetRootGameObjects(), go => go.name == "UI").transform);
+      var ui = System.Linq.Enumerable.First(context.gameObject.scene.GetRootGameObjects(), go => go.name == "UI").transform;
+      RoomWidget(ui);
+      FreeBuilder(ui);
       return context;
     }
 
@@ -117,6 +119,25 @@ namespace Zaltanix.Host
       widget.PremiumOfferTitle.key = "UI_PREMIUM_UPGRADE_BUTTON";
       widget.ResourcesOfferButton = Offer(go.transform, "ResourcesOffer", widget.OnResourceUpdateClicked);
       Button(go.transform, "ModifyButton", widget.OnModifyButtonClicked);
+      return widget;
+    }
+
+    /// <summary>The free builder offer in the scene's UI: an hour after the guided tutorial, claimed with a tap.</summary>
+    static FreeBuilderWidget FreeBuilder(Transform ui)
+    {
+      var go = Scenes.Child(ui, "FreeBuilderWidget");
+      var widget = go.AddComponent<FreeBuilderWidget>();
+      Services.Set(widget, "_timeLeftLabel", Text(go.transform, "TimeLeft"));
+      Services.Set(widget, "_progressBar", Scenes.Child(go.transform, "Progress").AddComponent<Slider>());
+      Services.Set(widget, "_animator", go.AddComponent<Animator>());
+      var background = Scenes.Child(go.transform, "Background").AddComponent<Button>();
+      background.onClick.AddListener(widget.OnClick);
+      Services.Set(widget, "_backgroundImage", background);
+      Services.Set(widget, "_titleLabel", Text(go.transform, "Title").gameObject.AddComponent<LocalizedLabel>());
+      Services.Set(widget, "_offerDelay", 3600);
+      Services.Set(widget, "_hideTime", 5f);
+      Services.Set(widget, "_waitingKey", "UI_FREE_BUILDER_WAITING");
+      Services.Set(widget, "_claimableKey", "UI_FREE_BUILDER_CLAIMABLE");
       return widget;
     }
 

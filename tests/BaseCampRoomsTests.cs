@@ -206,5 +206,36 @@ namespace ZaltanixTests
       Assert.False(warehouse.Building.IsBuilding);
       Assert.Equal("Level 2", Text(widget, "RoomLevel"));
     }
+  
+    /// <summary>The free builder offer counts down on the server's second ticks from the end of the guided
+    /// tutorial, turns claimable when its hour is over, and a tap claims it from the server.</summary>
+    [Fact]
+    public void TheFreeBuilderOfferCountsDownOnServerTicksAndIsClaimed()
+    {
+      var login = Newtonsoft.Json.Linq.JObject.Parse(ServerHelpers.Shipped("login"));
+      login["user"]["tutorialFinishTime"] = 1000;
+      ServerHelpers.WithData(() =>
+      {
+        EnterCamp();
+        UI.Provider.GetMenu<LoadingPopup>(Zaltanix.Host.StoreScenes.Loading); // the widget takes it loaded
+        Engine.StepUntil(() => UI.Provider.IsMenuLoaded(Zaltanix.Host.StoreScenes.Loading));
+        var clock = ServerHelpers.Container.Resolve<zaltanix.coreserver.controllers.ServerTimeController>();
+        var widget = GameObject.Find("UI").transform.Find("FreeBuilderWidget");
+        clock.SetServerTime(1000 + 1800);
+        Engine.Steps(40);
+        var animator = widget.GetComponent<Animator>();
+        Assert.True(animator.GetBool("IsVisible"));
+        Assert.Equal(new[] { "Free builder in", "29:59" }, new[] { Text(widget, "Title"), Text(widget, "TimeLeft") });
+        Assert.Equal(0.5f, widget.Find("Progress").GetComponent<Slider>().value, 2);
+        clock.SetServerTime(1000 + 3600);
+        Engine.Steps(40);
+        Assert.Equal("Claim your free builder!", Text(widget, "Title"));
+        Assert.False(widget.Find("TimeLeft").gameObject.activeSelf);
+        Press(widget, "Background");
+        Assert.True(Engine.StepUntil(() => Zaltanix.Host.Server.Instance.Received.Any(r => r.Key == "claimFreeBuilder")));
+        Engine.Steps(40);
+        Assert.False(animator.GetBool("IsVisible"));
+      }, "login", login.ToString());
+    }
   }
 }

@@ -268,6 +268,8 @@ namespace Zaltanix.Zombies.UI.Widgets
                 call.Call((reply) =>
                 {
                     loadingPopup.Hide(false);
+                    // Claimed: the offer does not come back on the next tick.
+                    _userModel.freeBuilderClaimed = true;
                     Hide();
                 }, reply =>
                 {

@@ -56,8 +56,21 @@ namespace Zaltanix.Host
       return menu;
     }
 
-    /// <summary>Adds the base camp to a scene.</summary>
+    /// <summary>Adds the base camp to the main scene: its part of the scene, the task that shows the player's camp,
+    /// and the room and free builder widgets in the scene's UI.</summary>
     public static SceneContext Build(SceneContext context)
+    {
+      Install(context);
+      var tasks = GameObject.Find("EnterTasks");
+      tasks.AddComponent<TaskShowPlayerCamp>();
+      var ui = System.Linq.Enumerable.First(context.gameObject.scene.GetRootGameObjects(), go => go.name == "UI").transform;
+      RoomWidget(ui);
+      FreeBuilder(ui);
+      return context;
+    }
+
+    /// <summary>Adds the base camp's part to a scene (its installer and what it binds).</summary>
+    public static DIBaseCampInstaller Install(SceneContext context)
     {
       var installer = context.gameObject.AddComponent<DIBaseCampInstaller>();
       installer.resourcesController = new GameObject("ResourcesController").AddComponent<ResourcesController>();
@@ -92,11 +105,45 @@ namespace Zaltanix.Host
       foreach (var clip in Clips) installer.audioSystem.clips.Add(new AudioClip { name = clip, length = 2 });
       AddCamp(context, installer);
       context.Installers.Add(installer);
-      var tasks = GameObject.Find("EnterTasks");
-      tasks.AddComponent<TaskShowPlayerCamp>();
-      var ui = System.Linq.Enumerable.First(context.gameObject.scene.GetRootGameObjects(), go => go.name == "UI").transform;
-      RoomWidget(ui);
-      FreeBuilder(ui);
+      return installer;
+    }
+
+    /// <summary>The scenes of the in-game test harnesses: "TestBuild" (the placement rules checked on fresh camps, and
+    /// the camp TestBuildBaseCampTask shows for the harness's UI) and "TestBaseCamp" (BuildBaseCampTestTask). The kernel
+    /// enters them (TestScene gives the model) and their controller runs the tasks.</summary>
+    public static void RegisterTests()
+    {
+      SceneManager.AddBuilder(TestBuildScene, () =>
+      {
+        var context = TestScene(TestBuildScene, out var tasks);
+        var test = new GameObject("TestBuild").AddComponent<Zaltanix.Zombies.Test.TestBuild>();
+        tasks.AddComponent<Zaltanix.Zombies.Test.TestBuildBaseCampTask>().TestBuild = test;
+      });
+      SceneManager.AddBuilder(TestBaseCampScene, () =>
+      {
+        TestScene(TestBaseCampScene, out var tasks);
+        tasks.AddComponent<BuildBaseCampTestTask>();
+      });
+    }
+
+    public const string TestBuildScene = "TestBuild", TestBaseCampScene = "TestBaseCamp";
+
+    /// <summary>The model of a harness scene, for the kernel to enter.</summary>
+    public static zaltanix.kernel.SceneModel TestSceneModel(string name)
+    {
+      return new zaltanix.kernel.SceneModel { sceneName = name, id = 10, sceneControllerName = name + "SceneController", loadType = zaltanix.kernel.SceneModel.LOAD_TYPE.ASYNC };
+    }
+
+    static SceneContext TestScene(string name, out GameObject tasks)
+    {
+      var context = new GameObject("SceneContext").AddComponent<SceneContext>();
+      UIScenes.AddSceneUI(context);
+      Install(context);
+      AddCharacterControllers(context);
+      var controller = new GameObject(name + "SceneController").AddComponent<zaltanix.kernel.SceneController>();
+      tasks = Scenes.Child(controller.transform, "EnterTasks");
+      controller.enterTasks = tasks.AddComponent<zaltanix.taskmanager.TaskManager>();
+      controller.exitTasks = Scenes.Child(controller.transform, "ExitTasks").AddComponent<zaltanix.taskmanager.TaskManager>();
       return context;
     }
 
@@ -230,13 +277,16 @@ namespace Zaltanix.Host
       return controller;
     }
 
-    /// <summary>Bare characters and projectiles controllers, which the improvement views inject, in a scene whose
+    /// <summary>Bare characters, projectiles, pathfinder and squad controllers, which the improvement views and the harnesses inject, in a scene whose
     /// characters' part does not make them.</summary>
     public static SceneContext AddCharacterControllers(SceneContext context)
     {
       var installer = context.GetComponent<DIBaseCampInstaller>();
       installer.charactersController = new GameObject("CharactersController").AddComponent<Zaltanix.Zombies.Controllers.Characters.CharactersController>();
       installer.projectilesController = new GameObject("ProjectilesController").AddComponent<Zaltanix.Zombies.Controllers.Projectiles.ProjectilesController>();
+      installer.pathfinderController = new GameObject("PathfinderController").AddComponent<Zaltanix.Zombies.Controllers.Pathfinder.PathfinderController>();
+      installer.pathfinderController.SectorDimensions = Cell;
+      installer.squadController = new GameObject("SquadController").AddComponent<Zaltanix.Zombies.Controllers.Squads.SquadController>();
       return context;
     }
 

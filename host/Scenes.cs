@@ -41,6 +41,7 @@ namespace Zaltanix.Host
       Resources.Add("ProjectContext", BuildProjectContext);
       UIScenes.Register();
       ViewsScenes.Register();
+      BaseCampScenes.RegisterTests();
       Services.Register();
       SceneManager.AddBuilder(Boot, () => BuildScene("BootSceneController", tasks => tasks.AddComponent<TaskEnterScene>().sceneName = Main));
       SceneManager.AddBuilder(Main, () => BaseCampScenes.AddCharacterControllers(BaseCampScenes.Build(ViewsScenes.AddToMain(BuildScene("MainSceneController", tasks => { tasks.AddComponent<TaskEnableInactivityCheck>(); tasks.AddComponent<zaltanix.ui.TaskShowMenus>().menuNames = new[] { UIScenes.MainMenu }; })))));

@@ -237,5 +237,32 @@ namespace ZaltanixTests
         Assert.False(animator.GetBool("IsVisible"));
       }, "login", login.ToString());
     }
+  
+    /// <summary>The build harness: entered by the kernel, it checks every placement rule on fresh camps and
+    /// passes; its task shows the camp the harness's UI builds on.</summary>
+    [Fact]
+    public void TheBuildHarnessChecksThePlacementRulesAndShowsItsCamp()
+    {
+      EnterCamp();
+      IntegrationTest.Passed = null;
+      ServerHelpers.Container.Resolve<zaltanix.kernel.Kernel>().EnterScene(Menus.TestSceneModel(Menus.TestBuildScene));
+      Engine.StepUntil(() => IntegrationTest.Passed.HasValue);
+      Assert.True(IntegrationTest.Passed, IntegrationTest.Message);
+      var camp = Object.FindObjectOfType<BaseCampController>().View.Model;
+      Assert.Equal(new[] { "test_basecamp_data", "12", "6" }, new[] { camp.Id, camp.Width.ToString(), camp.Height.ToString() });
+    }
+
+    /// <summary>The base camp test task, entered by the kernel: it sets the frame rate, makes its 12 by 6 camp and
+    /// completes, so the scene is entered.</summary>
+    [Fact]
+    public void TheBaseCampTestTaskRunsAsTheKernelEntersItsScene()
+    {
+      EnterCamp();
+      Application.targetFrameRate = 30;
+      ServerHelpers.Container.Resolve<zaltanix.kernel.Kernel>().EnterScene(Menus.TestSceneModel(Menus.TestBaseCampScene));
+      Assert.True(Engine.StepUntil(() => Object.FindObjectOfType<BuildBaseCampTestTask>() != null && Object.FindObjectOfType<BuildBaseCampTestTask>().isCompleted));
+      Assert.Equal(60, Application.targetFrameRate);
+      Assert.True(GameObject.Find("TestBaseCampSceneController/EnterTasks").GetComponent<zaltanix.taskmanager.TaskManager>().bootCompleted);
+    }
   }
 }

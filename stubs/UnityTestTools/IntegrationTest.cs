@@ -15,8 +15,10 @@ public static partial class IntegrationTest
 
   public static void Fail(string reason) { End(false, reason); }
 
+  /// <summary>The first outcome stands (the runner ends the test at it) until Passed is cleared for the next test.</summary>
   static void End(bool passed, string reason)
   {
+    if (Passed.HasValue) return;
     Passed = passed;
     Message = reason;
     Debug.Log("IntegrationTest: " + (passed ? "passed" : "failed") + (reason != null ? " (" + reason + ")" : ""));

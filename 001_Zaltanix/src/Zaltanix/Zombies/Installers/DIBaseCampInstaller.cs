@@ -5,12 +5,15 @@ using Zaltanix.Zombies.Controllers.BaseCamps;
 using Zaltanix.Zombies.Controllers.Battle;
 using Zaltanix.Zombies.Controllers.Characters;
 using Zaltanix.Zombies.Controllers.Obstacles;
+using Zaltanix.Zombies.Controllers.Pathfinder;
 using Zaltanix.Zombies.Controllers.Projectiles;
+using Zaltanix.Zombies.Controllers.Squads;
 using Zaltanix.Zombies.Controllers.Resources;
 using Zaltanix.Zombies.Controllers.Rooms;
 using Zaltanix.Zombies.Controllers.Rooms.Improvements;
 using Zaltanix.Zombies.Controllers.Rooms.Sectors;
 using Zaltanix.Zombies.Controllers.Rooms.Connections;
+using Zaltanix.Zombies.Model.BaseCamps;
 using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Rooms.Improvements;
@@ -24,9 +27,9 @@ using Zenject;
 namespace Zaltanix.Zombies.Installers
 {
     /// <summary>
-    /// Binds, in a scene that shows the base camp, the player's side, buildings, rooms and improvements, the room system, and the
+    /// Binds, in a scene that shows the base camp, the player's side, buildings, rooms and improvements, the scene's camps, the room system, and the
     /// scene's resources controller, connection pools, building info pool, one-shot effects, audio, main camera and scene UI;
-    /// and the camp's controller, rooms, improvements, cells, doors and builder, and the scene's battle controller, characters and projectiles controllers when the scene has them here.
+    /// and the camp's controller, rooms, improvements, cells, doors and builder, and the scene's battle controller, characters, projectiles, pathfinder and squad controllers when the scene has them here.
     /// </summary>
     public class DIBaseCampInstaller : MonoInstaller
     {
@@ -56,6 +59,8 @@ namespace Zaltanix.Zombies.Installers
         public RoomImprovementsEditorController roomImprovementsEditorController;
         public CharactersController charactersController;
         public ProjectilesController projectilesController;
+        public PathfinderController pathfinderController;
+        public SquadController squadController;
 
         public override void InstallBindings()
         {
@@ -64,6 +69,7 @@ namespace Zaltanix.Zombies.Installers
             Container.Bind<IWarehouse<Building>>().To<BuildingsWarehouse>().AsSingle();
             Container.Bind<IWarehouse<RoomImprovement>>().To<RoomImprovementsWarehouse>().AsSingle();
             Container.Bind<IWarehouse<RoomModel>>().To<RoomsWarehouse>().AsSingle();
+            Container.Bind<IWarehouse<BaseCamp>>().To<BaseCampsWarehouse>().AsSingle();
             Container.Bind<RoomSystem>().AsSingle();
             Container.Bind<Zaltanix.Core.Game.Base.Systems.QuestsSystem>().AsSingle().NonLazy();
             Container.Bind<ResourcesController>().FromInstance(resourcesController);
@@ -88,6 +94,8 @@ namespace Zaltanix.Zombies.Installers
             {
                 Container.Bind<CharactersController>().FromInstance(charactersController);
                 Container.Bind<ProjectilesController>().FromInstance(projectilesController);
+                Container.Bind<PathfinderController>().FromInstance(pathfinderController);
+                Container.Bind<SquadController>().FromInstance(squadController);
             }
             Container.Bind<RoomController>().FromInstance(roomController);
             Container.Bind<RoomImprovementsController>().FromInstance(roomImprovementsController);

@@ -176,13 +176,16 @@ namespace Zaltanix.Zombies.Controllers.Rooms
         }
 
         /// <summary>
-        /// The width, height and type values only go into the generated id.
+        /// A template of the type and size, its id made of them.
         /// </summary>
         public RoomStaticModel CreateRoomTemplate(string id, string type, int width, int height)
         {
             RoomStaticModel model = new RoomStaticModel
             {
                 id = id + "_test_room_" + type + "_" + width + "_" + height,
+                type = type,
+                width = width,
+                height = height,
                 improvements = new string[] { "improv_01", "improv_02", "improv_03", "improv_04", "improv_05" }
             };
 

@@ -109,8 +109,9 @@ namespace Zaltanix.Host
     }
 
     /// <summary>The scenes of the in-game test harnesses: "TestBuild" (the placement rules checked on fresh camps, and
-    /// the camp TestBuildBaseCampTask shows for the harness's UI) and "TestBaseCamp" (BuildBaseCampTestTask). The kernel
-    /// enters them (TestScene gives the model) and their controller runs the tasks.</summary>
+    /// the camp TestBuildBaseCampTask shows for the harness's UI) and "TestBaseCamp" (BuildBaseCampTestTask), which the kernel
+    /// enters (TestSceneModel gives the model) and whose controller runs the tasks; and "TestProgressBar" (a progress bar
+    /// and two task managers of ProgressBarTestTasks, which nothing starts).</summary>
     public static void RegisterTests()
     {
       SceneManager.AddBuilder(TestBuildScene, () =>
@@ -119,6 +120,17 @@ namespace Zaltanix.Host
         var test = new GameObject("TestBuild").AddComponent<Zaltanix.Zombies.Test.TestBuild>();
         tasks.AddComponent<Zaltanix.Zombies.Test.TestBuildBaseCampTask>().TestBuild = test;
       });
+      SceneManager.AddBuilder(TestProgressBarScene, () =>
+      {
+        var bar = new GameObject("ProgressBar").AddComponent<ProgressBarController>();
+        bar.ProgressImage = Scenes.Child(bar.transform, "Fill").AddComponent<Image>();
+        bar.RefreshRate = 0.2f;
+        for (int i = 0; i < 2; i++)
+        {
+          var manager = new GameObject("Tasks" + i).AddComponent<zaltanix.taskmanager.TaskManager>();
+          for (int t = 0; t < 3; t++) Scenes.Child(manager.transform, "Task" + t).AddComponent<ProgressBarTestTask>();
+        }
+      });
       SceneManager.AddBuilder(TestBaseCampScene, () =>
       {
         TestScene(TestBaseCampScene, out var tasks);
@@ -126,7 +138,7 @@ namespace Zaltanix.Host
       });
     }
 
-    public const string TestBuildScene = "TestBuild", TestBaseCampScene = "TestBaseCamp";
+    public const string TestBuildScene = "TestBuild", TestBaseCampScene = "TestBaseCamp", TestProgressBarScene = "TestProgressBar";
 
     /// <summary>The model of a harness scene, for the kernel to enter.</summary>
     public static zaltanix.kernel.SceneModel TestSceneModel(string name)

@@ -85,7 +85,7 @@ namespace ZaltanixTests
     }
   
     /// <summary>Cancelling drops the placed room and its view, nothing paid; a room with no place in the
-    /// camp leaves it in management mode.</summary>
+    /// camp leaves it in management mode; a placed room whose improvements are cancelled is not built.</summary>
     [Fact]
     public void CancellingDropsThePlacedRoomAndARoomWithNoPlaceIsNotPlaced()
     {
@@ -103,6 +103,13 @@ namespace ZaltanixTests
       camp.View.statesController.ChangeState("Building");
       Assert.Equal("Management", camp.View.statesController.CurrentStateId);
       Assert.Equal(2, camp.View.Model.Count());
+
+      Build("orchard");
+      Press(Menu<BuildingMenu>(Menus.BuildingMenuName), "SaveButton");
+      Press(Menu<EditImprovementsMenu>(Menus.EditImprovementsMenuName), "CancelButton");
+      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
+      Assert.Equal(2, camp.View.Model.Count());
+      Assert.Equal(500, Object.FindObjectOfType<UserController>().GetResourceAmount("supplies"));
     }
   
     /// <summary>A new gadget is placed in the room's first free cell, selected, with the room's sector markers

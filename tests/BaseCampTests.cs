@@ -147,21 +147,16 @@ namespace ZaltanixTests
       Assert.Equal(1, warehouse.Level);
     }
 
-    /// <summary>The progress bar harness: the bar follows the average progress of task managers running
+    /// <summary>The progress bar harness (its scene; nothing in the game starts it): the bar follows the average progress of task managers running
     /// ProgressBarTestTasks, only ever growing, and ends full when they all finish.</summary>
     [Fact]
     public void TheProgressBarFollowsItsTaskManagersToFull()
     {
-      var managers = new List<TaskManager>();
-      for (int i = 0; i < 2; i++)
-      {
-        var manager = new GameObject("Tasks" + i).AddComponent<TaskManager>();
-        for (int t = 0; t < 3; t++) Zaltanix.Host.Scenes.Child(manager.transform, "Task" + t).AddComponent<ProgressBarTestTask>();
-        managers.Add(manager);
-      }
-      var bar = new GameObject("ProgressBar").AddComponent<ProgressBarController>();
-      bar.ProgressImage = new GameObject("Fill").AddComponent<Image>();
-      bar.RefreshRate = 0.2f;
+      Game.Boot();
+      UnityEngine.SceneManagement.SceneManager.LoadScene(Zaltanix.Host.BaseCampScenes.TestProgressBarScene);
+      Engine.Step();
+      var managers = Object.FindObjectsOfType<TaskManager>().Where(m => m.name.StartsWith("Tasks")).ToList();
+      var bar = Object.FindObjectOfType<ProgressBarController>();
       managers.ForEach(m => m.StartTasks());
       bar.StartShowingProgress(managers);
 

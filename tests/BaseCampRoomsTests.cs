@@ -135,6 +135,7 @@ namespace ZaltanixTests
       Assert.Equal("Management", camp.View.statesController.CurrentStateId);
       Assert.Equal(280, Object.FindObjectOfType<UserController>().GetResourceAmount("materials"));
       Assert.Contains(crate.Model, warehouse.Improvements);
+      Assert.Same(crate.Model, warehouse.GetImprovement(0, 0));
       Assert.False(view.mouseToGrid.gameObject.activeSelf);
     }
   

@@ -173,6 +173,9 @@ public class RoomImprovementsBuildController : MonoBehaviour
     /// </summary>
     public void SaveChanges(RoomView roomView)
     {
+        // Let go first, as the editor does: selecting lifted the new gadget from the room's grid.
+        _targetImprovement.Deselect();
+
         if (_shouldBuildInstantly)
         {
             _roomSystem.CreateImprovementInstantly(roomView.Model.Id, _targetImprovement.Model.Template.id,

@@ -272,5 +272,29 @@ namespace ZaltanixTests
       Assert.Equal(60, Application.targetFrameRate);
       Assert.True(GameObject.Find("TestBaseCampSceneController/EnterTasks").GetComponent<zaltanix.taskmanager.TaskManager>().bootCompleted);
     }
+  
+    static bool Overlay(string pool) { return GameObject.Find("BaseCamp/" + pool + "/2x1").GetComponent<Zaltanix.Core.Game.Utils.Pools.ObjectPool>().pooledElements[0].sceneObject.activeSelf; }
+
+    /// <summary>The placed room is dragged cell by cell over the camp: where it would float it shows red and
+    /// cannot be saved; back on the ground it shows green again.</summary>
+    [Fact]
+    public void APlacedRoomShowsRedWhereItCannotStandAndIsNotSavedThere()
+    {
+      var camp = EnterCamp();
+      Build("orchard");
+      var menu = Menu<BuildingMenu>(Menus.BuildingMenuName);
+      var placeholder = camp.GetRoom(camp.View.Model, 4, 3);
+      Assert.True(Overlay("GreenOverlays") && !Overlay("RedOverlays"));
+      var ground = camp.View.mouseToGrid.ConvertToWorldPosition(4, 3) + new Vector3(1, 1, 0);
+      Drag(ground, ground + new Vector3(0, 6, 0));
+      Assert.Same(placeholder, camp.GetRoom(camp.View.Model, 4, 5));
+      Assert.True(Overlay("RedOverlays") && !Overlay("GreenOverlays"));
+      Press(menu, "SaveButton");
+      Assert.Equal("Building", camp.View.statesController.CurrentStateId);
+
+      Drag(ground + new Vector3(0, 6, 0), ground);
+      Assert.Same(placeholder, camp.GetRoom(camp.View.Model, 4, 3));
+      Assert.True(Overlay("GreenOverlays") && !Overlay("RedOverlays"));
+    }
   }
 }

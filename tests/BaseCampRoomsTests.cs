@@ -296,5 +296,23 @@ namespace ZaltanixTests
       Assert.Same(placeholder, camp.GetRoom(camp.View.Model, 4, 3));
       Assert.True(Overlay("GreenOverlays") && !Overlay("RedOverlays"));
     }
+  
+    /// <summary>A new gadget cancelled leaves the room as it was: no gadget in its slots or cells, no view, nothing paid.</summary>
+    [Fact]
+    public void ACancelledNewGadgetLeavesTheRoomAsItWas()
+    {
+      var camp = EnterCamp();
+      var warehouse = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("warehouse-player1");
+      var state = camp.View.statesController.states.OfType<BuildImprovementsState>().Single();
+      state.RoomToEdit = warehouse;
+      state.TargetGadget = "materialCrate";
+      camp.View.statesController.ChangeState("BuildImprovements");
+      Press(Menu<BuildImprovementsMenu>(Menus.BuildImprovementsMenuName), "CancelButton");
+      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
+      Assert.All(warehouse.Improvements, Assert.Null);
+      Assert.Null(warehouse.GetImprovement(0, 0));
+      Assert.Empty(camp.GetRoomInBaseById(warehouse.Id).RoomImprovementViews);
+      Assert.Equal(300, Object.FindObjectOfType<UserController>().GetResourceAmount("materials"));
+    }
   }
 }

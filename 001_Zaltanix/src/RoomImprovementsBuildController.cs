@@ -224,6 +224,15 @@ public class RoomImprovementsBuildController : MonoBehaviour
                 }
             }
         }
+
+        // The new gadget is dropped: out of its slot and the grid, and the room shows again only
+        // what it holds.
+        if (_targetImprovement.Model.Index >= 0)
+        {
+            roomView.Model.Improvements[_targetImprovement.Model.Index] = null;
+        }
+        roomView.Model.RemoveImprovement(_targetImprovement.Model);
+        roomView.RefreshImprovements();
     }
 
     public void EditImprovementOnClick(RoomModel roomToShow, Vector2 position)

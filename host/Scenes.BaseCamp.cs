@@ -56,14 +56,16 @@ namespace Zaltanix.Host
       return menu;
     }
 
-    /// <summary>Adds the base camp to the main scene: its part of the scene, the task that shows the player's camp,
+    /// <summary>Adds the base camp's part to a scene; in the main scene also the task that shows the player's camp
     /// and the room and free builder widgets in the scene's UI.</summary>
     public static SceneContext Build(SceneContext context)
     {
       Install(context);
-      var tasks = GameObject.Find("EnterTasks");
-      tasks.AddComponent<TaskShowPlayerCamp>();
-      var ui = System.Linq.Enumerable.First(context.gameObject.scene.GetRootGameObjects(), go => go.name == "UI").transform;
+      var roots = context.gameObject.scene.GetRootGameObjects();
+      var main = System.Array.Find(roots, go => go.name == "MainSceneController");
+      if (main == null) return context;
+      main.transform.Find("EnterTasks").gameObject.AddComponent<TaskShowPlayerCamp>();
+      var ui = System.Array.Find(roots, go => go.name == "UI").transform;
       RoomWidget(ui);
       FreeBuilder(ui);
       return context;

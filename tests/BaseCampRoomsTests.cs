@@ -183,7 +183,7 @@ namespace ZaltanixTests
       Assert.Equal(new[] { 1, 0 }, new[] { walls.Model.X, walls.Model.Y });
     }
   
-    static string Text(Component parent, string path) { return parent.transform.Find(path).GetComponent<TMPro.TextMeshProUGUI>().text; }
+    static string Text(Component parent, string path) { return parent.transform.Find(path).GetComponent<TextMeshProUGUI>().text; }
 
     /// <summary>A room's contextual widget offers its next level for resources (after a confirmation, with a
     /// free worker) and then, while it is built, to finish it now for premium.</summary>

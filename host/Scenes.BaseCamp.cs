@@ -439,7 +439,8 @@ namespace Zaltanix.Host
       SceneManager.AddBuilder(MenusScene, () =>
       {
         var menus = UIScenes.MenuScene();
-        UIScenes.Menu<BuildMenu>(menus, BuildMenuName, 10);
+        var buildMenu = UIScenes.Menu<BuildMenu>(menus, BuildMenuName, 10);
+        foreach (var room in Rooms) Button(buildMenu.transform, room, () => buildMenu.OnRoomButtonClick(room));
         UIScenes.Menu<BaseCampMenu>(menus, BaseCampMenuName, 10);
         var building = UIScenes.Menu<BuildingMenu>(menus, BuildingMenuName, 10);
         building.SaveButton = Scenes.Child(building.transform, "SaveButton").AddComponent<Button>();

@@ -59,15 +59,17 @@ namespace ZaltanixTests
       Assert.Equal("Management", camp.View.statesController.CurrentStateId);
     }
 
-    /// <summary>Choosing a room places it at the first free cell with the builder; saving it goes on to its
+    /// <summary>Choosing a room in the build menu places it at the first free cell with the builder; saving it goes on to its
     /// improvements, and saving them builds the room (its building started and paid, in the warehouse).</summary>
     [Fact]
     public void AChosenRoomIsPlacedThenBuiltWhenItsImprovementsAreSaved()
     {
       var camp = EnterCamp();
       var user = Object.FindObjectOfType<UserController>();
-      Build("orchard");
+      UI.Provider.GetMenu<BuildMenu>(Menus.BuildMenuName, m => m.Show(false));
+      Press(Menu<BuildMenu>(Menus.BuildMenuName), "orchard");
       var menu = Menu<BuildingMenu>(Menus.BuildingMenuName);
+      Assert.False(Menu<BuildMenu>(Menus.BuildMenuName).IsVisible);
       var placeholder = camp.GetRoom(camp.View.Model, 4, 3);
       Assert.Equal("orchard", placeholder.Template.id);
       Assert.Same(placeholder, UI.Container.Resolve<RoomBuilderController>().View.EditedRoomView.Model);

@@ -173,6 +173,9 @@ public class RoomImprovementsBuildController : MonoBehaviour
     /// </summary>
     public void SaveChanges(RoomView roomView)
     {
+        // Let go first, as the editor does: selecting lifted the new gadget from the room's grid.
+        _targetImprovement.Deselect();
+
         if (_shouldBuildInstantly)
         {
             _roomSystem.CreateImprovementInstantly(roomView.Model.Id, _targetImprovement.Model.Template.id,
@@ -221,6 +224,15 @@ public class RoomImprovementsBuildController : MonoBehaviour
                 }
             }
         }
+
+        // The new gadget is dropped: out of its slot and the grid, and the room shows again only
+        // what it holds.
+        if (_targetImprovement.Model.Index >= 0)
+        {
+            roomView.Model.Improvements[_targetImprovement.Model.Index] = null;
+        }
+        roomView.Model.RemoveImprovement(_targetImprovement.Model);
+        roomView.RefreshImprovements();
     }
 
     public void EditImprovementOnClick(RoomModel roomToShow, Vector2 position)

@@ -58,20 +58,9 @@ namespace Zaltanix.Host
     {
       CharactersScenes.Build(BaseCampScenes.Build(context));
       var installer = context.gameObject.AddComponent<DIBattleInstaller>();
-      if (Object.FindObjectOfType<BattleController>() == null)
-        installer.battleController = new GameObject("BattleController").AddComponent<BattleController>();
-      var camp = Object.FindObjectOfType<BaseCampController>() ?? (installer.baseCampController = Camp());
+      var camp = context.GetComponent<DIBaseCampInstaller>().baseCampController;
       State<DeployState>(camp.View.statesController, "Deploy");
       State<BattleState>(camp.View.statesController, "Battle");
-      if (Object.FindObjectOfType<RoomController>() == null) Rooms(context, installer);
-      if (Object.FindObjectOfType<CharactersController>() == null)
-      {
-        installer.charactersController = new GameObject("CharactersController").AddComponent<CharactersController>();
-        installer.squadController = new GameObject("SquadController").AddComponent<SquadController>();
-        installer.pathfinderController = new GameObject("PathfinderController").AddComponent<PathfinderController>();
-        installer.pathfinderController.SectorDimensions = Cell;
-        installer.projectilesController = new GameObject("ProjectilesController").AddComponent<ProjectilesController>();
-      }
       var deploy = new GameObject("DeployAreas").AddComponent<ObjectPool>();
       deploy.sceneContext = context;
       deploy.prefab = UnityEngine.Assets.Prefab("DeployArea");
@@ -90,101 +79,11 @@ namespace Zaltanix.Host
       return context;
     }
 
-    /// <summary>A cell of the camp's grid, in world units.</summary>
-    static readonly Vector2 Cell = new Vector2(4, 3);
-
-    /// <summary>A camp's controller and view (its grid, rooms' parent, deploy areas and states), where the
-    /// scene's base camp part has none.</summary>
-    static BaseCampController Camp()
-    {
-      var controller = new GameObject("BaseCamp").AddComponent<BaseCampController>();
-      var view = controller.View = Scenes.Child(controller.transform, "BaseCampView").AddComponent<BaseCampView>();
-      view.mouseToGrid = Grid(view.transform);
-      view.roomsParent = Scenes.Child(view.transform, "Rooms").transform;
-      view.leftDeployArea = Scenes.Child(view.transform, "LeftDeployArea").transform;
-      view.rightDeployArea = Scenes.Child(view.transform, "RightDeployArea").transform;
-      view.statesController = Scenes.Child(view.transform, "States").AddComponent<StatesController>();
-      return controller;
-    }
-
-    static MouseToGrid Grid(Transform parent)
-    {
-      var grid = Scenes.Child(parent, "Grid").AddComponent<MouseToGrid>();
-      grid.cellWidth = Cell.x;
-      grid.cellHeight = Cell.y;
-      return grid;
-    }
-
     static void State<S>(StatesController states, string id) where S : State
     {
       var state = Scenes.Child(states.transform, id).AddComponent<S>();
       state.Id = id;
       states.states.Add(state);
-    }
-
-    /// <summary>The rooms' controllers, where the scene's base camp part has none: a pool of room views per
-    /// room template, the cells, the doors and the improvements.</summary>
-    static void Rooms(SceneContext context, DIBattleInstaller installer)
-    {
-      var rooms = new GameObject("RoomControllers").transform;
-      installer.roomController = Scenes.Child(rooms, "RoomController").AddComponent<RoomController>();
-      installer.roomController.SectorDimensions = Cell;
-      foreach (var template in new[] { "headquarters", "warehouse", "orchard" })
-      {
-        var prefab = UnityEngine.Assets.Prefab(template);
-        var view = prefab.AddComponent<RoomView>();
-        view.mouseToGrid = Grid(prefab.transform);
-        view.highlight = Scenes.Child(prefab.transform, "Highlight");
-        view.fogOfWar = Scenes.Child(prefab.transform, "FogOfWar");
-        view.buildingInProgress = Scenes.Child(prefab.transform, "BuildingInProgress");
-        installer.roomController.pools.Add(new PooledByTypeNode { type = template, Pool = Pool<GenericPooledController>(context, installer.roomController.transform, template, prefab) });
-      }
-      installer.sectorController = Pool<SectorController>(context, rooms, "SectorController", Blank<SectorView>());
-      var door = Blank<DoorObstacleView>();
-      door.AddComponent<HealthLogic>();
-      installer.doorObstaclesController = Pool<DoorObstaclesController>(context, rooms, "DoorObstaclesController", door);
-      installer.roomImprovementsController = Scenes.Child(rooms, "RoomImprovementsController").AddComponent<RoomImprovementsController>();
-      foreach (var template in new[] { "walls", "materialCrate" })
-        installer.roomImprovementsController.pools.Add(new PooledByTypeNode { type = template, Pool = Pool<GenericPooledController>(context, installer.roomImprovementsController.transform, template, Improvement(template)) });
-    }
-
-    /// <summary>An improvement: its view (a crate's with its crate and rubbish) with its model container, rotate button, core collider, health, status and AI.</summary>
-    static GameObject Improvement(string template)
-    {
-      var prefab = UnityEngine.Assets.Prefab(template);
-      RoomImprovementView view;
-      if (template == "materialCrate")
-      {
-        var crate = prefab.AddComponent<MaterialCrateImprovementView>();
-        crate.CrateObj = Scenes.Child(prefab.transform, "Crate");
-        crate.CrateRubbishObj = Scenes.Child(prefab.transform, "Rubbish");
-        view = crate;
-      }
-      else view = prefab.AddComponent<RoomImprovementView>();
-      view.ImprovemntContainer = Scenes.Child(prefab.transform, "Model").transform;
-      view.RotateButton = Scenes.Child(prefab.transform, "RotateButton");
-      view.coreCollider = prefab.AddComponent<BoxCollider>();
-      prefab.AddComponent<SnappedDragOverGrid>();
-      prefab.AddComponent<HealthLogic>();
-      prefab.AddComponent<StatusEffectLogic>();
-      Scenes.Child(prefab.transform, "AI").AddComponent<Zaltanix.Zombies.Behaviours.AIEntityController>();
-      return prefab;
-    }
-
-    static GameObject Blank<V>() where V : Component
-    {
-      var prefab = UnityEngine.Assets.Prefab(typeof(V).Name);
-      prefab.AddComponent<V>();
-      return prefab;
-    }
-
-    static C Pool<C>(SceneContext context, Transform parent, string name, GameObject prefab) where C : Component
-    {
-      var go = Scenes.Child(parent, name);
-      var pool = go.AddComponent<ObjectPool>();
-      pool.sceneContext = context;
-      pool.prefab = prefab;
-      return go.AddComponent<C>();
     }
 
     static PoolByType ByType(SceneContext context, string name, string type, GameObject prefab)

@@ -53,8 +53,7 @@ namespace Zaltanix.Host
       context.Installers.Add(root.AddComponent<DICharacterInstaller>());
     }
 
-    /// <summary>Adds the characters' controllers to a scene; the battle, base camp and rooms' controllers
-    /// that an earlier builder of the scene made are used, otherwise bare ones are made and bound here.</summary>
+    /// <summary>Adds the characters' controllers to a scene whose base camp part is built.</summary>
     public static SceneContext Build(SceneContext context)
     {
       var installer = context.gameObject.AddComponent<DICharactersControllersInstaller>();
@@ -68,38 +67,8 @@ namespace Zaltanix.Host
       installer.pathfinderController.SectorDimensions = Sector;
       installer.pathfinderController.NodeZDepth = NodeZDepth;
       installer.skillController = new GameObject("SkillController").AddComponent<SkillController>();
-      if (Object.FindObjectOfType<BattleController>() == null)
-        installer.battleController = new GameObject("BattleController").AddComponent<BattleController>();
-      if (Object.FindObjectOfType<BaseCampController>() == null)
-      {
-        installer.baseCampController = new GameObject("BaseCampController").AddComponent<BaseCampController>();
-        installer.baseCampController.View = Scenes.Child(installer.baseCampController.transform, "BaseCampView").AddComponent<BaseCampView>();
-        installer.baseCampController.View.mouseToGrid = installer.baseCampController.View.gameObject.AddComponent<MouseToGrid>();
-        installer.baseCampController.View.mouseToGrid.cellWidth = Sector.x;
-        installer.baseCampController.View.mouseToGrid.cellHeight = Sector.y;
-      }
-      if (Object.FindObjectOfType<RoomController>() == null)
-      {
-        var rooms = new GameObject("Rooms").transform;
-        installer.roomController = Scenes.Child(rooms, "RoomController").AddComponent<RoomController>();
-        installer.roomController.SectorDimensions = Sector;
-        installer.sectorController = Pool<SectorController, SectorView>(context, rooms);
-        installer.doorObstaclesController = Pool<DoorObstaclesController, DoorObstacleView>(context, rooms);
-        installer.roomImprovementsController = Scenes.Child(rooms, "RoomImprovementsController").AddComponent<RoomImprovementsController>();
-      }
       context.Installers.Add(installer);
       return context;
-    }
-
-    /// <summary>A pooled controller with its pool of blank views.</summary>
-    static C Pool<C, V>(SceneContext context, Transform parent) where C : Component where V : Component
-    {
-      var go = Scenes.Child(parent, typeof(C).Name);
-      var pool = go.AddComponent<ObjectPool>();
-      pool.sceneContext = context;
-      pool.prefab = UnityEngine.Assets.Prefab(typeof(V).Name);
-      pool.prefab.AddComponent<V>();
-      return go.AddComponent<C>();
     }
 
     /// <summary>A controller with one pool per type, each of copies of the prefab made for the type.</summary>

@@ -75,6 +75,13 @@ namespace Zaltanix.Host
       fx.AddComponent<ParticleSystem>();
       fx.AddComponent<OneShotParticle>();
       installer.battleFx = ByType(context, "battle_fx", "GetWarehouse", fx);
+      // The squad's units plunder: each unit prefab of the battle holds the plunder logic with its movement and AI.
+      foreach (var pool in context.GetComponent<DICharactersControllersInstaller>().charactersController.GetComponentsInChildren<ObjectPool>())
+      {
+        var logic = pool.prefab.AddComponent<PlunderActionLogic>();
+        logic.movementController = pool.prefab.GetComponent<MovementController>();
+        logic.AiController = pool.prefab.GetComponent<Zaltanix.Zombies.Behaviours.AIEntityController>();
+      }
       context.Installers.Add(installer);
       return context;
     }

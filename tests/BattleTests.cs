@@ -134,6 +134,66 @@ namespace ZaltanixTests
       Assert.Equal("Victory", menu.resultLabel.text);
     }
 
+    /// <summary>Deploys the squad and sends it to the tutorial's warehouse; gives its unit's plunder logic.</summary>
+    static PlunderActionLogic SendSquadToWarehouse(out Zaltanix.Zombies.Model.Rooms.RoomModel room)
+    {
+      FightTutorial();
+      Tap(10, -1);
+      Assert.True(Engine.StepUntil(() => Scene<BaseCampController>().View.statesController.CurrentStateId == "Battle", 100));
+      room = Scene<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Rooms.RoomModel>>().Find("warehouse-lvl0");
+      var cell = Scene<Zaltanix.Zombies.Controllers.Rooms.RoomController>().FindView(room).transform.position;
+      Tap(cell.x + 1, cell.y + 1);
+      return Object.FindObjectsOfType<Zaltanix.Zombies.Views.Characters.CharacterView>().First(v => v.Model.Id == "char1").GetComponent<PlunderActionLogic>();
+    }
+
+    /// <summary>The squad's unit stopping in a warehouse plunders it: the bar over the room fills over the
+    /// plunder time, then the room is plundered, the materials fly to the HUD's counter and the battle
+    /// result counts them (the last warehouse wins).</summary>
+    [Fact]
+    public void AUnitStoppingInAWarehousePlundersItOverThePlunderTime()
+    {
+      var plunder = SendSquadToWarehouse(out var room);
+      Assert.True(Engine.StepUntil(() => plunder.IsPlundering, 300));
+      Assert.Same(room, plunder.RoomToPlunder);
+      Assert.True(room.isBeingPlundered);
+      var bar = Object.FindObjectOfType<Zaltanix.Zombies.UI.Widgets.PlunderWidget>();
+      Engine.Steps(75);
+      Assert.Equal(0.5, bar.progressImage.fillAmount, 1);
+      Assert.False(room.hasBeenPlundered);
+
+      Assert.True(Engine.StepUntil(() => room.hasBeenPlundered, 80));
+      Assert.False(plunder.IsPlundering || room.isBeingPlundered);
+      Assert.NotNull(Object.FindObjectOfType<Zaltanix.Zombies.Utils.Behaviours.Particles.TravelParticle>());
+      var battle = Scene<BattleController>();
+      Assert.Equal(50, battle.PlunderedResources);
+      Assert.True(battle.IsFinished && battle.IsVictory);
+    }
+
+    /// <summary>Moving away stops a plunder without reward and frees the room; back in the room the plunder
+    /// starts again, and a crate broken meanwhile ends it, so the room is plundered once.</summary>
+    [Fact]
+    public void MovingStopsAPlunderAndABrokenCrateEndsIt()
+    {
+      var plunder = SendSquadToWarehouse(out var room);
+      Assert.True(Engine.StepUntil(() => plunder.IsPlundering, 300));
+      Engine.Steps(60);
+      var hq = Scene<Zaltanix.Zombies.Controllers.Rooms.RoomController>().FindView(Scene<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Rooms.RoomModel>>().Find("hq-lvl0")).transform.position;
+      Tap(hq.x + 1, hq.y + 1);
+      Assert.False(plunder.IsPlundering || room.isBeingPlundered);
+      Assert.Null(Object.FindObjectOfType<Zaltanix.Zombies.UI.Widgets.PlunderWidget>());
+      Engine.Steps(200);
+      Assert.False(room.hasBeenPlundered || plunder.IsPlundering);
+
+      var cell = Scene<Zaltanix.Zombies.Controllers.Rooms.RoomController>().FindView(room).transform.position;
+      Tap(cell.x + 1, cell.y + 1);
+      Assert.True(Engine.StepUntil(() => plunder.IsPlundering, 300));
+      var crate = Object.FindObjectOfType<MaterialCrateImprovementView>();
+      crate.Health.ReceiveDamage(crate.Health.MaxLife, true, null);
+      Engine.Steps(1);
+      Assert.False(plunder.IsPlundering || room.isBeingPlundered);
+      Assert.Equal(50, Scene<BattleController>().PlunderedResources);
+    }
+
     /// <summary>A crate broken while the battle is paused (before the deploy) is not plundered; the battle is
     /// lost once the whole squad is dead, and a finished battle stays paused.</summary>
     [Fact]

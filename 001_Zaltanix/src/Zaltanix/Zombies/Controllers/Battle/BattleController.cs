@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Zombies.Controllers.BaseCamps;
+using Zaltanix.Zombies.Controllers.Characters;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Squads;
 using Zenject;
@@ -22,6 +24,8 @@ namespace Zaltanix.Zombies.Controllers.Battle
         [Inject(Optional = true)] private Model.Combat.Battle _battle;
         [Inject(Optional = true)] private IWarehouse<RoomModel> _roomsWarehouse;
         [Inject(Optional = true)] private IWarehouse<Squad> _squadWarehouse;
+        [Inject(Optional = true)] private CharactersController _charactersController;
+        [Inject(Optional = true)] private BaseCampController _baseCampController;
 
         private bool _paused = true;
         private readonly HashSet<string> _deadCharacters = new HashSet<string>();
@@ -107,6 +111,40 @@ namespace Zaltanix.Zombies.Controllers.Battle
             if (OnRoomEntered != null)
             {
                 OnRoomEntered(room);
+            }
+        }
+
+        /// <summary>
+        /// While the battle runs, a unit of the squad standing still and not fighting in a warehouse
+        /// of the battle that nobody plunders and is not plundered yet starts to plunder it; a plunder
+        /// whose room got plundered meanwhile (its crate broken) stops, so a room is plundered once.
+        /// </summary>
+        private void Update()
+        {
+            var squad = _squadWarehouse != null && _battle != null && _charactersController != null ? _squadWarehouse.Find(SquadId) : null;
+            if (squad == null)
+            {
+                return;
+            }
+            foreach (var character in squad.Characters)
+            {
+                var view = character != null ? _charactersController.FindView(character) : null;
+                var plunder = view != null ? view.GetComponent<PlunderActionLogic>() : null;
+                if (plunder != null && plunder.IsPlundering)
+                {
+                    if (plunder.RoomToPlunder.hasBeenPlundered) plunder.StopPlunder();
+                    continue;
+                }
+                if (plunder == null || _paused || character.IsDead || view.MovementController.IsOnMovement || view.IsInCombat())
+                {
+                    continue;
+                }
+                var roomView = _baseCampController.View.GetRoomViewFromWorld(view.Position);
+                var room = roomView != null ? roomView.Model : null;
+                if (room != null && _battle.plunderables.ContainsKey(room.Id) && !room.isBeingPlundered && !room.hasBeenPlundered)
+                {
+                    plunder.StartPlunder(room);
+                }
             }
         }
 

@@ -335,7 +335,7 @@ namespace Zaltanix.Host
       return prefab;
     }
 
-    /// <summary>An improvement: its view (a cannon's, a crate's with its crate and rubbish) with its model container, rotate button, core collider, health, status and AI.</summary>
+    /// <summary>An improvement: its view (a cannon's, a crate's with its crate and rubbish) with its model container, rotate button, core collider, health, status and AI (a trap's with its tree).</summary>
     static GameObject ImprovementPrefab(string template)
     {
       var prefab = UnityEngine.Assets.Prefab(template);
@@ -354,7 +354,8 @@ namespace Zaltanix.Host
       prefab.AddComponent<SnappedDragOverGrid>();
       prefab.AddComponent<HealthLogic>();
       prefab.AddComponent<StatusEffectLogic>();
-      Scenes.Child(prefab.transform, "AI").AddComponent<AIEntityController>();
+      var ai = Scenes.Child(prefab.transform, "AI").AddComponent<AIEntityController>();
+      if (template == "cannon") CharactersScenes.Trap(view, ai);
       return prefab;
     }
 

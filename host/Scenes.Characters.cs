@@ -34,6 +34,7 @@ using Zaltanix.Zombies.Views.BaseCamps;
 using Zaltanix.Zombies.Views.Characters;
 using Zaltanix.Zombies.Views.Obstacles.Static;
 using Zaltanix.Zombies.Views.Projectiles;
+using Zaltanix.Zombies.Views.Rooms.Improvements;
 using Zaltanix.Zombies.Views.Rooms.Sectors;
 
 namespace Zaltanix.Host
@@ -87,7 +88,7 @@ namespace Zaltanix.Host
     }
 
     /// <summary>A unit prefab: the view, movement, health and the AI with its tree on the root (layer
-    /// "Characters", its core collider), the model with the animator and its attack events, a weapon
+    /// "Characters", its core collider; the body traps see on layer "CharacterBody"), the model with the animator and its attack events, a weapon
     /// pivot in each hand, and the sight.</summary>
     static GameObject Unit(string template)
     {
@@ -113,6 +114,9 @@ namespace Zaltanix.Host
       view.CoreCollider = prefab.AddComponent<BoxCollider>();
       view.CoreCollider.center = new Vector3(0, 1, 0);
       view.CoreCollider.size = new Vector3(1, 2, 1);
+      var body = Scenes.Child(prefab.transform, "Body");
+      body.layer = LayerMask.NameToLayer("CharacterBody");
+      body.AddComponent<BoxCollider>().center = new Vector3(0, 1, 0);
       view.allyFactionColor = Color.green;
       view.enemyFactionColor = Color.red;
 
@@ -137,6 +141,18 @@ namespace Zaltanix.Host
       if (template == "zombie") events.AiController.SkillBhvrTree = StunningBlowTree();
       view.SightLogic = Scenes.Child(prefab.transform, "Sight").AddComponent<SightLogic>();
       return prefab;
+    }
+
+    /// <summary>A trap's AI (on its "AI" child): the units' tree, the muzzle its shots leave from, the shoot, reload
+    /// and idle animations and the sight.</summary>
+    public static void Trap(RoomImprovementView view, AIEntityController ai)
+    {
+      ai.BehaviorTree = ai.gameObject.AddComponent<BehaviorTree>();
+      ai.BehaviorTree.ExternalBehavior = UnitTree();
+      ai.ProjectilePivots = new List<Transform> { Scenes.Child(view.ImprovemntContainer, "Muzzle").transform };
+      view.animationController = view.gameObject.AddComponent<Animation>();
+      view.animationController.clips.AddRange(new[] { "Idle", "Shoot", "Reload" });
+      Scenes.Child(view.transform, "Sight").AddComponent<SightLogic>();
     }
 
     /// <summary>The unit's tree asset: a selector of the skill (while one is active), the attack (pre-attack

@@ -316,5 +316,27 @@ namespace ZaltanixTests
       Assert.Empty(camp.GetRoomInBaseById(warehouse.Id).RoomImprovementViews);
       Assert.Equal(300, Object.FindObjectOfType<UserController>().GetResourceAmount("materials"));
     }
+
+    /// <summary>A cannon in the player's headquarters shows as a trap: its view, facing left, with its AI's tree
+    /// running and armed with the cannon's figures, not looking until the battle makes it visible.</summary>
+    [Fact]
+    public void ACannonShowsInItsRoomAsATrapWithItsAttackReady()
+    {
+      var login = Newtonsoft.Json.Linq.JObject.Parse(ServerHelpers.Shipped("login"));
+      login["player"]["roomImprovements"]["imp2"] = Newtonsoft.Json.Linq.JObject.Parse(
+        "{ 'id': 'imp2', 'templateId': 'cannon', 'level': 0, 'roomId': 'headquarters-player1', 'index': 1, 'x': 1, 'orientation': 'Left' }");
+      ServerHelpers.WithData(() =>
+      {
+        var camp = EnterCamp();
+        var cannon = camp.GetRoomInBaseById("headquarters-player1").RoomImprovementViews.OfType<CannonImprovementView>().Single();
+        Assert.True(cannon.gameObject.activeSelf);
+        Assert.Equal(Zaltanix.Zombies.Model.Rooms.Improvements.ERoomImprovementType.Trap, cannon.Model.Type);
+        Assert.Equal(camp.View.mouseToGrid.ConvertToWorldPosition(1, 3).x + 2, cannon.transform.position.x);
+        Assert.True(cannon.AiController.BehaviorTree.IsRunning);
+        Assert.Equal(6f, ((BehaviorDesigner.Runtime.SharedFloat)cannon.AiController.BehaviorTree.GetVariable("AttackRange")).Value);
+        Assert.False(cannon.AiController.IsAttacking || cannon.SightLogic.IsLooking() || cannon.IsVisible);
+        Assert.False(Game.Logged("NULL"));
+      }, "login", login.ToString());
+    }
   }
 }

@@ -13,6 +13,7 @@ using Zaltanix.Zombies.Model.Skills;
 using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Views.Characters;
 using Zaltanix.Zombies.Views.Projectiles;
+using Zaltanix.Zombies.Views.Rooms.Improvements;
 using static ZaltanixTests.ServerHelpers;
 
 namespace ZaltanixTests
@@ -275,6 +276,33 @@ namespace ZaltanixTests
       Assert.Equal(StatusEffectLogic.EState.NONE, zombie.AiController.Status);
       Assert.Equal(new[] { false }, executions);
       Assert.False(zombie.IsSkillOnProgress);
+    }
+
+    /// <summary>In battle a visible cannon sees an enemy unit on its floor, locks on it and fires: a cannon ball from
+    /// its muzzle that hits for the cannon's damage, shot after shot.</summary>
+    [Fact]
+    public void AVisibleCannonFiresAtAnEnemyUnitInItsSight()
+    {
+      var login = Newtonsoft.Json.Linq.JObject.Parse(Shipped("login"));
+      login["player"]["roomImprovements"]["imp2"] = Newtonsoft.Json.Linq.JObject.Parse(
+        "{ 'id': 'imp2', 'templateId': 'cannon', 'level': 0, 'roomId': 'headquarters-player1', 'index': 1, 'x': 1 }");
+      WithData(() =>
+      {
+        Game.Boot();
+        UI.Container.Resolve<BattleController>().UnpauseGame();
+        var cannon = Object.FindObjectOfType<CannonImprovementView>();
+        var zombie = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 0);
+        zombie.MovementController.Teleport(new Vector3(cannon.Position.x + 3, cannon.Position.y, -2.5f), Quaternion.identity);
+        zombie.MovementController.Stop();
+        cannon.MakeVisible();
+        Assert.True(Engine.StepUntil(() => Object.FindObjectsOfType<ProjectileView>().Any(p => p.IsFlying), 60));
+        var ball = Object.FindObjectsOfType<ProjectileView>().Single(p => p.IsFlying);
+        Assert.Equal(new object[] { "Cannon", 10f, cannon.AiController.ProjectilePivots[0].position },
+          new object[] { ball.Model.type, ball.Model.damage, ball.transform.position });
+        Assert.Equal("Shoot", cannon.animationController.playing);
+        Assert.True(Engine.StepUntil(() => zombie.Health.CurrentLife == 20, 60));
+        Assert.True(Engine.StepUntil(() => zombie.Model.IsDead, 200));
+      }, "login", login.ToString());
     }
   }
 }

@@ -60,7 +60,7 @@ namespace Zaltanix.Zombies.Systems
                 RoomModel room;
                 if (byId.TryGetValue(data.roomId, out room))
                 {
-                    room.Improvements[data.index] = new RoomImprovement(_staticModel.GetRoomImprovement(data.templateId), data);
+                    room.Improvements[data.index] = RoomImprovement.Create(_staticModel.GetRoomImprovement(data.templateId), data);
                 }
             }
             foreach (var data in characters.Values)

@@ -42,7 +42,7 @@ namespace Zaltanix.Host
   public static class CharactersScenes
   {
     /// <summary>The character templates that have a unit prefab, the weapons and the projectile types.</summary>
-    public static readonly string[] Templates = { "soldier", "zombie" }, Weapons = { "rifle" }, Projectiles = { "Bullet", "Cannon", "Grenade" };
+    public static readonly string[] Templates = { "soldier", "zombie", "zombie_runner", "zombie_brute", "zombie_scout" }, Weapons = { "rifle" }, Projectiles = { "Bullet", "Cannon", "Grenade" };
 
     /// <summary>The grid the units walk: cells 4 wide and 3 high, the walking line at depth -2.5.</summary>
     public static readonly Vector2 Sector = new Vector2(4, 3);
@@ -138,7 +138,8 @@ namespace Zaltanix.Host
       events.AiController.ProjectilePivots = new List<Transform>();
       events.AiController.BehaviorTree = prefab.AddComponent<BehaviorTree>();
       events.AiController.BehaviorTree.ExternalBehavior = UnitTree();
-      if (template == "zombie") events.AiController.SkillBhvrTree = StunningBlowTree();
+      System.Func<ExternalBehaviorTree> skill;
+      if (SkillTrees.TryGetValue(template, out skill)) events.AiController.SkillBhvrTree = skill();
       view.SightLogic = Scenes.Child(prefab.transform, "Sight").AddComponent<SightLogic>();
       return prefab;
     }
@@ -167,7 +168,7 @@ namespace Zaltanix.Host
         Var(new SharedBool(), "PreAttacking"), Var(new SharedBool(), "Attacking"), Var(new SharedAIEntityController(), "TargeteableEntity"),
         Var(new SharedFloat(), "AttackTimer"), Var(new SharedBool(), "AttackEnabled"), Var(new SharedBool(), "DebugEnabled"),
         Var(new SharedBool(), "TargetAlive"), Var(new SharedAIEntityController(), "SkillTargeteableEntity"), Var(new SharedFloat(), "SkillDuration"),
-        Var(new SharedFloat(), "StatusDuration"),
+        Var(new SharedFloat(), "StatusDuration"), Var(new SharedFloat(), "Cooldown"), Var(new SharedString(), "UiTitle"), Var(new SharedString(), "UiDescription"),
       });
       tree.root = new Selector
       {
@@ -209,16 +210,44 @@ namespace Zaltanix.Host
     /// for the first value's seconds, make the next shot weaken, hold the second value's seconds, finish.</summary>
     static ExternalBehaviorTree StunningBlowTree()
     {
+      return Skill(new MoveToAction(), new CheckForSkillTarget(), new ApplyStatusAction { Status = StatusEffectLogic.EState.STUNNED },
+        new SetOffensiveStatusAction { Status = StatusEffectLogic.EState.WEAKNESS, IsOneShot = true }, new AttackIntervalAction());
+    }
+
+    /// <summary>The zombies' skill tree assets, by template.</summary>
+    static readonly Dictionary<string, System.Func<ExternalBehaviorTree>> SkillTrees = new Dictionary<string, System.Func<ExternalBehaviorTree>>
+    {
+      { "zombie", StunningBlowTree }, { "zombie_runner", DashTree }, { "zombie_brute", MultiAttackTree }, { "zombie_scout", ScoutTree },
+    };
+
+    /// <summary>The runner's skill tree: dash at a ranged fighter of the skill's room (else its nearest target), hold
+    /// the second value's seconds, finish.</summary>
+    static ExternalBehaviorTree DashTree()
+    {
+      return Skill(new DashAction(), new AttackIntervalAction());
+    }
+
+    /// <summary>The brute's skill tree: to the skill's cell, wait for a target in its room, strike its fighters and
+    /// improvements in turn, one per skill event, the first value's times, finish.</summary>
+    static ExternalBehaviorTree MultiAttackTree()
+    {
+      return Skill(new MoveToAction(), new CheckForSkillTarget(), new MultiAttackAction());
+    }
+
+    /// <summary>The scout's skill tree: lift the fog of the warehouse at the skill's cell, finish.</summary>
+    static ExternalBehaviorTree ScoutTree()
+    {
+      return Skill(new ScoutRoomAction());
+    }
+
+    /// <summary>A skill tree: the tasks in turn, then the skill finished; when one fails, the skill executed without success.</summary>
+    static ExternalBehaviorTree Skill(params Task[] tasks)
+    {
       var tree = ScriptableObject.CreateInstance<ExternalBehaviorTree>();
-      tree.root = new Sequence
-      {
-        children =
-        {
-          new MoveToAction(), new CheckForSkillTarget(), new ApplyStatusAction { Status = StatusEffectLogic.EState.STUNNED },
-          new SetOffensiveStatusAction { Status = StatusEffectLogic.EState.WEAKNESS, IsOneShot = true }, new AttackIntervalAction(),
-          new InvokeMethod { componentName = "AIEntityController", methodName = "SetSkillAsFinished" },
-        }
-      };
+      var sequence = new Sequence();
+      sequence.children.AddRange(tasks);
+      sequence.children.Add(new InvokeMethod { componentName = "AIEntityController", methodName = "SetSkillAsFinished" });
+      tree.root = new Selector { children = { sequence, new InvokeMethod { componentName = "AIEntityController", methodName = "SetSkillAsExecuted", parameter1 = new SharedBool { Value = false } } } };
       return tree;
     }
 

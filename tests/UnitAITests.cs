@@ -32,12 +32,12 @@ namespace ZaltanixTests
         .Create(templates.GetCharacter(template), new CharacterDynamicModel { id = id, templateId = template });
     }
 
-    /// <summary>Shows the character from its template's pool, on the walking line at x.</summary>
-    static CharacterView Show(Character character, Faction faction, float x)
+    /// <summary>Shows the character from its template's pool, on the walking line at x (at height y: 9 is the camp's ground floor).</summary>
+    static CharacterView Show(Character character, Faction faction, float x, float y = 0)
     {
       character.Faction = faction;
       var view = (CharacterView)UI.Container.Resolve<CharactersController>().Show(character.TemplateId, character);
-      view.MovementController.Teleport(new Vector3(x, 0, -2.5f), Quaternion.identity);
+      view.MovementController.Teleport(new Vector3(x, y, -2.5f), Quaternion.identity);
       return view;
     }
 
@@ -303,6 +303,99 @@ namespace ZaltanixTests
         Assert.True(Engine.StepUntil(() => zombie.Health.CurrentLife == 20, 60));
         Assert.True(Engine.StepUntil(() => zombie.Model.IsDead, 200));
       }, "login", login.ToString());
+    }
+
+    /// <summary>A zombie of the template with its skill (values as given), started at the cell as the skill's user would.</summary>
+    static CharacterView StartSkill(string template, Faction faction, float x, SkillStaticModel skill, int cellX, int cellY)
+    {
+      var zombie = Show(Make(template, template), faction, x, 9);
+      var model = new Skill(skill);
+      zombie.Model.Skill = model;
+      model.AssociateTo(zombie);
+      model.GridTargetingX = cellX;
+      model.GridTargetingY = cellY;
+      Engine.Step();
+      zombie.AiController.StartSkill(cellX, cellY, true);
+      return zombie;
+    }
+
+    static SkillStaticModel Values(string id, string focus, string range, params float[] values)
+    {
+      return new SkillStaticModel { id = id, target_focus = focus, target_filter = "Warehouse", range = range, values_type = values.Select(v => "Flat").ToArray(), values = values };
+    }
+
+    /// <summary>A runner dashes from the next room at the fighter of the skill's room, its body untouchable on the way and
+    /// four times as fast as it walks, and finishes after its interval; a brute in the room strikes its fighter and its walls
+    /// in turn, nearest first (the walls by the cell it walked to), one blow a skill event, its first value's times, then finishes.</summary>
+    [Fact]
+    public void ARunnerDashesAtTheRoomsFighterAndABruteStrikesEachTargetOfTheRoomInTurn()
+    {
+      Game.Boot();
+      UI.Container.Resolve<BattleController>().UnpauseGame();
+      var enemy = new Faction { Id = "enemy" };
+      var soldier = Show(Find("char1"), Player, 6, 9);
+      var runner = StartSkill("zombie_runner", enemy, 14, Values("dash", "EnemyCharacters", "Same", 12, 0.5f), 0, 3);
+      Engine.Step();
+      Assert.False(runner.CoreCollider.enabled);
+      Assert.True(runner.MovementController.GetAnimator().GetBool("SkillToggle"));
+      float x = runner.transform.position.x;
+      Engine.Steps(5);
+      Assert.Equal(2f, x - runner.transform.position.x, 1);
+      Assert.True(Engine.StepUntil(() => runner.CoreCollider.enabled, 20));
+      Assert.InRange(runner.transform.position.x - soldier.transform.position.x, 1.5f, 2.25f);
+      Assert.False(runner.MovementController.GetAnimator().GetBool("SkillToggle"));
+      Engine.Steps(13);
+      Assert.True(runner.IsSkillOnProgress);
+      Assert.True(Engine.StepUntil(() => !runner.IsSkillOnProgress, 3));
+
+      var brute = StartSkill("zombie_brute", enemy, 3, Values("multi_attack", "EnemyCharacters", "Same", 3, 2), 0, 3);
+      var walls = UI.Container.Resolve<Zaltanix.Zombies.Controllers.BaseCamps.BaseCampController>().GetRoomInBaseById("headquarters-player1").RoomImprovementViews.Single();
+      Assert.True(Engine.StepUntil(() => brute.MovementController.GetAnimator().GetBool("SkillToggle"), 30));
+      var blows = new System.Collections.Generic.List<Zaltanix.Zombies.Model.Projectiles.Projectile>();
+      for (int blow = 0; blow < 3; blow++)
+      {
+        brute.ModelContainer.SendMessage("OnSkillTrigger");
+        blows.Add(Object.FindObjectsOfType<ProjectileView>().Single(p => p.IsFlying && p.Model.sourceLogic == brute && !blows.Contains(p.Model)).Model);
+        Engine.Step();
+      }
+      Assert.Equal(new object[] { walls, soldier, walls }, blows.Select(b => b.target));
+      Assert.All(blows, b => Assert.Equal(5f, b.damage));
+      Assert.Equal(2f, ((BehaviorDesigner.Runtime.SharedFloat)brute.AiController.BehaviorTree.GetVariable("Cooldown")).Value);
+      Assert.True(Engine.StepUntil(() => !brute.IsSkillOnProgress, 3));
+      Assert.False(brute.MovementController.GetAnimator().GetBool("SkillToggle"));
+    }
+
+    /// <summary>In the battle at the tutorial arena a scout, from where it stands, lifts the fog of the rival's warehouse at
+    /// the skill's cell and tells it is real, then finishes; aimed at the rival's headquarters it finds no warehouse there and
+    /// the skill ends unexecuted.</summary>
+    [Fact]
+    public void AScoutLiftsTheFogOfTheRivalsWarehouseAndTellsItIsReal()
+    {
+      Game.Boot();
+      GameObject.Find("ArenaButton").GetComponent<UnityEngine.UI.Button>().Press();
+      Assert.True(Engine.StepUntil(() => GameObject.Find("BattleButton") != null, 100));
+      GameObject.Find("BattleButton").GetComponent<UnityEngine.UI.Button>().Press();
+      Assert.True(Engine.StepUntil(() => Object.FindObjectOfType<zaltanix.kernel.SceneController>() is var scene && scene != null && scene.enterTasks.bootCompleted
+        && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Zaltanix.Host.Scenes.Battle, 900));
+      var camp = UI.Container.Resolve<Zaltanix.Zombies.Controllers.BaseCamps.BaseCampController>();
+      var warehouse = camp.GetRoomInBaseById("warehouse-lvl0");
+      Assert.True(warehouse.IsFogOfWarEnabled);
+
+      var scout = StartSkill("zombie_scout", Player, 2, Values("scout", "Self", "Infinity"), 4, 3);
+      var executions = new System.Collections.Generic.List<bool>();
+      scout.Model.Skill.OnSkillExecution += executions.Add;
+      Assert.True(Engine.StepUntil(() => !scout.IsSkillOnProgress, 3));
+      Assert.Equal(new[] { false }, executions);
+      Assert.True(camp.GetRoomInBaseById("hq-lvl0").IsFogOfWarEnabled);
+      Assert.True(Game.Logged("Target room in X,Y coords isn't the right type! 4, 3, type: headquarters"));
+
+      scout.Model.Skill.GridTargetingX = 6;
+      scout.AiController.StartSkill(6, 3, true);
+      Assert.True(Engine.StepUntil(() => !warehouse.IsFogOfWarEnabled, 3));
+      var tree = scout.AiController.BehaviorTree;
+      Assert.Equal(new[] { "Scout", "The warehouse is real" }, new[] { "UiTitle", "UiDescription" }.Select(v => (string)tree.GetVariable(v).GetValue()));
+      Assert.True(Engine.StepUntil(() => !scout.IsSkillOnProgress, 3));
+      Assert.Equal(new Vector3(2, 9, -2.5f), scout.transform.position);
     }
   }
 }

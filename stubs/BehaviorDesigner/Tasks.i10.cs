@@ -1,5 +1,6 @@
 // Stand-in for Behavior Designer's stock tasks that a unit's tree asset holds: compare a shared bool, wait,
-// and invoke a method of a component on the tree's object (its result stored in a shared variable).
+// and invoke a method of a component on the tree's object (with a shared variable's value as its one argument,
+// when given; its result stored in a shared variable).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -35,14 +36,16 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.Reflection
   {
     public string componentName;
     public string methodName;
+    public SharedVariable parameter1;
     public SharedVariable storeResult;
     public override TaskStatus OnUpdate()
     {
       Component component = null;
       foreach (var c in gameObject.GetComponents<Component>()) if (c.GetType().Name == componentName) component = c;
-      MethodInfo method = component == null ? null : component.GetType().GetMethod(methodName, Type.EmptyTypes);
+      object[] args = parameter1 == null ? new object[0] : new[] { parameter1.GetValue() };
+      MethodInfo method = component == null ? null : component.GetType().GetMethod(methodName, Array.ConvertAll(args, a => a.GetType()));
       if (method == null) return TaskStatus.Failure;
-      object result = method.Invoke(component, null);
+      object result = method.Invoke(component, args);
       if (storeResult != null) storeResult.SetValue(result);
       return TaskStatus.Success;
     }

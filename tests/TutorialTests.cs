@@ -41,7 +41,9 @@ namespace ZaltanixTests
       var camera = Main.ResolveId<CameraBoxedZoom>("mainCamera");
       var arena = Object.FindObjectOfType<MainMenu>().arenaButton;
       arena.interactable = false;
+      // A tap lands on the plane or on the grid, as the camera stands: both are the camp's.
       var taps = ServerHelpers.Record<ClickOnPlaneEvent>();
+      ServerHelpers.Container.Resolve<Zaltanix.Kernel.IMessageBusGlobalSubscriber>().SubscribeToGlobalBus<ClickOnGridEvent>(taps.Add);
       fsm.Fsm.AddState("Lock", new HideElement { elementName = UIScenes.MainMenu }, new LockBaseCampNavigation());
       fsm.Fsm.AddState("WaitShown", new WaitUntilElementVisible { elementName = UIScenes.MainMenu, shouldBeVisible = true });
       fsm.Fsm.AddState("Unlock", new ShowElement { elementName = "PopupBackground", instant = true }, new UnlockBaseCampNavigation(), new EnableArenaButton());

@@ -300,7 +300,7 @@ namespace Zaltanix.Host
       return grid;
     }
 
-    static void State<S>(StatesController states, string id) where S : State
+    public static void State<S>(StatesController states, string id) where S : State
     {
       var state = Scenes.Child(states.transform, id).AddComponent<S>();
       state.Id = id;
@@ -308,7 +308,7 @@ namespace Zaltanix.Host
     }
 
     /// <summary>A controller with one pool per template, each of copies of the prefab made for it.</summary>
-    static C ByTemplate<C>(SceneContext context, string name, string[] types, System.Func<string, GameObject> prefab) where C : PooledByTypeController
+    public static C ByTemplate<C>(SceneContext context, string name, string[] types, System.Func<string, GameObject> prefab) where C : PooledByTypeController
     {
       var controller = new GameObject(name).AddComponent<C>();
       foreach (var type in types)

@@ -59,8 +59,8 @@ namespace Zaltanix.Host
       CharactersScenes.Build(BaseCampScenes.Build(context));
       var installer = context.gameObject.AddComponent<DIBattleInstaller>();
       var camp = context.GetComponent<DIBaseCampInstaller>().baseCampController;
-      State<DeployState>(camp.View.statesController, "Deploy");
-      State<BattleState>(camp.View.statesController, "Battle");
+      BaseCampScenes.State<DeployState>(camp.View.statesController, "Deploy");
+      BaseCampScenes.State<BattleState>(camp.View.statesController, "Battle");
       var deploy = new GameObject("DeployAreas").AddComponent<ObjectPool>();
       deploy.sceneContext = context;
       deploy.prefab = UnityEngine.Assets.Prefab("DeployArea");
@@ -84,13 +84,6 @@ namespace Zaltanix.Host
       }
       context.Installers.Add(installer);
       return context;
-    }
-
-    static void State<S>(StatesController states, string id) where S : State
-    {
-      var state = Scenes.Child(states.transform, id).AddComponent<S>();
-      state.Id = id;
-      states.states.Add(state);
     }
 
     static PoolByType ByType(SceneContext context, string name, string type, GameObject prefab)

@@ -58,10 +58,10 @@ namespace Zaltanix.Host
     public static SceneContext Build(SceneContext context)
     {
       var installer = context.gameObject.AddComponent<DICharactersControllersInstaller>();
-      installer.charactersController = Pooled<CharactersController>(context, "CharactersController", Templates, Unit);
-      installer.weaponController = Pooled<WeaponController>(context, "WeaponController", System.Array.ConvertAll(Weapons, w => w + "_normal"),
+      installer.charactersController = BaseCampScenes.ByTemplate<CharactersController>(context, "CharactersController", Templates, Unit);
+      installer.weaponController = BaseCampScenes.ByTemplate<WeaponController>(context, "WeaponController", System.Array.ConvertAll(Weapons, w => w + "_normal"),
         name => { var prefab = UnityEngine.Assets.Prefab(name); prefab.AddComponent<WeaponView>(); return prefab; });
-      installer.projectilesController = Pooled<ProjectilesController>(context, "ProjectilesController", Projectiles,
+      installer.projectilesController = BaseCampScenes.ByTemplate<ProjectilesController>(context, "ProjectilesController", Projectiles,
         name => { var prefab = UnityEngine.Assets.Prefab(name); prefab.AddComponent<ProjectileView>(); return prefab; });
       installer.squadController = new GameObject("SquadController").AddComponent<SquadController>();
       installer.pathfinderController = new GameObject("PathfinderController").AddComponent<PathfinderController>();
@@ -70,21 +70,6 @@ namespace Zaltanix.Host
       installer.skillController = new GameObject("SkillController").AddComponent<SkillController>();
       context.Installers.Add(installer);
       return context;
-    }
-
-    /// <summary>A controller with one pool per type, each of copies of the prefab made for the type.</summary>
-    static C Pooled<C>(SceneContext context, string name, string[] types, System.Func<string, GameObject> prefab) where C : PooledByTypeController
-    {
-      var controller = new GameObject(name).AddComponent<C>();
-      foreach (var type in types)
-      {
-        var go = Scenes.Child(controller.transform, type);
-        var pool = go.AddComponent<ObjectPool>();
-        pool.sceneContext = context;
-        pool.prefab = prefab(type);
-        controller.pools.Add(new PooledByTypeNode { type = type, Pool = go.AddComponent<GenericPooledController>() });
-      }
-      return controller;
     }
 
     /// <summary>A unit prefab: the view, movement, health and the AI with its tree on the root (layer

@@ -322,11 +322,12 @@ namespace Zaltanix.Host
       return controller;
     }
 
-    /// <summary>A room: its view with its grid of improvement cells, highlight, fog and building marks, dragged over the camp.</summary>
+    /// <summary>A room: its view (an orchard's with its combined production) with its grid of improvement cells, highlight, fog and building marks, dragged over the camp.</summary>
     static GameObject RoomPrefab(string template)
     {
       var prefab = UnityEngine.Assets.Prefab(template);
-      var view = prefab.AddComponent<RoomView>();
+      if (template == "orchard") prefab.AddComponent<Zaltanix.Zombies.Utils.Behaviours.Rooms.ResourcesCombinedProduction>();
+      var view = template == "orchard" ? prefab.AddComponent<OrchardView>() : prefab.AddComponent<RoomView>();
       view.mouseToGrid = Grid(prefab.transform);
       view.highlight = Scenes.Child(prefab.transform, "Highlight");
       view.fogOfWar = Scenes.Child(prefab.transform, "FogOfWar");

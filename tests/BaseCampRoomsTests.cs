@@ -83,7 +83,7 @@ namespace ZaltanixTests
       Assert.Same(room, UI.Container.Resolve<IWarehouse<RoomModel>>().Find(room.Id));
       Assert.True(room.Building.IsBuilding);
       Assert.Equal(450, user.GetResourceAmount("supplies"));
-      Assert.NotNull(camp.GetRoomInBaseById(room.Id));
+      Assert.IsType<Zaltanix.Zombies.Views.Rooms.OrchardView>(camp.GetRoomInBaseById(room.Id));
     }
   
     /// <summary>Cancelling drops the placed room and its view, nothing paid; a room with no place in the
@@ -275,7 +275,7 @@ namespace ZaltanixTests
       Assert.True(GameObject.Find("TestBaseCampSceneController/EnterTasks").GetComponent<zaltanix.taskmanager.TaskManager>().bootCompleted);
     }
   
-    static bool Overlay(string pool) { return GameObject.Find("BaseCamp/" + pool + "/2x1").GetComponent<Zaltanix.Core.Game.Utils.Pools.ObjectPool>().pooledElements[0].sceneObject.activeSelf; }
+    static bool Overlay(string pool) { return GameObject.Find("BaseCamp/" + pool + "/orchard").GetComponent<Zaltanix.Core.Game.Utils.Pools.ObjectPool>().pooledElements[0].sceneObject.activeSelf; }
 
     /// <summary>The placed room is dragged cell by cell over the camp: where it would float it shows red and
     /// cannot be saved; back on the ground it shows green again.</summary>

@@ -49,6 +49,21 @@ namespace Zaltanix.Zombies.Model.Rooms
 
         public int Height { get { return Template.height; } }
 
-        public class Factory : Factory<RoomStaticModel, RoomDynamicModel, RoomModel> { }
+        /// <summary>
+        /// Builds an orchard as an Orchard, so that its view (OrchardView) shows it; other rooms as RoomModel.
+        /// </summary>
+        public class Factory : Factory<RoomStaticModel, RoomDynamicModel, RoomModel>
+        {
+            [Inject] private DiContainer _container;
+
+            public override RoomModel Create(RoomStaticModel template, RoomDynamicModel data)
+            {
+                if (template.type == "orchard")
+                {
+                    return _container.Instantiate<Orchard>(new object[] { template, data });
+                }
+                return base.Create(template, data);
+            }
+        }
     }
 }

@@ -253,17 +253,15 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
         }
 
         /// <summary>
-        /// The placed room is reached from the camp's entrances.
+        /// The placed room is reached from the camp's entrances, as CheckLayoutConnectivity last found.
         /// </summary>
         public bool CanBeReached(BaseCamp baseCamp, RoomModel room)
         {
-            List<Footprint> footprints = Footprints(baseCamp, null);
-            Footprint own = footprints.Find(footprint => footprint.Room == room);
-            return own != null && Reached(baseCamp, footprints).Contains(own);
+            return Footprints(baseCamp, null).Exists(footprint => footprint.Room == room) && !_unreachableRooms.Contains(room);
         }
 
         /// <summary>
-        /// Notes which rooms the entrances do not reach (UnreachableRooms).
+        /// Notes which rooms the entrances do not reach, for CanBeReached.
         /// </summary>
         public void CheckLayoutConnectivity(BaseCamp baseCamp)
         {
@@ -277,11 +275,6 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
                     _unreachableRooms.Add(footprint.Room);
                 }
             }
-        }
-
-        public IEnumerable<RoomModel> UnreachableRooms
-        {
-            get { return _unreachableRooms; }
         }
 
         /// <summary>

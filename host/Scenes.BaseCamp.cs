@@ -247,7 +247,7 @@ namespace Zaltanix.Host
 
     /// <summary>The camp's part of a scene (the main scene's own camp; an enemy's in battle): its controller and view
     /// (the grid, the rooms' parent, the deploy areas, the states), the rooms' and improvements' pools by template,
-    /// the cells, the doors, the room builder with its overlays, and a battle controller.</summary>
+    /// the cells, the doors (on the walking line, on layer DoorObstacle: their core collider, health and AI), the room builder with its overlays, and a battle controller.</summary>
     public static BaseCampController AddCamp(SceneContext context, DIBaseCampInstaller installer)
     {
       var camp = new GameObject("BaseCamp");
@@ -272,7 +272,13 @@ namespace Zaltanix.Host
       sector.highlight = Scenes.Child(sector.transform, "Highlight");
       sector.undergroundTile = Scenes.Child(sector.transform, "UndergroundTile");
       installer.doorObstaclesController = Pooled<DoorObstaclesController, DoorObstacleView>(camp.transform);
-      installer.doorObstaclesController.GetComponent<ObjectPool>().prefab.AddComponent<HealthLogic>();
+      installer.doorObstaclesController.DoorZAxisOffset = CharactersScenes.NodeZDepth;
+      var door = installer.doorObstaclesController.GetComponent<ObjectPool>().prefab;
+      door.layer = LayerMask.NameToLayer("DoorObstacle");
+      door.AddComponent<HealthLogic>();
+      door.AddComponent<AIEntityController>();
+      door.AddComponent<BoxCollider>().center = new Vector3(0, 1, 0);
+      door.AddComponent<CoreColliderLogic>().BaseViewObject = door;
       foreach (var pool in camp.GetComponentsInChildren<ObjectPool>(true)) pool.sceneContext = context;
 
       installer.roomBuilderController = Scenes.Child(camp.transform, "RoomBuilderController").AddComponent<RoomBuilderController>();
@@ -329,6 +335,7 @@ namespace Zaltanix.Host
       if (template == "orchard") prefab.AddComponent<Zaltanix.Zombies.Utils.Behaviours.Rooms.ResourcesCombinedProduction>();
       var view = template == "orchard" ? prefab.AddComponent<OrchardView>() : prefab.AddComponent<RoomView>();
       view.mouseToGrid = Grid(prefab.transform);
+      view.mouseToGrid.transform.localPosition = new Vector3(0, 0, CharactersScenes.NodeZDepth);
       view.highlight = Scenes.Child(prefab.transform, "Highlight");
       view.fogOfWar = Scenes.Child(prefab.transform, "FogOfWar");
       view.buildingInProgress = Scenes.Child(prefab.transform, "BuildingInProgress");
@@ -340,6 +347,7 @@ namespace Zaltanix.Host
     static GameObject ImprovementPrefab(string template)
     {
       var prefab = UnityEngine.Assets.Prefab(template);
+      prefab.layer = LayerMask.NameToLayer("Obstacle");
       RoomImprovementView view;
       if (template == "materialCrate")
       {
@@ -355,7 +363,8 @@ namespace Zaltanix.Host
       prefab.AddComponent<SnappedDragOverGrid>();
       prefab.AddComponent<HealthLogic>();
       prefab.AddComponent<StatusEffectLogic>();
-      var ai = Scenes.Child(prefab.transform, "AI").AddComponent<AIEntityController>();
+      Scenes.Child(prefab.transform, "Sight").AddComponent<SightLogic>();
+      var ai = prefab.AddComponent<AIEntityController>();
       if (template == "cannon") CharactersScenes.Trap(view, ai);
       return prefab;
     }

@@ -8,6 +8,7 @@ using BehaviorDesigner.Runtime.Tasks;
 using BehaviorDesigner.Runtime.Tasks.Basic.Reflection;
 using BehaviorDesigner.Runtime.Tasks.Unity.SharedVariables;
 using UnityEngine;
+using UnityEngine.UI;
 using Zenject;
 using zaltanix.game;
 using Zaltanix.Core.Game.Utils.Pools;
@@ -28,6 +29,7 @@ using Zaltanix.Zombies.Controllers.Rooms.Sectors;
 using Zaltanix.Zombies.Controllers.Skills;
 using Zaltanix.Zombies.Controllers.Squads;
 using Zaltanix.Zombies.Installers;
+using Zaltanix.Zombies.UI.Widgets;
 using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Utils.Input;
 using Zaltanix.Zombies.Views.BaseCamps;
@@ -73,7 +75,7 @@ namespace Zaltanix.Host
     }
 
     /// <summary>A unit prefab: the view, movement, health and the AI with its tree on the root (layer
-    /// "Characters", its core collider; the body traps see on layer "CharacterBody"), the model with the animator and its attack events, a weapon
+    /// "Characters", its core collider; the body traps see on layer "CharacterBody"), its health bar (hidden), the model with the animator and its attack events, a weapon
     /// pivot in each hand, and the sight.</summary>
     static GameObject Unit(string template)
     {
@@ -102,6 +104,13 @@ namespace Zaltanix.Host
       var body = Scenes.Child(prefab.transform, "Body");
       body.layer = LayerMask.NameToLayer("CharacterBody");
       body.AddComponent<BoxCollider>().center = new Vector3(0, 1, 0);
+      view.HealthBar = Scenes.Child(prefab.transform, "HealthBar").AddComponent<HealthBar>();
+      view.HealthBar.primaryBar = Scenes.Child(view.HealthBar.transform, "Primary").AddComponent<Slider>();
+      view.HealthBar.secondaryBar = Scenes.Child(view.HealthBar.transform, "Secondary").AddComponent<Slider>();
+      view.HealthBar.secondaryForeground = Scenes.Child(view.HealthBar.transform, "Foreground").AddComponent<Image>();
+      view.HealthBar.positiveColor = Color.green;
+      view.HealthBar.negativeColor = Color.red;
+      view.HealthBar.gameObject.SetActive(false);
       view.allyFactionColor = Color.green;
       view.enemyFactionColor = Color.red;
 
@@ -138,7 +147,6 @@ namespace Zaltanix.Host
       ai.ProjectilePivots = new List<Transform> { Scenes.Child(view.ImprovemntContainer, "Muzzle").transform };
       view.animationController = view.gameObject.AddComponent<Animation>();
       view.animationController.clips.AddRange(new[] { "Idle", "Shoot", "Reload" });
-      Scenes.Child(view.transform, "Sight").AddComponent<SightLogic>();
     }
 
     /// <summary>The unit's tree asset: a selector of the skill (while one is active), the attack (pre-attack

@@ -16,8 +16,8 @@ namespace Zaltanix.Zombies.Systems
 {
     /// <summary>
     /// Builds another side's base camp (an arena rival, a level's camp) from its state: its
-    /// buildings are kept apart from the player's, its rooms hold their improvements, and rooms
-    /// and characters take the given faction.
+    /// buildings and characters are kept apart from the player's, its rooms hold their improvements
+    /// and characters, and rooms and characters take the given faction.
     /// </summary>
     public class RivalCampSystem
     {
@@ -47,6 +47,15 @@ namespace Zaltanix.Zombies.Systems
             container.Bind<IWarehouse<Building>>().FromInstance(buildingsWarehouse);
 
             var camp = new BaseCamp(template, new BaseCampDynamicModel { id = id, templateId = template.id });
+            var charactersWarehouse = new RivalWarehouse<Character>();
+            foreach (var data in characters.Values)
+            {
+                Character character = _characterFactory.Create(_staticModel.GetCharacter(data.templateId), data);
+                character.Faction = faction;
+                charactersWarehouse.Register(data.id, character);
+                camp.Characters.Add(character);
+            }
+            container.Bind<IWarehouse<Character>>().FromInstance(charactersWarehouse);
             var byId = new Dictionary<string, RoomModel>();
             foreach (var pair in rooms)
             {
@@ -62,12 +71,6 @@ namespace Zaltanix.Zombies.Systems
                 {
                     room.Improvements[data.index] = RoomImprovement.Create(_staticModel.GetRoomImprovement(data.templateId), data);
                 }
-            }
-            foreach (var data in characters.Values)
-            {
-                Character character = _characterFactory.Create(_staticModel.GetCharacter(data.templateId), data);
-                character.Faction = faction;
-                camp.Characters.Add(character);
             }
             return camp;
         }

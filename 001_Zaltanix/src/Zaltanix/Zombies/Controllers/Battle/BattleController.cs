@@ -100,13 +100,20 @@ namespace Zaltanix.Zombies.Controllers.Battle
         }
 
         /// <summary>
-        /// The squad breaks into a room (its door fell); each room counts once.
+        /// The squad breaks into a room (its door fell); each room counts once. Its fog lifts and its
+        /// improvements can be hit.
         /// </summary>
         public void EnterRoom(RoomModel room)
         {
             if (room == null || IsFinished || !_enteredRooms.Add(room.Id))
             {
                 return;
+            }
+            var view = _baseCampController.GetRoomInBaseById(room.Id);
+            view.DisableFogOfWar();
+            foreach (var improvement in view.RoomImprovementViews)
+            {
+                improvement.coreCollider.enabled = true;
             }
             if (OnRoomEntered != null)
             {

@@ -119,11 +119,16 @@ namespace Zaltanix.Zombies.Controllers.Squads
         }
 
         /// <summary>
-        /// Along the start's floor to the goal's column, then up or down to the goal.
+        /// Onto the walking line from off the camp (a deploy area), along the start's floor to the
+        /// goal's column, then up or down to the goal.
         /// </summary>
         private List<Vector3> BuildPath(Vector3 from, Vector3 to)
         {
             List<Vector3> path = new List<Vector3>();
+            if (Mathf.Abs(from.z - _pathfinderController.NodeZDepth) > 1f)
+            {
+                path.Add(new Vector3(from.x, from.y, _pathfinderController.NodeZDepth));
+            }
             if (Mathf.Abs(from.y - to.y) > 0.01f && Mathf.Abs(from.x - to.x) > 0.01f)
             {
                 path.Add(new Vector3(to.x, from.y, to.z));

@@ -246,9 +246,9 @@ namespace Zaltanix.Zombies.States.BattleScene
                     continue;
                 }
 
-                var view = _charactersController.Show(character.TemplateId, character) as CharacterView;
                 // Spawns on either side take the player's faction.
                 character.Faction = _playerFaction;
+                var view = _charactersController.Show(character.TemplateId, character) as CharacterView;
                 _baseCampController.View.MoveToLeftSpawnPoint(view);
             }
         }
@@ -265,8 +265,8 @@ namespace Zaltanix.Zombies.States.BattleScene
                     continue;
                 }
 
-                var view = _charactersController.Show(squad.Characters[i].TemplateId, squad.Characters[i]) as CharacterView;
                 c.Faction = _playerFaction;
+                var view = _charactersController.Show(squad.Characters[i].TemplateId, squad.Characters[i]) as CharacterView;
                 _baseCampController.View.MoveToRightSpawnPoint(view);
             }
         }

@@ -1,6 +1,8 @@
 using UnityEngine;
 using Zaltanix.Frameworks.MVC;
+using Zaltanix.Zombies.Controllers.Characters;
 using Zaltanix.Zombies.Controllers.Rooms;
+using Zaltanix.Zombies.Model.Characters;
 using Zaltanix.Zombies.Model.BaseCamps;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Utils;
@@ -26,6 +28,7 @@ namespace Zaltanix.Zombies.Views.BaseCamps
         public Transform rightDeployArea;
 
         [Inject(Optional = true)] private RoomController _roomController;
+        [Inject(Optional = true)] private CharactersController _charactersController;
         [Inject(Id = "mainCamera", Optional = true)] private CameraBoxedZoom _camera;
 
         public bool IsNavigationLocked { get; private set; }
@@ -37,7 +40,7 @@ namespace Zaltanix.Zombies.Views.BaseCamps
 
         /// <summary>
         /// Sizes the grid to the camp, and shows each room at its cell (a view it already has is
-        /// refreshed).
+        /// refreshed) with its characters not shown yet, each at its place in the room, patrolling.
         /// </summary>
         protected override void Show(BaseCamp model)
         {
@@ -56,6 +59,16 @@ namespace Zaltanix.Zombies.Views.BaseCamps
                     shown.UpdateView(room);
                 }
                 ShowRoom(room);
+                foreach (Character character in room.Characters)
+                {
+                    if (_charactersController == null || _charactersController.FindView(character) != null)
+                    {
+                        continue;
+                    }
+                    var view = (CharacterView)_charactersController.Show(character.TemplateId, character);
+                    view.MovementController.Teleport(view.GetAssignedPosition(), Quaternion.identity);
+                    view.StartPatrol();
+                }
             }
         }
 

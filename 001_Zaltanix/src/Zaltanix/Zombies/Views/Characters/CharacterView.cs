@@ -12,6 +12,7 @@ using zaltanix.core.model.character;
 using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Skills.Actions;
+using Zaltanix.Zombies.UI.Widgets;
 using Zaltanix.Zombies.Utils;
 using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Views.Obstacles;
@@ -76,6 +77,7 @@ namespace Zaltanix.Zombies.Views.Characters
         public List<Transform> WeaponPivots;
         public BoxCollider CoreCollider;
         public GameObject ModelContainer;
+        public HealthBar HealthBar;
         private Renderer[] _renderers;
         public EAttackPriority AttackPriority;
 
@@ -87,6 +89,7 @@ namespace Zaltanix.Zombies.Views.Characters
         protected override void Show(Character model)
         {
             cachedTransform = this.transform;
+            name = model.Id;
 
             // Character components setup
             MovementController = GetComponent<MovementController>();
@@ -103,7 +106,8 @@ namespace Zaltanix.Zombies.Views.Characters
             if (Health == null) Health = GetComponent<HealthLogic>();
             // Every Show restores health to full capacity, whatever value the model held before.
             model.HealthPoints = (float)model.HealthPointCapacity;
-            Health.Initialize(model.HealthPointCapacity, Model.Level, null, OnReceiveDamage, this.SetCharacterAsDead,
+            HealthBar.AssociateWith(model);
+            Health.Initialize(model.HealthPointCapacity, Model.Level, HealthBar.gameObject, OnReceiveDamage, this.SetCharacterAsDead,
                     model.Role == CharacterStaticModel.ERole.Fighter);
 
             // Status Effects setup

@@ -59,6 +59,10 @@ namespace Zaltanix.Zombies.Views.Obstacles.Static
             {
                 AiController = GetComponentInChildren<AIEntityController>(true);
             }
+            if (AiController != null)
+            {
+                AiController.Initialize(this, null);
+            }
             if (Health != null)
             {
                 Health.Initialize(model.MaxHealth, 0, null, OnReceiveDamage, OnDeath, false);

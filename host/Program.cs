@@ -13,11 +13,14 @@ namespace Zaltanix.Host
 {
   public static class Program
   {
+    static bool paused;
+
     /// <summary>A fresh start: forgets any previous run, registers the scenes, loads the boot scene and
     /// runs the first frames.</summary>
     public static void Start(int frames = 10)
     {
       Engine.Reset();
+      paused = false;
       ProjectContext.Reset();
       Scenes.Register();
       SceneManager.LoadScene(Scenes.Boot);
@@ -27,7 +30,7 @@ namespace Zaltanix.Host
     public static int Main(string[] args)
     {
       Start();
-      Console.WriteLine("Zaltanix started. Commands: frames N, click OBJECT, send OBJECT METHOD [ARG], touch, back, pause, resume, dump, quit");
+      Console.WriteLine("Zaltanix started. Commands: frames N, click OBJECT, send OBJECT METHOD [ARG], touch [X Y], back, pause, resume, dump, quit");
       string line;
       while ((line = Console.ReadLine()) != null)
       {
@@ -46,7 +49,9 @@ namespace Zaltanix.Host
       switch (words[0])
       {
         case "frames":
-          Engine.Steps(words.Length > 1 ? int.Parse(words[1]) : 1);
+          // A minimised app runs no frame: only the clock moves on.
+          if (paused) Time.Skip((words.Length > 1 ? int.Parse(words[1]) : 1) * Time.step);
+          else Engine.Steps(words.Length > 1 ? int.Parse(words[1]) : 1);
           return "frame " + Time.frameCount;
         case "click":
           var button = Find(words[1]).GetComponent<Button>();
@@ -59,6 +64,7 @@ namespace Zaltanix.Host
           Engine.Step();
           return "sent " + words[2] + " to " + words[1];
         case "touch":
+          if (words.Length > 2) Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), 0));
           Input.Press(0);
           Engine.Step();
           Input.Release(0);
@@ -70,8 +76,9 @@ namespace Zaltanix.Host
           return "pressed back";
         case "pause":
         case "resume":
-          Application.Pause(words[0] == "pause");
-          Engine.Step();
+          paused = words[0] == "pause";
+          Application.Pause(paused);
+          if (!paused) Engine.Step();
           return words[0] + "d";
         case "dump":
           return Dump();

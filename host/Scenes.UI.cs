@@ -86,7 +86,8 @@ namespace Zaltanix.Host
       context.Installers.Add(installer);
     }
 
-    /// <summary>A menu scene: its context, child of the loaded scene's, and the parent of its menus.</summary>
+    /// <summary>A menu scene: its context, child of the loaded scene's, and the parent of its menus, which
+    /// start hidden until their caller shows them.</summary>
     internal static Transform MenuScene()
     {
       new GameObject("SceneContext").AddComponent<SceneContext>().ParentContractNames.Add(Contract);
@@ -96,7 +97,7 @@ namespace Zaltanix.Host
     internal static T Menu<T>(Transform parent, string name, int sortingOrder) where T : BasicMenu
     {
       var go = Scenes.Child(parent, name);
-      go.AddComponent<UIElement>();
+      go.AddComponent<UIElement>().startHidden = true;
       var menu = go.AddComponent<T>();
       menu.canvas = go.AddComponent<Canvas>();
       menu.canvas.sortingOrder = sortingOrder;

@@ -44,8 +44,16 @@ namespace Zaltanix.Host
       BaseCampScenes.RegisterTests();
       Services.Register();
       SceneManager.AddBuilder(Boot, () => BuildScene("BootSceneController", tasks => tasks.AddComponent<TaskEnterScene>().sceneName = Main));
-      SceneManager.AddBuilder(Main, () => CharactersScenes.Build(BaseCampScenes.Build(ViewsScenes.AddToMain(BuildScene("MainSceneController", tasks => { tasks.AddComponent<TaskEnableInactivityCheck>(); tasks.AddComponent<zaltanix.ui.TaskShowMenus>().menuNames = new[] { UIScenes.MainMenu }; })))));
+      SceneManager.AddBuilder(Main, () => CharactersScenes.Build(BaseCampScenes.Build(ViewsScenes.AddToMain(BuildScene("MainSceneController", tasks => { tasks.AddComponent<TaskEnableInactivityCheck>(); tasks.AddComponent<zaltanix.ui.TaskShowMenus>().menuNames = new[] { UIScenes.MainMenu }; ReadyPopups(tasks); })))));
       SceneManager.AddBuilder(Battle, () => BattleScenes.Build(BuildScene("BattleSceneController", BattleScenes.EnterTasks)));
+    }
+
+    /// <summary>The popups the game takes ready (GetMenuNow) are loaded, hidden, as the main scene enters.</summary>
+    static void ReadyPopups(GameObject tasks)
+    {
+      var hide = tasks.AddComponent<zaltanix.ui.TaskHideMenus>();
+      hide.menuNames = new[] { StoreScenes.Loading, UIScenes.Confirmation };
+      hide.isInstantAction = true;
     }
 
     public static GameObject Child(Transform parent, string name)

@@ -193,8 +193,6 @@ namespace ZaltanixTests
     public void TheRoomWidgetUpgradesARoomThenFinishesItForPremium()
     {
       var camp = EnterCamp();
-      UI.Provider.GetMenu<Zaltanix.Zombies.UI.Menus.ConfirmationPopup>(Zaltanix.Host.UIScenes.Confirmation); // the widget takes it loaded
-      Engine.StepUntil(() => UI.Provider.IsMenuLoaded(Zaltanix.Host.UIScenes.Confirmation));
       var user = Object.FindObjectOfType<UserController>();
       var warehouse = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("warehouse-player1");
       var widget = GameObject.Find("UI").transform.Find("ContextualRoomWidget").GetComponent<Zaltanix.Zombies.UI.Widgets.ContextualRoomWidget>();
@@ -227,8 +225,6 @@ namespace ZaltanixTests
       ServerHelpers.WithData(() =>
       {
         EnterCamp();
-        UI.Provider.GetMenu<LoadingPopup>(Zaltanix.Host.StoreScenes.Loading); // the widget takes it loaded
-        Engine.StepUntil(() => UI.Provider.IsMenuLoaded(Zaltanix.Host.StoreScenes.Loading));
         var clock = ServerHelpers.Container.Resolve<zaltanix.coreserver.controllers.ServerTimeController>();
         var widget = GameObject.Find("UI").transform.Find("FreeBuilderWidget");
         clock.SetServerTime(1000 + 1800);

@@ -47,11 +47,8 @@ namespace ZaltanixTests
 
     static void Tap(float x, float y)
     {
-      Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
-      Input.Press(0);
-      Engine.Steps(2);
-      Input.Release(0);
-      Engine.Steps(3);
+      Zaltanix.Host.Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0} {1}", x, y));
+      Zaltanix.Host.Program.Run("frames 3");
     }
 
     static T Scene<T>() { return Object.FindObjectOfType<SceneContext>().Container.Resolve<T>(); }

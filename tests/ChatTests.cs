@@ -100,7 +100,7 @@ namespace ZaltanixTests
       Engine.StepUntil(() => Object.FindObjectOfType<ChatController>().IsConnected, 200);
       Program.Run("click ChatButton");
       Engine.Steps(5);
-      Assert.Contains("UI_ChatMenu", DoozyUI.UIManager.GetVisibleUIElementElementNames());
+      Assert.Equal(new[] { "UI_ChatMenu" }, DoozyUI.UIManager.GetVisibleUIElementElementNames());
       Assert.Equal(new[] { "other Raider: Anyone up for a raid?", "own Survivor: Count me in", "other Medic: Need supplies at the junkyard" }, Rows());
       // Level and arena icon by elo (900 lies in arena_1's range; 1500 in none).
       var rows = GameObject.Find("UI_ChatMenu").transform.Find("Messages");

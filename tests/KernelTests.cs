@@ -208,16 +208,19 @@ namespace ZaltanixTests
     public void APauseLongerThanTheLimitRestartsOnResume()
     {
       var kernel = Game.Boot();
-      Application.Pause(true);
-      Time.Skip(kernel.settings.maxMinimizedDuration - 10);
-      Application.Pause(false);
-      Engine.Steps(5);
+      int frames = (int)(kernel.settings.maxMinimizedDuration / Time.step);
+      Program.Run("pause");
+      Program.Run("frames " + (frames - 300));
+      Program.Run("resume");
+      Program.Run("frames 5");
       Assert.Equal(Scenes.Main, SceneManager.GetActiveScene().name);
 
-      Application.Pause(true);
-      Time.Skip(kernel.settings.maxMinimizedDuration + 5);
-      Application.Pause(false);
+      int logins = Server.Instance.Received.Count(r => r.Key == "login");
+      Program.Run("pause");
+      Program.Run("frames " + (frames + 150));
+      Program.Run("resume");
       AssertRestarted(kernel);
+      Assert.True(Server.Instance.Received.Count(r => r.Key == "login") > logins);
     }
 
     class Ping : IMessageBusEvent { public int n; }

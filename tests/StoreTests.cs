@@ -115,9 +115,6 @@ namespace ZaltanixTests
         Assert.True(guaranteed.gameObject.activeSelf);
         Assert.False(go.transform.Find("Character1").gameObject.activeSelf);
 
-        // The popups are in the UI as the game's scenes hold them.
-        UI.Load<ConfirmationPopup>(UIScenes.Confirmation);
-        UI.Load<LoadingPopup>(StoreScenes.Loading);
         widget.OnPriceButtonClicked();
         Engine.Steps(5);
         var confirmation = UI.Provider.GetMenuNow<ConfirmationPopup>(UIScenes.Confirmation);

@@ -22,40 +22,40 @@ namespace ZaltanixTests
       Game.Boot();
       var provider = UI.Provider;
       int loads = 0;
-      Action<Scene, LoadSceneMode> count = (s, m) => { if (s.name == "UI_Popups") loads++; };
+      Action<Scene, LoadSceneMode> count = (s, m) => { if (s.name == "UI_BaseCampPopups") loads++; };
       SceneManager.sceneLoaded += count;
       try
       {
-        var got = new List<PopupMenu>();
-        provider.GetMenu<PopupMenu>(UIScenes.Shop, got.Add);
-        provider.GetMenu<PopupMenu>(UIScenes.Shop, got.Add);
-        provider.GetMenu<PopupMenu>(UIScenes.Confirmation, got.Add);
-        Assert.True(provider.IsMenuLoading(UIScenes.Shop));
-        Assert.False(provider.IsMenuLoaded(UIScenes.Shop));
+        var got = new List<BasicMenu>();
+        provider.GetMenu<BasicMenu>(BaseCampScenes.BuyResources, got.Add);
+        provider.GetMenu<BasicMenu>(BaseCampScenes.BuyResources, got.Add);
+        provider.GetMenu<BasicMenu>(BaseCampScenes.BuyPremium, got.Add);
+        Assert.True(provider.IsMenuLoading(BaseCampScenes.BuyResources));
+        Assert.False(provider.IsMenuLoaded(BaseCampScenes.BuyResources));
 
         Engine.StepUntil(() => got.Count == 3);
         Assert.Equal(1, loads);
         Assert.Same(got[0], got[1]);
-        Assert.Equal(UIScenes.Confirmation, got[2].name);
+        Assert.Equal(BaseCampScenes.BuyPremium, got[2].name);
         Assert.Same(provider.uiContainer, got[0].transform.parent);
         Assert.Same(provider.uiContainer, got[2].transform.parent);
-        Assert.False(SceneManager.GetSceneByName("UI_Popups").isLoaded);
-        Assert.False(provider.IsMenuLoading(UIScenes.Shop));
-        Assert.True(provider.IsMenuLoaded(UIScenes.Shop));
-        Assert.Same(got[0], provider.GetMenuNow<PopupMenu>(UIScenes.Shop));
+        Assert.False(SceneManager.GetSceneByName("UI_BaseCampPopups").isLoaded);
+        Assert.False(provider.IsMenuLoading(BaseCampScenes.BuyResources));
+        Assert.True(provider.IsMenuLoaded(BaseCampScenes.BuyResources));
+        Assert.Same(got[0], provider.GetMenuNow<BasicMenu>(BaseCampScenes.BuyResources));
 
         // A loaded menu is handed over at once, without another load.
-        PopupMenu now = null;
-        provider.GetMenu<PopupMenu>(UIScenes.Shop, m => now = m);
+        BasicMenu now = null;
+        provider.GetMenu<BasicMenu>(BaseCampScenes.BuyResources, m => now = m);
         Assert.Same(got[0], now);
         Engine.Steps(5);
         Assert.Equal(1, loads);
 
         provider.UnloadAll();
         Engine.Step();
-        Assert.False(provider.IsMenuLoaded(UIScenes.Shop));
-        Assert.Null(provider.GetMenuNow<PopupMenu>(UIScenes.Confirmation));
-        Assert.Null(GameObject.Find(UIScenes.Shop));
+        Assert.False(provider.IsMenuLoaded(BaseCampScenes.BuyResources));
+        Assert.Null(provider.GetMenuNow<BasicMenu>(BaseCampScenes.BuyPremium));
+        Assert.Null(GameObject.Find(BaseCampScenes.BuyResources));
       }
       finally { SceneManager.sceneLoaded -= count; }
     }
@@ -86,19 +86,19 @@ namespace ZaltanixTests
     {
       Game.Boot();
       Engine.Steps(10);
+      var main = UI.Provider.GetMenuNow<BasicMenu>(UIScenes.MainMenu);
+      // A menu other than a popup takes the main menu's place, its cards shown; "M_Arenas_X" names Arenas too.
+      Program.Run("send UI OnGameEvent M_Arenas_X");
+      Engine.Steps(10);
+      Assert.True(UI.Provider.GetMenuNow<BasicMenu>(UIScenes.Arenas).IsVisible);
+      Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Zaltanix.Zombies.Views.Arenas.ArenaUIView>().Length);
+      Assert.False(main.IsVisible);
+
       Program.Run("send UI OnGameEvent M_Shop");
       Engine.Steps(10);
       var shop = UI.Provider.GetMenuNow<PopupMenu>(UIScenes.Shop);
       Assert.True(shop.IsVisible);
       Assert.Same(shop, UI.Menus.PeekTopPopup());
-      var main = UI.Provider.GetMenuNow<BasicMenu>(UIScenes.MainMenu);
-      Assert.True(main.IsVisible);
-
-      // Any other menu takes the main menu's place; "M_Arenas_X" names Arenas too.
-      Program.Run("send UI OnGameEvent M_Arenas_X");
-      Engine.Steps(10);
-      Assert.True(UI.Provider.GetMenuNow<BasicMenu>(UIScenes.Arenas).IsVisible);
-      Assert.False(main.IsVisible);
 
       Program.Run("send UI OnGameEvent Unload");
       Engine.Step();
@@ -247,8 +247,9 @@ namespace ZaltanixTests
     public void ALocalisedLabelShowsTheTextOfItsKeyAndFollowsTheLanguage()
     {
       Game.Boot();
-      var shop = UI.Load<PopupMenu>(UIScenes.Shop);
-      Engine.Step();
+      Program.Run("send UI OnGameEvent M_Shop");
+      Program.Run("frames 10");
+      var shop = UI.Provider.GetMenuNow<PopupMenu>(UIScenes.Shop);
       var label = shop.transform.Find("CloseButton/Label").GetComponent<TextLocalize>();
       var text = label.GetComponent<TextMeshProUGUI>();
       Assert.Equal("Cancel", text.text);

@@ -1,5 +1,7 @@
 // Stand-in for DoozyUI (UI panels shown and hidden by name): a UIElement shows and hides itself and fires
 // its in/out animation events, the animation taking a few frames; UIManager keeps the elements by name.
+// An element that starts hidden stays active until the end of its first frame (a menu scene's loader
+// finds its menus by name in that frame), then is disabled unless something showed it meanwhile.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,13 +23,20 @@ namespace DoozyUI
     public UnityEvent onOutAnimationsStart = new UnityEvent();
     public UnityEvent onOutAnimationsFinish = new UnityEvent();
     Coroutine _animation;
+    bool _firstFrameOver;
 
     void Awake()
     {
       if (string.IsNullOrEmpty(elementName)) elementName = name;
       UIManager.Register(this);
       isVisible = !startHidden;
-      if (startHidden) gameObject.SetActive(false);
+    }
+
+    void LateUpdate()
+    {
+      if (_firstFrameOver) return;
+      _firstFrameOver = true;
+      if (!isVisible && _animation == null) gameObject.SetActive(false);
     }
 
     void OnDestroy() { UIManager.Unregister(this); }
@@ -42,7 +51,7 @@ namespace DoozyUI
     public void Hide(bool instantAction) { Hide(instantAction, true); }
     public void Hide(bool instantAction, bool shouldDisable)
     {
-      if (!gameObject.activeInHierarchy) { isVisible = false; return; }
+      if (!gameObject.activeInHierarchy || (!isVisible && !_firstFrameOver)) { isVisible = false; return; }
       isVisible = false;
       Animate(onOutAnimationsStart, onOutAnimationsFinish, instantAction, shouldDisable);
     }

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: a small HTTP server on 127.0.0.1. Each call (POST to /<command>)
 // is answered {"errorCode", "time", "data"}: success, with the JSON of data/<command>.json as data
-// when that file exists; an "errorCode" in that file is the answer's error code.
+// when that file exists; an "errorCode" in that file is the answer's error code. Its "time" is its start
+// time moved on by the game's clock, so that what the game times in server time follows the frames.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +22,7 @@ namespace ZaltanixServer
     public readonly List<KeyValuePair<string, Dictionary<string, string>>> Received = new List<KeyValuePair<string, Dictionary<string, string>>>();
 
     private HttpListener _listener;
+    private readonly long _startTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
     /// <summary>Port 0 takes a free port of this machine.</summary>
     public GameServer(int port, string dataFolder)
@@ -91,7 +93,7 @@ namespace ZaltanixServer
       var answer = new JObject
       {
         ["errorCode"] = errorCode,
-        ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+        ["time"] = _startTime + (long)UnityEngine.Time.realtimeSinceStartup,
         ["data"] = data,
       };
       byte[] bytes = Encoding.UTF8.GetBytes(answer.ToString());

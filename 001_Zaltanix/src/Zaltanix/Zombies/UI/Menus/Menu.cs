@@ -17,13 +17,21 @@ namespace Zaltanix.Zombies.UI.Menus
 
         protected abstract void CleanMenu();
 
+        private bool _isInitialized;
+
         public void Initialize()
         {
+            _isInitialized = true;
             InitializeMenu();
         }
 
         public override void Show(bool instantAction)
         {
+            // A menu opened by a game event has had no caller to initialise it.
+            if (!_isInitialized)
+            {
+                Initialize();
+            }
             ShowMenu();
             base.Show(instantAction);
         }

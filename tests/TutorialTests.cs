@@ -133,8 +133,7 @@ namespace ZaltanixTests
     {
       Game.Boot();
       var hero = InjectionSystem.Zenject.Resolve<IWarehouse<Character>>().Find("char1");
-      hero.Faction = Main.ResolveId<Zaltanix.Zombies.Model.Combat.Faction>("player");
-      var view = (Zaltanix.Zombies.Views.Characters.CharacterView)Main.Resolve<Zaltanix.Zombies.Controllers.Characters.CharactersController>().Show(hero.TemplateId, hero);
+      var view = Main.Resolve<Zaltanix.Zombies.Controllers.Characters.CharactersController>().FindView(hero);
       view.SightLogic.SetRangeOfSight(0.5f);
       var fsm = TutorialFsm();
       fsm.Fsm.AddState("Sight", new ResetRangeOfSight());

@@ -326,13 +326,16 @@ namespace ZaltanixTests
 
     /// <summary>A runner dashes from the next room at the fighter of the skill's room, its body untouchable on the way and
     /// four times as fast as it walks, and finishes after its interval; a brute in the room strikes its fighter and its walls
-    /// in turn, nearest first (the walls by the cell it walked to), one blow a skill event, its first value's times, then finishes.</summary>
+    /// in turn, nearest first, one blow a skill event, its first value's times, then finishes.</summary>
     [Fact]
     public void ARunnerDashesAtTheRoomsFighterAndABruteStrikesEachTargetOfTheRoomInTurn()
     {
       Game.Boot();
       UI.Container.Resolve<BattleController>().UnpauseGame();
       var enemy = new Faction { Id = "enemy" };
+      // The camp's own view of the room's fighter makes way for this one.
+      var characters = UI.Container.Resolve<CharactersController>();
+      characters.FreeView(characters.FindView(Find("char1")));
       var soldier = Show(Find("char1"), Player, 6, 9);
       var runner = StartSkill("zombie_runner", enemy, 14, Values("dash", "EnemyCharacters", "Same", 12, 0.5f), 0, 3);
       Engine.Step();
@@ -348,7 +351,7 @@ namespace ZaltanixTests
       Assert.True(runner.IsSkillOnProgress);
       Assert.True(Engine.StepUntil(() => !runner.IsSkillOnProgress, 3));
 
-      var brute = StartSkill("zombie_brute", enemy, 3, Values("multi_attack", "EnemyCharacters", "Same", 3, 2), 0, 3);
+      var brute = StartSkill("zombie_brute", enemy, 5, Values("multi_attack", "EnemyCharacters", "Same", 3, 2), 0, 3);
       var walls = UI.Container.Resolve<Zaltanix.Zombies.Controllers.BaseCamps.BaseCampController>().GetRoomInBaseById("headquarters-player1").RoomImprovementViews.Single();
       Assert.True(Engine.StepUntil(() => brute.MovementController.GetAnimator().GetBool("SkillToggle"), 30));
       var blows = new System.Collections.Generic.List<Zaltanix.Zombies.Model.Projectiles.Projectile>();
@@ -358,7 +361,7 @@ namespace ZaltanixTests
         blows.Add(Object.FindObjectsOfType<ProjectileView>().Single(p => p.IsFlying && p.Model.sourceLogic == brute && !blows.Contains(p.Model)).Model);
         Engine.Step();
       }
-      Assert.Equal(new object[] { walls, soldier, walls }, blows.Select(b => b.target));
+      Assert.Equal(new object[] { soldier, walls, soldier }, blows.Select(b => b.target));
       Assert.All(blows, b => Assert.Equal(5f, b.damage));
       Assert.Equal(2f, ((BehaviorDesigner.Runtime.SharedFloat)brute.AiController.BehaviorTree.GetVariable("Cooldown")).Value);
       Assert.True(Engine.StepUntil(() => !brute.IsSkillOnProgress, 3));

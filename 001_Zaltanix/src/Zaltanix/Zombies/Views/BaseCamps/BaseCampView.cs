@@ -40,7 +40,8 @@ namespace Zaltanix.Zombies.Views.BaseCamps
 
         /// <summary>
         /// Sizes the grid to the camp, and shows each room at its cell (a view it already has is
-        /// refreshed) with its characters not shown yet, each at its place in the room, patrolling.
+        /// refreshed) with its characters not shown yet, on the room's side, each at its place in the
+        /// room, patrolling.
         /// </summary>
         protected override void Show(BaseCamp model)
         {
@@ -65,6 +66,7 @@ namespace Zaltanix.Zombies.Views.BaseCamps
                     {
                         continue;
                     }
+                    character.Faction = room.Faction;
                     var view = (CharacterView)_charactersController.Show(character.TemplateId, character);
                     view.MovementController.Teleport(view.GetAssignedPosition(), Quaternion.identity);
                     view.StartPatrol();

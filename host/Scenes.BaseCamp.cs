@@ -328,7 +328,7 @@ namespace Zaltanix.Host
       return controller;
     }
 
-    /// <summary>A room: its view (an orchard's with its combined production) with its grid of improvement cells, highlight, fog and building marks, dragged over the camp.</summary>
+    /// <summary>A room: its view (an orchard's with its combined production) with its grid of improvement cells (on the walking line), highlight, fog and building marks, dragged over the camp.</summary>
     static GameObject RoomPrefab(string template)
     {
       var prefab = UnityEngine.Assets.Prefab(template);
@@ -343,7 +343,7 @@ namespace Zaltanix.Host
       return prefab;
     }
 
-    /// <summary>An improvement: its view (a cannon's, a crate's with its crate and rubbish) with its model container, rotate button, core collider, health, status and AI (a trap's with its tree).</summary>
+    /// <summary>An improvement (layer "Obstacle", which units see): its view (a cannon's, a crate's with its crate and rubbish) with its model container, rotate button, core collider, health, status, sight and AI on its root (a trap's with its tree).</summary>
     static GameObject ImprovementPrefab(string template)
     {
       var prefab = UnityEngine.Assets.Prefab(template);

@@ -138,8 +138,7 @@ namespace Zaltanix.Host
       return prefab;
     }
 
-    /// <summary>A trap's AI (on its "AI" child): the units' tree, the muzzle its shots leave from, the shoot, reload
-    /// and idle animations and the sight.</summary>
+    /// <summary>A trap's AI: the units' tree, the muzzle its shots leave from, the shoot, reload and idle animations.</summary>
     public static void Trap(RoomImprovementView view, AIEntityController ai)
     {
       ai.BehaviorTree = ai.gameObject.AddComponent<BehaviorTree>();

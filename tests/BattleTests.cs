@@ -20,7 +20,7 @@ namespace ZaltanixTests
   public class BattleTests
   {
     /// <summary>The arenas menu's first card (the tutorial arena) fights its tutorial level.</summary>
-    static void FightTutorial()
+    internal static void FightTutorial()
     {
       Game.Boot();
       GameObject.Find("ArenaButton").GetComponent<Button>().Press();
@@ -82,41 +82,50 @@ namespace ZaltanixTests
       Assert.Equal("zombies_music_combat", music.clip.name);
     }
 
-    /// <summary>In battle a tap on a room sends the squad there; a door broken down lets the squad into
-    /// the rooms on both its sides.</summary>
-    [Fact]
-    public void ATapSendsTheSquadToARoomAndABrokenDoorLetsItIn()
-    {
-      FightTutorial();
-      Tap(10, -1);
-      Assert.True(Engine.StepUntil(() => Scene<BaseCampController>().View.statesController.CurrentStateId == "Battle", 100));
-      var warehouse = Scene<Zaltanix.Zombies.Controllers.Rooms.RoomController>().FindView(Scene<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Rooms.RoomModel>>().Find("warehouse-lvl0"));
-      var cell = warehouse.transform.position;
-      Tap(cell.x + 1, cell.y + 1);
-      Assert.True(warehouse.IsSelected);
-      Assert.True(Game.Logged("Gameplay:Movement:TAP_MOVEMENT"));
-
-      var door = Object.FindObjectsOfType<Zaltanix.Zombies.Views.Obstacles.Static.DoorObstacleView>().First(d => d.NeighborRooms.Count == 2);
-      door.Health.ReceiveDamage(door.Health.MaxLife, true, null);
-      var battle = Scene<BattleController>();
-      Assert.True(battle.HasEnteredRoom("hq-lvl0") && battle.HasEnteredRoom("warehouse-lvl0"));
-    }
-
     static string Text(Component menu, string child) { return menu.transform.Find(child).GetComponent<TMPro.TextMeshProUGUI>().text; }
 
-    /// <summary>A material crate broken in battle plunders its warehouse: the room is plundered, the
-    /// materials fly to the HUD's counter, which counts them against the player's capacity, and with
-    /// every warehouse plundered the battle is won.</summary>
-    [Fact]
-    public void ACrateBrokenInBattlePlundersItsWarehouseAndTheLastOneWins()
+    /// <summary>Deploys the squad and taps the tutorial's warehouse; gives the warehouse's view.</summary>
+    internal static Zaltanix.Zombies.Views.Rooms.RoomView DeployAndTapTheWarehouse()
     {
-      FightTutorial();
       Tap(10, -1);
       Assert.True(Engine.StepUntil(() => Scene<BaseCampController>().View.statesController.CurrentStateId == "Battle", 100));
+      var warehouse = Scene<BaseCampController>().GetRoomInBaseById("warehouse-lvl0");
+      Tap(warehouse.transform.position.x + 1, warehouse.transform.position.y + 1);
+      return warehouse;
+    }
+
+    /// <summary>The unit's attack animation fires a shot each few frames (its event, as the player sends it) until the condition holds.</summary>
+    internal static bool Shoot(string unit, System.Func<bool> until)
+    {
+      for (int i = 0; i < 200 && !until(); i++)
+      {
+        Zaltanix.Host.Program.Run("send " + unit + "/Model AttackStartAction");
+        Zaltanix.Host.Program.Run("frames 10");
+      }
+      return until();
+    }
+
+    /// <summary>The tutorial battle played to its end: a tap on the warehouse sends the squad there; it breaks the door
+    /// on its way, which lets it into the rooms on both sides (their fog lifts), and breaks the warehouse's crate, whose materials fly to the HUD's counter (counted against the player's capacity), and
+    /// with every warehouse plundered the battle is won.</summary>
+    [Fact]
+    public void TheTutorialBattlePlayedToItsEndBreaksTheDoorAndTheCrateAndIsWon()
+    {
+      FightTutorial();
+      var warehouse = DeployAndTapTheWarehouse();
+      Assert.True(warehouse.IsSelected);
+      Assert.True(Game.Logged("Gameplay:Movement:TAP_MOVEMENT"));
+      var battle = Scene<BattleController>();
+      var door = Object.FindObjectsOfType<Zaltanix.Zombies.Views.Obstacles.Static.DoorObstacleView>().First(d => d.NeighborRooms.Count == 2);
+      Assert.True(Engine.StepUntil(() => GameObject.Find("char1").GetComponent<Zaltanix.Zombies.Views.Characters.CharacterView>().AiController.TargeteableEntity.Value == door.AiController, 300));
+      Assert.True(warehouse.IsFogOfWarEnabled);
+
+      Assert.True(Shoot("char1", () => !door.gameObject.activeSelf));
+      Assert.True(battle.HasEnteredRoom("hq-lvl0") && battle.HasEnteredRoom("warehouse-lvl0"));
+      Assert.False(warehouse.IsFogOfWarEnabled);
       var crate = Object.FindObjectOfType<MaterialCrateImprovementView>();
-      crate.Health.ReceiveDamage(crate.Health.MaxLife, true, null);
-      Assert.True(Scene<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Rooms.RoomModel>>().Find("warehouse-lvl0").hasBeenPlundered);
-      Assert.True(crate.CrateRubbishObj.activeSelf);
+      Assert.True(Shoot("char1", () => crate.CrateRubbishObj.activeSelf));
+      Assert.True(warehouse.Model.hasBeenPlundered);
       var flying = Object.FindObjectOfType<Zaltanix.Zombies.Utils.Behaviours.Particles.TravelParticle>();
       Assert.NotNull(flying);
 
@@ -125,22 +134,21 @@ namespace ZaltanixTests
       Assert.Equal(flying.targetPoint, flying.transform.position);
       Assert.Equal("0", Text(menu.plunderMenu, "Available"));
       Assert.Equal("350", Text(menu.plunderMenu, "Plundered"));
-      var battle = Scene<BattleController>();
       Assert.Equal(50, battle.PlunderedResources);
       Assert.True(battle.IsFinished && battle.IsVictory && battle.IsBattlePaused());
       Assert.Equal("Victory", menu.resultLabel.text);
     }
 
-    /// <summary>Deploys the squad and sends it to the tutorial's warehouse; gives its unit's plunder logic.</summary>
-    static PlunderActionLogic SendSquadToWarehouse(out Zaltanix.Zombies.Model.Rooms.RoomModel room)
+    /// <summary>In the tutorial level with no walls in its warehouse (so its doors stand at no health and let the squad by),
+    /// deploys the squad, sends it to the warehouse and runs the test with its unit's plunder logic and the room.</summary>
+    static void SendSquadToWarehouse(System.Action<PlunderActionLogic, Zaltanix.Zombies.Model.Rooms.RoomModel> test)
     {
-      FightTutorial();
-      Tap(10, -1);
-      Assert.True(Engine.StepUntil(() => Scene<BaseCampController>().View.statesController.CurrentStateId == "Battle", 100));
-      room = Scene<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Rooms.RoomModel>>().Find("warehouse-lvl0");
-      var cell = Scene<Zaltanix.Zombies.Controllers.Rooms.RoomController>().FindView(room).transform.position;
-      Tap(cell.x + 1, cell.y + 1);
-      return Object.FindObjectsOfType<Zaltanix.Zombies.Views.Characters.CharacterView>().First(v => v.Model.Id == "char1").GetComponent<PlunderActionLogic>();
+      ServerHelpers.WithData(() =>
+      {
+        FightTutorial();
+        var room = DeployAndTapTheWarehouse().Model;
+        test(GameObject.Find("char1").GetComponent<PlunderActionLogic>(), room);
+      }, "login", ServerHelpers.Shipped("login").Replace("\"walls-lvl0\": {\"id\": \"walls-lvl0\", \"templateId\": \"walls\", \"level\": 0, \"roomId\": \"warehouse-lvl0\", \"index\": 0}, ", ""));
     }
 
     /// <summary>The squad's unit stopping in a warehouse plunders it: the bar over the room fills over the
@@ -149,21 +157,23 @@ namespace ZaltanixTests
     [Fact]
     public void AUnitStoppingInAWarehousePlundersItOverThePlunderTime()
     {
-      var plunder = SendSquadToWarehouse(out var room);
-      Assert.True(Engine.StepUntil(() => plunder.IsPlundering, 300));
-      Assert.Same(room, plunder.RoomToPlunder);
-      Assert.True(room.isBeingPlundered);
-      var bar = Object.FindObjectOfType<Zaltanix.Zombies.UI.Widgets.PlunderWidget>();
-      Engine.Steps(75);
-      Assert.Equal(0.5, bar.progressImage.fillAmount, 1);
-      Assert.False(room.hasBeenPlundered);
+      SendSquadToWarehouse((plunder, room) =>
+      {
+        Assert.True(Engine.StepUntil(() => plunder.IsPlundering, 300));
+        Assert.Same(room, plunder.RoomToPlunder);
+        Assert.True(room.isBeingPlundered);
+        var bar = Object.FindObjectOfType<Zaltanix.Zombies.UI.Widgets.PlunderWidget>();
+        Engine.Steps(75);
+        Assert.Equal(0.5, bar.progressImage.fillAmount, 1);
+        Assert.False(room.hasBeenPlundered);
 
-      Assert.True(Engine.StepUntil(() => room.hasBeenPlundered, 80));
-      Assert.False(plunder.IsPlundering || room.isBeingPlundered);
-      Assert.NotNull(Object.FindObjectOfType<Zaltanix.Zombies.Utils.Behaviours.Particles.TravelParticle>());
-      var battle = Scene<BattleController>();
-      Assert.Equal(50, battle.PlunderedResources);
-      Assert.True(battle.IsFinished && battle.IsVictory);
+        Assert.True(Engine.StepUntil(() => room.hasBeenPlundered, 80));
+        Assert.False(plunder.IsPlundering || room.isBeingPlundered);
+        Assert.NotNull(Object.FindObjectOfType<Zaltanix.Zombies.Utils.Behaviours.Particles.TravelParticle>());
+        var battle = Scene<BattleController>();
+        Assert.Equal(50, battle.PlunderedResources);
+        Assert.True(battle.IsFinished && battle.IsVictory);
+      });
     }
 
     /// <summary>Moving away stops a plunder without reward and frees the room; back in the room the plunder
@@ -171,28 +181,30 @@ namespace ZaltanixTests
     [Fact]
     public void MovingStopsAPlunderAndABrokenCrateEndsIt()
     {
-      var plunder = SendSquadToWarehouse(out var room);
-      Assert.True(Engine.StepUntil(() => plunder.IsPlundering, 300));
-      Engine.Steps(60);
-      var hq = Scene<Zaltanix.Zombies.Controllers.Rooms.RoomController>().FindView(Scene<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Rooms.RoomModel>>().Find("hq-lvl0")).transform.position;
-      Tap(hq.x + 1, hq.y + 1);
-      Assert.False(plunder.IsPlundering || room.isBeingPlundered);
-      Assert.Null(Object.FindObjectOfType<Zaltanix.Zombies.UI.Widgets.PlunderWidget>());
-      Engine.Steps(200);
-      Assert.False(room.hasBeenPlundered || plunder.IsPlundering);
+      SendSquadToWarehouse((plunder, room) =>
+      {
+        Assert.True(Engine.StepUntil(() => plunder.IsPlundering, 300));
+        Engine.Steps(60);
+        var hq = Scene<Zaltanix.Zombies.Controllers.Rooms.RoomController>().FindView(Scene<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Rooms.RoomModel>>().Find("hq-lvl0")).transform.position;
+        Tap(hq.x + 1, hq.y + 1);
+        Assert.False(plunder.IsPlundering || room.isBeingPlundered);
+        Assert.Null(Object.FindObjectOfType<Zaltanix.Zombies.UI.Widgets.PlunderWidget>());
+        Engine.Steps(200);
+        Assert.False(room.hasBeenPlundered || plunder.IsPlundering);
 
-      var cell = Scene<Zaltanix.Zombies.Controllers.Rooms.RoomController>().FindView(room).transform.position;
-      Tap(cell.x + 1, cell.y + 1);
-      Assert.True(Engine.StepUntil(() => plunder.IsPlundering, 300));
-      var crate = Object.FindObjectOfType<MaterialCrateImprovementView>();
-      crate.Health.ReceiveDamage(crate.Health.MaxLife, true, null);
-      Engine.Steps(1);
-      Assert.False(plunder.IsPlundering || room.isBeingPlundered);
-      Assert.Equal(50, Scene<BattleController>().PlunderedResources);
+        var cell = Scene<Zaltanix.Zombies.Controllers.Rooms.RoomController>().FindView(room).transform.position;
+        Tap(cell.x + 1, cell.y + 1);
+        Assert.True(Engine.StepUntil(() => plunder.IsPlundering, 300));
+        var crate = Object.FindObjectOfType<MaterialCrateImprovementView>();
+        crate.Health.ReceiveDamage(crate.Health.MaxLife, true, null);
+        Engine.Steps(1);
+        Assert.False(plunder.IsPlundering || room.isBeingPlundered);
+        Assert.Equal(50, Scene<BattleController>().PlunderedResources);
+      });
     }
 
     /// <summary>A crate broken while the battle is paused (before the deploy) is not plundered; the battle is
-    /// lost once the whole squad is dead, and a finished battle stays paused.</summary>
+    /// lost once the whole squad is dead (shot by the rival's soldier once the door fell), and a finished battle stays paused.</summary>
     [Fact]
     public void APausedCrateIsNotPlunderedAndTheDeadSquadLosesTheBattle()
     {
@@ -202,11 +214,12 @@ namespace ZaltanixTests
       Assert.True(crate.CrateRubbishObj.activeSelf);
       Assert.False(Scene<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Rooms.RoomModel>>().Find("warehouse-lvl0").hasBeenPlundered);
 
-      Tap(10, -1);
-      Assert.True(Engine.StepUntil(() => Scene<BaseCampController>().View.statesController.CurrentStateId == "Battle", 100));
+      DeployAndTapTheWarehouse();
+      var door = Object.FindObjectsOfType<Zaltanix.Zombies.Views.Obstacles.Static.DoorObstacleView>().First(d => d.NeighborRooms.Count == 2);
+      Assert.True(Shoot("char1", () => !door.gameObject.activeSelf));
       var battle = Scene<BattleController>();
-      battle.OnCharacterDead("char1");
-      Assert.True(battle.IsFinished);
+      Assert.True(Shoot("zombie-lvl0", () => battle.IsFinished));
+      Assert.True(battle.HasCharacterDied("char1"));
       Assert.False(battle.IsVictory);
       var menu = UI.Provider.GetMenuNow<GameplayMenu>(Zaltanix.Host.BattleScenes.Gameplay);
       Assert.Equal("0/1", menu.charactersLabel.text);

@@ -15,6 +15,8 @@ using Zaltanix.Assets.Zaltanix.Zombies.Utils.Behaviours.Images;
 using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Utils.Behaviours.Particles;
 using static ZaltanixTests.ServerHelpers;
+using Zaltanix.Host;
+using Zaltanix.Zombies.Views.Characters;
 
 namespace ZaltanixTests
 {
@@ -63,37 +65,37 @@ namespace ZaltanixTests
       }
     }
   
+    /// <summary>A shown camp shows its characters in their rooms, on its side, patrolling: the player's soldier in the main
+    /// scene, the rival's in the battle with its health bar shown. Once the squad breaks the door the rival's soldier fights
+    /// it, and the bar follows the damage it takes.</summary>
     [Fact]
-    public void HealthBarFollowsTheCharactersHealthAndStopsWhenCleaned()
+    public void TheCampsCharactersShowInTheirRoomsPatrolAndFightWithTheirHealthBars()
     {
       Game.Boot();
-      var soldier = Find("char1");
-      var go = new GameObject("HealthBar");
-      var bar = go.AddComponent<HealthBar>();
-      bar.primaryBar = new GameObject("Primary").AddComponent<Slider>();
-      bar.secondaryBar = new GameObject("Secondary").AddComponent<Slider>();
-      bar.secondaryForeground = new GameObject("Foreground").AddComponent<Image>();
-      bar.positiveColor = Color.green;
-      bar.negativeColor = Color.red;
-      Engine.Step();
-      bar.AssociateWith(soldier);
-      soldier.HealthPoints = 60;
-      Assert.Equal(Color.red, bar.secondaryForeground.color);
-      Engine.Steps(40);
-      Assert.Equal(0.5f, bar.primaryBar.value, 3);
-      Assert.Equal(0.5f, bar.secondaryBar.value, 3);
+      var own = GameObject.Find("char1").GetComponent<CharacterView>();
+      Assert.True(own.MovementController.Patrolling);
+      Assert.Equal(Color.green, own.ModelContainer.GetComponent<Renderer>().material.color);
+      // On its room's floor, within its patrol's reach (a cell past each edge by PatrolOffsetNearDoors).
+      Assert.Equal(own.GetAssignedPosition().y, own.Position.y);
+      Assert.InRange(own.Position.x, -1, 8);
 
-      soldier.HealthPoints = 90;
-      Assert.Equal(Color.green, bar.secondaryForeground.color);
-      Engine.Steps(40);
-      Assert.Equal(0.75f, bar.primaryBar.value, 3);
+      BattleTests.FightTutorial();
+      var rival = GameObject.Find("zombie-lvl0").GetComponent<CharacterView>();
+      Assert.Equal(rival.GetAssignedPosition().y, rival.Position.y);
+      Assert.InRange(rival.Position.x, 23, 32);
+      Assert.True(rival.MovementController.Patrolling);
+      Assert.Equal(Color.red, rival.ModelContainer.GetComponent<Renderer>().material.color);
+      Assert.True(rival.HealthBar.gameObject.activeSelf);
 
-      Object.Destroy(go);
-      Engine.Step();
-      Assert.Equal(1f, bar.primaryBar.value);
-      soldier.HealthPoints = 10;
-      Engine.Steps(40);
-      Assert.Equal(1f, bar.primaryBar.value);
+      BattleTests.DeployAndTapTheWarehouse();
+      var squad = GameObject.Find("char1").GetComponent<CharacterView>();
+      Assert.Equal(Color.green, squad.ModelContainer.GetComponent<Renderer>().material.color);
+      Assert.True(BattleTests.Shoot("char1", () => rival.AiController.TargeteableEntity.Value == squad.AiController));
+      Program.Run("send zombie-lvl0/Model AttackStartAction");
+      Assert.True(Engine.StepUntil(() => squad.Health.CurrentLife < squad.Health.MaxLife, 30));
+      Assert.True(BattleTests.Shoot("char1", () => rival.Health.CurrentLife < rival.Health.MaxLife));
+      Program.Run("frames 30");
+      Assert.Equal(rival.Health.CurrentLife / rival.Health.MaxLife, rival.HealthBar.primaryBar.value, 3);
     }
 
     [Fact]

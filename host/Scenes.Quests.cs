@@ -1,8 +1,10 @@
 // The quests part of the ProjectContext (the quest warehouses and factories), and the push token
-// service that lives beside it for the whole run; in the main scene, the quest views.
+// service that lives beside it for the whole run; in the main scene, the quest views and the button that shows them.
 using System.Collections.Generic;
 using UnityEngine;
 using Zaltanix.Core.Game.Base.Installers;
+using Zaltanix.Core.Game.Base.Model.Quests;
+using Zaltanix.Core.Game.Base.Warehouses;
 using zaltanix.game.remotepush;
 using zaltanix.kernel;
 using TMPro;
@@ -23,8 +25,9 @@ namespace Zaltanix.Host
       Scenes.Child(root.transform, "PushTokenRequestService").AddComponent<PushTokenRequestService>();
       return new MonoInstaller[] { root.AddComponent<DIQuestsInstaller>() };
     }
-      /// <summary>The main scene's quest views: the group's view and the pool of its quests' views.</summary>
-    public static void AddToMain(SceneContext context)
+      /// <summary>The main scene's quest views (the group's view, hidden, and the pool of its quests' views) and
+    /// the quests button, which shows the player's quest group.</summary>
+    public static void AddToMain(SceneContext context, GameObject ui)
     {
       var row = UnityEngine.Assets.Prefab("QuestView");
       var quest = row.AddComponent<QuestView>();
@@ -44,7 +47,10 @@ namespace Zaltanix.Host
       var groups = new GameObject("QuestsGroupController").AddComponent<QuestsGroupController>();
       var group = Scenes.Child(groups.transform, "QuestGroupView").AddComponent<QuestGroupView>();
       group.questsContainer = Scenes.Child(group.transform, "Quests").transform;
+      group.gameObject.SetActive(false);
       groups.View = group;
+      Scenes.Child(ui.transform, "QuestsButton").AddComponent<Button>().onClick.AddListener(() =>
+        groups.Show(System.Linq.Enumerable.First(context.Container.Resolve<IWarehouse<QuestGroup>>())));
     }
   }
 }

@@ -1,11 +1,14 @@
-// The store's part of the UI: the game's confirmation popup on the UI_ConfirmationPopup menu, the
-// loading popup and the gacha prize menu in their menu scene, and the labels they show.
+// The store's part of the UI: the game's confirmation popup on the UI_ConfirmationPopup menu, the Shop's
+// gacha offers, the loading popup and the gacha prize menu in their menu scene, and the labels they show.
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using zaltanix.ui;
+using Zaltanix.Game;
+using Zaltanix.Zombies.Model.Gachas;
+using Zenject;
 using Zaltanix.Zombies.UI.Menus;
 using Zaltanix.Zombies.UI.Widgets;
 
@@ -28,7 +31,29 @@ namespace Zaltanix.Host
       cancel.AddComponent<Button>().onClick.AddListener(popup.OnCancelButtonClicked);
       popup.cancelLabel = Text(cancel.transform, "Label");
       popup.cancelButton = cancel;
-      popup.resourceLabel = Label(menu, "Cost");
+      popup.resourceLabel = Label<ResourceRelatedLabel>(menu, "Cost");
+    }
+
+    /// <summary>The Shop's offers: a StoreGachaItemWidget per active gacha spin of the catalog, named by it.</summary>
+    public static void AddGachaShop(Transform shop)
+    {
+      var catalog = ProjectContext.Instance.Container.Resolve<GameStaticModel>();
+      foreach (var id in catalog.GachaSpins)
+      {
+        var spin = (GachaSpinStaticModel)catalog.GetGachaSpin(id);
+        if (!spin.active) continue;
+        var go = Scenes.Child(shop, id);
+        var widget = go.AddComponent<StoreGachaItemWidget>();
+        widget.GachaModel = spin;
+        Services.Set(widget, "_nameLabel", Text(go.transform, "Name"));
+        var price = Label<ResourceRelatedLabel>(go.transform, "PriceButton");
+        price.gameObject.AddComponent<Button>().onClick.AddListener(widget.OnPriceButtonClicked);
+        Services.Set(widget, "_priceLabel", price);
+        Services.Set(widget, "_guaranteedResourceLabel", Label<ResourceRelatedLabel>(go.transform, "GuaranteedResource"));
+        Services.Set(widget, "_guaranteedCharacterLabels", new[] { Label<RarityRelatedLabel>(go.transform, "GuaranteedCharacter") });
+        Services.Set(widget, "_totalAmountLabel", Label<RarityRelatedLabel>(go.transform, "Characters"));
+        Services.Set(widget, "_featuredImage", Scenes.Child(go.transform, "Featured").AddComponent<Image>());
+      }
     }
 
     public static void Register(List<MenuModel> table)
@@ -42,7 +67,7 @@ namespace Zaltanix.Host
         loading.descriptionLabel = Text(loading.transform, "Description");
         var prizes = UIScenes.Menu<GachaPrizeMenu>(menus, GachaPrize, 40);
         prizes.prizeLabels = new ResourceRelatedLabel[3];
-        for (int i = 0; i < prizes.prizeLabels.Length; i++) prizes.prizeLabels[i] = Label(prizes.transform, "Prize" + i);
+        for (int i = 0; i < prizes.prizeLabels.Length; i++) prizes.prizeLabels[i] = Label<ResourceRelatedLabel>(prizes.transform, "Prize" + i);
       });
     }
 
@@ -51,13 +76,14 @@ namespace Zaltanix.Host
       return Scenes.Child(parent, name).AddComponent<TextMeshProUGUI>();
     }
 
-    /// <summary>A resource label: its icon and its amount.</summary>
-    internal static ResourceRelatedLabel Label(Transform parent, string name)
+    /// <summary>A resource label (or a rarity label, with its rarity's text): its icon and its amount.</summary>
+    internal static T Label<T>(Transform parent, string name) where T : Component
     {
       var go = Scenes.Child(parent, name);
-      var label = go.AddComponent<ResourceRelatedLabel>();
+      var label = go.AddComponent<T>();
       Services.Set(label, "_resourceIcon", Scenes.Child(go.transform, "Icon").AddComponent<Image>());
       Services.Set(label, "_amountLabel", Text(go.transform, "Amount"));
+      if (label is RarityRelatedLabel) Services.Set(label, "_rarityLabel", Text(go.transform, "Rarity"));
       return label;
     }
   }

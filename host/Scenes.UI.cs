@@ -40,6 +40,7 @@ namespace Zaltanix.Host
       {
         var menus = MenuScene();
         Popup(menus, Shop, 10, "CloseButton", "UI_CANCEL");
+        StoreScenes.AddGachaShop(menus.Find(Shop));
         Popup(menus, Confirmation, 20, "AcceptButton", "UI_ACCEPT");
         StoreScenes.AddConfirmation(menus.Find(Confirmation));
       });

@@ -1,5 +1,5 @@
-// The views' part of the scenes: the icon manager of the whole game; in the main scene the chat, the
-// snapshot camera with its blur, the version label and the notifications of the scene's UI; and the
+// The views' part of the scenes: the icon manager of the whole game; in the main scene the resources HUD, the
+// chat, the snapshot camera with its blur, the version label and the notifications of the scene's UI; and the
 // "TestChat" scene of the in-game chat test.
 using System.Collections.Generic;
 using TMPro;
@@ -10,7 +10,9 @@ using zaltanix.core.game.chat;
 using zaltanix.game.ui;
 using Zaltanix.Core.ImageEffects;
 using Zaltanix.Tests.Chat;
+using Zaltanix.Zombies.Controllers.Resources;
 using Zaltanix.Zombies.Installers;
+using Zaltanix.Zombies.Model.Resources;
 using Zaltanix.Zombies.Utils;
 using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Utils.Data;
@@ -47,11 +49,13 @@ namespace Zaltanix.Host
       return new MonoInstaller[] { installer };
     }
 
-    /// <summary>The main scene's chat, snapshot camera, version label and notifications.</summary>
+    /// <summary>The main scene's ranking, quests, arenas, tutorial, resources HUD, chat, snapshot camera, version label and notifications.</summary>
     public static SceneContext AddToMain(SceneContext context)
     {
-      RankingScenes.AddToMain(context);
-      QuestsScenes.AddToMain(context);
+      var roots = context.gameObject.scene.GetRootGameObjects();
+      var ui = System.Array.Find(roots, go => go.name == "UI");
+      RankingScenes.AddToMain(context, ui);
+      QuestsScenes.AddToMain(context, ui);
       ArenasScenes.AddToMain(context);
       TutorialScenes.AddToMain();
       var resource = UnityEngine.Assets.Prefab("ResourceView");
@@ -61,10 +65,12 @@ namespace Zaltanix.Host
       resourceView.progressBar = Scenes.Child(resource.transform, "Bar").AddComponent<UnityEngine.UI.Slider>();
       resourceView.particles = Scenes.Child(resource.transform, "Particles").AddComponent<ParticleSystem>();
       resourceView.tweenDuration = 0.5f;
-      var resources = new GameObject("ResourcesUIController");
+      var resources = Scenes.Child(ui.transform, "ResourcesUIController");
       var resourcesPool = resources.AddComponent<Zaltanix.Core.Game.Utils.Pools.ObjectPool>();
       resourcesPool.prefab = resource;
-      resources.AddComponent<Zaltanix.Zombies.Controllers.Resources.ResourcesUIController>().pool = resourcesPool;
+      var hud = resources.AddComponent<ResourcesUIController>();
+      hud.pool = resourcesPool;
+      System.Array.Find(roots, go => go.name == "MainSceneController").transform.Find("EnterTasks").gameObject.AddComponent<TaskShowResources>().resources = hud;
       var chat = new GameObject("Chat");
       var chatInstaller = context.gameObject.AddComponent<DIChatInstaller>();
       chatInstaller.chatSettings = ScriptableObject.CreateInstance<ChatSettings>();
@@ -81,13 +87,27 @@ namespace Zaltanix.Host
       cameraInstaller.camera = snapshot.AddComponent<SnapshotCamera>();
       context.Installers.Add(cameraInstaller);
 
-      var ui = System.Linq.Enumerable.First(context.gameObject.scene.GetRootGameObjects(), go => go.name == "UI");
       ui.AddComponent<UINotificationController>();
       chatInstaller.chatMessagesController = ChatScenes.AddToMain(ui);
       var version = Scenes.Child(ui.transform, "Version");
       version.AddComponent<TextMeshProUGUI>();
       version.AddComponent<VersionLabel>();
       return context;
+    }
+
+    /// <summary>The main scene's enter task that shows the HUD: a resource view per resource of the player.</summary>
+    public class TaskShowResources : zaltanix.taskmanager.Task
+    {
+      public ResourcesUIController resources;
+      [Inject(Id = "localplayer")] zaltanix.corebase.user.UserModel _user;
+      [Inject] Zaltanix.Game.GameStaticModel _catalog;
+
+      protected override void DoStart()
+      {
+        resources.Initialize();
+        foreach (var id in _user.resources.Keys) resources.Show(new Resource(_catalog.GetResource(id)), resources.transform);
+        Complete();
+      }
     }
   }
 }

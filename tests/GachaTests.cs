@@ -23,6 +23,12 @@ namespace ZaltanixTests
       Assert.Equal(2, category.prizes.length);
       Assert.Equal("{\"coins\":100}", Prize(category, 0).json);
       Assert.Equal("{\"card\":\"soldier\"}", Prize(category, 1).json);
+
+      // Prizes given as objects are told apart by their fields' text.
+      var objects = new Category(new HxArray(new object[] { Def("gems", 5.0), Def("card", "soldier") }));
+      objects.__hx_invokeField("RemoveJsonFromPrizes", FieldLookup.hash("RemoveJsonFromPrizes"), new HxArray(new object[] { Prize(objects, 0).json }));
+      Assert.Equal("{ card : soldier }", Prize(objects, 0).json);
+      Assert.Equal(1, objects.prizes.length);
     }
 
     static DynamicObject Def(params object[] namesAndValues)

@@ -4,8 +4,6 @@ using UnityEngine;
 using Zaltanix.Core.Game.Base.Systems;
 using Zaltanix.Host;
 using TMPro;
-using UnityEngine.UI;
-using Zaltanix.Zombies.Controllers.Quests;
 using Xunit;
 using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.Warehouses;
@@ -119,28 +117,24 @@ namespace ZaltanixTests
       Assert.False(system.IsGroupAvailable(group));
       Assert.False(system.IsQuestAvailable(group, done));
     }
-      [Fact]
-    public void TheGroupViewShowsItsAvailableQuestsWithTheirProgressAndTheClaimButtonOfACompletedQuestClaimsIt()
+    [Fact]
+    public void TheQuestsButtonShowsTheQuestsWithTheirProgressAndTheClaimButtonOfAMetQuestClaimsIt()
     {
       Game.Boot();
-      var group = Container.Resolve<IWarehouse<QuestGroup>>().Find("g1");
-      var groups = UnityEngine.Object.FindObjectOfType<QuestsGroupController>();
-      groups.Show(group);
-      var row = groups.View.questsContainer.GetChild(0);
+      Assert.Null(GameObject.Find("QuestGroupView"));
+      Program.Run("click QuestsButton");
+      var row = GameObject.Find("QuestGroupView/Quests").transform.GetChild(0);
       Assert.Equal("Have 1000 supplies", row.Find("Description").GetComponent<TextMeshProUGUI>().text);
       Assert.Equal("500/1000", row.Find("Progress").GetComponent<TextMeshProUGUI>().text);
-      var claim = row.Find("ClaimButton").GetComponent<Button>();
-      Assert.False(claim.interactable);
-      claim.Press();
-      Assert.NotNull(group.Quests["q1"]);
+      Program.Run("click ClaimButton");
+      Assert.True(row.gameObject.activeSelf);
 
       Container.Resolve<zaltanix.corebase.user.UserController>().AddResourceAmount("supplies", 500);
-      groups.Show(group);
-      Assert.Equal(1, groups.View.questsContainer.childCount);
-      Assert.True(claim.interactable);
-      claim.Press();
-      Assert.Empty(group.Quests);
+      Program.Run("click QuestsButton");
+      Assert.Equal("1000/1000", row.Find("Progress").GetComponent<TextMeshProUGUI>().text);
+      Program.Run("click ClaimButton");
       Assert.False(row.gameObject.activeSelf);
+      Assert.Empty(Container.Resolve<IWarehouse<QuestGroup>>().Find("g1").Quests);
       Assert.Equal(55, Container.Resolve<zaltanix.corebase.user.UserController>().GetResourceAmount("gems"));
       Assert.True(Engine.StepUntil(() => Server.Instance.Received.Last().Key == "QuestService/Claim", 200));
     }

@@ -7,7 +7,6 @@ using Zenject;
 using zaltanix.ranking;
 using TMPro;
 using UnityEngine.UI;
-using Zaltanix.Zombies.Controllers.Ranking;
 using Zaltanix.Zombies.Views.Ranking;
 
 namespace ZaltanixTests
@@ -71,35 +70,27 @@ namespace ZaltanixTests
         Assert.True(cache.IsRankingExpired("global"));
       }, "UserService/RefreshRanking", "{ \"errorCode\": 2 }");
     }
-      [Fact]
-    public void TheMainScenesRankingViewsShowThePlayersOfARefreshedRankingWithTheirLevelAndArenaIcon()
+    [Fact]
+    public void TheRankingButtonShowsTheRefreshedRankingsPlayersWithTheirPositionLevelAndArenaIcon()
     {
       Game.Boot();
-      var cache = UI.Container.Resolve<IRankingController>();
-      bool ok = false;
-      cache.RefreshRanking("global", () => ok = true, null);
-      Assert.True(Engine.StepUntil(() => ok, 10));
-      var ranking = cache.GetRanking("global");
-      var views = Object.FindObjectOfType<RankingViewController>();
-      var rows = new List<PlayerRankingView>();
-      for (int i = 0; i < ranking.GetRankingCount(); i++)
-      {
-        var row = (PlayerRankingView)views.Show(RankingScenes.PlayerRow, ranking.GetRankingItem(i));
-        row.SetRankingPosition(i + 1);
-        rows.Add(row);
-      }
-      System.Func<PlayerRankingView, string, string> text = (row, label) => row.transform.Find(label).GetComponent<TextMeshProUGUI>().text;
-      Assert.Equal("Survivor", text(rows[1], "playerNameLabel"));
-      Assert.Equal("(5)", text(rows[1], "playerLevelLabel"));
-      Assert.Equal("2", text(rows[1], "positionLabel"));
-      Assert.Equal("pin_arena_1", rows[1].transform.Find("ArenaIcon").GetComponent<Image>().sprite.name);
-      Assert.Equal("guest", text(rows[2], "playerNameLabel"));
-      Assert.Equal("(1)", text(rows[2], "playerLevelLabel"));
+      var rows = GameObject.Find("RankingViewController/PlayerRows").transform;
+      Assert.Equal(0, rows.childCount);
+      Program.Run("click RankingButton");
+      Assert.True(Engine.StepUntil(() => rows.childCount == 3, 10));
+      Assert.Equal("UserService/RefreshRanking", Server.Instance.Received.Last().Key);
+      System.Func<int, string, string> text = (row, label) => rows.GetChild(row).Find(label).GetComponent<TextMeshProUGUI>().text;
+      Assert.Equal("Survivor", text(1, "playerNameLabel"));
+      Assert.Equal("(5)", text(1, "playerLevelLabel"));
+      Assert.Equal("2", text(1, "positionLabel"));
+      Assert.Equal("pin_arena_1", rows.GetChild(1).Find("ArenaIcon").GetComponent<Image>().sprite.name);
+      Assert.Equal("guest", text(2, "playerNameLabel"));
+      Assert.Equal("(1)", text(2, "playerLevelLabel"));
       // A score above every arena's range shows no arena.
-      Assert.Null(rows[0].transform.Find("ArenaIcon").GetComponent<Image>().sprite);
-      Assert.Equal(Color.white, rows[0].transform.Find("PositionFrame").GetComponent<Image>().color);
-      rows[2].SetRankingPosition(12);
-      Assert.NotEqual(Color.white, rows[2].transform.Find("PositionFrame").GetComponent<Image>().color);
+      Assert.Null(rows.GetChild(0).Find("ArenaIcon").GetComponent<Image>().sprite);
+      Assert.Equal(Color.white, rows.GetChild(0).Find("PositionFrame").GetComponent<Image>().color);
+      rows.GetChild(2).GetComponent<PlayerRankingView>().SetRankingPosition(12);
+      Assert.NotEqual(Color.white, rows.GetChild(2).Find("PositionFrame").GetComponent<Image>().color);
     }
   }
 }

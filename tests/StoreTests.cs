@@ -9,9 +9,7 @@ using zaltanix;
 using zaltanix.corebase.user;
 using zaltanix.gacha;
 using TMPro;
-using UnityEngine.UI;
 using Zaltanix.Zombies.UI.Menus;
-using Zaltanix.Zombies.UI.Widgets;
 using GameSpin = Zaltanix.Zombies.Model.Gachas.GachaSpinStaticModel;
 
 namespace ZaltanixTests
@@ -21,9 +19,7 @@ namespace ZaltanixTests
     static string LoginWithSpins()
     {
       var login = JObject.Parse(ServerHelpers.Shipped("login"));
-      login["staticData"]["spins"] = JObject.Parse(@"{
-        ""cool"": { ""id"": ""cool"", ""active"": true, ""resource"": ""gems"", ""amount"": 10, ""texture"": ""cool_box"", ""characters_amount"": 5 },
-        ""old"": { ""id"": ""old"", ""active"": false, ""resource"": ""gems"", ""amount"": 10 } }");
+      login["staticData"]["spins"]["old"] = JObject.Parse(@"{ ""id"": ""old"", ""active"": false, ""resource"": ""gems"", ""amount"": 10 }");
       return login.ToString();
     }
 
@@ -62,87 +58,49 @@ namespace ZaltanixTests
         Assert.NotNull(won);
       }, "login", LoginWithSpins(), "GachaService/Spin", ServerHelpers.Shipped("GachaService/Spin"));
     }
-      static void Set(object target, string field, object value)
-    {
-      target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-    }
-
-    /// <summary>A label widget of type T with its private icon and texts set, as the inspector does.</summary>
-    static T Label<T>(Transform parent, string name, params string[] texts) where T : Component
-    {
-      var go = new GameObject(name);
-      go.transform.SetParent(parent);
-      var label = go.AddComponent<T>();
-      Set(label, "_resourceIcon", Scenes.Child(go.transform, "Icon").AddComponent<Image>());
-      foreach (var text in texts) Set(label, text, Scenes.Child(go.transform, text).AddComponent<TextMeshProUGUI>());
-      return label;
-    }
+    static string Text(string path) { return GameObject.Find(path).GetComponent<TextMeshProUGUI>().text; }
 
     [Fact]
-    public void AGachaItemWidgetShowsItsOfferAndItsPriceButtonBuysThroughTheConfirmationTheLoadingPopupAndThePrizeMenu()
+    public void TheShopListsTheSpinsAndBuyingOneWithEnoughGemsShowsThePrizeAndWithTooFewOffersGems()
     {
-      ServerHelpers.WithData(() =>
-      {
-        Game.Boot();
-        var catalog = ServerHelpers.Container.Resolve<GameStaticModel>();
-        var go = new GameObject("StoreGachaItemWidget");
-        go.SetActive(false);
-        var widget = go.AddComponent<StoreGachaItemWidget>();
-        var name = new GameObject("Name").AddComponent<TextMeshProUGUI>();
-        Set(widget, "_nameLabel", name);
-        var price = Label<ResourceRelatedLabel>(go.transform, "Price", "_amountLabel");
-        Set(widget, "_priceLabel", price);
-        Set(widget, "_guaranteedResourceLabel", Label<ResourceRelatedLabel>(go.transform, "Guaranteed", "_amountLabel"));
-        var guaranteed = Label<RarityRelatedLabel>(go.transform, "Character0", "_amountLabel", "_rarityLabel");
-        Set(widget, "_guaranteedCharacterLabels", new[] { guaranteed, Label<RarityRelatedLabel>(go.transform, "Character1", "_amountLabel", "_rarityLabel") });
-        Set(widget, "_totalAmountLabel", Label<RarityRelatedLabel>(go.transform, "Total", "_amountLabel", "_rarityLabel"));
-        Set(widget, "_featuredImage", new GameObject("Featured").AddComponent<Image>());
-        var main = Object.FindObjectsOfType<Zenject.SceneContext>().First(c => c.gameObject.scene.name == Scenes.Main).Container;
-        foreach (var c in go.GetComponentsInChildren<MonoBehaviour>(true)) main.Inject(c);
-        widget.GachaModel = (GameSpin)catalog.GetGachaSpin("cool");
-        widget.GachaModel.start_date = new System.DateTime(2000, 1, 1);
-        widget.GachaModel.end_date = new System.DateTime(2100, 1, 1);
-        widget.GachaModel.guaranteed_characters_amount = new[] { 1 };
-        widget.GachaModel.guaranteed_characters_rarity = new[] { "Epic" };
-        go.SetActive(true);
-        Engine.Step();
-        Assert.Equal("gems", price.transform.Find("Icon").GetComponent<Image>().sprite.name);
-        // The price is coloured as its resource, the guaranteed character as its rarity.
-        var colors = ServerHelpers.Container.Resolve<Zaltanix.Core.Game.Utils.IColorLibrary>();
-        Assert.Equal(colors.GetAssociatedColor("gems"), price.transform.Find("_amountLabel").GetComponent<TextMeshProUGUI>().color);
-        Assert.Equal(colors.GetAssociatedColor("Epic"), guaranteed.transform.Find("_rarityLabel").GetComponent<TextMeshProUGUI>().color);
-        Assert.NotEqual(colors.GetAssociatedColor("gems"), colors.GetAssociatedColor("Epic"));
-        Assert.True(guaranteed.gameObject.activeSelf);
-        Assert.False(go.transform.Find("Character1").gameObject.activeSelf);
+      Game.Boot();
+      Program.Run("send UI OnGameEvent M_Shop");
+      Program.Run("frames 10");
+      Assert.Equal("Cool box", Text("cool/Name"));
+      Assert.Equal("10", Text("cool/PriceButton/Amount"));
+      Assert.Equal("Rare", Text("cool/GuaranteedCharacter/Rarity"));
+      Assert.Equal("Very cool box", Text("very_cool/Name"));
+      // The price is coloured as its resource, the guaranteed character as its rarity.
+      var colors = ServerHelpers.Container.Resolve<Zaltanix.Core.Game.Utils.IColorLibrary>();
+      Assert.Equal(colors.GetAssociatedColor("gems"), GameObject.Find("cool/PriceButton/Amount").GetComponent<TextMeshProUGUI>().color);
+      Assert.Equal(colors.GetAssociatedColor("Rare"), GameObject.Find("cool/GuaranteedCharacter/Rarity").GetComponent<TextMeshProUGUI>().color);
+      Assert.NotEqual(colors.GetAssociatedColor("gems"), colors.GetAssociatedColor("Rare"));
 
-        // The popups are in the UI as the game's scenes hold them.
-        UI.Load<ConfirmationPopup>(UIScenes.Confirmation);
-        UI.Load<LoadingPopup>(StoreScenes.Loading);
-        widget.OnPriceButtonClicked();
-        Engine.Steps(5);
-        var confirmation = UI.Provider.GetMenuNow<ConfirmationPopup>(UIScenes.Confirmation);
-        Assert.True(confirmation.IsVisible);
-        Assert.Equal("10", confirmation.transform.Find("Cost/Amount").GetComponent<TextMeshProUGUI>().text);
-        confirmation.transform.Find("AcceptButton").GetComponent<Button>().Press();
-        var prizes = UI.Provider.GetMenuNow<GachaPrizeMenu>(StoreScenes.GachaPrize);
-        Assert.True(Engine.StepUntil(() => prizes.IsVisible, 300));
-        Engine.Steps(5);
-        Assert.False(UI.Provider.GetMenuNow<LoadingPopup>(StoreScenes.Loading).IsVisible);
-        Assert.Equal(GachaPrizeMenu.EPack.Pack5, prizes.Pack);
-        Assert.Equal("100", prizes.transform.Find("Prize1/Amount").GetComponent<TextMeshProUGUI>().text);
-        Assert.False(prizes.transform.Find("Prize2").gameObject.activeSelf);
-        Assert.Equal(40, ServerHelpers.Container.Resolve<UserController>().GetResourceAmount("gems"));
+      Program.Run("click cool/PriceButton");
+      Assert.Equal("Confirm the purchase?", Text("UI_ConfirmationPopup/Description"));
+      Assert.Equal("10", Text("UI_ConfirmationPopup/Cost/Amount"));
+      Program.Run("click UI_ConfirmationPopup/AcceptButton");
+      var prizes = UI.Provider.GetMenuNow<GachaPrizeMenu>(StoreScenes.GachaPrize);
+      Assert.True(Engine.StepUntil(() => prizes.IsVisible, 300));
+      Program.Run("frames 5");
+      Assert.False(UI.Provider.GetMenuNow<LoadingPopup>(StoreScenes.Loading).IsVisible);
+      Assert.Equal(GachaPrizeMenu.EPack.Pack5, prizes.Pack);
+      Assert.Equal("100", Text("UI_GachaPrizeMenu/Prize1/Amount"));
+      Assert.Null(GameObject.Find("UI_GachaPrizeMenu/Prize2"));
+      Assert.Equal(40, ServerHelpers.Container.Resolve<UserController>().GetResourceAmount("gems"));
 
-        // An offer out of its dates is not bought: the confirmation says so, with no cancel button.
-        widget.GachaModel.end_date = new System.DateTime(2001, 1, 1);
-        widget.OnPriceButtonClicked();
-        Engine.Steps(5);
-        confirmation.transform.Find("AcceptButton").GetComponent<Button>().Press();
-        Engine.Steps(5);
-        Assert.True(confirmation.IsVisible);
-        Assert.False(confirmation.cancelButton.activeSelf);
-        Assert.Equal("UI_GACHA_SHOP_ITEM_WIDGET_ERROR_NOT_AVAILABLE", confirmation.descriptionLabel.text);
-      }, "login", LoginWithSpins(), "GachaService/Spin", ServerHelpers.Shipped("GachaService/Spin"));
+      Program.Run("click very_cool/PriceButton");
+      Program.Run("click UI_ConfirmationPopup/AcceptButton");
+      Program.Run("frames 10");
+      Assert.Contains(BaseCampScenes.BuyPremium, DoozyUI.UIManager.GetVisibleUIElementElementNames());
+
+      // An offer out of its dates is not bought: the confirmation says so, with no cancel button.
+      ServerHelpers.Container.Resolve<GameStaticModel>().GetGachaSpin("cool").end_date = new System.DateTime(2001, 1, 1);
+      Program.Run("click cool/PriceButton");
+      Program.Run("click UI_ConfirmationPopup/AcceptButton");
+      Assert.Equal("This offer is not available", Text("UI_ConfirmationPopup/Description"));
+      Assert.Null(GameObject.Find("UI_ConfirmationPopup/CancelButton"));
+      Assert.Equal(40, ServerHelpers.Container.Resolve<UserController>().GetResourceAmount("gems"));
     }
   }
 }

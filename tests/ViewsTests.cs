@@ -188,33 +188,23 @@ namespace ZaltanixTests
       Assert.Equal(image.color, colorable.CurrentColor);
       Assert.Equal(Color.white, colorable.InitialColor);
     }
-      [Fact]
-    public void AResourceWidgetOfTheMainSceneShowsTheAmountAgainstCapacityAndFollowsChanges()
-    {
-      // The player's warehouse stores supplies.
-      var login = Newtonsoft.Json.Linq.JObject.Parse(ServerHelpers.Shipped("login"));
-      login["staticData"]["buildings"]["warehouse"]["resource_produced"] = new Newtonsoft.Json.Linq.JArray("supplies", "supplies", "supplies");
-      login["staticData"]["buildings"]["warehouse"]["resource_storage"] = new Newtonsoft.Json.Linq.JArray(1000, 2000, 3000);
-      ServerHelpers.WithData(ShowsAResource, "login", login.ToString());
-    }
-
-    static void ShowsAResource()
+    [Fact]
+    public void TheHudShowsThePlayersSuppliesMaterialsAndGemsAgainstCapacityAndFollowsAChange()
     {
       Game.Boot();
-      var catalog = InjectionSystem.Zenject.Resolve<Zaltanix.Game.GameStaticModel>();
-      var resources = Object.FindObjectOfType<Zaltanix.Zombies.Controllers.Resources.ResourcesUIController>();
-      var view = resources.Show(new Zaltanix.Zombies.Model.Resources.Resource(catalog.GetResource("supplies")));
-      int capacity = InjectionSystem.Zenject.Resolve<zaltanix.buildings.BuildingsController>().CalculateMaxCapacity("supplies");
-      Assert.Equal(1000, capacity);
-      Engine.StepUntil(() => view.amountLabel.text == "500", 100);
-      Assert.Equal("500", view.amountLabel.text);
-      Assert.Equal(500f / capacity, view.progressBar.value, 3);
-      Assert.Equal("supplies", view.iconImage.sprite.name);
+      Program.Run("frames 20");
+      var hud = GameObject.Find("UI/ResourcesUIController").transform;
+      System.Func<int, string> amount = i => hud.GetChild(i).Find("Amount").GetComponent<TextMeshProUGUI>().text;
+      Assert.Equal(new[] { "500", "300", "50" }, new[] { amount(0), amount(1), amount(2) });
+      Assert.Equal("gems", hud.GetChild(2).Find("Icon").GetComponent<Image>().sprite.name);
+      // The warehouse stores 1000 materials.
+      var bar = hud.GetChild(1).Find("Bar").GetComponent<Slider>();
+      Assert.Equal(0.3f, bar.value, 3);
 
-      InjectionSystem.Zenject.Resolve<zaltanix.corebase.user.UserController>().AddResourceAmount("supplies", -100);
-      Engine.StepUntil(() => view.amountLabel.text == "400", 100);
-      Assert.Equal("400", view.amountLabel.text);
-      Assert.Equal(400f / capacity, view.progressBar.value, 3);
+      InjectionSystem.Zenject.Resolve<zaltanix.corebase.user.UserController>().AddResourceAmount("materials", -100);
+      Program.Run("frames 20");
+      Assert.Equal("200", amount(1));
+      Assert.Equal(0.2f, bar.value, 3);
     }
   }
 }

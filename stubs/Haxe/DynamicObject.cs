@@ -1,5 +1,5 @@
 // Stand-in for the Haxe C# runtime: haxe.lang.DynamicObject, an anonymous object whose fields are
-// kept by name hash (generated code uses it for the PosInfos of asserts).
+// kept by name hash (generated code uses it for the PosInfos of asserts); its text lists its fields.
 using System;
 
 namespace haxe.lang
@@ -22,6 +22,15 @@ namespace haxe.lang
       i = Array.IndexOf(numHashes, hash);
       if (i >= 0) return numValues[i];
       return base.__hx_getField(field, hash, throwErrors, isCheck, handleProperties);
+    }
+
+    /// <summary>Haxe's text of an anonymous object: "{ name : value, ... }".</summary>
+    public override string ToString()
+    {
+      var fields = new System.Collections.Generic.List<string>();
+      for (int i = 0; i < hashes.Length; i++) fields.Add(FieldLookup.Name(hashes[i]) + " : " + Runtime.toString(values[i]));
+      for (int i = 0; i < numHashes.Length; i++) fields.Add(FieldLookup.Name(numHashes[i]) + " : " + Runtime.toString(numValues[i]));
+      return fields.Count == 0 ? "{}" : "{ " + string.Join(", ", fields) + " }";
     }
   }
 }

@@ -170,6 +170,8 @@ namespace ZaltanixTests
       Assert.Equal(StatusEffectLogic.EState.NONE, zombie.AiController.Status);
       Assert.Equal(new[] { true }, executions);
       Assert.True(Engine.StepUntil(() => soldier.StatusEffect.Has(StatusEffectLogic.EState.WEAKNESS), 10));
+      // Back from the stun, the soldier fights again.
+      Assert.True(Engine.StepUntil(() => soldier.AiController.TargeteableEntity.Value == zombie.AiController, 30));
     }
 
     [Fact]

@@ -583,8 +583,8 @@ namespace Zaltanix.Zombies.Views.Characters
 
             Health.RemoveStatusEffect(state);
 
-            // Statuses removed after death (CancelAllStatus runs on death) must not switch sight,
-            // movement or attacks back on.
+            // Statuses removed after death (CancelAllStatus runs on death) must not switch sight
+            // or movement back on. The stun cleared the attack's target, so sight starts a new one.
             if (Health.IsAlive())
             {
                 switch (state)

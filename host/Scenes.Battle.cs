@@ -83,6 +83,8 @@ namespace Zaltanix.Host
         logic.AiController = pool.prefab.GetComponent<Zaltanix.Zombies.Behaviours.AIEntityController>();
       }
       context.Installers.Add(installer);
+      // The enemy system, whose found enemy's camp the battle shows.
+      context.Installers.Add(context.gameObject.AddComponent<DIEnemiesSystemInstaller>());
       return context;
     }
 

@@ -60,7 +60,7 @@ namespace ZaltanixTests
     }
 
     /// <summary>Past the tutorial, with the Elo of the first arena, its fight button searches an opponent and
-    /// enters the battle scene against it (not the tutorial arena).</summary>
+    /// enters the battle scene against it (not the tutorial arena), which shows the camp the server gave for it.</summary>
     [Fact]
     public void AFoundOpponentEntersTheBattleScene()
     {
@@ -79,6 +79,8 @@ namespace ZaltanixTests
         Assert.Equal("player7", Container.Resolve<Zaltanix.Zombies.Model.Combat.Battle>().opponentId);
         Assert.True(Engine.StepUntil(() => Object.FindObjectOfType<zaltanix.kernel.SceneController>() != null && Object.FindObjectOfType<zaltanix.kernel.SceneController>().enterTasks.bootCompleted, 300));
         Assert.False(Object.FindObjectOfType<Zaltanix.Zombies.Controllers.Battle.BattleController>().IsTutorialArena);
+        Assert.Equal(new[] { "hq-player7", "warehouse-player7" }, Object.FindObjectsOfType<Zaltanix.Zombies.Views.Rooms.RoomView>().Select(r => r.Model.Id).OrderBy(id => id));
+        Assert.Equal("warehouse-player7", Object.FindObjectOfType<Zaltanix.Zombies.Views.Rooms.Improvements.MaterialCrateImprovementView>().GetComponentInParent<Zaltanix.Zombies.Views.Rooms.RoomView>().Model.Id);
       }, "login", login, "ChatService/IsConnected", "{ \"connected\": false }", "EnemyService/Refresh", Shipped("EnemyService/Refresh"));
     }
 

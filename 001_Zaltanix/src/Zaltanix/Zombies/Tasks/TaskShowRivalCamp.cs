@@ -4,6 +4,7 @@ using Zaltanix.Game;
 using Zaltanix.Zombies.Controllers.BaseCamps;
 using Zaltanix.Zombies.Model.BaseCamps;
 using Zaltanix.Zombies.Model.Combat;
+using Zaltanix.Zombies.Model.Enemies;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Systems;
 using Zenject;
@@ -11,10 +12,10 @@ using Zenject;
 namespace Zaltanix.Zombies.Tasks
 {
     /// <summary>
-    /// The battle scene's last enter task: the opponent's camp (the battle's opponent state; an
-    /// empty one when the battle brings none) is built on the enemy's side, its rooms take their
-    /// cells and fill the scene's rooms warehouse, it is shown and takes taps, and the squad is to
-    /// be deployed.
+    /// The battle scene's last enter task: the opponent's camp (the battle's opponent state; else
+    /// the one the server gave for the enemy the search found; an empty one without either) is
+    /// built on the enemy's side, its rooms take their cells and fill the scene's rooms warehouse,
+    /// it is shown and takes taps, and the squad is to be deployed.
     /// </summary>
     public class TaskShowRivalCamp : Task
     {
@@ -25,12 +26,23 @@ namespace Zaltanix.Zombies.Tasks
         [Inject] private IWarehouse<RoomModel> _rooms;
         [Inject(Optional = true)] private Battle _battle;
         [Inject] private DiContainer _container;
+        [Inject(Optional = true)] private EnemySystem _enemies;
 
         protected override void DoStart()
         {
-            GameDynamicModel opponent = _battle != null && _battle.opponent != null ? _battle.opponent : _container.Resolve<GameDynamicModel>();
             string id = _battle != null ? _battle.opponentId : "rival";
-            BaseCamp camp = _camps.Build(id, template, opponent, new Faction { Id = "enemy" });
+            BaseCamp camp;
+            if (_battle != null && _battle.opponent == null && _enemies != null)
+            {
+                _enemies.Initialize();
+                EnemyDynamicModel enemy = _enemies.FindEnemy(id).Data;
+                camp = _camps.Build(id, template, enemy.buildings, enemy.rooms, enemy.roomImprovements, enemy.characters, new Faction { Id = "enemy" });
+            }
+            else
+            {
+                GameDynamicModel opponent = _battle != null && _battle.opponent != null ? _battle.opponent : _container.Resolve<GameDynamicModel>();
+                camp = _camps.Build(id, template, opponent, new Faction { Id = "enemy" });
+            }
             foreach (RoomModel room in camp)
             {
                 _rooms.Register(room.Id, room);

@@ -1,7 +1,7 @@
 // The battle scene (id 2): the base camp's pieces (audio, effects, camera, grid UI), the battle's state,
 // the two deploy areas, the plunder bar over a room and the battle's effects; its enter tasks (the
-// tutorial arena check, the behaviour manager kept across scenes); and the menu scene of the battle's
-// HUD, UI_GameplayMenu with its plunder bar.
+// tutorial arena check, the behaviour manager kept across scenes), the enemy system; and the menu scene
+// of the battle's HUD, UI_GameplayMenu with its plunder bar and skill buttons.
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -113,7 +113,21 @@ namespace Zaltanix.Host
         Services.Set(menu.plunderMenu, "_plunderedProgressBar", Scenes.Child(bar.transform, "Bar").AddComponent<Slider>());
         Services.Set(menu.plunderMenu, "_plunderedAmountLabel", Text(bar.transform, "Plundered"));
         Services.Set(menu.plunderMenu, "_availableAmountLabel", Text(bar.transform, "Available"));
+        for (int i = 0; i < 3; i++) menu.skillButtons.Add(SkillButton(menu, i));
       });
+    }
+
+    /// <summary>A skill button ("Skill0", ...): its cooldown image (an icon and the overlay that drains).</summary>
+    static CooldownImage SkillButton(GameplayMenu menu, int index)
+    {
+      var button = Scenes.Child(menu.transform, "Skill" + index);
+      button.AddComponent<Button>().onClick.AddListener(() => menu.OnSkillButtonClicked(index));
+      var cooldown = button.AddComponent<CooldownImage>();
+      cooldown._mainImage = Scenes.Child(button.transform, "Icon").AddComponent<Image>();
+      cooldown._cooldownOverlayImage = Scenes.Child(button.transform, "Cooldown").AddComponent<Image>();
+      cooldown._cooldownOverlayImage.gameObject.SetActive(false);
+      cooldown.flashDuration = 0.2f;
+      return cooldown;
     }
 
     static TextMeshProUGUI Text(Transform parent, string name)

@@ -367,37 +367,59 @@ namespace ZaltanixTests
       Assert.False(brute.MovementController.GetAnimator().GetBool("SkillToggle"));
     }
 
-    /// <summary>In the battle at the tutorial arena a scout, from where it stands, lifts the fog of the rival's warehouse at
-    /// the skill's cell and tells it is real, then finishes; aimed at the rival's headquarters it finds no warehouse there and
-    /// the skill ends unexecuted.</summary>
-    [Fact]
-    public void AScoutLiftsTheFogOfTheRivalsWarehouseAndTellsItIsReal()
+    static void Tap(float x, float y)
     {
-      Game.Boot();
-      GameObject.Find("ArenaButton").GetComponent<UnityEngine.UI.Button>().Press();
-      Assert.True(Engine.StepUntil(() => GameObject.Find("BattleButton") != null, 100));
-      GameObject.Find("BattleButton").GetComponent<UnityEngine.UI.Button>().Press();
-      Assert.True(Engine.StepUntil(() => Object.FindObjectOfType<zaltanix.kernel.SceneController>() is var scene && scene != null && scene.enterTasks.bootCompleted
-        && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Zaltanix.Host.Scenes.Battle, 900));
-      var camp = UI.Container.Resolve<Zaltanix.Zombies.Controllers.BaseCamps.BaseCampController>();
-      var warehouse = camp.GetRoomInBaseById("warehouse-lvl0");
-      Assert.True(warehouse.IsFogOfWarEnabled);
+      Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+      Input.Press(0);
+      Engine.Steps(2);
+      Input.Release(0);
+      Engine.Steps(3);
+    }
 
-      var scout = StartSkill("zombie_scout", Player, 2, Values("scout", "Self", "Infinity"), 4, 3);
-      var executions = new System.Collections.Generic.List<bool>();
-      scout.Model.Skill.OnSkillExecution += executions.Add;
-      Assert.True(Engine.StepUntil(() => !scout.IsSkillOnProgress, 3));
-      Assert.Equal(new[] { false }, executions);
-      Assert.True(camp.GetRoomInBaseById("hq-lvl0").IsFogOfWarEnabled);
-      Assert.True(Game.Logged("Target room in X,Y coords isn't the right type! 4, 3, type: headquarters"));
+    /// <summary>In the battle at the tutorial arena, the squad's scout's skill button then a tap on the rival's headquarters: the
+    /// scout finds no warehouse there and the skill ends unexecuted; then on the rival's warehouse: from where it stands the
+    /// scout lifts its fog and tells it is real, the room is highlighted and the button's cooldown drains.</summary>
+    [Fact]
+    public void AScoutsSkillStartedFromTheBattlesHudLiftsTheFogOfTheRivalsWarehouse()
+    {
+      var login = Newtonsoft.Json.Linq.JObject.Parse(Shipped("login"));
+      login["player"]["characters"]["scout1"] = Newtonsoft.Json.Linq.JObject.Parse("{ 'id': 'scout1', 'templateId': 'zombie_scout', 'level': 0 }");
+      login["player"]["squads"]["1"]["characterIds"] = new Newtonsoft.Json.Linq.JArray("char1", "scout1");
+      WithData(() =>
+      {
+        Game.Boot();
+        Zaltanix.Host.Program.Run("click ArenaButton");
+        Assert.True(Engine.StepUntil(() => GameObject.Find("BattleButton") != null, 100));
+        Zaltanix.Host.Program.Run("click BattleButton");
+        Assert.True(Engine.StepUntil(() => Object.FindObjectOfType<zaltanix.kernel.SceneController>() is var scene && scene != null && scene.enterTasks.bootCompleted
+          && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Zaltanix.Host.Scenes.Battle, 900));
+        Tap(10, -1);
+        var camp = UI.Container.Resolve<Zaltanix.Zombies.Controllers.BaseCamps.BaseCampController>();
+        Assert.True(Engine.StepUntil(() => camp.View.statesController.CurrentStateId == "Battle", 100));
+        var warehouse = camp.GetRoomInBaseById("warehouse-lvl0");
+        Assert.True(warehouse.IsFogOfWarEnabled);
+        var scout = Object.FindObjectsOfType<CharacterView>().Single(v => v.Model.Id == "scout1");
+        var executions = new System.Collections.Generic.List<bool>();
+        scout.Model.Skill.OnSkillExecution += executions.Add;
 
-      scout.Model.Skill.GridTargetingX = 6;
-      scout.AiController.StartSkill(6, 3, true);
-      Assert.True(Engine.StepUntil(() => !warehouse.IsFogOfWarEnabled, 3));
-      var tree = scout.AiController.BehaviorTree;
-      Assert.Equal(new[] { "Scout", "The warehouse is real" }, new[] { "UiTitle", "UiDescription" }.Select(v => (string)tree.GetVariable(v).GetValue()));
-      Assert.True(Engine.StepUntil(() => !scout.IsSkillOnProgress, 3));
-      Assert.Equal(new Vector3(2, 9, -2.5f), scout.transform.position);
+        Zaltanix.Host.Program.Run("click Skill0");
+        Tap(17, 10);
+        Assert.True(Engine.StepUntil(() => !scout.IsSkillOnProgress, 3));
+        Assert.Equal(new[] { false }, executions);
+        Assert.True(camp.GetRoomInBaseById("hq-lvl0").IsFogOfWarEnabled);
+
+        var at = scout.transform.position;
+        Zaltanix.Host.Program.Run("click Skill0");
+        Tap(25, 10);
+        Assert.True(Engine.StepUntil(() => !warehouse.IsFogOfWarEnabled, 3));
+        Assert.True(warehouse.IsHighlighted);
+        var tree = scout.AiController.BehaviorTree;
+        Assert.Equal(new[] { "Scout", "The warehouse is real" }, new[] { "UiTitle", "UiDescription" }.Select(v => (string)tree.GetVariable(v).GetValue()));
+        Assert.True(Engine.StepUntil(() => !scout.IsSkillOnProgress, 3));
+        Assert.Equal(at, scout.transform.position);
+        var cooldown = GameObject.Find("Skill0").GetComponent<Zaltanix.Zombies.UI.Widgets.CooldownImage>()._cooldownOverlayImage;
+        Assert.True(cooldown.gameObject.activeSelf && cooldown.fillAmount < 1);
+      }, "login", login.ToString());
     }
   }
 }

@@ -20,12 +20,23 @@ namespace Zaltanix.Game
         public Dictionary<string, RoomStaticModel> rooms = new Dictionary<string, RoomStaticModel>();
         public Dictionary<string, RoomImprovementStaticModel> roomImprovements = new Dictionary<string, RoomImprovementStaticModel>();
         public Dictionary<string, Zaltanix.Zombies.Model.PvE.ChapterStaticModel> chapters = new Dictionary<string, Zaltanix.Zombies.Model.PvE.ChapterStaticModel>();
+        /// <summary>
+        /// The skills, by the id of the character template whose skill each is.
+        /// </summary>
+        public Dictionary<string, Zaltanix.Zombies.Model.Skills.SkillStaticModel> skills = new Dictionary<string, Zaltanix.Zombies.Model.Skills.SkillStaticModel>();
 
         public RoomStaticModel GetRoom(string id)
         {
             RoomStaticModel room;
             rooms.TryGetValue(id, out room);
             return room;
+        }
+
+        public Zaltanix.Zombies.Model.Skills.SkillStaticModel GetSkill(string characterId)
+        {
+            Zaltanix.Zombies.Model.Skills.SkillStaticModel skill;
+            skills.TryGetValue(characterId, out skill);
+            return skill;
         }
 
         public RoomImprovementStaticModel GetRoomImprovement(string id)

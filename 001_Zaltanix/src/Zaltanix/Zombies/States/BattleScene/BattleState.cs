@@ -5,6 +5,7 @@ using Zaltanix.Zombies.Controllers.Battle;
 using Zaltanix.Zombies.Controllers.BaseCamps;
 using Zaltanix.Zombies.Controllers.Characters;
 using Zaltanix.Zombies.Controllers.Rooms;
+using Zaltanix.Zombies.Controllers.Skills;
 using Zaltanix.Zombies.Controllers.Squads;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Utils.Behaviours.States;
@@ -32,6 +33,7 @@ namespace Zaltanix.Zombies.States.BattleScene
         [Inject] CharactersController _charactersController;
         [Inject] IWarehouse<Squad> _squadWarehouse;
         [Inject] BattleController _battleController;
+        [Inject] SkillController _skillController;
         GameplayMenu _gameplayMenu;
         [Inject] RoomController _roomsController;
         [Inject] AudioSystem _audioSystem;
@@ -80,6 +82,12 @@ namespace Zaltanix.Zombies.States.BattleScene
         /// </summary>
         protected override void OnClickOnGrid(ClickOnGridEvent e)
         {
+            // A skill chosen on the HUD takes the tap on a room.
+            if (_skillController.StartSelectedSkill(e.position))
+            {
+                return;
+            }
+
             if (!enableTapMovement)
             {
                 return;

@@ -122,6 +122,7 @@ namespace Zaltanix.Zombies.Views.Characters
             AiController.Initialize(this, SightLogic);
             // Only zombies get a skill set up on the AI controller.
             if (Model.Role == CharacterStaticModel.ERole.Zombie) AiController.InitializeSkill(this);
+            if (Model.Skill != null) Model.Skill.AssociateTo(this);
             AiController.EnableBehaviourTree();
             AiController.ConfigurePatrol();
 
@@ -592,7 +593,6 @@ namespace Zaltanix.Zombies.Views.Characters
                     case StatusEffectLogic.EState.STUNNED:
                         SightLogic.ToggleLooking(true);
                         MovementController.ToggleMovementLogic(true, true);
-                        AiController.ToggleAttack(true);
 
                         MovementController.Locomotion.animator.SetBool("StunToggle", false);
                         break;

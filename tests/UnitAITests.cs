@@ -367,15 +367,6 @@ namespace ZaltanixTests
       Assert.False(brute.MovementController.GetAnimator().GetBool("SkillToggle"));
     }
 
-    static void Tap(float x, float y)
-    {
-      Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
-      Input.Press(0);
-      Engine.Steps(2);
-      Input.Release(0);
-      Engine.Steps(3);
-    }
-
     /// <summary>In the battle at the tutorial arena, the squad's scout's skill button then a tap on the rival's headquarters: the
     /// scout finds no warehouse there and the skill ends unexecuted; then on the rival's warehouse: from where it stands the
     /// scout lifts its fog and tells it is real, the room is highlighted and the button's cooldown drains.</summary>
@@ -393,7 +384,7 @@ namespace ZaltanixTests
         Zaltanix.Host.Program.Run("click BattleButton");
         Assert.True(Engine.StepUntil(() => Object.FindObjectOfType<zaltanix.kernel.SceneController>() is var scene && scene != null && scene.enterTasks.bootCompleted
           && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Zaltanix.Host.Scenes.Battle, 900));
-        Tap(10, -1);
+        Zaltanix.Host.Program.Run("touch 10 -1");
         var camp = UI.Container.Resolve<Zaltanix.Zombies.Controllers.BaseCamps.BaseCampController>();
         Assert.True(Engine.StepUntil(() => camp.View.statesController.CurrentStateId == "Battle", 100));
         var warehouse = camp.GetRoomInBaseById("warehouse-lvl0");
@@ -403,14 +394,14 @@ namespace ZaltanixTests
         scout.Model.Skill.OnSkillExecution += executions.Add;
 
         Zaltanix.Host.Program.Run("click Skill0");
-        Tap(17, 10);
+        Zaltanix.Host.Program.Run("touch 17 10");
         Assert.True(Engine.StepUntil(() => !scout.IsSkillOnProgress, 3));
         Assert.Equal(new[] { false }, executions);
         Assert.True(camp.GetRoomInBaseById("hq-lvl0").IsFogOfWarEnabled);
 
         var at = scout.transform.position;
         Zaltanix.Host.Program.Run("click Skill0");
-        Tap(25, 10);
+        Zaltanix.Host.Program.Run("touch 25 10");
         Assert.True(Engine.StepUntil(() => !warehouse.IsFogOfWarEnabled, 3));
         Assert.True(warehouse.IsHighlighted);
         var tree = scout.AiController.BehaviorTree;

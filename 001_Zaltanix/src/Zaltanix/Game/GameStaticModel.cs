@@ -32,10 +32,10 @@ namespace Zaltanix.Game
             return room;
         }
 
-        public Zaltanix.Zombies.Model.Skills.SkillStaticModel GetSkill(string characterId)
+        public Zaltanix.Zombies.Model.Skills.SkillStaticModel GetSkill(string templateId)
         {
             Zaltanix.Zombies.Model.Skills.SkillStaticModel skill;
-            skills.TryGetValue(characterId, out skill);
+            skills.TryGetValue(templateId, out skill);
             return skill;
         }
 

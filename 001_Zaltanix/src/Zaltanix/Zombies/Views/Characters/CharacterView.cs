@@ -122,6 +122,7 @@ namespace Zaltanix.Zombies.Views.Characters
             AiController.Initialize(this, SightLogic);
             // Only zombies get a skill set up on the AI controller.
             if (Model.Role == CharacterStaticModel.ERole.Zombie) AiController.InitializeSkill(this);
+            if (Model.Skill != null) Model.Skill.AssociateTo(this);
             AiController.EnableBehaviourTree();
             AiController.ConfigurePatrol();
 
@@ -583,8 +584,8 @@ namespace Zaltanix.Zombies.Views.Characters
 
             Health.RemoveStatusEffect(state);
 
-            // Statuses removed after death (CancelAllStatus runs on death) must not switch sight,
-            // movement or attacks back on.
+            // Statuses removed after death (CancelAllStatus runs on death) must not switch sight
+            // or movement back on. The stun cleared the attack's target, so sight starts a new one.
             if (Health.IsAlive())
             {
                 switch (state)
@@ -592,7 +593,6 @@ namespace Zaltanix.Zombies.Views.Characters
                     case StatusEffectLogic.EState.STUNNED:
                         SightLogic.ToggleLooking(true);
                         MovementController.ToggleMovementLogic(true, true);
-                        AiController.ToggleAttack(true);
 
                         MovementController.Locomotion.animator.SetBool("StunToggle", false);
                         break;

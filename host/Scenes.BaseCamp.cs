@@ -49,11 +49,12 @@ namespace Zaltanix.Host
     public const string BuildImprovementsMenuName = "UI_BuildImprovementsMenu", EditImprovementsMenuName = "UI_EditImprovementsMenu";
     const string PopupsScene = "UI_BaseCampPopups", MenusScene = "UI_BaseCampMenus";
 
-    /// <summary>The main menu's arena button.</summary>
+    /// <summary>The main menu's arena button, and its build button that shows the build menu.</summary>
     public static MainMenu MainMenu(MainMenu menu)
     {
       menu.arenaButton = Scenes.Child(menu.transform, "ArenaButton").AddComponent<Button>();
       ArenasScenes.OpenOnClick(menu.arenaButton);
+      Button(menu.transform, "BuildButton", () => menu.GetComponentInParent<MenuProvider>().GetMenu<BuildMenu>(BuildMenuName, build => build.Show(false)));
       return menu;
     }
 
@@ -61,13 +62,13 @@ namespace Zaltanix.Host
     /// and the room and free builder widgets in the scene's UI.</summary>
     public static SceneContext Build(SceneContext context)
     {
-      Install(context);
+      var installer = Install(context);
       var roots = context.gameObject.scene.GetRootGameObjects();
       var main = System.Array.Find(roots, go => go.name == "MainSceneController");
       if (main == null) return context;
       main.transform.Find("EnterTasks").gameObject.AddComponent<TaskShowPlayerCamp>();
       var ui = System.Array.Find(roots, go => go.name == "UI").transform;
-      RoomWidget(ui);
+      installer.baseCampController.View.GetComponentInChildren<ManagementState>().roomWidget = RoomWidget(ui);
       FreeBuilder(ui);
       return context;
     }
@@ -114,7 +115,7 @@ namespace Zaltanix.Host
     /// <summary>The scenes of the in-game test harnesses: "TestBuild" (the placement rules checked on fresh camps, and
     /// the camp TestBuildBaseCampTask shows for the harness's UI) and "TestBaseCamp" (BuildBaseCampTestTask), which the kernel
     /// enters (TestSceneModel gives the model) and whose controller runs the tasks; and "TestProgressBar" (a progress bar
-    /// and two task managers of ProgressBarTestTasks, which nothing starts).</summary>
+    /// following two task managers of ProgressBarTestTasks, all started as the scene loads).</summary>
     public static void RegisterTests()
     {
       SceneManager.AddBuilder(TestBuildScene, () =>
@@ -128,11 +129,15 @@ namespace Zaltanix.Host
         var bar = new GameObject("ProgressBar").AddComponent<ProgressBarController>();
         bar.ProgressImage = Scenes.Child(bar.transform, "Fill").AddComponent<Image>();
         bar.RefreshRate = 0.2f;
+        var managers = new System.Collections.Generic.List<zaltanix.taskmanager.TaskManager>();
         for (int i = 0; i < 2; i++)
         {
           var manager = new GameObject("Tasks" + i).AddComponent<zaltanix.taskmanager.TaskManager>();
           for (int t = 0; t < 3; t++) Scenes.Child(manager.transform, "Task" + t).AddComponent<ProgressBarTestTask>();
+          manager.StartTasks();
+          managers.Add(manager);
         }
+        bar.StartShowingProgress(managers);
       });
       SceneManager.AddBuilder(TestBaseCampScene, () =>
       {
@@ -262,6 +267,7 @@ namespace Zaltanix.Host
       State<BuildingState>(view.statesController, "Building");
       State<BuildImprovementsState>(view.statesController, "BuildImprovements");
       State<EditImprovementsState>(view.statesController, "EditImprovements");
+      State<RoomInfoState>(view.statesController, "RoomInfo");
       installer.battleController = new GameObject("BattleController").AddComponent<BattleController>();
 
       installer.roomController = ByTemplate<RoomController>(context, "RoomController", Rooms, RoomPrefab);
@@ -284,6 +290,11 @@ namespace Zaltanix.Host
       builder.topArrowContainer = Scenes.Child(builder.transform, "TopArrow").transform;
       builder.gameObject.SetActive(false);
       installer.roomBuilderController.View = builder;
+      installer.roomInfoOverlayController = Scenes.Child(camp.transform, "RoomInfoOverlayController").AddComponent<RoomInfoOverlayController>();
+      var overlay = installer.roomInfoOverlayController.View = Scenes.Child(installer.roomInfoOverlayController.transform, "RoomInfoOverlay").AddComponent<RoomInfoOverlayView>();
+      overlay.RoomNameLabel = Text(overlay.transform, "RoomName");
+      overlay.RoomLevelLabel = Text(overlay.transform, "RoomLevel");
+      overlay.gameObject.SetActive(false);
       installer.roomGadgetsSectorController = Pooled<RoomGadgetsSectorController, Transform>(camp.transform);
       installer.roomImprovementsBuildController = Scenes.Child(camp.transform, "RoomImprovementsBuildController").AddComponent<RoomImprovementsBuildController>();
       installer.roomImprovementsEditorController = Scenes.Child(camp.transform, "RoomImprovementsEditorController").AddComponent<RoomImprovementsEditorController>();

@@ -169,24 +169,30 @@ public class RoomImprovementsBuildController : MonoBehaviour
 
     /// <summary>
     /// Sends the placement saved in the model to the room system; it uses the state from the last
-    /// Initialize.
+    /// Initialize. A gadget the player cannot pay is cancelled.
     /// </summary>
     public void SaveChanges(RoomView roomView)
     {
         // Let go first, as the editor does: selecting lifted the new gadget from the room's grid.
         _targetImprovement.Deselect();
 
+        bool created;
         if (_shouldBuildInstantly)
         {
-            _roomSystem.CreateImprovementInstantly(roomView.Model.Id, _targetImprovement.Model.Template.id,
+            created = _roomSystem.CreateImprovementInstantly(roomView.Model.Id, _targetImprovement.Model.Template.id,
                                                     _targetImprovement.Model.Data.index, _targetImprovement.Model.X,
                                                     _targetImprovement.Model.Y, _targetImprovement.Model.Orientation);
         }
         else
         {
-            _roomSystem.CreateImprovement(roomView.Model.Id, _targetImprovement.Model.Template.id,
+            created = _roomSystem.CreateImprovement(roomView.Model.Id, _targetImprovement.Model.Template.id,
                                                     _targetImprovement.Model.Data.index, _targetImprovement.Model.X,
                                                     _targetImprovement.Model.Y, _targetImprovement.Model.Orientation);
+        }
+
+        if (!created)
+        {
+            CancelChanges(roomView);
         }
     }
 

@@ -25,7 +25,7 @@ namespace Zaltanix.Zombies.Installers
     /// <summary>
     /// Binds, in a scene that shows the base camp, the player's side, buildings, rooms and improvements, the scene's camps, the room system, and the
     /// scene's resources controller, connection pools, building info pool, one-shot effects, audio, main camera and scene UI;
-    /// and the camp's controller, rooms, improvements, cells, doors and builder, and the scene's battle controller when the scene has it here.
+    /// and the camp's controller, rooms, improvements, cells, doors, builder and room info overlay, and the scene's battle controller when the scene has it here.
     /// </summary>
     public class DIBaseCampInstaller : MonoInstaller
     {
@@ -48,6 +48,7 @@ namespace Zaltanix.Zombies.Installers
         public SectorController sectorController;
         public DoorObstaclesController doorObstaclesController;
         public RoomBuilderController roomBuilderController;
+        public RoomInfoOverlayController roomInfoOverlayController;
         public PoolByType greenOverlayPool;
         public PoolByType redOverlayPool;
         public RoomGadgetsSectorController roomGadgetsSectorController;
@@ -87,6 +88,7 @@ namespace Zaltanix.Zombies.Installers
             Container.Bind<SectorController>().FromInstance(sectorController);
             Container.Bind<DoorObstaclesController>().FromInstance(doorObstaclesController);
             Container.Bind<RoomBuilderController>().FromInstance(roomBuilderController);
+            Container.Bind<RoomInfoOverlayController>().FromInstance(roomInfoOverlayController);
             Container.Bind<RoomGadgetsSectorController>().FromInstance(roomGadgetsSectorController);
             Container.Bind<RoomImprovementsBuildController>().FromInstance(roomImprovementsBuildController);
             Container.Bind<RoomImprovementsEditorController>().FromInstance(roomImprovementsEditorController);

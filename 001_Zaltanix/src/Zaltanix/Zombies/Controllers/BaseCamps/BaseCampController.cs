@@ -48,6 +48,7 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
         [Inject(Optional = true)] private IWarehouse<Building> _buildingsWarehouse;
         [Inject(Optional = true)] private UserController _userController;
         [Inject(Id = "localplayer", Optional = true)] private UserModel _userModel;
+        [Inject(Id = "localplayer", Optional = true)] private Zaltanix.Game.GameDynamicModel _gameDynamicModel;
         [Inject] private DiContainer _container;
 
         public BaseCampDoorsSystem BaseDoorsSystem { get; private set; }
@@ -363,19 +364,14 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
 
         /// <summary>
         /// A new room of the template at the cell, on the player's side: its building is started
-        /// (paid), it is registered in the rooms warehouse, placed and shown. Placeholders lying
-        /// there make way for it. The main improvement, if any, moves into its first free slot.
-        /// Null (and nothing changed) when the building cannot be started.
+        /// (paid), it is registered in the rooms warehouse and the player's rooms, placed and shown
+        /// with its building's time left. Placeholders lying there make way for it. The main
+        /// improvement, if any, moves into its first free slot. Null when the building cannot be
+        /// started (the placeholders are gone all the same).
         /// </summary>
         public RoomModel CreateRoom(BaseCamp baseCamp, RoomStaticModel template, int x, int y, RoomImprovement mainImprovement)
         {
             string id = NewRoomId(baseCamp, template, template.id);
-            if (!CreateBuilding(id, template))
-            {
-                Debug.LogWarning("BaseCampController: the building of a new " + template.id + " could not be started");
-                return null;
-            }
-
             var footprint = new Footprint(new RoomModel(template, new RoomDynamicModel()), x, y);
             foreach (RoomModel placeholder in new List<RoomModel>(_placeholders))
             {
@@ -385,10 +381,21 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
                 }
             }
 
+            if (!CreateBuilding(id, template))
+            {
+                Debug.LogWarning("BaseCampController: the building of a new " + template.id + " could not be started");
+                RefreshBaseProps(baseCamp);
+                return null;
+            }
+
             RoomModel room = NewRoom(template, id, x, y);
             if (_roomsWarehouse != null && _roomsWarehouse.Find(room.Id) == null)
             {
                 _roomsWarehouse.Register(room.Id, room);
+            }
+            if (_gameDynamicModel != null)
+            {
+                _gameDynamicModel.SetRoom(room.Id, room.Data);
             }
 
             if (mainImprovement != null)
@@ -403,7 +410,11 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
             }
 
             PlaceRoom(baseCamp, room, x, y, false);
-            ShowRoom(room);
+            RoomView view = ShowRoom(room);
+            if (view != null && room.Building != null && room.Building.IsBuilding)
+            {
+                view.StartBuildingAction(_buildingsController.CalculateBuildRemainingTime(id, room.Level + 1));
+            }
             HideUndergroundTile(baseCamp, x, y, room.Width, room.Height);
             return room;
         }

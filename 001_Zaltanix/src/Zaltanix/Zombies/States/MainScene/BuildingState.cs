@@ -101,7 +101,9 @@ namespace Zaltanix.Zombies.States.MainScene
 
 		protected override void OnExit()
 		{
-			_buildingMenu.Hide(false);
+			// Taken from the provider, as OnEnter shows it: it may still be loading when the state
+			// ends at once (no place for the room).
+			_menuProvider.GetMenu<BuildingMenu>("UI_BuildingMenu", menu => menu.Hide(false));
 			_roomBuilder.FreeView();
 			// The placeholder is removed only when leaving to Management, which treats that
 			// transition as a cancel; other exits keep the placed room.

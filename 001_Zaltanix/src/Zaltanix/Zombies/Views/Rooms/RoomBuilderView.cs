@@ -134,6 +134,11 @@ namespace Zaltanix.Zombies.Views.Rooms
 
         public override void Clean()
         {
+            // No room was shown yet: no overlays nor dragger to let go.
+            if (dragger == null)
+            {
+                return;
+            }
             _redOverlayPool.Free(_redOverlay);
             _greenOverlayPool.Free(_greenOverlay);
             _redOverlay = null;

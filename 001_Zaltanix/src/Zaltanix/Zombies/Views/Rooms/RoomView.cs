@@ -25,6 +25,7 @@ namespace Zaltanix.Zombies.Views.Rooms
         [Inject] protected RoomController _roomController;
         [Inject] protected RoomImprovementsController _roomImprovementsController;
         [Inject(Id = "player")] private Faction _playerFaction;
+        [Inject(Optional = true)] private RoomBuildingInfoController _buildingInfoController;
 
         [Header("References")]
         public MouseToGrid mouseToGrid;
@@ -77,11 +78,13 @@ namespace Zaltanix.Zombies.Views.Rooms
             {
                 buildingInProgress.SetActive(false);
             }
+            FreeBuildingInfo();
             RefreshImprovements();
         }
 
         public override void Clean()
         {
+            FreeBuildingInfo();
             FreeImprovementViews();
             IsSelected = false;
             base.Clean();
@@ -344,7 +347,8 @@ namespace Zaltanix.Zombies.Views.Rooms
         }
 
         /// <summary>
-        /// Starts the countdown of a building (or an upgrade) of the room.
+        /// Starts the countdown of a building (or an upgrade) of the room; its building info (the
+        /// time left) shows on the room until the countdown ends.
         /// </summary>
         public void StartBuildingAction(int remainingSeconds)
         {
@@ -352,6 +356,25 @@ namespace Zaltanix.Zombies.Views.Rooms
             if (buildingInProgress != null)
             {
                 buildingInProgress.SetActive(remainingSeconds > 0);
+            }
+            if (remainingSeconds > 0 && _buildingInfoController != null)
+            {
+                if (_buildingInfoController.pool == null)
+                {
+                    _buildingInfoController.Initialize();
+                }
+                if (_buildingInfoController.Find(room => room == Model) == null)
+                {
+                    _buildingInfoController.Show(Model, transform);
+                }
+            }
+        }
+
+        private void FreeBuildingInfo()
+        {
+            if (_buildingInfoController != null && _buildingInfoController.pool != null)
+            {
+                _buildingInfoController.FreeView(Model);
             }
         }
 
@@ -369,6 +392,7 @@ namespace Zaltanix.Zombies.Views.Rooms
                 {
                     buildingInProgress.SetActive(false);
                 }
+                FreeBuildingInfo();
             }
         }
 

@@ -374,7 +374,7 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements {
 		/// <summary>
 		/// On a valid drop the grid cell is read back from the world position. The original cell is
 		/// cleared before placing the fixture again. On an invalid drop it snaps back to where it
-		/// started.
+		/// started, and back into its cell of the room.
 		/// </summary>
 		public void Deselect() {
 			if(IsPositionValid) {
@@ -388,6 +388,7 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements {
 				SetPivotPosition(gridPosition);
 			} else {
 				SetPivotPosition(_originalGridPosition);
+				_roomView.Model.PlaceImprovement(Model);
 			}
 			for(int i = 0, length = _renderers.Length; i < length; i++) {
                 _renderers[i].sharedMaterial = normalMaterial;

@@ -28,21 +28,30 @@ namespace ZaltanixTests
       return Camp;
     }
 
-    static T Menu<T>(string name) where T : Component
+    static string Run(string line) { return Zaltanix.Host.Program.Run(line); }
+
+    static bool Visible(string menu) { return DoozyUI.UIManager.GetVisibleUIElementElementNames().Contains(menu); }
+
+    static string State { get { return Camp.View.statesController.CurrentStateId; } }
+
+    /// <summary>A tap at the centre of the camp's cell (x, y).</summary>
+    static void Tap(int x, int y)
     {
-      Engine.StepUntil(() => UI.Provider.IsMenuLoaded(name));
-      Engine.Steps(5);
-      return UI.Provider.GetMenuNow<T>(name);
+      var p = Camp.View.mouseToGrid.ConvertToWorldPosition(x, y) + new Vector3(2, 1.5f, 0);
+      Run("touch " + p.x + " " + p.y);
+      Run("frames 5");
     }
 
-    static void Press(Component menu, string button) { menu.transform.Find(button).GetComponent<Button>().Press(); Engine.Steps(5); }
-
-    static void Build(string template)
+    /// <summary>The build menu's button of the template: the room is placed when it passes the gate.</summary>
+    internal static void Build(string template)
     {
-      var states = Camp.View.statesController;
-      states.states.OfType<BuildingState>().Single().RoomToBuild = UI.Container.Resolve<GameStaticModel>().GetRoom(template);
-      states.ChangeState("Building");
+      Run("click BuildButton");
+      Run("frames 10");
+      Run("click " + template);
+      Run("frames 10");
     }
+
+    internal static void Click(string button) { Run("click " + button); Run("frames 5"); }
 
     /// <summary>Entering the main scene shows the player's rooms at their cells with their improvements,
     /// a door at each side of the rooms' bottom row (one between neighbours), in management mode.</summary>
@@ -59,88 +68,65 @@ namespace ZaltanixTests
       Assert.Equal("Management", camp.View.statesController.CurrentStateId);
     }
 
-    /// <summary>Choosing a room in the build menu places it at the first free cell with the builder; saving it goes on to its
-    /// improvements, and saving them builds the room (its building started and paid, in the warehouse).</summary>
+    /// <summary>The main menu's build button, a room's button, then saving the placed room and its improvements builds it
+    /// where it was placed (paid, in the warehouse, its time left shown on it) and brings the main menu back.</summary>
     [Fact]
-    public void AChosenRoomIsPlacedThenBuiltWhenItsImprovementsAreSaved()
+    public void TheBuildButtonPlacesAChosenRoomThatSavingBuildsWithItsTimer()
     {
       var camp = EnterCamp();
       var user = Object.FindObjectOfType<UserController>();
-      UI.Provider.GetMenu<BuildMenu>(Menus.BuildMenuName, m => m.Show(false));
-      Press(Menu<BuildMenu>(Menus.BuildMenuName), "orchard");
-      var menu = Menu<BuildingMenu>(Menus.BuildingMenuName);
-      Assert.False(Menu<BuildMenu>(Menus.BuildMenuName).IsVisible);
+      Build("orchard");
+      Assert.False(Visible(Menus.BuildMenuName) || Visible(Zaltanix.Host.UIScenes.MainMenu));
       var placeholder = camp.GetRoom(camp.View.Model, 4, 3);
       Assert.Equal("orchard", placeholder.Template.id);
       Assert.Same(placeholder, UI.Container.Resolve<RoomBuilderController>().View.EditedRoomView.Model);
-      Press(menu, "SaveButton");
-      Assert.Equal("EditImprovements", camp.View.statesController.CurrentStateId);
+      Click("UI_BuildingMenu/SaveButton");
+      Assert.Equal("EditImprovements", State);
 
-      Press(Menu<EditImprovementsMenu>(Menus.EditImprovementsMenuName), "SaveButton");
-      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
+      Click("UI_EditImprovementsMenu/SaveButton");
+      Assert.Equal("Management", State);
+      Assert.True(Visible(Zaltanix.Host.UIScenes.MainMenu));
       var room = camp.GetRoom(camp.View.Model, 4, 3);
       Assert.NotSame(placeholder, room);
       Assert.Same(room, UI.Container.Resolve<IWarehouse<RoomModel>>().Find(room.Id));
       Assert.True(room.Building.IsBuilding);
       Assert.Equal(450, user.GetResourceAmount("supplies"));
-      Assert.IsType<Zaltanix.Zombies.Views.Rooms.OrchardView>(camp.GetRoomInBaseById(room.Id));
+      var view = camp.GetRoomInBaseById(room.Id);
+      Assert.IsType<Zaltanix.Zombies.Views.Rooms.OrchardView>(view);
+      Assert.Equal("0:59", Text(view, "RoomBuildingInfoView(Clone)/RemainingTime"));
     }
-  
-    /// <summary>Cancelling drops the placed room and its view, nothing paid; a room with no place in the
-    /// camp leaves it in management mode; a placed room whose improvements are cancelled is not built.</summary>
+
+    /// <summary>A room with no place in a fresh session leaves the camp in management with its main menu; cancelling a
+    /// placed room, or its improvements, drops it and its view, nothing paid.</summary>
     [Fact]
-    public void CancellingDropsThePlacedRoomAndARoomWithNoPlaceIsNotPlaced()
+    public void ARoomWithNoPlaceOrCancelledLeavesNoRoomBehind()
     {
-      var camp = EnterCamp();
-      Build("warehouse");
-      var placeholder = camp.GetRoom(camp.View.Model, 4, 3);
-      Assert.NotNull(camp.GetRoomInBaseById(placeholder.Id));
-      Press(Menu<BuildingMenu>(Menus.BuildingMenuName), "CancelButton");
-      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
-      Assert.Null(camp.GetRoom(camp.View.Model, 4, 3));
-      Assert.Null(UI.Container.Resolve<RoomController>().FindView(placeholder));
-      Assert.Equal(300, Object.FindObjectOfType<UserController>().GetResourceAmount("materials"));
+      var login = Newtonsoft.Json.Linq.JObject.Parse(ServerHelpers.Shipped("login"));
+      login["staticData"]["rooms"]["orchard"]["width"] = 13;
+      ServerHelpers.WithData(() =>
+      {
+        var camp = EnterCamp();
+        Build("orchard");
+        Assert.Equal("Management", State);
+        Assert.True(Visible(Zaltanix.Host.UIScenes.MainMenu));
+        Assert.False(Visible(Menus.BuildingMenuName));
 
-      camp.View.statesController.states.OfType<BuildingState>().Single().RoomToBuild = new RoomStaticModel { id = "hall", width = 13, height = 1 };
-      camp.View.statesController.ChangeState("Building");
-      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
-      Assert.Equal(2, camp.View.Model.Count());
+        Build("warehouse");
+        var placeholder = camp.GetRoom(camp.View.Model, 4, 3);
+        Click("UI_BuildingMenu/CancelButton");
+        Assert.Equal("Management", State);
+        Assert.Null(camp.GetRoom(camp.View.Model, 4, 3));
+        Assert.Null(UI.Container.Resolve<RoomController>().FindView(placeholder));
 
-      Build("orchard");
-      Press(Menu<BuildingMenu>(Menus.BuildingMenuName), "SaveButton");
-      Press(Menu<EditImprovementsMenu>(Menus.EditImprovementsMenuName), "CancelButton");
-      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
-      Assert.Equal(2, camp.View.Model.Count());
-      Assert.Equal(500, Object.FindObjectOfType<UserController>().GetResourceAmount("supplies"));
+        Build("warehouse");
+        Click("UI_BuildingMenu/SaveButton");
+        Click("UI_EditImprovementsMenu/CancelButton");
+        Assert.Equal("Management", State);
+        Assert.Equal(2, camp.View.Model.Count());
+        Assert.Equal(300, Object.FindObjectOfType<UserController>().GetResourceAmount("materials"));
+      }, "login", login.ToString());
     }
-  
-    /// <summary>A new gadget is placed in the room's first free cell, selected, with the room's sector markers
-    /// (four a cell); saving it pays it and keeps it in the room, with the view of its kind.</summary>
-    [Fact]
-    public void ANewGadgetIsPlacedInAFreeCellAndSavedIntoTheRoom()
-    {
-      var camp = EnterCamp();
-      var warehouse = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("warehouse-player1");
-      var state = camp.View.statesController.states.OfType<BuildImprovementsState>().Single();
-      state.RoomToEdit = warehouse;
-      state.TargetGadget = "materialCrate";
-      camp.View.statesController.ChangeState("BuildImprovements");
-      var menu = Menu<BuildImprovementsMenu>(Menus.BuildImprovementsMenuName);
-      var view = camp.GetRoomInBaseById(warehouse.Id);
-      var crate = view.RoomImprovementViews.Single(v => v.Model.TemplateId == "materialCrate");
-      Assert.IsType<MaterialCrateImprovementView>(crate);
-      Assert.True(crate.IsSelected && ((MaterialCrateImprovementView)crate).CrateObj.activeSelf);
-      Assert.Equal(new[] { 0, 0 }, new[] { crate.Model.X, crate.Model.Y });
-      Assert.Equal(8, view.GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("Transform")));
 
-      Press(menu, "SaveButton");
-      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
-      Assert.Equal(280, Object.FindObjectOfType<UserController>().GetResourceAmount("materials"));
-      Assert.Contains(crate.Model, warehouse.Improvements);
-      Assert.Same(crate.Model, warehouse.GetImprovement(0, 0));
-      Assert.False(view.mouseToGrid.gameObject.activeSelf);
-    }
-  
     static void Drag(Vector3 from, Vector3 to)
     {
       Input.mousePosition = Camera.main.WorldToScreenPoint(from);
@@ -152,69 +138,129 @@ namespace ZaltanixTests
       Engine.Steps(3);
     }
 
-    static void Edit(RoomModel room, string gadget)
+    /// <summary>A tap on a room, then its widget's Modify, shows the room's info; a tap on a free cell of the room places the
+    /// first gadget of its template it lacks, selected, with the room's sector markers (four a cell); saving pays it and
+    /// keeps it, back in the room's info; a tap outside the room goes back to management.</summary>
+    [Fact]
+    public void ModifyPlacesANewGadgetInTheRoomAndSavesIt()
     {
-      var state = Camp.View.statesController.states.OfType<EditImprovementsState>().Single();
-      state.RoomToEdit = room;
-      state.TargetGadget = gadget;
-      Camp.View.statesController.ChangeState("EditImprovements");
+      var camp = EnterCamp();
+      var warehouse = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("warehouse-player1");
+      Tap(2, 3);
+      Click("ModifyButton");
+      Assert.Equal("RoomInfo", State);
+      Assert.Equal("Warehouse", Text(camp.transform, "RoomInfoOverlayController/RoomInfoOverlay/RoomName"));
+      Tap(3, 3);
+      Assert.True(Visible(Menus.BuildImprovementsMenuName));
+      var view = camp.GetRoomInBaseById(warehouse.Id);
+      var walls = view.RoomImprovementViews.Single();
+      Assert.Equal("walls", walls.Model.TemplateId);
+      Assert.True(walls.IsSelected);
+      Assert.Equal(new[] { 0, 0 }, new[] { walls.Model.X, walls.Model.Y });
+      Assert.Equal(8, view.GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("Transform")));
+
+      Click("UI_BuildImprovementsMenu/SaveButton");
+      Assert.Equal("RoomInfo", State);
+      Assert.Equal(290, Object.FindObjectOfType<UserController>().GetResourceAmount("materials"));
+      Assert.Same(walls.Model, warehouse.GetImprovement(0, 0));
+      Assert.False(view.mouseToGrid.gameObject.activeSelf);
+
+      Tap(3, 3);
+      Assert.IsType<MaterialCrateImprovementView>(view.RoomImprovementViews.Single(v => v.Model.TemplateId == "materialCrate"));
+      Click("UI_BuildImprovementsMenu/CancelButton");
+      Tap(8, 3);
+      Assert.Equal("Management", State);
     }
 
-    /// <summary>Editing a room's gadgets: the chosen one is lifted and dragged cell by cell; saving keeps it
-    /// where it was dropped, cancelling puts it back; the camp goes back to the state it came from.</summary>
+    /// <summary>Modify, then a tap on a gadget lifts it to be dragged cell by cell; saving keeps it where it was dropped,
+    /// cancelling puts it back; a new gadget dropped on a taken cell goes back to its own, in the room's grid.</summary>
     [Fact]
-    public void AnEditedGadgetMovesOnSaveAndGoesBackOnCancel()
+    public void ATappedGadgetMovesOnSaveGoesBackOnCancelAndNotOntoATakenCell()
     {
       var camp = EnterCamp();
       var headquarters = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("headquarters-player1");
       var origin = camp.View.mouseToGrid.ConvertToWorldPosition(0, 3) + new Vector3(2, 1.5f, 0);
-      Edit(headquarters, "walls");
-      var menu = Menu<EditImprovementsMenu>(Menus.EditImprovementsMenuName);
+      Tap(0, 3);
+      Click("ModifyButton");
+      Tap(0, 3);
       var walls = camp.GetRoomInBaseById(headquarters.Id).RoomImprovementViews.Single();
       Assert.True(walls.IsSelected);
       Drag(origin, origin + new Vector3(4, 0, 0));
-      Press(menu, "SaveButton");
-      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
+      Click("UI_EditImprovementsMenu/SaveButton");
+      Assert.Equal("RoomInfo", State);
       Assert.Same(walls.Model, headquarters.GetImprovement(1, 0));
       Assert.Null(headquarters.GetImprovement(0, 0));
 
-      Edit(headquarters, "walls");
+      Tap(1, 3);
       Drag(origin + new Vector3(4, 0, 0), origin);
-      Press(menu, "CancelButton");
+      Click("UI_EditImprovementsMenu/CancelButton");
       Assert.Same(walls.Model, headquarters.GetImprovement(1, 0));
       Assert.Equal(new[] { 1, 0 }, new[] { walls.Model.X, walls.Model.Y });
+
+      Tap(0, 4);
+      var cannon = camp.GetRoomInBaseById(headquarters.Id).RoomImprovementViews.Single(v => v.Model.TemplateId == "cannon");
+      Drag(origin, origin + new Vector3(4, 0, 0));
+      Click("UI_BuildImprovementsMenu/SaveButton");
+      Assert.Same(cannon.Model, headquarters.GetImprovement(0, 0));
+      Assert.Equal(origin.x, cannon.transform.position.x);
     }
-  
+
     static string Text(Component parent, string path) { return parent.transform.Find(path).GetComponent<TextMeshProUGUI>().text; }
 
-    /// <summary>A room's contextual widget offers its next level for resources (after a confirmation, with a
-    /// free worker) and then, while it is built, to finish it now for premium.</summary>
+    /// <summary>A tap on a room shows its widget: its next level for resources (after a confirmation, with a free worker),
+    /// its time left shown on the room; then, while it is built, to finish it now for premium, which ends the timer.</summary>
     [Fact]
-    public void TheRoomWidgetUpgradesARoomThenFinishesItForPremium()
+    public void ATappedRoomsWidgetUpgradesItThenFinishesItForPremium()
     {
       var camp = EnterCamp();
-      UI.Provider.GetMenu<Zaltanix.Zombies.UI.Menus.ConfirmationPopup>(Zaltanix.Host.UIScenes.Confirmation); // the widget takes it loaded
-      Engine.StepUntil(() => UI.Provider.IsMenuLoaded(Zaltanix.Host.UIScenes.Confirmation));
       var user = Object.FindObjectOfType<UserController>();
       var warehouse = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("warehouse-player1");
-      var widget = GameObject.Find("UI").transform.Find("ContextualRoomWidget").GetComponent<Zaltanix.Zombies.UI.Widgets.ContextualRoomWidget>();
-      widget.Show(warehouse, true);
-      Engine.Steps(2);
+      var widget = GameObject.Find("UI").transform.Find("ContextualRoomWidget");
+      Tap(2, 3);
       Assert.Equal(new[] { "Warehouse", "Level 1", "200", "30" },
         new[] { Text(widget, "RoomName"), Text(widget, "RoomLevel"), Text(widget, "ResourcesOffer/Price"), Text(widget, "PremiumOffer/Price") });
-      var confirmation = UI.Provider.GetMenuNow<Zaltanix.Zombies.UI.Menus.ConfirmationPopup>(Zaltanix.Host.UIScenes.Confirmation);
-      Press(widget, "ResourcesOffer");
-      Assert.True(confirmation.IsVisible);
-      Press(confirmation, "AcceptButton");
+      Click("ResourcesOffer");
+      Click("UI_ConfirmationPopup/AcceptButton");
       Assert.Equal(100, user.GetResourceAmount("materials"));
       Assert.True(warehouse.Building.IsBuilding);
-      Assert.False(widget.transform.Find("ResourcesOffer").gameObject.activeSelf);
+      var view = camp.GetRoomInBaseById(warehouse.Id);
+      var info = view.transform.Find("RoomBuildingInfoView(Clone)");
+      Assert.Equal("9:59", Text(info, "RemainingTime"));
+      Assert.Equal("2x1(Clone)", info.Find("BuildingAssetPivot").GetChild(0).name);
+      Assert.False(widget.Find("ResourcesOffer").gameObject.activeSelf);
       Assert.Equal(new[] { "10", "Finish now" }, new[] { Text(widget, "PremiumOffer/Price"), Text(widget, "PremiumOffer/Title") });
-      Press(widget, "PremiumOffer");
-      Press(confirmation, "AcceptButton");
+      Click("PremiumOffer");
+      Click("UI_ConfirmationPopup/AcceptButton");
       Assert.Equal(40, user.GetResourceAmount("gems"));
       Assert.False(warehouse.Building.IsBuilding);
       Assert.Equal("Level 2", Text(widget, "RoomLevel"));
+      Assert.False(info.gameObject.activeSelf);
+    }
+
+    /// <summary>A new gadget cancelled, or one the player cannot pay, leaves the room as it was: no gadget in its slots or
+    /// cells, no view, nothing paid.</summary>
+    [Fact]
+    public void ANewGadgetCancelledOrUnpaidLeavesTheRoomAsItWas()
+    {
+      var login = Newtonsoft.Json.Linq.JObject.Parse(ServerHelpers.Shipped("login"));
+      login["user"]["resources"]["materials"] = 5;
+      ServerHelpers.WithData(() =>
+      {
+        var camp = EnterCamp();
+        var warehouse = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("warehouse-player1");
+        Tap(2, 3);
+        Click("ModifyButton");
+        foreach (var button in new[] { "CancelButton", "SaveButton" })
+        {
+          Tap(2, 3);
+          Click("UI_BuildImprovementsMenu/" + button);
+          Assert.Equal("RoomInfo", State);
+          Assert.All(warehouse.Improvements, Assert.Null);
+          Assert.Null(warehouse.GetImprovement(0, 0));
+          Assert.Empty(camp.GetRoomInBaseById(warehouse.Id).RoomImprovementViews);
+          Assert.Equal(5, Object.FindObjectOfType<UserController>().GetResourceAmount("materials"));
+        }
+      }, "login", login.ToString());
     }
   
     /// <summary>The free builder offer counts down on the server's second ticks from the end of the guided
@@ -241,7 +287,7 @@ namespace ZaltanixTests
         Engine.Steps(40);
         Assert.Equal("Claim your free builder!", Text(widget, "Title"));
         Assert.False(widget.Find("TimeLeft").gameObject.activeSelf);
-        Press(widget, "Background");
+        Click("FreeBuilderWidget/Background");
         Assert.True(Engine.StepUntil(() => Zaltanix.Host.Server.Instance.Received.Any(r => r.Key == "claimFreeBuilder")));
         Engine.Steps(40);
         Assert.False(animator.GetBool("IsVisible"));
@@ -284,14 +330,13 @@ namespace ZaltanixTests
     {
       var camp = EnterCamp();
       Build("orchard");
-      var menu = Menu<BuildingMenu>(Menus.BuildingMenuName);
       var placeholder = camp.GetRoom(camp.View.Model, 4, 3);
       Assert.True(Overlay("GreenOverlays") && !Overlay("RedOverlays"));
       var ground = camp.View.mouseToGrid.ConvertToWorldPosition(4, 3) + new Vector3(1, 1, 0);
       Drag(ground, ground + new Vector3(0, 6, 0));
       Assert.Same(placeholder, camp.GetRoom(camp.View.Model, 4, 5));
       Assert.True(Overlay("RedOverlays") && !Overlay("GreenOverlays"));
-      Press(menu, "SaveButton");
+      Click("UI_BuildingMenu/SaveButton");
       Assert.Equal("Building", camp.View.statesController.CurrentStateId);
 
       Drag(ground + new Vector3(0, 6, 0), ground);
@@ -299,24 +344,6 @@ namespace ZaltanixTests
       Assert.True(Overlay("GreenOverlays") && !Overlay("RedOverlays"));
     }
   
-    /// <summary>A new gadget cancelled leaves the room as it was: no gadget in its slots or cells, no view, nothing paid.</summary>
-    [Fact]
-    public void ACancelledNewGadgetLeavesTheRoomAsItWas()
-    {
-      var camp = EnterCamp();
-      var warehouse = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("warehouse-player1");
-      var state = camp.View.statesController.states.OfType<BuildImprovementsState>().Single();
-      state.RoomToEdit = warehouse;
-      state.TargetGadget = "materialCrate";
-      camp.View.statesController.ChangeState("BuildImprovements");
-      Press(Menu<BuildImprovementsMenu>(Menus.BuildImprovementsMenuName), "CancelButton");
-      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
-      Assert.All(warehouse.Improvements, Assert.Null);
-      Assert.Null(warehouse.GetImprovement(0, 0));
-      Assert.Empty(camp.GetRoomInBaseById(warehouse.Id).RoomImprovementViews);
-      Assert.Equal(300, Object.FindObjectOfType<UserController>().GetResourceAmount("materials"));
-    }
-
     /// <summary>A cannon in the player's headquarters shows as a trap: its view, facing left, with its AI's tree
     /// running and armed with the cannon's figures, not looking until the battle makes it visible.</summary>
     [Fact]

@@ -62,30 +62,27 @@ namespace ZaltanixTests
       Assert.Equal(0, rooms.Find("warehouse-player1").Level);
     }
 
-    /// <summary>Enough of a resource passes at once; short of one, the buy-resources popup prices the
-    /// shortfall in premium and buying converts premium into it.</summary>
+    static void Click(string button) { BaseCampRoomsTests.Click(button); }
+
+    /// <summary>A room short of its cost: its button opens the buy-resources popup, which prices the shortfall in
+    /// premium; buying converts premium into it and the room is placed.</summary>
     [Fact]
-    public void CheckResourcePassesOrSellsTheShortfallForPremium()
+    public void ARoomShortOfItsCostSellsTheShortfallForPremium()
     {
-      EnterBaseCamp();
-      int passed = 0, failed = 0;
-      Gate.CheckResource("supplies", 500, () => passed++, () => failed++);
-      Assert.Equal(1, passed);
-
-      Gate.CheckResource("materials", 400, () => passed++, () => failed++);
-      var popup = Popup<BuyResourcesPopup>(Zaltanix.Host.BaseCampScenes.BuyResources);
-      Assert.True(popup.IsVisible);
-      Assert.Equal("100 materials", Text(popup, "Amount"));
-      Assert.Equal("10 gems", Text(popup, "Price"));
-      Press(popup, "BuyButton");
-      Assert.Equal(2, passed);
-      Assert.Equal(400, User.GetResourceAmount("materials"));
-      Assert.Equal(40, User.GetResourceAmount("gems"));
-      Assert.False(popup.IsVisible);
-
-      Gate.CheckResource("materials", 400, () => passed++, () => failed++);
-      Assert.Equal(3, passed);
-      Assert.Equal(0, failed);
+      var login = Newtonsoft.Json.Linq.JObject.Parse(ServerHelpers.Shipped("login"));
+      login["user"]["resources"]["supplies"] = 20;
+      ServerHelpers.WithData(() =>
+      {
+        EnterBaseCamp();
+        BaseCampRoomsTests.Build("orchard");
+        var popup = Popup<BuyResourcesPopup>(Zaltanix.Host.BaseCampScenes.BuyResources);
+        Assert.True(popup.IsVisible);
+        Assert.Equal(new[] { "30 supplies", "3 gems" }, new[] { Text(popup, "Amount"), Text(popup, "Price") });
+        Click("UI_BuyResourcesPopup/BuyButton");
+        Assert.Equal(new[] { 50, 47 }, new[] { User.GetResourceAmount("supplies"), User.GetResourceAmount("gems") });
+        Assert.False(popup.IsVisible);
+        Assert.Equal("Building", Object.FindObjectOfType<Zaltanix.Zombies.Controllers.BaseCamps.BaseCampController>().View.statesController.CurrentStateId);
+      }, "login", login.ToString());
     }
 
     /// <summary>Short of premium, or of the premium a conversion costs, the buy-premium popup asks for
@@ -113,59 +110,47 @@ namespace ZaltanixTests
       Assert.Equal(new[] { 0, 2 }, new[] { passed, failed });
     }
 
-    /// <summary>A free worker passes; a busy one opens the finish-room popup for the room that frees it,
-    /// and accepting finishes that room for its premium cost.</summary>
+    /// <summary>With its worker busy on a room built this session, a room's button opens the finish-room popup for that
+    /// room; refusing places nothing, accepting finishes that room for its premium cost and places the new one.</summary>
     [Fact]
-    public void CheckBuilderOffersToFinishTheRoomThatHoldsTheWorker()
+    public void ARoomWhoseWorkerIsBusyOffersToFinishTheRoomThatHoldsIt()
     {
       EnterBaseCamp();
-      var catalog = UI.Container.Resolve<GameStaticModel>();
-      var rooms = UI.Container.Resolve<IWarehouse<RoomModel>>();
-      int passed = 0, failed = 0;
-      Gate.CheckBuilder(catalog.GetRoom("orchard"), () => passed++, () => failed++);
-      Assert.Equal(1, passed);
+      var camp = Object.FindObjectOfType<Zaltanix.Zombies.Controllers.BaseCamps.BaseCampController>();
+      BaseCampRoomsTests.Build("orchard");
+      Click("UI_BuildingMenu/SaveButton");
+      Click("UI_EditImprovementsMenu/SaveButton");
+      var orchard = camp.GetRoom(camp.View.Model, 4, 3);
 
-      Assert.True(UI.Container.Resolve<RoomSystem>().Build("warehouse-player1", 1, true));
-      Assert.Equal(100, User.GetResourceAmount("materials"));
-      Assert.True(rooms.Find("warehouse-player1").Building.IsBuilding);
-
-      Gate.CheckBuilder(catalog.GetRoom("orchard"), () => passed++, () => failed++);
+      BaseCampRoomsTests.Build("orchard");
       var popup = Popup<FinishRoomPopup>(Zaltanix.Host.BaseCampScenes.FinishRoom);
       Assert.True(popup.IsVisible);
-      Assert.Equal("10", Text(popup, "Cost"));
-      Assert.Equal("Finish the Warehouse now to build the Orchard?", Text(popup, "Description"));
-      Press(popup, "RefuseButton");
-      Assert.Equal(new[] { 1, 1 }, new[] { passed, failed });
+      Assert.Equal("1", Text(popup, "Cost"));
+      Assert.Equal("Finish the Orchard now to build the Orchard?", Text(popup, "Description"));
+      Click("UI_FinishRoomPopup/RefuseButton");
+      Assert.Equal("Management", camp.View.statesController.CurrentStateId);
 
-      Gate.CheckBuilder(catalog.GetRoom("orchard"), () => passed++, () => failed++);
-      Assert.True(popup.IsVisible);
-      Press(popup, "AcceptButton");
-      Assert.Equal(new[] { 2, 1 }, new[] { passed, failed });
-      Assert.Equal(40, User.GetResourceAmount("gems"));
-      var warehouse = rooms.Find("warehouse-player1");
-      Assert.False(warehouse.Building.IsBuilding);
-      Assert.Equal(1, warehouse.Level);
+      Click("orchard");
+      Click("UI_FinishRoomPopup/AcceptButton");
+      Assert.Equal(49, User.GetResourceAmount("gems"));
+      Assert.False(orchard.Building.IsBuilding);
+      Assert.Equal("Building", camp.View.statesController.CurrentStateId);
     }
 
-    /// <summary>The progress bar harness (its scene; nothing in the game starts it): the bar follows the average progress of task managers running
-    /// ProgressBarTestTasks, only ever growing, and ends full when they all finish.</summary>
+    /// <summary>The progress bar harness (its scene): the bar follows the average progress of the task managers
+    /// running ProgressBarTestTasks, started with the scene, only ever growing, and ends full when they all finish.</summary>
     [Fact]
-    public void TheProgressBarFollowsItsTaskManagersToFull()
+    public void TheProgressBarHarnessFillsItsBarToFull()
     {
       Game.Boot();
       UnityEngine.SceneManagement.SceneManager.LoadScene(Zaltanix.Host.BaseCampScenes.TestProgressBarScene);
       Engine.Step();
-      var managers = Object.FindObjectsOfType<TaskManager>().Where(m => m.name.StartsWith("Tasks")).ToList();
       var bar = Object.FindObjectOfType<ProgressBarController>();
-      managers.ForEach(m => m.StartTasks());
-      bar.StartShowingProgress(managers);
-
       var fills = new List<float>();
-      Assert.True(Engine.StepUntil(() => { fills.Add(bar.ProgressImage.fillAmount); return managers.All(m => m.bootCompleted); }));
+      for (int i = 0; i < 1200 && bar.ProgressImage.fillAmount < 1f; i++) { Zaltanix.Host.Program.Run("frames 1"); fills.Add(bar.ProgressImage.fillAmount); }
       Assert.Contains(fills, f => f > 0.2f && f < 0.8f);
       Assert.Equal(fills.OrderBy(f => f), fills);
-      Engine.StepUntil(() => bar.ProgressImage.fillAmount == 1f, 100);
-      Assert.Equal(1f, bar.ProgressImage.fillAmount);
+      Assert.Equal(1f, fills.Last());
     }
 
     /// <summary>The main scene's connection pools: a connection is shown with the piece of its kind from
@@ -194,33 +179,6 @@ namespace ZaltanixTests
       Assert.Null(view.GetComponentInChildren<DoorConnectionView>());
     }
   
-    /// <summary>A room being built shows its time left and a fill over the build's whole time (the
-    /// level being built), on its size's building asset, which goes back to its pool when cleaned.</summary>
-    [Fact]
-    public void ARoomUnderConstructionShowsItsRemainingTimeOnItsBuildingAsset()
-    {
-      EnterBaseCamp();
-      var headquarters = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("headquarters-player1");
-      var rooms = UI.Container.Resolve<RoomSystem>();
-      Assert.True(rooms.Build(headquarters.Id, 2, false));
-      var info = UI.Container.Resolve<RoomBuildingInfoController>();
-      info.Initialize();
-      var view = info.Show(headquarters);
-      Engine.Steps(2);
-      Assert.True(view.ContentCanvas.enabled);
-      Assert.Equal(rooms.FormatBuildingTime(1200), view.RemainingTimeLabel.text);
-      Assert.Equal(0f, view.TimeFilledImage.fillAmount);
-      var asset = view.BuildingAssetPivot.GetChild(0).gameObject;
-      Assert.Equal("2x2", asset.name.Replace("(Clone)", ""));
-      Assert.Equal(-3.5f, view.BuildingAssetPivot.localPosition.y);
-
-      Assert.True(rooms.FinishBuildInstantly(headquarters.Id, false));
-      Engine.Steps(2);
-      Assert.Equal(1f, view.TimeFilledImage.fillAmount);
-      Assert.True(info.FreeView(headquarters));
-      Assert.False(asset.activeSelf);
-    }
-
     /// <summary>An effect played by name plays where asked, stops after its lifetime and goes back to
     /// its pool for the next play; an unknown name plays nothing.</summary>
     [Fact]

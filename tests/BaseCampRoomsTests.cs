@@ -273,8 +273,6 @@ namespace ZaltanixTests
       ServerHelpers.WithData(() =>
       {
         EnterCamp();
-        UI.Provider.GetMenu<LoadingPopup>(Zaltanix.Host.StoreScenes.Loading); // the widget takes it loaded
-        Engine.StepUntil(() => UI.Provider.IsMenuLoaded(Zaltanix.Host.StoreScenes.Loading));
         var clock = ServerHelpers.Container.Resolve<zaltanix.coreserver.controllers.ServerTimeController>();
         var widget = GameObject.Find("UI").transform.Find("FreeBuilderWidget");
         clock.SetServerTime(1000 + 1800);

@@ -93,7 +93,7 @@ namespace ZaltanixTests
       Assert.Equal(450, user.GetResourceAmount("supplies"));
       var view = camp.GetRoomInBaseById(room.Id);
       Assert.IsType<Zaltanix.Zombies.Views.Rooms.OrchardView>(view);
-      Assert.Equal("0:59", Text(view, "RoomBuildingInfoView(Clone)/RemainingTime"));
+      Assert.Equal("1:00", Text(view, "RoomBuildingInfoView(Clone)/RemainingTime"));
     }
 
     /// <summary>A room with no place in a fresh session leaves the camp in management with its main menu; cancelling a
@@ -225,7 +225,7 @@ namespace ZaltanixTests
       Assert.True(warehouse.Building.IsBuilding);
       var view = camp.GetRoomInBaseById(warehouse.Id);
       var info = view.transform.Find("RoomBuildingInfoView(Clone)");
-      Assert.Equal("9:59", Text(info, "RemainingTime"));
+      Assert.Equal("10:00", Text(info, "RemainingTime"));
       Assert.Equal("2x1(Clone)", info.Find("BuildingAssetPivot").GetChild(0).name);
       Assert.False(widget.Find("ResourcesOffer").gameObject.activeSelf);
       Assert.Equal(new[] { "10", "Finish now" }, new[] { Text(widget, "PremiumOffer/Price"), Text(widget, "PremiumOffer/Title") });

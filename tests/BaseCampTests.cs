@@ -135,6 +135,13 @@ namespace ZaltanixTests
       Assert.Equal(49, User.GetResourceAmount("gems"));
       Assert.False(orchard.Building.IsBuilding);
       Assert.Equal("Building", camp.View.statesController.CurrentStateId);
+
+      var placeholder = UI.Container.Resolve<Zaltanix.Zombies.Controllers.Rooms.RoomBuilderController>().View.EditedRoomView.Model;
+      Assert.True(UI.Container.Resolve<RoomSystem>().Build("warehouse-player1", 1, true)); // the worker is taken meanwhile
+      Click("UI_BuildingMenu/SaveButton");
+      Click("UI_EditImprovementsMenu/SaveButton");
+      Assert.Equal(3, camp.View.Model.Count());
+      Assert.Null(UI.Container.Resolve<Zaltanix.Zombies.Controllers.Rooms.RoomController>().FindView(placeholder));
     }
 
     /// <summary>The progress bar harness (its scene): the bar follows the average progress of the task managers

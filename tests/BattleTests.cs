@@ -4,7 +4,6 @@ using Xunit;
 using zaltanix.taskmanager;
 using Zaltanix.Zombies.Tasks;
 using System.Linq;
-using UnityEngine.UI;
 using Zenject;
 using zaltanix.kernel;
 using Zaltanix.Game;
@@ -23,9 +22,9 @@ namespace ZaltanixTests
     internal static void FightTutorial()
     {
       Game.Boot();
-      GameObject.Find("ArenaButton").GetComponent<Button>().Press();
+      Zaltanix.Host.Program.Run("click ArenaButton");
       Assert.True(Engine.StepUntil(() => GameObject.Find("BattleButton") != null, 100));
-      GameObject.Find("BattleButton").GetComponent<Button>().Press();
+      Zaltanix.Host.Program.Run("click BattleButton");
       Assert.True(Engine.StepUntil(() => SceneManager.GetActiveScene().name == Zaltanix.Host.Scenes.Battle, 600));
       Assert.True(Engine.StepUntil(() => Object.FindObjectOfType<SceneController>().enterTasks.bootCompleted, 300));
     }
@@ -106,8 +105,8 @@ namespace ZaltanixTests
     }
 
     /// <summary>The tutorial battle played to its end: a tap on the warehouse sends the squad there; it breaks the door
-    /// on its way, which lets it into the rooms on both sides (their fog lifts), and breaks the warehouse's crate, whose materials fly to the HUD's counter (counted against the player's capacity), and
-    /// with every warehouse plundered the battle is won.</summary>
+    /// on its way, which lets it into the rooms on both sides (their fog lifts), and breaks the warehouse's crate, whose
+    /// materials fly to the HUD's counter (counted against the player's capacity); every warehouse plundered, it is won.</summary>
     [Fact]
     public void TheTutorialBattlePlayedToItsEndBreaksTheDoorAndTheCrateAndIsWon()
     {

@@ -30,7 +30,7 @@ namespace Zaltanix.Host
     public static int Main(string[] args)
     {
       Start();
-      Console.WriteLine("Zaltanix started. Commands: frames N, click OBJECT, send OBJECT METHOD [ARG], touch [X Y], back, pause, resume, dump, quit");
+      Console.WriteLine("Zaltanix started. Commands: frames N, click OBJECT, send OBJECT METHOD [ARG], touch [X Y], drag X1 Y1 X2 Y2, back, pause, resume, dump, quit");
       string line;
       while ((line = Console.ReadLine()) != null)
       {
@@ -64,12 +64,23 @@ namespace Zaltanix.Host
           Engine.Step();
           return "sent " + words[2] + " to " + words[1];
         case "touch":
-          if (words.Length > 2) Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), 0));
+          if (words.Length > 2) Input.mousePosition = At(words[1], words[2]);
           Input.Press(0);
           Engine.Step();
           Input.Release(0);
           Engine.Step();
           return "touched";
+        case "drag":
+          // Pressed at the first point for a frame, moved to the second for a frame, released there.
+          var to = words[3].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+          Input.mousePosition = At(words[1], words[2]);
+          Input.Press(0);
+          Engine.Step();
+          Input.mousePosition = At(to[0], to[1]);
+          Engine.Step();
+          Input.Release(0);
+          Engine.Step();
+          return "dragged";
         case "back":
           Input.PressKey(KeyCode.Escape);
           Engine.Steps(2);
@@ -85,6 +96,13 @@ namespace Zaltanix.Host
         default:
           return "unknown command: " + words[0];
       }
+    }
+
+    /// <summary>The screen point of the world point (x, y) through the main camera.</summary>
+    static Vector3 At(string x, string y)
+    {
+      var culture = System.Globalization.CultureInfo.InvariantCulture;
+      return Camera.main.WorldToScreenPoint(new Vector3(float.Parse(x, culture), float.Parse(y, culture), 0));
     }
 
     static GameObject Find(string name)

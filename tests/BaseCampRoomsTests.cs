@@ -67,7 +67,8 @@ namespace ZaltanixTests
     }
 
     /// <summary>The main menu's build button, a room's button, then saving the placed room and its improvements builds it
-    /// where it was placed (paid, in the warehouse, its time left shown on it) and brings the main menu back.</summary>
+    /// where it was placed (paid, in the warehouse, its time left shown on it) and brings the main menu back; when its time is
+    /// up it is finished, a level up, and its worker free for the next room.</summary>
     [Fact]
     public void TheBuildButtonPlacesAChosenRoomThatSavingBuildsWithItsTimer()
     {
@@ -92,6 +93,15 @@ namespace ZaltanixTests
       var view = camp.GetRoomInBaseById(room.Id);
       Assert.IsType<Zaltanix.Zombies.Views.Rooms.OrchardView>(view);
       Assert.Equal("1:00", Text(view, "RoomBuildingInfoView(Clone)/RemainingTime"));
+
+      Run("frames 1000");
+      Run("touch 60 30");
+      Run("frames 900");
+      Tap(4, 3);
+      Assert.Equal("Level 1", Text(GameObject.Find("UI").transform.Find("ContextualRoomWidget"), "RoomLevel"));
+      Build("orchard");
+      Assert.False(Visible(Menus.FinishRoom));
+      Assert.Equal("Building", State);
     }
 
     /// <summary>A room with no place in a fresh session leaves the camp in management with its main menu; cancelling a
@@ -125,16 +135,7 @@ namespace ZaltanixTests
       }, "login", login.ToString());
     }
 
-    static void Drag(Vector3 from, Vector3 to)
-    {
-      Input.mousePosition = Camera.main.WorldToScreenPoint(from);
-      Input.Press(0);
-      Engine.Steps(2);
-      Input.mousePosition = Camera.main.WorldToScreenPoint(to);
-      Engine.Steps(2);
-      Input.Release(0);
-      Engine.Steps(3);
-    }
+    static void Drag(Vector3 from, Vector3 to) { Run("drag " + from.x + " " + from.y + " " + to.x + " " + to.y); Run("frames 2"); }
 
     /// <summary>A tap on a room, then its widget's Modify, shows the room's info; a tap on a free cell of the room places the
     /// first gadget of its template it lacks, selected, with the room's sector markers (four a cell); saving pays it and
@@ -261,32 +262,37 @@ namespace ZaltanixTests
       }, "login", login.ToString());
     }
   
-    /// <summary>The free builder offer counts down on the server's second ticks from the end of the guided
-    /// tutorial, turns claimable when its hour is over, and a tap claims it from the server.</summary>
+    /// <summary>The shipped player finished the guided tutorial long ago: the free builder offer shows claimable and a tap
+    /// claims it from the server. Finished lately, the offer counts down its hour on the server's second ticks.</summary>
     [Fact]
     public void TheFreeBuilderOfferCountsDownOnServerTicksAndIsClaimed()
     {
+      EnterCamp();
+      var widget = GameObject.Find("UI").transform.Find("FreeBuilderWidget");
+      Run("frames 40");
+      Assert.True(widget.GetComponent<Animator>().GetBool("IsVisible"));
+      Assert.Equal("Claim your free builder!", Text(widget, "Title"));
+      Click("FreeBuilderWidget/Background");
+      Assert.True(Engine.StepUntil(() => Zaltanix.Host.Server.Instance.Received.Any(r => r.Key == "claimFreeBuilder")));
+      Run("frames 40");
+      Assert.False(widget.GetComponent<Animator>().GetBool("IsVisible"));
+
       var login = Newtonsoft.Json.Linq.JObject.Parse(ServerHelpers.Shipped("login"));
       login["user"]["tutorialFinishTime"] = 1000;
       ServerHelpers.WithData(() =>
       {
         EnterCamp();
         var clock = ServerHelpers.Container.Resolve<zaltanix.coreserver.controllers.ServerTimeController>();
-        var widget = GameObject.Find("UI").transform.Find("FreeBuilderWidget");
+        widget = GameObject.Find("UI").transform.Find("FreeBuilderWidget");
         clock.SetServerTime(1000 + 1800);
         Engine.Steps(40);
-        var animator = widget.GetComponent<Animator>();
-        Assert.True(animator.GetBool("IsVisible"));
+        Assert.True(widget.GetComponent<Animator>().GetBool("IsVisible"));
         Assert.Equal(new[] { "Free builder in", "29:59" }, new[] { Text(widget, "Title"), Text(widget, "TimeLeft") });
         Assert.Equal(0.5f, widget.Find("Progress").GetComponent<Slider>().value, 2);
         clock.SetServerTime(1000 + 3600);
         Engine.Steps(40);
         Assert.Equal("Claim your free builder!", Text(widget, "Title"));
         Assert.False(widget.Find("TimeLeft").gameObject.activeSelf);
-        Click("FreeBuilderWidget/Background");
-        Assert.True(Engine.StepUntil(() => Zaltanix.Host.Server.Instance.Received.Any(r => r.Key == "claimFreeBuilder")));
-        Engine.Steps(40);
-        Assert.False(animator.GetBool("IsVisible"));
       }, "login", login.ToString());
     }
   

@@ -109,7 +109,7 @@ namespace ZaltanixTests
     }
 
     /// <summary>With its worker busy on a room built this session, a room's button opens the finish-room popup for that
-    /// room; refusing places nothing, accepting finishes that room for its premium cost and places the new one.</summary>
+    /// room; refusing places nothing, accepting finishes that room (its timer gone) for its premium cost and places the new one.</summary>
     [Fact]
     public void ARoomWhoseWorkerIsBusyOffersToFinishTheRoomThatHoldsIt()
     {
@@ -129,9 +129,11 @@ namespace ZaltanixTests
       Assert.Equal("Management", camp.View.statesController.CurrentStateId);
 
       Click("orchard");
+      var info = camp.GetRoomInBaseById(orchard.Id).transform.Find("RoomBuildingInfoView(Clone)");
       Click("UI_FinishRoomPopup/AcceptButton");
       Assert.Equal(49, User.GetResourceAmount("gems"));
       Assert.False(orchard.Building.IsBuilding);
+      Assert.False(info.gameObject.activeSelf);
       Assert.Equal("Building", camp.View.statesController.CurrentStateId);
 
       var placeholder = UI.Container.Resolve<Zaltanix.Zombies.Controllers.Rooms.RoomBuilderController>().View.EditedRoomView.Model;

@@ -117,12 +117,12 @@ namespace ZaltanixTests
       var tutorial = InjectionSystem.Zenject.Resolve<TutorialSystem>();
       var user = InjectionSystem.Zenject.ResolveId<Zaltanix.Zombies.Model.User.UserModel>("localplayer");
       var progress = InjectionSystem.Zenject.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Progress.Progress>>().Find("TUTORIAL");
-      Assert.False(tutorial.IsTutorialGuidedFinished);
-      user.tutorialFinishTime = 0;
       Assert.True(tutorial.IsTutorialGuidedFinished);
       Assert.False(tutorial.IsTutorialFinished);
       progress.Data.currentLevel = 3;
       Assert.True(tutorial.IsTutorialFinished);
+      user.tutorialFinishTime = -1;
+      Assert.False(tutorial.IsTutorialFinished);
       progress.Data.currentLevel = 2;
       InjectionSystem.Zenject.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Zombies.Model.Arena.Arena>>().Unregister("TUTORIAL");
       Assert.True(tutorial.IsTutorialFinished);

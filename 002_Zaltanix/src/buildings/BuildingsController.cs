@@ -41,6 +41,11 @@ namespace zaltanix.buildings
             return templateId != null && _templates.TryGetValue(templateId, out template) ? template : null;
         }
 
+        public IEnumerable<string> GetIds()
+        {
+            return _buildings.Keys;
+        }
+
         public BuildingDynamicModel GetData(string id)
         {
             BuildingDynamicModel building;

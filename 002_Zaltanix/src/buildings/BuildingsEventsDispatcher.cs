@@ -6,8 +6,8 @@ using Zenject;
 namespace zaltanix.buildings
 {
     /// <summary>
-    /// Keeps the buildings controller's clock on the server time, every frame, and starts the
-    /// buildings system on each login.
+    /// Keeps the buildings controller's clock on the server time, every frame, finishing the builds
+    /// whose time is up, and starts the buildings system on each login.
     /// </summary>
     public class BuildingsEventsDispatcher : IInitializable, ITickable
     {
@@ -29,6 +29,10 @@ namespace zaltanix.buildings
         public void Tick()
         {
             _buildings.UpdateTime(_serverTime.GetServerTimestamp());
+            foreach (var id in _buildings.GetIds())
+            {
+                _buildings.FinishBuild(id);
+            }
         }
     }
 }

@@ -4,6 +4,7 @@ using zaltanix.coreserver.controllers;
 using zaltanix.ui;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.Game;
+using Zaltanix.Zombies.Controllers.Rooms;
 using Zaltanix.Zombies.Systems;
 using Zaltanix.Zombies.Utils.Localization;
 using TMPro;
@@ -22,6 +23,7 @@ namespace Zaltanix.Zombies.UI.Menus
         [Inject] private BuildingsController _buildingsController;
         [Inject] private RoomSystem _roomSystem;
         [Inject] private GameStaticModel _gameStaticModel;
+        [Inject] private RoomController _roomsController;
 
         private Action _onAcceptAction;
         private Action _onRefuseAction;
@@ -48,6 +50,7 @@ namespace Zaltanix.Zombies.UI.Menus
             // The room is finished before the popup hides and before the caller's accept callback
             // runs, so the callback sees the finished room.
             _roomSystem.FinishBuildInstantly(_suggestedRoom.Id, isWidgetAction: true);
+            _roomsController.FindView(_suggestedRoom).UpdateView(_suggestedRoom);
             Hide(false);
             _onAcceptAction.Invoke();
         }

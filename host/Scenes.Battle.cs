@@ -117,10 +117,11 @@ namespace Zaltanix.Host
       });
     }
 
-    /// <summary>A skill button ("Skill0", ...): its cooldown image (an icon and the overlay that drains).</summary>
+    /// <summary>A skill button ("Skill0", ...), hidden until the deployed squad has its skill: its cooldown image (an icon and the overlay that drains).</summary>
     static CooldownImage SkillButton(GameplayMenu menu, int index)
     {
       var button = Scenes.Child(menu.transform, "Skill" + index);
+      button.SetActive(false);
       button.AddComponent<Button>().onClick.AddListener(() => menu.OnSkillButtonClicked(index));
       var cooldown = button.AddComponent<CooldownImage>();
       cooldown._mainImage = Scenes.Child(button.transform, "Icon").AddComponent<Image>();

@@ -68,6 +68,7 @@ namespace Zaltanix.Host
         var prizes = UIScenes.Menu<GachaPrizeMenu>(menus, GachaPrize, 40);
         prizes.prizeLabels = new ResourceRelatedLabel[3];
         for (int i = 0; i < prizes.prizeLabels.Length; i++) prizes.prizeLabels[i] = Label<ResourceRelatedLabel>(prizes.transform, "Prize" + i);
+        Scenes.Child(prizes.transform, "CloseButton").AddComponent<Button>().onClick.AddListener(prizes.Hide);
       });
     }
 

@@ -60,7 +60,8 @@ namespace ZaltanixTests
     }
 
     /// <summary>Past the tutorial, with the Elo of the first arena, its fight button searches an opponent and
-    /// enters the battle scene against it (not the tutorial arena), which shows the camp the server gave for it.</summary>
+    /// enters the battle scene against it (not the tutorial arena), which shows the camp the server gave for it,
+    /// with its soldier; the battle is played to a victory by plundering its warehouse.</summary>
     [Fact]
     public void AFoundOpponentEntersTheBattleScene()
     {
@@ -81,6 +82,17 @@ namespace ZaltanixTests
         Assert.False(Object.FindObjectOfType<Zaltanix.Zombies.Controllers.Battle.BattleController>().IsTutorialArena);
         Assert.Equal(new[] { "hq-player7", "warehouse-player7" }, Object.FindObjectsOfType<Zaltanix.Zombies.Views.Rooms.RoomView>().Select(r => r.Model.Id).OrderBy(id => id));
         Assert.Equal("warehouse-player7", Object.FindObjectOfType<Zaltanix.Zombies.Views.Rooms.Improvements.MaterialCrateImprovementView>().GetComponentInParent<Zaltanix.Zombies.Views.Rooms.RoomView>().Model.Id);
+        Assert.NotNull(GameObject.Find("soldier-player7"));
+
+        // Played to its end: deployed, sent to the warehouse, the squad's soldier breaks the door and the crate.
+        Zaltanix.Host.Program.Run("touch 10 -1");
+        Zaltanix.Host.Program.Run("frames 60");
+        Zaltanix.Host.Program.Run("touch 26 10");
+        var battle = Object.FindObjectOfType<Zaltanix.Zombies.Controllers.Battle.BattleController>();
+        Assert.True(BattleTests.Shoot("char1", () => battle.IsFinished));
+        Assert.True(battle.HasEnteredRoom("warehouse-player7") && battle.IsVictory);
+        Assert.Equal(80, battle.PlunderedResources);
+        Assert.Equal("Victory", UI.Provider.GetMenuNow<GameplayMenu>(BattleScenes.Gameplay).resultLabel.text);
       }, "login", login, "ChatService/IsConnected", "{ \"connected\": false }", "EnemyService/Refresh", Shipped("EnemyService/Refresh"));
     }
 

@@ -71,6 +71,8 @@ namespace ZaltanixTests
       var menu = UI.Provider.GetMenuNow<GameplayMenu>(Zaltanix.Host.BattleScenes.Gameplay);
       Assert.True(menu.IsVisible);
       Assert.True(Scene<BattleController>().IsBattlePaused());
+      // No skill button before the squad is deployed (this squad has no skill).
+      Assert.Null(GameObject.Find("Skill0"));
 
       Tap(10, -1);
       Assert.True(Engine.StepUntil(() => camp.View.statesController.CurrentStateId == "Battle", 100));

@@ -88,6 +88,8 @@ namespace ZaltanixTests
       Assert.Equal("100", Text("UI_GachaPrizeMenu/Prize1/Amount"));
       Assert.Null(GameObject.Find("UI_GachaPrizeMenu/Prize2"));
       Assert.Equal(40, ServerHelpers.Container.Resolve<UserController>().GetResourceAmount("gems"));
+      Program.Run("click UI_GachaPrizeMenu/CloseButton");
+      Assert.True(Engine.StepUntil(() => !prizes.IsVisible, 30));
 
       Program.Run("click very_cool/PriceButton");
       Program.Run("click UI_ConfirmationPopup/AcceptButton");

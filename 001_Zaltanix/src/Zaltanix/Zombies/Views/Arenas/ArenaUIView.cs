@@ -379,6 +379,13 @@ namespace Zaltanix.Zombies.Views.Arenas
 				isTutorial = isTutorial
 			};
 
+			foreach (KeyValuePair<string, BuildingDynamicModel> pair in enemy.Data.buildings)
+			{
+				if (pair.Value.templateId == "warehouse")
+				{
+					battle.plunderables.Add(pair.Key, pair.Value.storedResources);
+				}
+			}
 			if (isTutorial)
 			{
 				battle.tutorialProgress = base.Model.Progress;

@@ -54,13 +54,15 @@ namespace ZaltanixTests
       catalog["buildings"]["WORKSHOP"] = JObject.Parse("{ \"id\": \"WORKSHOP\", \"main_building_level\": [0, 1], \"build_duration\": [60, 600], " +
         "\"build_resource_1\": [\"wood\", \"wood\"], \"build_cost_1\": [100, 250] }");
       login["user"]["resources"]["wood"] = 150;
+      // The build ends after the boot's clock (now): one whose time is up finishes on a tick.
+      int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 100000;
       login["player"]["buildings"]["workshop_1"] = JObject.Parse("{ \"id\": \"workshop_1\", \"templateId\": \"WORKSHOP\", \"level\": 0, " +
-        "\"bIsBuilding\": 1, \"targetLevel\": 1, \"buildEndTime\": 2000000600 }");
+        "\"bIsBuilding\": 1, \"targetLevel\": 1, \"buildEndTime\": " + (now + 600) + " }");
       ServerHelpers.WithData(() =>
       {
         Game.Boot();
         var container = ProjectContext.Instance.Container;
-        container.Resolve<ServerTimeController>().SetServerTime(2000000000); // the build ends after the boot's clock (now): one whose time is up finishes on a tick
+        container.Resolve<ServerTimeController>().SetServerTime(now);
         Engine.Step();
         var controller = container.Resolve<BuildingsController>();
         Assert.NotNull(controller.GetTemplate("headquarters"));
@@ -73,7 +75,7 @@ namespace ZaltanixTests
         container.ResolveId<UserModel>("localplayer").resources["wood"].Value = 50;
         Assert.False(controller.CanBeBuiltByResources("WORKSHOP", 0));
         Assert.Equal(600, controller.CalculateBuildRemainingTime("workshop_1", 1));
-        container.Resolve<ServerTimeController>().SetServerTime(2000000100);
+        container.Resolve<ServerTimeController>().SetServerTime(now + 100);
         Engine.Step();
         Assert.Equal(500, controller.CalculateBuildRemainingTime("workshop_1", 1));
         Assert.Equal(50, controller.CalculateFinishPremiumCost("workshop_1", 1));

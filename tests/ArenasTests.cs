@@ -118,6 +118,7 @@ namespace ZaltanixTests
         Assert.True(Engine.StepUntil(() => Game.Logged("No opponent found"), 600));
         Engine.Steps(30);
         Assert.Equal(Scenes.Main, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.False(UI.Provider.GetMenuNow<LoadingPopup>(StoreScenes.Loading).IsVisible);
       }, "login", login, "ChatService/IsConnected", "{ \"connected\": true }", "EnemyService/Refresh", Shipped("EnemyService/Refresh"));
     }
 
@@ -139,11 +140,13 @@ namespace ZaltanixTests
       var enemies = Enemies();
       Enemy found = null;
       enemies.Provide(e => found = e, () => Assert.True(false));
+      Engine.Step();
+      Assert.True(UI.Provider.GetMenuNow<LoadingPopup>(StoreScenes.Loading).IsVisible);
       Assert.True(Engine.StepUntil(() => found != null, 300));
       Assert.Equal("player7", found.Id);
       Assert.Contains(Server.Instance.Received, r => r.Key == "EnemyService/Refresh");
       Assert.Equal(new[] { "player7", "player3" }, Checked());
-      Assert.True(UI.Provider.GetMenuNow<LoadingPopup>(StoreScenes.Loading).IsVisible);
+      Assert.False(UI.Provider.GetMenuNow<LoadingPopup>(StoreScenes.Loading).IsVisible);
       Assert.Same(found, Main.Resolve<IWarehouse<Enemy>>().Find("player7"));
     }
 

@@ -31,7 +31,7 @@ namespace ZaltanixTests
       return Resolve<IAssetProvider>();
     }
 
-    public void Dispose() { PlayerPrefs.DeleteKey("goldicon"); }
+    public void Dispose() { PlayerPrefs.DeleteKey("goldicon"); PlayerPrefs.DeleteKey("redgoldicon"); }
 
     [Fact]
     public void ResourcesComeFromBundleThenAtlasThenResources()
@@ -40,6 +40,8 @@ namespace ZaltanixTests
       var coin = new Sprite { name = "coin" };
       var atlas = Resources.Load<Atlas>("SpriteAtlas");
       atlas.AddSprite("coin", coin);
+      // A sprite of the name does not stand for a prefab of it.
+      atlas.AddSprite("redGoldIcon", new Sprite { name = "redGoldIcon" });
       atlas.Setup();
 
       var gold = assets.ProvideResourceByName<GameObject>("goldIcon");
@@ -70,10 +72,14 @@ namespace ZaltanixTests
       Assert.True(gold == null);
     }
 
+    /// <summary>Without an atlas, and with a bundle that fails to download, resources come from the Resources folder.</summary>
     [Fact]
-    public void AMissingAtlasIsLoggedAndSkipped()
+    public void AMissingAtlasIsLoggedAndSkippedAndSoIsABundleThatFailsToDownload()
     {
       Game.Boot();
+      Resolve<Zaltanix.Game.GameStaticModel>().bundles["gone"] = JsonConvert.DeserializeObject<BundleModel>(
+        "{\"id\":\"gone\",\"url\":\"" + Url + "/gone\",\"hash\":\"00ff\",\"crc\":0}");
+      PlayerPrefs.SetString("redgoldicon", "gone");
       Resources.Add("SpriteAtlas", () => null);
       var assets = Zenject.ProjectContext.Instance.Container.Instantiate<AssetManager>();
       Assert.True(Game.Logged("#AssetManager# Atlas is not created!"));

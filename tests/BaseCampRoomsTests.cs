@@ -172,7 +172,8 @@ namespace ZaltanixTests
     }
 
     /// <summary>Modify, then a tap on a gadget lifts it to be dragged cell by cell; saving keeps it where it was dropped,
-    /// cancelling puts it back; a new gadget dropped on a taken cell goes back to its own, in the room's grid.</summary>
+    /// and a later drop where it cannot stand sends it back there; cancelling puts it back; a new gadget dropped on a
+    /// taken cell goes back to its own, in the room's grid.</summary>
     [Fact]
     public void ATappedGadgetMovesOnSaveGoesBackOnCancelAndNotOntoATakenCell()
     {
@@ -191,6 +192,12 @@ namespace ZaltanixTests
       Assert.Null(headquarters.GetImprovement(0, 0));
 
       Tap(1, 3);
+      Drag(origin + new Vector3(4, 0, 0), origin + new Vector3(4, 3, 0));
+      Click("UI_EditImprovementsMenu/SaveButton");
+      Assert.Same(walls.Model, headquarters.GetImprovement(1, 0));
+      Assert.Equal(origin.x + 4, walls.transform.position.x);
+
+      Tap(1, 3);
       Drag(origin + new Vector3(4, 0, 0), origin);
       Click("UI_EditImprovementsMenu/CancelButton");
       Assert.Same(walls.Model, headquarters.GetImprovement(1, 0));
@@ -207,7 +214,8 @@ namespace ZaltanixTests
     static string Text(Component parent, string path) { return parent.transform.Find(path).GetComponent<TextMeshProUGUI>().text; }
 
     /// <summary>A tap on a room shows its widget: its next level for resources (after a confirmation, with a free worker),
-    /// its time left shown on the room; then, while it is built, to finish it now for premium, which ends the timer.</summary>
+    /// its time left shown on the room; then, while it is built, to finish it now for premium, which ends the timer;
+    /// then a room's upgrade is offered as such.</summary>
     [Fact]
     public void ATappedRoomsWidgetUpgradesItThenFinishesItForPremium()
     {
@@ -234,6 +242,8 @@ namespace ZaltanixTests
       Assert.False(warehouse.Building.IsBuilding);
       Assert.Equal("Level 2", Text(widget, "RoomLevel"));
       Assert.False(info.gameObject.activeSelf);
+      Tap(0, 3);
+      Assert.Equal(new[] { "Headquarters", "Upgrade now" }, new[] { Text(widget, "RoomName"), Text(widget, "PremiumOffer/Title") });
     }
 
     /// <summary>A new gadget cancelled, or one the player cannot pay, leaves the room as it was: no gadget in its slots or
@@ -338,6 +348,7 @@ namespace ZaltanixTests
       Drag(ground, ground + new Vector3(0, 6, 0));
       Assert.Same(placeholder, camp.GetRoom(camp.View.Model, 4, 5));
       Assert.True(Overlay("RedOverlays") && !Overlay("GreenOverlays"));
+      Assert.Same(UI.Container.Resolve<RoomBuilderController>().View.transform, GameObject.Find("BaseCamp/RedOverlays/orchard").GetComponent<Zaltanix.Core.Game.Utils.Pools.ObjectPool>().pooledElements[0].sceneObject.transform.parent);
       Click("UI_BuildingMenu/SaveButton");
       Assert.Equal("Building", camp.View.statesController.CurrentStateId);
 

@@ -63,12 +63,13 @@ namespace ZaltanixTests
     static void Click(string button) { BaseCampRoomsTests.Click(button); }
 
     /// <summary>A room short of its cost: its button opens the buy-resources popup, which prices the shortfall in
-    /// premium; buying converts premium into it and the room is placed.</summary>
+    /// premium; buying with just that premium converts it and the room is placed.</summary>
     [Fact]
     public void ARoomShortOfItsCostSellsTheShortfallForPremium()
     {
       var login = Newtonsoft.Json.Linq.JObject.Parse(ServerHelpers.Shipped("login"));
       login["user"]["resources"]["supplies"] = 20;
+      login["user"]["resources"]["gems"] = 3;
       ServerHelpers.WithData(() =>
       {
         EnterBaseCamp();
@@ -77,7 +78,7 @@ namespace ZaltanixTests
         Assert.True(popup.IsVisible);
         Assert.Equal(new[] { "30 supplies", "3 gems" }, new[] { Text(popup, "Amount"), Text(popup, "Price") });
         Click("UI_BuyResourcesPopup/BuyButton");
-        Assert.Equal(new[] { 50, 47 }, new[] { User.GetResourceAmount("supplies"), User.GetResourceAmount("gems") });
+        Assert.Equal(new[] { 50, 0 }, new[] { User.GetResourceAmount("supplies"), User.GetResourceAmount("gems") });
         Assert.False(popup.IsVisible);
         Assert.Equal("Building", Object.FindObjectOfType<Zaltanix.Zombies.Controllers.BaseCamps.BaseCampController>().View.statesController.CurrentStateId);
       }, "login", login.ToString());
@@ -145,7 +146,8 @@ namespace ZaltanixTests
     }
 
     /// <summary>The progress bar harness (its scene): the bar follows the average progress of the task managers
-    /// running ProgressBarTestTasks, started with the scene, only ever growing, and ends full when they all finish.</summary>
+    /// running ProgressBarTestTasks, started with the scene, only ever growing, and ends full when they all finish.
+    /// Then an empty list is ignored and a new list runs from empty to full, and the caller's lists stay whole.</summary>
     [Fact]
     public void TheProgressBarHarnessFillsItsBarToFull()
     {
@@ -158,6 +160,19 @@ namespace ZaltanixTests
       Assert.Contains(fills, f => f > 0.2f && f < 0.8f);
       Assert.Equal(fills.OrderBy(f => f), fills);
       Assert.Equal(1f, fills.Last());
+
+      Engine.Steps(10);
+      var manager = new GameObject("Tasks").AddComponent<zaltanix.taskmanager.TaskManager>();
+      new GameObject("Task").AddComponent<ProgressBarTestTask>().transform.SetParent(manager.transform);
+      manager.StartTasks();
+      var again = new List<zaltanix.taskmanager.TaskManager> { manager };
+      bar.StartShowingProgress(new List<zaltanix.taskmanager.TaskManager>());
+      bar.StartShowingProgress(again);
+      Engine.Step();
+      Assert.True(bar.ProgressImage.fillAmount < 1f);
+      Assert.True(Engine.StepUntil(() => bar.ProgressImage.fillAmount == 1f, 1200));
+      bar.StartShowingProgress(new List<zaltanix.taskmanager.TaskManager>());
+      Assert.Single(again);
     }
 
     /// <summary>The main scene's connection pools: a connection is shown with the piece of its kind from

@@ -153,8 +153,9 @@ namespace ZaltanixTests
         Time.Skip(6);
         Engine.StepUntil(() => chat.IsConnected, 200);
         Engine.Step();
+        // The reload shows every message again, the player's own among them.
         Assert.Equal(50, Rows().Length);
-        Assert.Equal(new[] { "other Raider: at 12", "other Raider: at 62" }, new[] { Rows()[0], Rows().Last() });
+        Assert.Equal(new[] { "other Raider: at 13", "own Survivor: at 61", "other Raider: at 62" }, new[] { Rows()[0], Rows()[48], Rows().Last() });
       }, "login", ServerHelpers.Shipped("login"), "ChatService/Messages", Messages(Enumerable.Range(1, 60).ToArray()));
     }
 

@@ -37,6 +37,7 @@ namespace ZaltanixTests
     {
       public HaxeArray list;
       public ObscuredInt coins;
+      public ObscuredInt? bonus;
       public ObscuredBool vip;
       public ObscuredString nick;
       public Vector2 spot;
@@ -57,7 +58,7 @@ namespace ZaltanixTests
       list.push(3L); list.push("a"); list.push(1.5);
       var saved = new Saved
       {
-        list = list, coins = 42, vip = true, nick = "Zed", spot = new Vector2(1, 2), place = new Vector3(1, 2, 3),
+        list = list, coins = 42, bonus = 7, vip = true, nick = "Zed", spot = new Vector2(1, 2), place = new Vector3(1, 2, 3),
         seen = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc),
       };
       saved.elo.Value = 1200;
@@ -65,7 +66,7 @@ namespace ZaltanixTests
 
       var text = json.SerializeObject(saved);
       Assert.Contains("\"list\":[3,\"a\",1.5]", text);
-      Assert.Contains("\"coins\":\"42\",\"vip\":\"True\",\"nick\":\"Zed\"", text);
+      Assert.Contains("\"coins\":\"42\",\"bonus\":\"7\",\"vip\":\"True\",\"nick\":\"Zed\"", text);
       Assert.Contains("\"spot\":{\"x\":1.0,\"y\":2.0}", text);
       Assert.Contains("\"place\":{\"x\":1.0,\"y\":2.0,\"z\":3.0}", text);
       Assert.Contains("\"elo\":1200,\"title\":\"Boss\",\"seen\":1577934245", text);
@@ -81,6 +82,7 @@ namespace ZaltanixTests
       Assert.Equal("Boss", loaded.title.Value);
       Assert.Equal(new object[] { 3L, "a", 1.5 }, Enumerable.Range(0, loaded.list.length).Select(i => loaded.list[i]));
       Assert.Equal(42, (int)loaded.coins);
+      Assert.Equal(7, (int)loaded.bonus.Value);
       Assert.True(loaded.vip);
       Assert.Equal("Zed", (string)loaded.nick);
       Assert.Equal(new Vector2(1, 2), loaded.spot);
@@ -92,6 +94,7 @@ namespace ZaltanixTests
       Assert.NotNull(fresh.title);
       Assert.Null(fresh.title.Value);
       Assert.Equal(5, (int)fresh.coins);
+      Assert.Null(json.DeserializeObject<Saved>("{\"bonus\":null}").bonus);
     }
 
     [Fact]
@@ -109,6 +112,13 @@ namespace ZaltanixTests
       Assert.Equal("camp", kept.name);
       Assert.Equal(4, kept.level);
       Assert.Same(incoming["b"], data["b"]);
+
+      // An existing value with obscured, reactive and vector members takes the incoming ones.
+      var saved = new Saved();
+      var savedData = new Dictionary<string, Saved> { { "s", saved } };
+      json.PopulateDictionary(savedData, json.DeserializeObject<Dictionary<string, Saved>>("{\"s\":{\"coins\":\"5\",\"elo\":9,\"place\":{\"x\":1.0,\"y\":2.0,\"z\":3.0}}}"));
+      Assert.Same(saved, savedData["s"]);
+      Assert.Equal(new object[] { 5, 9, new Vector3(1, 2, 3) }, new object[] { (int)saved.coins, saved.elo.Value, saved.place });
     }
 
     [Fact]

@@ -66,6 +66,13 @@ namespace ZaltanixTests
       Container.Resolve<UserController>().SpendResource("supplies", 495);
       Assert.Equal(ErrorCodes.ItemsCraftingNotEnoughResources, items.CraftItem("knife", Inventory("inv1")));
       Assert.Equal(10, Container.ResolveId<IGameDynamicModel>("localplayer").GetItem("i2").quantity);
+
+      // The backpack's last free slot taken, a craft with no room for its item takes nothing.
+      Container.Resolve<UserController>().AddResourceAmount("supplies", 100);
+      Assert.Equal(ErrorCodes.ItemsNone, items.CraftItem("knife", Inventory("inv1")));
+      Assert.Equal(ErrorCodes.InventoryInvalidSlot, items.CraftItem("knife", Inventory("inv1")));
+      Assert.Equal(95, Container.Resolve<UserController>().GetResourceAmount("supplies"));
+      Assert.Equal(8, Container.ResolveId<IGameDynamicModel>("localplayer").GetItem("i2").quantity);
     }
 
     [Fact]
@@ -87,6 +94,22 @@ namespace ZaltanixTests
         Engine.Step();
         Assert.Equal(9, ((SyncErrorEvent)Assert.Single(errors)).errorCode);
       }, "login", Shipped("login"), "InventoryService/Move", "{ \"errorCode\": 9 }");
+
+      // A craft that empties the first of two stacks of its material agrees with the server.
+      var login = Newtonsoft.Json.Linq.JObject.Parse(Shipped("login"));
+      login["player"]["items"]["i2"]["quantity"] = 2;
+      login["player"]["items"]["i4"] = Newtonsoft.Json.Linq.JObject.Parse("{ 'id': 'i4', 'templateId': 'scrap', 'level': 1, 'quantity': 5, 'inventory': 'inv1' }");
+      login["player"]["inventories"]["inv1"]["slots"][2]["itemId"] = "i4";
+      WithData(() =>
+      {
+        Game.Boot();
+        var errors = Record<SyncErrorEvent>();
+        Assert.Equal(ErrorCodes.ItemsNone, Container.Resolve<ItemSystem>().CraftItem("knife", Inventory("inv1")));
+        Engine.Steps(2);
+        Assert.Empty(errors);
+        Assert.False(Game.Logged("Exception"));
+        Assert.Equal(5, Container.ResolveId<IGameDynamicModel>("localplayer").GetItem("i4").quantity);
+      }, "login", login.ToString());
     }
   }
 }

@@ -61,6 +61,15 @@ namespace ZaltanixTests
 
       kernel.RestartScene();
       Assert.True(Engine.StepUntil(() => !kernel.changingMainScene && SceneManager.GetActiveScene().name == Scenes.Main, 200));
+
+      // A restart while a change still loads goes back, and scenes can be entered after it.
+      kernel.EnterScene(2);
+      Engine.Step();
+      kernel.RestartScene();
+      Assert.True(Engine.StepUntil(() => !kernel.changingMainScene, 200));
+      Assert.Equal(Scenes.Main, SceneManager.GetActiveScene().name);
+      kernel.EnterScene(2);
+      Assert.True(Engine.StepUntil(() => !kernel.changingMainScene && SceneManager.GetActiveScene().name == Scenes.Battle, 200));
     }
 
     [Fact]

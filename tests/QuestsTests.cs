@@ -103,14 +103,21 @@ namespace ZaltanixTests
       var template = new QuestStaticModel {
         id = "all", goal_check = new[] { "CHECK_BUILDING_LEVEL", "CHECK_STATISTIC", "CHECK_ARENA_LEVEL", "CHECK_QUEST_COMPLETED" },
         goal_context = new[] { "NONE", "LOCAL", "NONE", "NONE" }, goal_parameter = new[] { "headquarters", "battles_won", "", "done" },
-        goal_value = new[] { 2, 3, 0, 0 }, reward_resource = new string[0], reward_amount = new int[0] };
+        goal_value = new[] { 2, 2, 0, 0 }, reward_resource = new string[0], reward_amount = new int[0] };
       var data = new QuestDynamicModel { id = "all", template_id = "all", goal_start_amount = new[] { 0, 1, 0, 0 } };
       var quest = Container.Resolve<Quest.Factory>().Create(template, data);
       var done = Container.Resolve<Quest.Factory>().Create(template, new QuestDynamicModel { id = "done", template_id = "all", is_completed = true });
       Container.Resolve<IWarehouse<Quest>>().Register("done", done);
       Assert.True(system.CheckQuestCompletion(quest));
+      // The local goal counts the battles won since its start: one more is short of its two.
+      data.goal_start_amount[1] = 2;
+      Assert.False(system.CheckQuestCompletion(quest));
+      data.goal_start_amount[1] = 1;
       done.IsCompleted = false;
       Assert.False(system.CheckQuestCompletion(quest));
+      // Claimed, the quest it waits for is no longer registered: it counts as completed.
+      Container.Resolve<IWarehouse<Quest>>().Unregister("done");
+      Assert.True(system.CheckQuestCompletion(quest));
 
       var groupTemplate = new QuestGroupStaticModel { id = "old", start_date = 0, end_date = 1000 };
       var group = Container.Resolve<QuestGroup.Factory>().Create(groupTemplate, new QuestGroupDynamicModel { id = "old", template_id = "old", quests = new string[0] });

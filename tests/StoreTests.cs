@@ -76,6 +76,8 @@ namespace ZaltanixTests
       Assert.Equal(colors.GetAssociatedColor("Rare"), GameObject.Find("cool/GuaranteedCharacter/Rarity").GetComponent<TextMeshProUGUI>().color);
       Assert.NotEqual(colors.GetAssociatedColor("gems"), colors.GetAssociatedColor("Rare"));
 
+      int bought = 0;
+      GameObject.Find("cool").GetComponent<Zaltanix.Zombies.UI.Widgets.StoreGachaItemWidget>().OnPurchaseSuccessAction = () => bought++;
       Program.Run("click cool/PriceButton");
       Assert.Equal("Confirm the purchase?", Text("UI_ConfirmationPopup/Description"));
       Assert.Equal("10", Text("UI_ConfirmationPopup/Cost/Amount"));
@@ -88,6 +90,7 @@ namespace ZaltanixTests
       Assert.Equal("100", Text("UI_GachaPrizeMenu/Prize1/Amount"));
       Assert.Null(GameObject.Find("UI_GachaPrizeMenu/Prize2"));
       Assert.Equal(40, ServerHelpers.Container.Resolve<UserController>().GetResourceAmount("gems"));
+      Assert.Equal(1, bought);
       Program.Run("click UI_GachaPrizeMenu/CloseButton");
       Assert.True(Engine.StepUntil(() => !prizes.IsVisible, 30));
 

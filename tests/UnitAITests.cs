@@ -194,6 +194,9 @@ namespace ZaltanixTests
       Assert.False(next.Model.IsDead);
       Assert.Equal(30f, next.Health.CurrentLife);
       Assert.True(next.SightLogic.IsLooking() && next.CoreCollider.enabled && next.AiController.BehaviorTree.IsRunning);
+      // Its health bar shows it whole, whatever the last one's fall was doing.
+      Engine.Steps(60);
+      Assert.Equal(new[] { 1f, 1f }, new[] { next.HealthBar.primaryBar.value, next.HealthBar.secondaryBar.value });
     }
   
 
@@ -304,6 +307,11 @@ namespace ZaltanixTests
         Assert.Equal("Shoot", cannon.animationController.playing);
         Assert.True(Engine.StepUntil(() => zombie.Health.CurrentLife == 20, 60));
         Assert.True(Engine.StepUntil(() => zombie.Model.IsDead, 200));
+
+        // Out of a stun, with no target left, its tree checks the target without fault.
+        cannon.StatusEffect.Apply(StatusEffectLogic.EState.STUNNED, 1f);
+        Engine.Steps(40);
+        Assert.False(Game.Logged("NullReferenceException"));
       }, "login", login.ToString());
     }
 
@@ -328,7 +336,7 @@ namespace ZaltanixTests
 
     /// <summary>A runner dashes from the next room at the fighter of the skill's room, its body untouchable on the way and
     /// four times as fast as it walks, and finishes after its interval; a brute in the room strikes its fighter and its walls
-    /// in turn, nearest first, one blow a skill event, its first value's times, then finishes.</summary>
+    /// in turn, nearest first, one blow a skill event, its first value's times, then finishes; the walls struck down go.</summary>
     [Fact]
     public void ARunnerDashesAtTheRoomsFighterAndABruteStrikesEachTargetOfTheRoomInTurn()
     {
@@ -368,11 +376,16 @@ namespace ZaltanixTests
       Assert.Equal(2f, ((BehaviorDesigner.Runtime.SharedFloat)brute.AiController.BehaviorTree.GetVariable("Cooldown")).Value);
       Assert.True(Engine.StepUntil(() => !brute.IsSkillOnProgress, 3));
       Assert.False(brute.MovementController.GetAnimator().GetBool("SkillToggle"));
+
+      // Walls struck down, which have no sight, are gone.
+      walls.Health.ReceiveDamage(walls.Health.CurrentLife, false, brute.transform);
+      Assert.False(walls.gameObject.activeSelf);
     }
 
     /// <summary>In the battle at the tutorial arena, the squad's scout's skill button then a tap on the rival's headquarters: the
     /// scout finds no warehouse there and the skill ends unexecuted; then on the rival's warehouse: from where it stands the
-    /// scout lifts its fog and tells it is real, the room is highlighted and the button's cooldown drains.</summary>
+    /// scout lifts its fog and tells it is real, the room is highlighted and the button's cooldown drains; once it has,
+    /// the headquarters again finds no warehouse.</summary>
     [Fact]
     public void AScoutsSkillStartedFromTheBattlesHudLiftsTheFogOfTheRivalsWarehouse()
     {
@@ -413,6 +426,12 @@ namespace ZaltanixTests
         Assert.Equal(at, scout.transform.position);
         var cooldown = GameObject.Find("Skill0").GetComponent<Zaltanix.Zombies.UI.Widgets.CooldownImage>()._cooldownOverlayImage;
         Assert.True(cooldown.gameObject.activeSelf && cooldown.fillAmount < 1);
+
+        Assert.True(Engine.StepUntil(() => !cooldown.gameObject.activeSelf, 900));
+        Zaltanix.Host.Program.Run("click Skill0");
+        Zaltanix.Host.Program.Run("touch 17 10");
+        Assert.True(Engine.StepUntil(() => !scout.IsSkillOnProgress, 3));
+        Assert.Equal(new[] { false, false }, executions);
       }, "login", login.ToString());
     }
   }

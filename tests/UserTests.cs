@@ -32,19 +32,19 @@ namespace ZaltanixTests
     }
 
     [Fact]
-    public void PremiumConvertsToAResourceOnlyWithMoreThanThePriceAndTheCallIsSent()
+    public void PremiumConvertsToAResourceOnlyWhenItCoversThePriceAndTheCallIsSent()
     {
       Game.Boot();
       var user = Container.Resolve<UserController>();
       int price = Container.Resolve<BuildingSystem>().GetPremiumForResource("supplies", 100);
-      user.AddResourceAmount("gems", price - user.GetResourceAmount("gems"));
+      user.AddResourceAmount("gems", price - 1 - user.GetResourceAmount("gems"));
 
       Assert.False(user.ConvertResourcesFromPremium("gems", "supplies", 100));
-      Assert.Equal(price, user.GetResourceAmount("gems"));
+      Assert.Equal(price - 1, user.GetResourceAmount("gems"));
 
       user.AddResourceAmount("gems", 1);
       Assert.True(user.ConvertResourcesFromPremium("gems", "supplies", 100));
-      Assert.Equal(1, user.GetResourceAmount("gems"));
+      Assert.Equal(0, user.GetResourceAmount("gems"));
       Assert.Equal(600, user.GetResourceAmount("supplies"));
       Engine.Steps(2);
       var sent = Server.Instance.Received.Last();

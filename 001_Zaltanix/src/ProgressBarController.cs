@@ -26,10 +26,10 @@ public class ProgressBarController : MonoBehaviour
 
         if (!ProcessingTasks)
         {
-            ProcessingTasks = true;
-            TaskManagers.Clear();
+            TaskManagers = new List<TaskManager>();
             if (taskList.Count > 0)
             {
+                ProcessingTasks = true;
                 // Keeps the caller's list itself, so later changes to that list affect the
                 // averaging.
                 TaskManagers = taskList;

@@ -97,9 +97,6 @@ namespace zaltanix.corebase
             }
         }
 
-        /// <summary>
-        /// Arenas is not cleared here, unlike every other collection.
-        /// </summary>
         public void Clear() {
             crcList.Clear();
             inApps.Clear();
@@ -113,6 +110,7 @@ namespace zaltanix.corebase
             config.Clear();
             spins.Clear();
             bundles.Clear();
+            arenas.Clear();
             questGroups.Clear();
             quests.Clear();
         }

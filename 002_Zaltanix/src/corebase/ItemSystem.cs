@@ -103,8 +103,8 @@ namespace zaltanix.corebase
                 return ErrorCodes.ItemsInvalidInstanceId;
             }
 
-            // Every check (instance, currency, materials) runs before any state changes, so an
-            // early return leaves the inventory and currency untouched.
+            // Every check (instance, currency, materials, room) runs before any state changes, so
+            // an early return leaves the inventory and currency untouched.
             var resourceOwned = userController.GetResourceAmount(item.GetCraftingCurrency());
             if (resourceOwned < item.GetCraftingCost())
             {
@@ -140,6 +140,11 @@ namespace zaltanix.corebase
                 }
             }
 
+            if (!resourcesInventory.CanStoreItem(item))
+            {
+                return ErrorCodes.InventoryInvalidSlot;
+            }
+
             int cost = item.GetCraftingCost();
             // The currency is deducted locally before the server is called. The resulting total is
             // kept as the value the server's state must match.
@@ -170,8 +175,6 @@ namespace zaltanix.corebase
                 
             }
 
-            // The new item is registered even when the inventory has no room for it, so it can
-            // still be found by id.
             _itemWarehouse.Register(item.Id, item);
             if (resourcesInventory.CanStoreItem(item))
             {
@@ -271,10 +274,10 @@ namespace zaltanix.corebase
             {
                 var sourceItem = resourcesInventory.GetitemByTemplate(materialsToUse[i]);
 
-                if(sourceItem!=null)
+                if(sourceItem!=null && usedMaterials.ContainsKey(sourceItem.Id))
                 { 
                     // A material whose stack is gone is skipped, because a stack emptied by
-                    // crafting was removed from the inventory.
+                    // crafting was removed from the inventory; so is another stack of it.
                     if (sourceItem.Quantity != usedMaterials[sourceItem.Id])
                     {
                         return false;
@@ -775,7 +778,7 @@ namespace zaltanix.corebase
             {
                 var sourceItem = resourcesInventory.GetitemByTemplate(materialsToUse[i]);
 
-                if (sourceItem.Quantity != usedMaterials[sourceItem.Id])
+                if (sourceItem == null || sourceItem.Quantity != usedMaterials[sourceItem.Id])
                 {
                     return false;
                 }

@@ -17,8 +17,7 @@ namespace zaltanix.json
 
         public override bool CanConvert (Type objectType)
         {
-          // The Nullable forms are accepted here, but ReadJson only matches the non-nullable types
-          // and returns null for them.
+          // The Nullable forms are accepted here, and ReadJson reads them as their plain type.
           if (objectType == typeof (ObscuredInt) || objectType == typeof(Nullable<ObscuredInt>)) {
             return true;
           }
@@ -55,6 +54,14 @@ namespace zaltanix.json
 
 		public override object ReadJson (JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 		{
+            // A nullable form reads as its plain type, and a JSON null stays null for it.
+            if (Nullable.GetUnderlyingType(objectType) != null) {
+                if (reader.Value == null) {
+                    return null;
+                }
+                objectType = Nullable.GetUnderlyingType(objectType);
+            }
+
             // Parsing goes through reader.Value as text, so both "42" and a bare 42 are read. A
             // JSON null leaves reader.Value null and throws here and in the float and bool
             // branches.

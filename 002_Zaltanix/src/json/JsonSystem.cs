@@ -93,9 +93,8 @@ namespace zaltanix.json
         } else
         {
           // Nulls are dropped so that an unset member in the incoming value cannot wipe a field
-          // the existing object already holds. This call uses plain settings, not this.settings
-          // with its converters.
-          var dataStr = JsonConvert.SerializeObject (kvp.Value, new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore}) as string;
+          // the existing object already holds. The converters write it as PopulateObject reads it.
+          var dataStr = JsonConvert.SerializeObject (kvp.Value, new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, Converters = converters }) as string;
           this.PopulateObject (dataStr, _data[kvp.Key]);
         }
       }

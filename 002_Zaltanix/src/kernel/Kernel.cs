@@ -146,6 +146,8 @@ namespace zaltanix.kernel {
         }
 
         changingMainScene = false;
+        // The stopped change may not have reached its unlock.
+        enterMainSceneLocked = false;
 
         EnterScene(previousScene);
       } else

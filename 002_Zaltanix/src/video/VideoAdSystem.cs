@@ -210,8 +210,8 @@ namespace zaltanix.video
 
 		private void ShowVideoInServerOrder()
 		{
-			// Ids with no matching component are skipped; if no provider can show, the request is
-			// left with _showingVideo still true.
+			// Ids with no matching component are skipped; if no provider can show, the request ends
+			// with false.
 			for(int i = 0; i < _adProvidersOrder.Length; i++)
 			{
 				var provider = _adProvidersOrder[i];
@@ -228,6 +228,11 @@ namespace zaltanix.video
 					}
 				}
 			}
+			_showingVideo = false;
+			if (_adShownCallback != null)
+			{
+				_adShownCallback(false);
+			}
 		}
 
 		private void ShowVideoInDefaultOrder()
@@ -240,6 +245,11 @@ namespace zaltanix.video
 				{
 					return;
 				}
+			}
+			_showingVideo = false;
+			if (_adShownCallback != null)
+			{
+				_adShownCallback(false);
 			}
 		}
 
@@ -284,11 +294,16 @@ namespace zaltanix.video
 					_adShownCallback(false);
 				}
 			}
-			else if (_adReceivedCallback != null)
+			else if (_adReceivedCallback != null && _adProviderReplies == adProviders.Length)
 			{
 				_adReceivedCallback(false);
 			}
-			_adReceivedCallback = null;
+			// A preload fails only once every provider has replied, as a later one may still
+			// succeed.
+			if (_adProviderReplies == adProviders.Length)
+			{
+				_adReceivedCallback = null;
+			}
 		}
 
 		private void HandleAdFinished(string adProviderId)

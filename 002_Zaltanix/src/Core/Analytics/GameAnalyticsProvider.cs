@@ -90,9 +90,9 @@ namespace Zaltanix.Core.Analytics {
 		private bool SendBusinessEvent(BusinessEvent businessEvent)
 		{
 
-			// Price goes out in hundredths, truncated toward negative infinity: 4.99 becomes 498
-			// or 499 depending on float rounding, since 4.99*100 may be just below 499.
-			var cleanPrice = Mathf.FloorToInt(businessEvent.Price*100);
+			// Price goes out in hundredths, rounded to the nearest: 4.99 becomes 499 even when
+			// 4.99*100 is just below 499.
+			var cleanPrice = Mathf.RoundToInt(businessEvent.Price*100);
 			// Spaces are dropped and "&" becomes "And" before the id is sent, so "Gold & Gems"
 			// arrives as "GoldAndGems".
 			var cleanItemId = businessEvent.ItemId.Replace(" ", string.Empty);

@@ -159,9 +159,8 @@ namespace zaltanix.corebase.user
 			var callConvert = _callFactory.Create<CallUserConvertResource>();
 			var premiumValue = _buildingSystem.GetPremiumForResource(resourceName, amount);
 
-			// Requires strictly more premium than the cost; an exact balance is refused. Throws if
-			// the premium resource is missing.
-			if (view.Model.resources[premiumResource].Value > premiumValue)
+			// Requires premium that covers the cost. Throws if the premium resource is missing.
+			if (view.Model.resources[premiumResource].Value >= premiumValue)
             {
 				callConvert.amount = amount;
 				callConvert.resource = resourceName;

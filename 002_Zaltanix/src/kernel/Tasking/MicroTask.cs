@@ -13,7 +13,8 @@ namespace Zaltanix.Kernel.Tasking
 		{
 
 			this.taskToRun  = taskToRun;
-			// Replaces the default no-op, so a null here leaves no error handler.
+			// Replaces the default no-op, so a null here leaves no error handler and a failure is
+			// rethrown.
 			this.taskOnError= taskOnError;
 
 		}
@@ -44,6 +45,7 @@ namespace Zaltanix.Kernel.Tasking
 			catch (Exception e)
 			{
 				if (taskOnError != null) taskOnError(e);
+				else throw;
 			}
 			// Runs once: after Dispose the delegates are null, so a second Run throws.
 			Dispose();

@@ -64,6 +64,7 @@ namespace Zaltanix.Zombies.Behaviours
         private SharedBool _isSkillActive;
         private float _statusDuration;
         private float _skillDuration;
+        private Coroutine _offensiveStatusRoutine;
         
         private SharedAIEntityController _ownerEntity;
         public SharedAIEntityController TargeteableEntity;
@@ -506,11 +507,11 @@ namespace Zaltanix.Zombies.Behaviours
         }
 
         /// <summary>
-        /// Only the shared variable is checked. A null Value still throws.
+        /// Null without a target, e.g. once the attack was toggled off.
         /// </summary>
         public Transform GetCurrentAttackTargeteableTransform()
         {
-            if (TargeteableEntity == null)
+            if (TargeteableEntity == null || TargeteableEntity.Value == null)
             {
                 return null;
             }
@@ -519,7 +520,7 @@ namespace Zaltanix.Zombies.Behaviours
 
         public bool IsAttackTargetAlive()
         {
-            if (TargeteableEntity == null)
+            if (TargeteableEntity == null || TargeteableEntity.Value == null)
             {
                 return false;
             }
@@ -679,16 +680,16 @@ namespace Zaltanix.Zombies.Behaviours
             Status = status;
             _statusDuration = statusDuration;
             _skillDuration = skillDuration;
+            if (_offensiveStatusRoutine != null) StopCoroutine(_offensiveStatusRoutine);
             if (_skillDuration > 0)
             {
-                StartCoroutine(OffensiveStatusRoutine());
+                _offensiveStatusRoutine = StartCoroutine(OffensiveStatusRoutine());
             }
         }
 
         /// <summary>
         /// Reads _skillDuration every frame, so a one-shot that clears it ends the loop early. A
-        /// second timed status does not stop an earlier routine, and that routine can clear the
-        /// newer status.
+        /// new status stops the earlier routine, so it cannot clear the newer status.
         /// </summary>
         private IEnumerator OffensiveStatusRoutine()
         {

@@ -172,7 +172,7 @@ namespace Zaltanix.Zombies.Systems
 
 		/// <summary>
 		/// Tries the cached list first and asks the server for a new list only if no cached enemy
-		/// is available. On the refresh path the loading popup is not hidden here.
+		/// is available. The popup is hidden on every outcome.
 		/// </summary>
 		public void Provide(System.Action<Enemy> successAction, System.Action failureAction) {
 			
@@ -186,9 +186,21 @@ namespace Zaltanix.Zombies.Systems
 				() => {
 					RefreshEnemiesList(
 						() => {
-							ProvideLocal(successAction, failureAction);
+							ProvideLocal(
+								(enemy) => {
+									HideLoadingPopup();
+									successAction(enemy);
+								},
+								() => {
+									HideLoadingPopup();
+									failureAction();
+								}
+							);
 						},
-						failureAction
+						() => {
+							HideLoadingPopup();
+							failureAction();
+						}
 					);
 				}
 			);

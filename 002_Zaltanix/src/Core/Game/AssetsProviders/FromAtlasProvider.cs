@@ -22,13 +22,13 @@ namespace Zaltanix.Core.Game.AssetsProviders {
         public override T ProvideResourceByName<T>(string name, bool closeBundle, CleanType type)
         {
             Sprite result = this.atlas.GetSprite(name);
-            if (result == null)
+            // A missing sprite, or a request for a type other than Sprite, goes to the next
+            // provider.
+            if (!(result is T))
             {
                 return nextProvider.ProvideResourceByName<T>(name, closeBundle, type);
             }
 
-            // If the caller asked for a type other than Sprite, the cast yields null even though
-            // the sprite exists.
             return result as T;
         }
 

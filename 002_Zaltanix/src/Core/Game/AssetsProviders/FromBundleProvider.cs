@@ -61,10 +61,12 @@ namespace Zaltanix.Core.Game.AssetsProviders {
             if (openedBundles.ContainsKey(resourceName))
             {
                 var openBundle = openedBundles[resourceName];
-                // A cached bundle's count rises before loading; it is not undone if LoadAsset
-                // returns null.
-                openBundle.assetsCount++;
+                // A cached bundle's count rises only for an asset loaded from it.
                 resource = openBundle.bundle.LoadAsset<T>(resourceName);
+                if (resource != null)
+                {
+                    openBundle.assetsCount++;
+                }
             }
             else
             {
@@ -89,6 +91,11 @@ namespace Zaltanix.Core.Game.AssetsProviders {
                         bundle.assetsCount++;
                         openedBundles.Add(resourceName, bundle);
                     }
+                }
+                else if (bundle.assetsCount == 0)
+                {
+                    // Nothing to load from it, and no one holds it: it is let go.
+                    bundle.bundle.Unload(false);
                 }
             }
 
@@ -120,7 +127,12 @@ namespace Zaltanix.Core.Game.AssetsProviders {
                 }
 
                 assetBundle = ((DownloadHandlerAssetBundle)webRequest.downloadHandler).assetBundle;
-                result = new BundleData() { bundle = assetBundle, assetsCount = 0 };
+                webRequest.Dispose();
+                // A failed download gives no bundle, so the request goes on to the next provider.
+                if (assetBundle != null)
+                {
+                    result = new BundleData() { bundle = assetBundle, assetsCount = 0 };
+                }
             }
 
             return result;

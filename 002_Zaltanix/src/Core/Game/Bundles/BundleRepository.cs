@@ -114,6 +114,8 @@ namespace Zaltanix.Core.Game.Bundles
             {
                 // Passing false unloads the bundle but keeps the assets already loaded from it.
                 assetBundle.Unload(false);
+                // The repository reads as uninitialized again, as its bundle is gone.
+                error = true;
             }
         }
 

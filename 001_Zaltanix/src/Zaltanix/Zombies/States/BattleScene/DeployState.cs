@@ -172,7 +172,7 @@ namespace Zaltanix.Zombies.States.BattleScene
                 return;
 
             // A tap within 5 units on X of an area deploys there. If both areas are that close,
-            // both sequences are appended to one sequence and run one after the other.
+            // the left one deploys.
             float distance = UnityEngine.Mathf.Abs(e.position.x - _baseCampController.View.leftDeployArea.position.x);
 
             Sequence seq = DOTween.Sequence();
@@ -204,7 +204,7 @@ namespace Zaltanix.Zombies.States.BattleScene
             }
 
             distance = UnityEngine.Mathf.Abs(e.position.x - _baseCampController.View.rightDeployArea.position.x);
-            if (distance < 5)
+            if (distance < 5 && !_isDeploying)
             {
                 _isDeploying = true;
                 _fxSystem.Play("FX_TouchDeploySquad", _baseCampController.View.rightDeployArea.position);

@@ -5,6 +5,7 @@ using Zaltanix.Zombies.Model.User;
 using UnityEngine;
 using Zenject;
 using Zaltanix.Core.Game.Base.Model.Progress;
+using Zaltanix.Kernel;
 
 namespace Zaltanix.Zombies.Systems.Tutorial
 {
@@ -15,6 +16,7 @@ namespace Zaltanix.Zombies.Systems.Tutorial
 		[Inject] CallCompleteTutorial.Factory _callCompleteTutorialFactory;
 		[Inject] IWarehouse<Progress> _progresses;
 		[Inject] IWarehouse<Arena> _arenas;
+		[Inject] IMessageBusGlobalSubscriber _messageBus;
 
 		public int TutorialFinishedTime {
 			get {
@@ -73,6 +75,7 @@ namespace Zaltanix.Zombies.Systems.Tutorial
 
 		void OnSyncError ()
 		{
+			_messageBus.Notify<SyncErrorEvent>(default(SyncErrorEvent));
 		}
 	}
 }

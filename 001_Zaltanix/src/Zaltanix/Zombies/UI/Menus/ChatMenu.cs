@@ -136,9 +136,9 @@ namespace Zaltanix.Zombies.UI.Menus
             _onChatConnectEvent = (e) =>
             {
                 // Free the pooled views before reloading, so a reconnect does not show every
-                // message twice.
+                // message twice; with every view freed, own messages are loaded too.
                 ClearChatMessages();
-                LoadChatMessages(!IsVisible);
+                LoadChatMessages(true);
             };
 
             _onChatDisconnectEvent = (e) =>

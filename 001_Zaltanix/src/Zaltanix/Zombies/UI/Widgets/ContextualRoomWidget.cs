@@ -201,6 +201,7 @@ namespace Zaltanix.Zombies.UI.Widgets
                 PremiumOfferButton.priceLabel.text = _premiumCost.ToDotSeparated();
                 ResourcesOfferButton.priceLabel.text = _resourceCost.ToDotSeparated();
 
+                PremiumOfferTitle.key = "UI_PREMIUM_UPGRADE_BUTTON";
                 PremiumOfferTitle.Localize();
             }
         }

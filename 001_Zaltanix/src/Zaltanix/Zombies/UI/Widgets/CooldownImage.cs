@@ -30,6 +30,7 @@ namespace Zaltanix.Zombies.UI.Widgets
         private float _elapsedTime;
         private bool _isEnabled;
         private Color _initialOverlayColor;
+        private Sequence _endSequence;
 
         protected override void InitializeWidget()
         {
@@ -45,6 +46,7 @@ namespace Zaltanix.Zombies.UI.Widgets
 
         public void StartCooldown(float duration)
         {
+            if (_endSequence != null) _endSequence.Kill();
             _isEnabled = true;
             _duration = duration;
             _elapsedTime = 0;
@@ -54,9 +56,8 @@ namespace Zaltanix.Zombies.UI.Widgets
         }
 
         /// <summary>
-        /// Refills the overlay and fades its alpha to zero before hiding both images. The tween is
-        /// not killed, so starting a new cooldown during the fade can be hidden by its closing
-        /// callback.
+        /// Refills the overlay and fades its alpha to zero before hiding both images. A new
+        /// cooldown started during the fade stops it.
         /// </summary>
         public void EndCooldown()
         {
@@ -64,7 +65,7 @@ namespace Zaltanix.Zombies.UI.Widgets
             Color colorToChange = _initialOverlayColor;
             colorToChange.a = 0;
 
-            Sequence sequence = DOTween.Sequence();
+            Sequence sequence = _endSequence = DOTween.Sequence();
             _cooldownOverlayImage.fillAmount = 1;
             sequence.Append(_cooldownOverlayImage.DOColor(colorToChange, flashDuration).SetEase(Ease.Flash, 1));
             sequence.AppendCallback(() =>

@@ -22,6 +22,7 @@ namespace Zaltanix.Zombies.UI.Widgets
         private Character _character = null;
 
         private IDisposable _subscription;
+        private Sequence _sequence;
         // Unity methods
 
         protected override void InitializeWidget()
@@ -55,9 +56,12 @@ namespace Zaltanix.Zombies.UI.Widgets
 
         public void SetProgress(float alpha, bool animated = true)
         {
+            // A change still animating is stopped, so it cannot overwrite this one.
+            if (_sequence != null) _sequence.Kill();
             if (!animated)
             {
                 primaryBar.value = alpha;
+                secondaryBar.value = alpha;
 
                 return;
             }
@@ -79,9 +83,7 @@ namespace Zaltanix.Zombies.UI.Widgets
         {
             secondaryForeground.color = positiveColor;
 
-            // The sequence is not stored or killed, so a new change starts its own sequence
-            // alongside any still running on the same sliders.
-            Sequence sequence = DOTween.Sequence();
+            Sequence sequence = _sequence = DOTween.Sequence();
 
             sequence.Append(DOTween.To(() => secondaryBar.value, (i) => { secondaryBar.value = i; }, alpha, 0.1f).SetEase(Ease.OutCubic));
             sequence.AppendInterval(0.5f);
@@ -94,7 +96,7 @@ namespace Zaltanix.Zombies.UI.Widgets
         {
             secondaryForeground.color = negativeColor;
 
-            Sequence sequence = DOTween.Sequence();
+            Sequence sequence = _sequence = DOTween.Sequence();
 
             sequence.Append(DOTween.To(() => primaryBar.value, (i) => { primaryBar.value = i; }, alpha, 0.1f).SetEase(Ease.OutCubic));
             sequence.AppendInterval(0.5f);

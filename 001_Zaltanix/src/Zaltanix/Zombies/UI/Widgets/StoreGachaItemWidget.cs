@@ -52,8 +52,9 @@ namespace Zaltanix.Zombies.UI.Widgets
 			this._totalAmountLabel.Amount = this.GachaModel.characters_amount;
 			this._guaranteedResourceLabel.ResourceId = this.GachaModel.guaranteed_resource;
 			this._guaranteedResourceLabel.Amount = this.GachaModel.guaranteed_resource_amount;
-			// If either guaranteed-character array is null, the guaranteed labels and the featured
-			// image keep whatever they showed before.
+			this._featuredImage.sprite = this._iconManager.Get(this.GachaModel.texture);
+			// If either guaranteed-character array is null, the guaranteed labels keep whatever
+			// they showed before.
 			if (this.GachaModel.guaranteed_characters_amount == null)
 			{
 				return;
@@ -80,7 +81,6 @@ namespace Zaltanix.Zombies.UI.Widgets
 				rarityRelatedLabel.Amount = amount;
 				rarityRelatedLabel.gameObject.SetActive(true);
 			}
-			this._featuredImage.sprite = this._iconManager.Get(this.GachaModel.texture);
 		}
 
 		protected override void CleanWidget()
@@ -155,6 +155,10 @@ namespace Zaltanix.Zombies.UI.Widgets
 				break;
 			}
 			menuNow2.Show(false);
+			if (this.OnPurchaseSuccessAction != null)
+			{
+				this.OnPurchaseSuccessAction();
+			}
 		}
 
 		private void OnPurchaseError(int errorCode)

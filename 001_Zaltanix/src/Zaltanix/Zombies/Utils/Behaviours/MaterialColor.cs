@@ -55,7 +55,7 @@ namespace Zaltanix.Zombies.Utils.Behaviours
 
             // Taken from the shared material, so the starting colour is recorded without creating
             // a per-object copy.
-            InitialColor = _renderer.sharedMaterial.color;
+            InitialColor = _renderer.sharedMaterial.GetColor(colorPropertyName);
             CurrentColor = InitialColor;
 
             _initialized = true;

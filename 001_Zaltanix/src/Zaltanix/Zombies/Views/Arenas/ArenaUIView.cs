@@ -249,8 +249,8 @@ namespace Zaltanix.Zombies.Views.Arenas
 			{
 				Arena model = arena;
 				// This uses the same tutorial check as IsPlayable. A tutorial arena with null
-				// Progress fails here, even though Show only logs an error for that case.
-				if (model.IsTutorial && model.Progress.Level < model.MaxProgress)
+				// Progress counts as not complete, as Show only logs an error for that case.
+				if (model.IsTutorial && (model.Progress == null || model.Progress.Level < model.MaxProgress))
 				{
 					return false;
 				}
@@ -263,17 +263,17 @@ namespace Zaltanix.Zombies.Views.Arenas
 			if (base.Model.IsTutorial)
 			{
 				// A tutorial arena is playable while its progress is below the maximum. At 3 of 3
-				// it stops being playable, and RefreshState then shows it as unlocked.
-				return base.Model.Progress.Level < base.Model.MaxProgress;
+				// it stops being playable, and RefreshState then shows it as unlocked. Without
+				// progress it is not playable.
+				return base.Model.Progress != null && base.Model.Progress.Level < base.Model.MaxProgress;
 			}
 
 			foreach (Arena arena in _arenasWarehouse)
 			{
 				Arena model = arena;
 				// A non-tutorial arena stays unplayable until every tutorial arena's progress has
-				// reached its MaxProgress. Progress must be non-null for every tutorial arena in
-				// the warehouse.
-				if (model.IsTutorial && model.Progress.Level < model.MaxProgress)
+				// reached its MaxProgress; one without progress has not.
+				if (model.IsTutorial && (model.Progress == null || model.Progress.Level < model.MaxProgress))
 				{
 					return false;
 				}	

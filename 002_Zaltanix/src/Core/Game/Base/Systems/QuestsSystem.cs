@@ -453,8 +453,8 @@ namespace Zaltanix.Core.Game.Base.Systems
                     return CheckProgress(parameter, initialValue, targetValue);
 
                 case "CHECK_QUEST_COMPLETED":
-                    // Ignores the initial and target values, and throws if the referenced quest is
-                    // not registered.
+                    // Ignores the initial and target values. A quest no longer registered was
+                    // claimed, so it counts as completed.
                     return CheckQuest(parameter);
 
                 case "CHECK_RESOURCE_AMOUNT":
@@ -520,7 +520,7 @@ namespace Zaltanix.Core.Game.Base.Systems
         private bool CheckQuest(string parameter)
         {
             Quest quest = _questsWarehouse.Find(parameter);
-            return quest.IsCompleted;
+            return quest == null || quest.IsCompleted;
         }
 
         private bool CheckBuildingLevel(string parameter, int initialValue, int targetValue)
@@ -575,13 +575,12 @@ namespace Zaltanix.Core.Game.Base.Systems
         }
 
         /// <summary>
-        /// This equals currentValue &gt;= targetValue, so initialValue cancels out. For example,
-        /// initial 3, current 8 and target 8 passes. The target is therefore an absolute value, not
-        /// a gain.
+        /// The gain since the initial value must reach the target, as GetCurrentProgress shows it.
+        /// For example, initial 3, current 8 and target 5 passes; target 8 does not.
         /// </summary>
         private bool CheckValue(int initialValue, int currentValue, int targetValue)
         {
-            return currentValue - initialValue >= targetValue - initialValue;
+            return currentValue - initialValue >= targetValue;
         }
 
 		#endregion

@@ -41,6 +41,7 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements {
 
 		public override void OnDeath() {
 			DecoyCrateObj.SetActive(false);
+			FakeCrateObj.SetActive(false);
 			FakeCrateRubbishObj.SetActive(true);
 			CrazyClownObj.SetActive(true);
 			// The collider is disabled, and health and status cleared, so the dead crate takes no

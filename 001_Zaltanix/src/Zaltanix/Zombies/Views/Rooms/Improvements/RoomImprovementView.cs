@@ -373,8 +373,8 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements {
 
 		/// <summary>
 		/// On a valid drop the grid cell is read back from the world position. The original cell is
-		/// cleared before placing the fixture again. On an invalid drop it snaps back to where it
-		/// started, and back into its cell of the room.
+		/// cleared before placing the fixture again, and the new cell becomes the original. On an
+		/// invalid drop it snaps back to where it started, and back into its cell of the room.
 		/// </summary>
 		public void Deselect() {
 			if(IsPositionValid) {
@@ -386,6 +386,7 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements {
 				_roomView.Model.RemoveImprovement((int)_originalGridPosition.x, (int)_originalGridPosition.y);
 				_roomView.Model.PlaceImprovement(Model);
 				SetPivotPosition(gridPosition);
+				_originalGridPosition = gridPosition;
 			} else {
 				SetPivotPosition(_originalGridPosition);
 				_roomView.Model.PlaceImprovement(Model);
@@ -409,7 +410,9 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements {
 		}
 
 		public virtual void OnDeath() {
-			SightLogic.ToggleLooking (false);
+			if(SightLogic != null) {
+				SightLogic.ToggleLooking (false);
+			}
 			gameObject.SetActive(false);
 			coreCollider.enabled = false;
 			Health.Clean();

@@ -28,6 +28,7 @@ namespace Zaltanix.Zombies.Behaviours.Entities.Characters.Skills.Actions
         {
             _ownerSkill = OwnerEntity.Value.Skill;
             _ownerView = OwnerEntity.Value.CharView;
+            _roomView = null;
 
             string roomRefId;
             // Only the Warehouse filter maps to a room type. Any other filter logs an error and

@@ -53,8 +53,8 @@ namespace ZaltanixTests
     static T Scene<T>() { return Object.FindObjectOfType<SceneContext>().Container.Resolve<T>(); }
 
     /// <summary>Entering the battle, the deploy areas lie at both sides of the rival's camp, the camera pans
-    /// from one to the other and the HUD shows; a tap near the left area deploys the squad there and the
-    /// battle starts: the squad counts in the HUD, combat music plays, the game runs.</summary>
+    /// from one to the other and the HUD shows; a tap near the right area deploys the squad there, on the player's side, and
+    /// the battle starts: the squad counts in the HUD, combat music plays, the game runs.</summary>
     [Fact]
     public void TheSquadDeploysAtATappedAreaAndTheBattleStarts()
     {
@@ -74,8 +74,11 @@ namespace ZaltanixTests
       // No skill button before the squad is deployed (this squad has no skill).
       Assert.Null(GameObject.Find("Skill0"));
 
-      Tap(10, -1);
+      Tap(camp.View.rightDeployArea.position.x, -1);
       Assert.True(Engine.StepUntil(() => camp.View.statesController.CurrentStateId == "Battle", 100));
+      var unit = GameObject.Find("char1").GetComponent<Zaltanix.Zombies.Views.Characters.CharacterView>();
+      Assert.Same(Scene<Zenject.DiContainer>().ResolveId<Zaltanix.Zombies.Model.Combat.Faction>("player"), unit.Model.Faction);
+      Assert.True(unit.transform.position.x > camp.View.leftDeployArea.position.x + 5);
       Assert.False(Scene<BattleController>().IsBattlePaused());
       Assert.Equal("1/1", menu.charactersLabel.text);
       var music = Scene<Zaltanix.Core.Game.Audio.AudioSystem>().GetComponent<AudioSource>();

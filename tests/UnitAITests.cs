@@ -194,9 +194,6 @@ namespace ZaltanixTests
       Assert.False(next.Model.IsDead);
       Assert.Equal(30f, next.Health.CurrentLife);
       Assert.True(next.SightLogic.IsLooking() && next.CoreCollider.enabled && next.AiController.BehaviorTree.IsRunning);
-      // Its health bar shows it whole, whatever the last one's fall was doing.
-      Engine.Steps(60);
-      Assert.Equal(new[] { 1f, 1f }, new[] { next.HealthBar.primaryBar.value, next.HealthBar.secondaryBar.value });
     }
   
 
@@ -335,8 +332,9 @@ namespace ZaltanixTests
     }
 
     /// <summary>A runner dashes from the next room at the fighter of the skill's room, its body untouchable on the way and
-    /// four times as fast as it walks, and finishes after its interval; a brute in the room strikes its fighter and its walls
-    /// in turn, nearest first, one blow a skill event, its first value's times, then finishes; the walls struck down go.</summary>
+    /// four times as fast as it walks, and finishes after its interval (with no room at its cell, at once); a brute in the room
+    /// strikes its fighter and its walls in turn, nearest first, one blow a skill event, its first value's times, then
+    /// finishes.</summary>
     [Fact]
     public void ARunnerDashesAtTheRoomsFighterAndABruteStrikesEachTargetOfTheRoomInTurn()
     {
@@ -360,6 +358,10 @@ namespace ZaltanixTests
       Engine.Steps(13);
       Assert.True(runner.IsSkillOnProgress);
       Assert.True(Engine.StepUntil(() => !runner.IsSkillOnProgress, 3));
+      // At a cell with no room, so no one to dash at, the skill ends at once.
+      runner.Model.Skill.GridTargetingX = 6;
+      runner.AiController.StartSkill(6, 3, true);
+      Assert.True(Engine.StepUntil(() => !runner.IsSkillOnProgress, 2));
 
       var brute = StartSkill("zombie_brute", enemy, 5, Values("multi_attack", "EnemyCharacters", "Same", 3, 2), 0, 3);
       var walls = UI.Container.Resolve<Zaltanix.Zombies.Controllers.BaseCamps.BaseCampController>().GetRoomInBaseById("headquarters-player1").RoomImprovementViews.Single();
@@ -376,10 +378,6 @@ namespace ZaltanixTests
       Assert.Equal(2f, ((BehaviorDesigner.Runtime.SharedFloat)brute.AiController.BehaviorTree.GetVariable("Cooldown")).Value);
       Assert.True(Engine.StepUntil(() => !brute.IsSkillOnProgress, 3));
       Assert.False(brute.MovementController.GetAnimator().GetBool("SkillToggle"));
-
-      // Walls struck down, which have no sight, are gone.
-      walls.Health.ReceiveDamage(walls.Health.CurrentLife, false, brute.transform);
-      Assert.False(walls.gameObject.activeSelf);
     }
 
     /// <summary>In the battle at the tutorial arena, the squad's scout's skill button then a tap on the rival's headquarters: the

@@ -173,7 +173,8 @@ namespace ZaltanixTests
 
     /// <summary>Modify, then a tap on a gadget lifts it to be dragged cell by cell; saving keeps it where it was dropped,
     /// and a later drop where it cannot stand sends it back there; cancelling puts it back; a new gadget dropped on a
-    /// taken cell goes back to its own, in the room's grid.</summary>
+    /// taken cell goes back to its own, in the room's grid, and the gadget it was dropped on stays; one dragged into the cell
+    /// of another lifted one, then cancelled, leaves each in its own cell.</summary>
     [Fact]
     public void ATappedGadgetMovesOnSaveGoesBackOnCancelAndNotOntoATakenCell()
     {
@@ -208,7 +209,15 @@ namespace ZaltanixTests
       Drag(origin, origin + new Vector3(4, 0, 0));
       Click("UI_BuildImprovementsMenu/SaveButton");
       Assert.Same(cannon.Model, headquarters.GetImprovement(0, 0));
+      Assert.Same(walls.Model, headquarters.GetImprovement(1, 0));
       Assert.Equal(origin.x, cannon.transform.position.x);
+
+      // The cannon lifted, the walls dragged into its cell, then cancelled: each is back in its own cell.
+      Tap(0, 3);
+      Tap(1, 3);
+      Drag(origin + new Vector3(4, 0, 0), origin);
+      Click("UI_EditImprovementsMenu/CancelButton");
+      Assert.Equal(new[] { cannon.Model, walls.Model }, new[] { headquarters.GetImprovement(0, 0), headquarters.GetImprovement(1, 0) });
     }
 
     static string Text(Component parent, string path) { return parent.transform.Find(path).GetComponent<TextMeshProUGUI>().text; }

@@ -293,10 +293,16 @@ namespace ZaltanixTests
         Game.Boot();
         UI.Container.Resolve<BattleController>().UnpauseGame();
         var cannon = Object.FindObjectOfType<CannonImprovementView>();
-        var zombie = Show(Make("zombie", "z1"), new Faction { Id = "enemy" }, 0);
+        var enemy = new Faction { Id = "enemy" };
+        // It aims first at one off its line, then a nearer one comes: it turns to that one (it has no legs to follow).
+        var off = Show(Make("zombie", "z0"), enemy, 0);
+        off.MovementController.Teleport(new Vector3(cannon.Position.x + 5, cannon.Position.y, 0f), Quaternion.identity);
+        off.MovementController.Stop();
+        cannon.MakeVisible();
+        Engine.Steps(10);
+        var zombie = Show(Make("zombie", "z1"), enemy, 0);
         zombie.MovementController.Teleport(new Vector3(cannon.Position.x + 3, cannon.Position.y, -2.5f), Quaternion.identity);
         zombie.MovementController.Stop();
-        cannon.MakeVisible();
         Assert.True(Engine.StepUntil(() => Object.FindObjectsOfType<ProjectileView>().Any(p => p.IsFlying), 60));
         var ball = Object.FindObjectsOfType<ProjectileView>().Single(p => p.IsFlying);
         Assert.Equal(new object[] { "Cannon", 10f, cannon.AiController.ProjectilePivots[0].position },
@@ -304,6 +310,7 @@ namespace ZaltanixTests
         Assert.Equal("Shoot", cannon.animationController.playing);
         Assert.True(Engine.StepUntil(() => zombie.Health.CurrentLife == 20, 60));
         Assert.True(Engine.StepUntil(() => zombie.Model.IsDead, 200));
+        Assert.False(Game.Logged("NullReferenceException"));
 
         // Out of a stun, with no target left, its tree checks the target without fault.
         cannon.StatusEffect.Apply(StatusEffectLogic.EState.STUNNED, 1f);

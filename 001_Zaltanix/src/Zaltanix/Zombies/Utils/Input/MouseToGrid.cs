@@ -9,7 +9,7 @@ namespace Zaltanix.Zombies.Utils.Input
     /// A grid of width x height cells whose origin is this object's position (the base camp's grid,
     /// or a room's grid of improvement sectors). While subscribed it turns taps into grid events: a
     /// tap on a cell is a click (a long click when held longClickTime or more), a tap outside the
-    /// grid is a click on the plane.
+    /// grid is a click on the plane. A drag (released on another cell than pressed) is no tap.
     /// </summary>
     public class MouseToGrid : MonoBehaviour
     {
@@ -24,6 +24,7 @@ namespace Zaltanix.Zombies.Utils.Input
         private bool _subscribed;
         private bool _pressing;
         private float _pressTime;
+        private Vector2 _pressCell;
 
         public Vector3 ConvertToWorldPosition(int x, int y)
         {
@@ -66,6 +67,7 @@ namespace Zaltanix.Zombies.Utils.Input
             {
                 _pressing = true;
                 _pressTime = Time.time;
+                _pressCell = ConvertToGridPosition(Camera.main.ScreenToWorldPoint(UnityEngine.Input.mousePosition));
             }
 
             if (_pressing && UnityEngine.Input.GetMouseButtonUp(0))
@@ -75,6 +77,10 @@ namespace Zaltanix.Zombies.Utils.Input
                 worldPosition.z = transform.position.z;
                 Vector2 gridPosition = ConvertToGridPosition(worldPosition);
 
+                if (gridPosition != _pressCell)
+                {
+                    return;
+                }
                 if (gridPosition.x < 0 || gridPosition.y < 0 || gridPosition.x >= width || gridPosition.y >= height)
                 {
                     _messageBus.Notify<ClickOnPlaneEvent>(new ClickOnPlaneEvent { position = worldPosition });

@@ -9,7 +9,8 @@ namespace Zaltanix.Zombies.Utils.Input
     /// A grid of width x height cells whose origin is this object's position (the base camp's grid,
     /// or a room's grid of improvement sectors). While subscribed it turns taps into grid events: a
     /// tap on a cell is a click (a long click when held longClickTime or more), a tap outside the
-    /// grid is a click on the plane. A drag (released on another cell than pressed) is no tap.
+    /// grid is a click on the plane. A drag (the pointer moved more than dragThreshold pixels
+    /// between press and release) is no tap.
     /// </summary>
     public class MouseToGrid : MonoBehaviour
     {
@@ -18,13 +19,14 @@ namespace Zaltanix.Zombies.Utils.Input
         public int width;
         public int height;
         public float longClickTime = 0.5f;
+        public float dragThreshold = 10;
 
         [Inject] private IMessageBus _messageBus;
 
         private bool _subscribed;
         private bool _pressing;
         private float _pressTime;
-        private Vector2 _pressCell;
+        private Vector3 _pressPosition;
 
         public Vector3 ConvertToWorldPosition(int x, int y)
         {
@@ -67,20 +69,20 @@ namespace Zaltanix.Zombies.Utils.Input
             {
                 _pressing = true;
                 _pressTime = Time.time;
-                _pressCell = ConvertToGridPosition(Camera.main.ScreenToWorldPoint(UnityEngine.Input.mousePosition));
+                _pressPosition = UnityEngine.Input.mousePosition;
             }
 
             if (_pressing && UnityEngine.Input.GetMouseButtonUp(0))
             {
                 _pressing = false;
+                if (Vector3.Distance(UnityEngine.Input.mousePosition, _pressPosition) > dragThreshold)
+                {
+                    return;
+                }
                 Vector3 worldPosition = Camera.main.ScreenToWorldPoint(UnityEngine.Input.mousePosition);
                 worldPosition.z = transform.position.z;
                 Vector2 gridPosition = ConvertToGridPosition(worldPosition);
 
-                if (gridPosition != _pressCell)
-                {
-                    return;
-                }
                 if (gridPosition.x < 0 || gridPosition.y < 0 || gridPosition.x >= width || gridPosition.y >= height)
                 {
                     _messageBus.Notify<ClickOnPlaneEvent>(new ClickOnPlaneEvent { position = worldPosition });

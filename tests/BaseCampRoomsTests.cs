@@ -139,7 +139,8 @@ namespace ZaltanixTests
 
     /// <summary>A tap on a room, then its widget's Modify, shows the room's info; a tap on a free cell of the room places the
     /// first gadget of its template it lacks, selected, with the room's sector markers (four a cell); saving pays it and
-    /// keeps it, back in the room's info; a tap outside the room goes back to management.</summary>
+    /// keeps it, back in the room's info, also with another gadget tapped meanwhile; a tap outside the room goes back to
+    /// management.</summary>
     [Fact]
     public void ModifyPlacesANewGadgetInTheRoomAndSavesIt()
     {
@@ -166,15 +167,18 @@ namespace ZaltanixTests
 
       Tap(3, 3);
       Assert.IsType<MaterialCrateImprovementView>(view.RoomImprovementViews.Single(v => v.Model.TemplateId == "materialCrate"));
-      Click("UI_BuildImprovementsMenu/CancelButton");
+      // The walls tapped while the crate is placed, then saved: both are in their cells.
+      Tap(2, 3);
+      Click("UI_BuildImprovementsMenu/SaveButton");
+      Assert.Equal(new[] { "walls", "materialCrate" }, new[] { warehouse.GetImprovement(0, 0)?.TemplateId, warehouse.GetImprovement(1, 0)?.TemplateId });
       Tap(8, 3);
       Assert.Equal("Management", State);
     }
 
     /// <summary>Modify, then a tap on a gadget lifts it to be dragged cell by cell; saving keeps it where it was dropped,
     /// and a later drop where it cannot stand sends it back there; cancelling puts it back; a new gadget dropped on a
-    /// taken cell goes back to its own, in the room's grid, and the gadget it was dropped on stays; one dragged into the cell
-    /// of another lifted one, then cancelled, leaves each in its own cell.</summary>
+    /// taken cell goes back to its own, in the room's grid, and the gadget it was dropped on stays; two gadgets taken in turn
+    /// are both saved; one dragged into the cell another left, then cancelled, leaves each in its own cell.</summary>
     [Fact]
     public void ATappedGadgetMovesOnSaveGoesBackOnCancelAndNotOntoATakenCell()
     {
@@ -212,12 +216,32 @@ namespace ZaltanixTests
       Assert.Same(walls.Model, headquarters.GetImprovement(1, 0));
       Assert.Equal(origin.x, cannon.transform.position.x);
 
-      // The cannon lifted, the walls dragged into its cell, then cancelled: each is back in its own cell.
+      // The cannon taken, then the walls: saving keeps both in their cells.
       Tap(0, 3);
       Tap(1, 3);
-      Drag(origin + new Vector3(4, 0, 0), origin);
-      Click("UI_EditImprovementsMenu/CancelButton");
+      Click("UI_EditImprovementsMenu/SaveButton");
       Assert.Equal(new[] { cannon.Model, walls.Model }, new[] { headquarters.GetImprovement(0, 0), headquarters.GetImprovement(1, 0) });
+
+      // In a room three cells wide: the walls moved to the free cell, the cannon dragged into the walls' first cell, then
+      // cancelled: each is back in its own cell.
+      var login = Newtonsoft.Json.Linq.JObject.Parse(ServerHelpers.Shipped("login"));
+      login["staticData"]["rooms"]["headquarters"]["width"] = 3;
+      login["player"]["rooms"]["warehouse-player1"]["x"] = 3;
+      login["player"]["roomImprovements"]["imp2"] = Newtonsoft.Json.Linq.JObject.Parse(
+        "{ 'id': 'imp2', 'templateId': 'cannon', 'level': 0, 'roomId': 'headquarters-player1', 'index': 1, 'x': 1 }");
+      ServerHelpers.WithData(() =>
+      {
+        EnterCamp();
+        var room = UI.Container.Resolve<IWarehouse<RoomModel>>().Find("headquarters-player1");
+        Tap(0, 3);
+        Click("ModifyButton");
+        Tap(0, 3);
+        Drag(origin, origin + new Vector3(8, 0, 0));
+        Tap(1, 3);
+        Drag(origin + new Vector3(4, 0, 0), origin);
+        Click("UI_EditImprovementsMenu/CancelButton");
+        Assert.Equal(new[] { "walls", "cannon", null }, Enumerable.Range(0, 3).Select(x => room.GetImprovement(x, 0)?.TemplateId));
+      }, "login", login.ToString());
     }
 
     static string Text(Component parent, string path) { return parent.transform.Find(path).GetComponent<TextMeshProUGUI>().text; }

@@ -40,6 +40,7 @@ public class RoomImprovementsBuildController : MonoBehaviour
 
     private RoomImprovement[,]                      _roomBackup         = null;
     private RoomImprovementView                     _targetImprovement  = null;
+    private RoomImprovementView                     _improvementView    = null;
     private bool                                    _shouldBuildInstantly = false;
 
 
@@ -173,8 +174,10 @@ public class RoomImprovementsBuildController : MonoBehaviour
     /// </summary>
     public void SaveChanges(RoomView roomView)
     {
-        // Let go first, as the editor does: selecting lifted the new gadget from the room's grid.
+        // Let go first, as the editor does: selecting lifted the new gadget from the room's grid,
+        // and a gadget tapped meanwhile.
         _targetImprovement.Deselect();
+        if (_improvementView != null && _improvementView.IsSelected) _improvementView.Deselect();
 
         bool created;
         if (_shouldBuildInstantly)
@@ -201,6 +204,7 @@ public class RoomImprovementsBuildController : MonoBehaviour
     /// </summary>
     public void CancelChanges(RoomView roomView)
     {
+        if (_improvementView != null && _improvementView.IsSelected) _improvementView.Deselect();
         for (int i = 0; i < _roomBackup.GetLength(0); i++)
         {
             for (int j = 0; j < _roomBackup.GetLength(1); j++)
@@ -260,7 +264,10 @@ public class RoomImprovementsBuildController : MonoBehaviour
 
             if (improvView != null)
             {
+                // The gadget tapped before is let go first, or it would stay out of the room's grid.
+                if (_improvementView != null && _improvementView.IsSelected) _improvementView.Deselect();
                 improvView.Select();
+                _improvementView = improvView;
             }
         }
     }

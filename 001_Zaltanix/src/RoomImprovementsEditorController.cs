@@ -225,6 +225,8 @@ public class RoomImprovementsEditorController : MonoBehaviour
             RoomImprovementView view = _roomImprovementsController.FindView(improv);
             if (view != null)
             {
+                // The gadget already taken is let go first, or it would stay out of the room's grid.
+                if (_improvementView != null && _improvementView.IsSelected) _improvementView.Deselect();
                 view.Select();
                 _improvementView = view;
             }

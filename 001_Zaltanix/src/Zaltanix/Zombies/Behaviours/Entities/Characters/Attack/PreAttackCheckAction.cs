@@ -35,8 +35,8 @@ namespace Zaltanix.Zombies.Behaviours.Entities.Characters.Attack
         {
             _targetEntityTransform = TargeteableEntity.Value.OwnerTargeteable.Health.transform;
             _ownerEntityTransform = OwnerEntity.Value.OwnerTargeteable.Health.transform;
-            // Sight and movement are cached across restarts. Only soldiers get a
-            // MovementController, so for other types it stays null and the idle re-follow below is
+            // Sight and movement are cached across restarts. Only characters get a
+            // MovementController, so for other types (traps) it stays null and the follows below are
             // skipped.
             if (_sightLogic == null) _sightLogic = OwnerEntity.Value.EntitySight;
             if (_movementController == null && OwnerEntity.Value.OwnerTargeteable.TargeteableType == Model.Skills.Actions.ETargeteableType.CHARACTER)

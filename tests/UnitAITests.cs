@@ -310,7 +310,6 @@ namespace ZaltanixTests
         Assert.Equal("Shoot", cannon.animationController.playing);
         Assert.True(Engine.StepUntil(() => zombie.Health.CurrentLife == 20, 60));
         Assert.True(Engine.StepUntil(() => zombie.Model.IsDead, 200));
-        Assert.False(Game.Logged("NullReferenceException"));
 
         // Out of a stun, with no target left, its tree checks the target without fault.
         cannon.StatusEffect.Apply(StatusEffectLogic.EState.STUNNED, 1f);

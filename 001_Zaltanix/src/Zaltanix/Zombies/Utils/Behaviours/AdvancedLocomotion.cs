@@ -20,7 +20,7 @@ namespace Zaltanix.Zombies.Utils.Behaviours
 
 		public void Initialize(CharacterView charView)
 		{
-			this._characterDefaultRadius = this.character.skinWidth;
+			this._characterDefaultSkinWidth = this.character.skinWidth;
 			this.character.enabled = true;
 			this.IsPatrolling = false;
 			this._avoidZAxisRotation = false;
@@ -118,8 +118,8 @@ namespace Zaltanix.Zombies.Utils.Behaviours
 			this._path = points;
 			this._currentIndex = 0;
 			this.CurrentSpeed = this.movementSpeed;
-			Vector3 a = points[0];
-			Vector3 b = points[points.Length - 1];
+			Vector3 firstPoint = points[0];
+			Vector3 lastPoint = points[points.Length - 1];
 			// The warmup start is captured only when starting from rest, so re-pathing while
 			// moving doesn't restart the speed ramp.
 			if (this.State == AdvancedLocomotion.EState.Idle)
@@ -129,11 +129,11 @@ namespace Zaltanix.Zombies.Utils.Behaviours
 				this._movementStartTime = Time.time;
 				// Example: starting at the origin with the first point at (4,0,0) and
 				// warmupDistance 1, the warmup point is (1,0,0).
-				this._warmupPoint = this._startPoint + (a - this._startPoint).normalized * this.warmupDistance;
+				this._warmupPoint = this._startPoint + (firstPoint - this._startPoint).normalized * this.warmupDistance;
 				this._isPreRunFinished = false;
 			}
 			this._fromPoint = this._startPoint;
-			this._targetPoint = b;
+			this._targetPoint = lastPoint;
 			this._targetAltitude = points[0].y;
 			// The Move trigger fires only on entering Moving, so repeated MoveTo calls don't
 			// retrigger it.
@@ -205,14 +205,14 @@ namespace Zaltanix.Zombies.Utils.Behaviours
 
 		protected void MoveWithWarmupTowards(Vector3 position)
 		{
-			float num = (this._warmupPoint - base.transform.position).magnitude;
+			float distanceToWarmupPoint = (this._warmupPoint - base.transform.position).magnitude;
 			// Alpha goes from 0 at the start to 1 at the warmup point. Example: warmupDistance 2
 			// with 0.5 left gives 0.75. Past the warmup point, alpha can go negative.
-			float alpha = 1f - num / this.warmupDistance;
-			float num2 = Mathf.Abs(position.y - base.transform.position.y);
+			float alpha = 1f - distanceToWarmupPoint / this.warmupDistance;
+			float heightDifference = Mathf.Abs(position.y - base.transform.position.y);
 			// A height difference above climbThreshold switches to climbSpeed, still scaled by the
 			// curve.
-			if (num2 > this.climbThreshold)
+			if (heightDifference > this.climbThreshold)
 			{
 				this.MoveTowards(base.transform.position, position, alpha, this.climbSpeed, this.warmupSpeedCurve);
 				this._phase = AdvancedLocomotion.EPhase.Climbing;
@@ -222,7 +222,7 @@ namespace Zaltanix.Zombies.Utils.Behaviours
 				this.MoveTowards(base.transform.position, position, alpha, this.CurrentSpeed, this.warmupSpeedCurve);
 				this._phase = AdvancedLocomotion.EPhase.PreRun;
 			}
-			if (num < this.arrivalDistance)
+			if (distanceToWarmupPoint < this.arrivalDistance)
 			{
 				this._isPreRunFinished = true;
 			}
@@ -230,12 +230,12 @@ namespace Zaltanix.Zombies.Utils.Behaviours
 
 		protected void MoveWithCooldownTowards(Vector3 position)
 		{
-			float num = (position - base.transform.position).magnitude;
+			float remainingDistance = (position - base.transform.position).magnitude;
 			// Alpha goes from 0 at cooldownDistance from the end to 1 on arrival. Farther out it
 			// is negative, and the curve is evaluated there.
-			float alpha = 1f - num / this.cooldownDistance;
-			float num2 = Mathf.Abs(position.y - base.transform.position.y);
-			if (num2 > this.climbThreshold)
+			float alpha = 1f - remainingDistance / this.cooldownDistance;
+			float heightDifference = Mathf.Abs(position.y - base.transform.position.y);
+			if (heightDifference > this.climbThreshold)
 			{
 				this.MoveTowards(base.transform.position, position, alpha, this.climbSpeed, this.cooldownSpeedCurve);
 				this._phase = AdvancedLocomotion.EPhase.Climbing;
@@ -247,8 +247,8 @@ namespace Zaltanix.Zombies.Utils.Behaviours
 
 		protected void MoveTowards(Vector3 position)
 		{
-			float num = Mathf.Abs(position.y - base.transform.position.y);
-			if (num > this.climbThreshold)
+			float heightDifference = Mathf.Abs(position.y - base.transform.position.y);
+			if (heightDifference > this.climbThreshold)
 			{
 				this.MoveTowards(base.transform.position, position, this.climbSpeed);
 				this._phase = AdvancedLocomotion.EPhase.Climbing;
@@ -262,14 +262,14 @@ namespace Zaltanix.Zombies.Utils.Behaviours
 		{
 			// The warmup applies only to the first point and only until the warmup point is
 			// reached. It takes priority over the cooldown when the path has one point.
-			bool flag = pointIndex == 0 && !this._isPreRunFinished;
-			bool flag2 = pointIndex == Mathf.Max(0, this._path.Length - 1);
-			if (flag)
+			bool isWarmingUp = pointIndex == 0 && !this._isPreRunFinished;
+			bool isLastPoint = pointIndex == Mathf.Max(0, this._path.Length - 1);
+			if (isWarmingUp)
 			{
 				this.MoveWithWarmupTowards(this._path[pointIndex]);
 				return;
 			}
-			if (flag2)
+			if (isLastPoint)
 			{
 				this.MoveWithCooldownTowards(this._path[pointIndex]);
 				return;
@@ -279,16 +279,15 @@ namespace Zaltanix.Zombies.Utils.Behaviours
 
 		private void MoveTowards(Vector3 from, Vector3 to, float alpha, float speed, AnimationCurve speedCurve)
 		{
-			float speed2 = speedCurve.Evaluate(alpha) * speed;
-			this.MoveTowards(from, to, speed2);
+			this.MoveTowards(from, to, speedCurve.Evaluate(alpha) * speed);
 		}
 
 		private void MoveTowards(Vector3 from, Vector3 to, float speed)
 		{
-			Vector3 normalized = (to - from).normalized;
-			Vector3 b4 = normalized * speed;
+			Vector3 direction = (to - from).normalized;
+			Vector3 velocity = direction * speed;
 			// The speed is in units per second, scaled by the frame time.
-			this.character.Move(b4 * Time.deltaTime);
+			this.character.Move(velocity * Time.deltaTime);
 			this.animator.SetFloat("Speed", this.character.velocity.magnitude);
 		}
 
@@ -299,39 +298,39 @@ namespace Zaltanix.Zombies.Utils.Behaviours
 
 		protected void RotateTowards(Vector3 position)
 		{
-			Vector3 vector = position - base.transform.position;
+			Vector3 direction = position - base.transform.position;
 			// Turning is kept horizontal. When z is also zeroed, the body only faces along the x
 			// axis.
-			vector.y = 0f;
+			direction.y = 0f;
 			if (this._avoidZAxisRotation || this.IsPatrolling)
 			{
-				vector.z = 0f;
+				direction.z = 0f;
 			}
 			// A zero direction would give LookRotation no heading, so rotation is skipped.
-			if (vector == Vector3.zero)
+			if (direction == Vector3.zero)
 			{
 				return;
 			}
-			Quaternion quaternion = Quaternion.LookRotation(vector, Vector3.up);
+			Quaternion targetRotation = Quaternion.LookRotation(direction, Vector3.up);
 			// The Slerp fraction is turnSpeed times deltaTime, which gives an exponential ease
 			// toward the target rather than a fixed angular speed.
-			quaternion = Quaternion.Slerp(this.body.rotation, quaternion, this.turnSpeed * Time.deltaTime);
-			this.body.MoveRotation(quaternion);
+			targetRotation = Quaternion.Slerp(this.body.rotation, targetRotation, this.turnSpeed * Time.deltaTime);
+			this.body.MoveRotation(targetRotation);
 		}
 
 		public List<Vector3> GetCurrentPathLeft()
 		{
-			List<Vector3> list = new List<Vector3>();
+			List<Vector3> pathLeft = new List<Vector3>();
 			// Returns the points from the current index on, or an empty list when there is no path
 			// or it is used up.
 			if (this._path != null && this._path.Length > 0 && this._currentIndex < this._path.Length)
 			{
 				for (int i = this._currentIndex; i < this._path.Length; i++)
 				{
-					list.Add(this._path[i]);
+					pathLeft.Add(this._path[i]);
 				}
 			}
-			return list;
+			return pathLeft;
 		}
 
 		[Header("References")]
@@ -341,7 +340,7 @@ namespace Zaltanix.Zombies.Utils.Behaviours
 
 		public Rigidbody body;
 
-		private float _characterDefaultRadius;
+		private float _characterDefaultSkinWidth;
 
 		[Header("Parameters")]
 		public float arrivalDistance;

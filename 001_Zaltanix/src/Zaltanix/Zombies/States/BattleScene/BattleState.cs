@@ -70,7 +70,7 @@ namespace Zaltanix.Zombies.States.BattleScene
         protected override void OnExit()
         {
             // Restores the production visuals that DeployState hides.
-            EnableResourcesProduction();
+            EnableResourcesProductionVisuals();
             // This assumes the menu callback has already run, since _gameplayMenu is set only
             // there.
             _gameplayMenu.Hide(false);
@@ -124,7 +124,7 @@ namespace Zaltanix.Zombies.States.BattleScene
         /// <summary>
         /// Enable visuals for resource production
         /// </summary>
-        protected void EnableResourcesProduction()
+        protected void EnableResourcesProductionVisuals()
         {
             foreach (RoomModel roomModel in _baseCampController.View.Model)
             {
@@ -141,8 +141,8 @@ namespace Zaltanix.Zombies.States.BattleScene
         {
             Dictionary<string, string> data = new Dictionary<string, string>();
             var tags = new List<string> { "Gameplay", "Movement" };
-            var der = new DesignEvent("TAP_MOVEMENT", data, tags, 0.0f);
-            _analytics.SendEvent(der);
+            var designEvent = new DesignEvent("TAP_MOVEMENT", data, tags, 0.0f);
+            _analytics.SendEvent(designEvent);
         }
 
     }

@@ -88,14 +88,14 @@ namespace Zaltanix.Zombies.States.BattleScene
             {
                 _focusedLeft = false;
                 _camera.FocusOnPoint(_leftDeployCameraPosition, cameraDefaultZoom, 0f, true);
-                Tween tween = _camera.FocusOnPoint(_rightDeployCameraPosition, cameraDefaultZoom, 3.0f, true)
+                _camera.FocusOnPoint(_rightDeployCameraPosition, cameraDefaultZoom, 3.0f, true)
                     .SetEase(Ease.InOutCubic);
             }
             else
             {
                 _focusedLeft = true;
                 _camera.FocusOnPoint(_rightDeployCameraPosition, cameraDefaultZoom, 0f, true);
-                Tween tween = _camera.FocusOnPoint(_leftDeployCameraPosition, cameraDefaultZoom, 3.0f, true)
+                _camera.FocusOnPoint(_leftDeployCameraPosition, cameraDefaultZoom, 3.0f, true)
                     .SetEase(Ease.InOutCubic);
             }
 

@@ -62,8 +62,7 @@ namespace Zaltanix.Zombies.Systems
         /// </summary>
         private void OnSyncError() {
 
-            var o = _gameStaticModel.GetConfiguration();
-            var config = o as ConfigurationStaticModel;
+            var config = _gameStaticModel.GetConfiguration();
 
             if (config.restart_on_sync_error) {
                 _messageBus.Notify<SyncErrorEvent>(default(SyncErrorEvent));

@@ -241,8 +241,7 @@ namespace Zaltanix.Zombies.Systems
 
 		private void ProvideLocal(System.Action<Enemy> successAction, System.Action failureAction) {
 
-			var o = _gameStaticModel.GetConfiguration();
-			var config = o as ConfigurationStaticModel;
+			var config = _gameStaticModel.GetConfiguration() as ConfigurationStaticModel;
 
 			// Reply counters are reset before each parallel search because they are fields shared
 			// by all callbacks of that search.
@@ -339,10 +338,10 @@ namespace Zaltanix.Zombies.Systems
 
 		private void IsEnemyConnected(Enemy enemy, System.Action<Enemy> onConnectedAction, System.Action<Enemy> onDisconnectedAction) {
 
-			ChatIsConnected isConnected = _factoryIsConnected.Create();
+			ChatIsConnected call = _factoryIsConnected.Create();
 
 			// Each check gets its own ChatIsConnected instance with a 5 second limit.
-			isConnected.IsUserConnected (enemy.Id, 5f, () => {
+			call.IsUserConnected (enemy.Id, 5f, () => {
 				onConnectedAction(enemy);
 			}, () => {
 				onDisconnectedAction(enemy);

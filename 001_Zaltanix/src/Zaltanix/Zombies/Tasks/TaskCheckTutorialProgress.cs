@@ -18,15 +18,14 @@ namespace Zaltanix.Zombies.Tasks
 			_battleController.IsTutorialArena = false;
 
 			foreach (var arena in _arenasWarehouse) {
-				var item = arena;
 				// Only the first tutorial arena found is checked; the loop stops there whether or
 				// not its level is zero.
-				if (item.IsTutorial) {
-					if (item.Progress.Level == 0) {
+				if (arena.IsTutorial) {
+					if (arena.Progress.Level == 0) {
 						_battleController.IsTutorialArena = true;
 					}
 
-					Debug.Log ("Arena Tutorial progress: " + item.Progress.Level + ", IsTutorialArena " + _battleController.IsTutorialArena);
+					Debug.Log ("Arena Tutorial progress: " + arena.Progress.Level + ", IsTutorialArena " + _battleController.IsTutorialArena);
 					break;
 				}
 			}

@@ -26,7 +26,7 @@ public class AttackActionLogic : MonoBehaviour
     private float _damage;
     private int _weaponPivotIdx;
 
-    private float _attackTimer;
+    private float _timePerAttack;
     private float _dpsWatcher;
     private Animator _animator;
 
@@ -51,15 +51,13 @@ public class AttackActionLogic : MonoBehaviour
     public bool IsSkillWaitingForAttackCycle;
 
     public void Initialize(
-        Zaltanix.Zombies.Model.Skills.Actions.ITargeteable owner, float modelAttackPerSecs, float damage, string projectileType, int layersToCheck, Faction faction, Action<Transform> onStartAttack, Action onEndAttack, Animator animator = null)
+        Zaltanix.Zombies.Model.Skills.Actions.ITargeteable owner, float timePerAttack, float damage, string projectileType, int layersToCheck, Faction faction, Action<Transform> onStartAttack, Action onEndAttack, Animator animator = null)
     {
         Owner = owner;
         _damage = damage;
         _projectileType = projectileType;
         _weaponPivotIdx = 0;
-        // Despite the parameter name, this is used as the seconds between strikes: the loop
-        // compares accumulated time against it and the animation speed divides by it.
-        _attackTimer = modelAttackPerSecs;
+        _timePerAttack = timePerAttack;
         _collider = GetComponent<BoxCollider>();
         _onStartAttack = onStartAttack;
         _onEndAttack = onEndAttack;
@@ -90,24 +88,24 @@ public class AttackActionLogic : MonoBehaviour
 
             //recap animation lengths
             float lengthSum = 0;
-            RuntimeAnimatorController _rac = animator.runtimeAnimatorController;
-            for (int i = 0; i < _rac.animationClips.Length; i++)
+            RuntimeAnimatorController runtimeController = animator.runtimeAnimatorController;
+            for (int i = 0; i < runtimeController.animationClips.Length; i++)
             {
                 // A clip named "Pre-attack" also contains "Attack", so it is counted twice; the
                 // sum is total seconds of the attack clips.
-                if (_rac.animationClips[i].name.Contains("Pre-attack"))
+                if (runtimeController.animationClips[i].name.Contains("Pre-attack"))
                 {
-                    lengthSum += _rac.animationClips[i].length;
+                    lengthSum += runtimeController.animationClips[i].length;
                 }
 
-                if (_rac.animationClips[i].name.Contains("Attack"))
+                if (runtimeController.animationClips[i].name.Contains("Attack"))
                 {
-                    lengthSum += _rac.animationClips[i].length;
+                    lengthSum += runtimeController.animationClips[i].length;
                 }
             }
 
             //scale animation lengths
-            float animSpeed = lengthSum / _attackTimer;
+            float animSpeed = lengthSum / _timePerAttack;
             animator.SetFloat("AttackSpeed", animSpeed);
             animator.SetFloat("PreAttackSpeed", animSpeed);
 
@@ -143,9 +141,9 @@ public class AttackActionLogic : MonoBehaviour
     public void SetAttackCollider(float attackRange, Action<Collider> onTrigger = null)
     {
         _collider.enabled = true;
-        Vector3 vector3 = _collider.size;
-        vector3.z = (attackRange + .5f);
-        _collider.size = vector3;
+        Vector3 size = _collider.size;
+        size.z = (attackRange + .5f);
+        _collider.size = size;
 
         Vector3 center = _collider.center;
         center.z = (attackRange * 0.5f - 0.25f);
@@ -266,18 +264,18 @@ public class AttackActionLogic : MonoBehaviour
 
         if (HealthLogic != null)
         {
-            var box = other.GetComponent<CoreColliderLogic>();
+            var core = other.GetComponent<CoreColliderLogic>();
 
-            if (box == null)
+            if (core == null)
             {
                 return;
             }
 
             // Only the collider belonging to the current target's object advances the cycle; other
             // bodies in range are ignored.
-            var baseObj = box.BaseViewObject.GetComponent<HealthLogic>();
+            var health = core.BaseViewObject.GetComponent<HealthLogic>();
 
-            if (baseObj == null || baseObj.transform != HealthLogic.transform)
+            if (health == null || health.transform != HealthLogic.transform)
             {
                 return;
             }
@@ -321,7 +319,7 @@ public class AttackActionLogic : MonoBehaviour
             if (IsAttacking)
             {
                 _dpsWatcher += Time.fixedDeltaTime;
-                if (_dpsWatcher >= _attackTimer)
+                if (_dpsWatcher >= _timePerAttack)
                 {
                     if (IsSkillWaitingForAttackCycle)
                     {

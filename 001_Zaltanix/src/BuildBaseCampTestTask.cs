@@ -42,14 +42,14 @@ public class BuildBaseCampTestTask : Task
     /// Returns false and places nothing when CanBeBuilt rejects the spot. The room is named from
     /// its position, so x 3 and y 3 gives "Room_3_3".
     /// </summary>
-    private bool BuildRoom(BaseCamp BaseCamp, RoomStaticModel roomTemplate, int x, int y)
+    private bool BuildRoom(BaseCamp baseCamp, RoomStaticModel roomTemplate, int x, int y)
     {
         var roomDynamicModel = RoomController.CreateRoomDynamicModel("Room_" + x + "_" + y, 0, 0);
         var roomModel = roomFactory.Create(roomTemplate, roomDynamicModel);
 
-        if (BaseCampController.CanBeBuilt(BaseCamp, roomModel, x, y))
+        if (BaseCampController.CanBeBuilt(baseCamp, roomModel, x, y))
         {
-            BaseCampController.PlaceRoom(BaseCamp, roomModel, x, y, true);
+            BaseCampController.PlaceRoom(baseCamp, roomModel, x, y, true);
 
             return true;
         }

@@ -48,7 +48,7 @@ public class RoomImprovementsBuildController : MonoBehaviour
     /// Returns null without changing anything when the view is missing, the id is null, or the
     /// improvement already exists in the room.
     /// </summary>
-    public RoomView Initialize(RoomModel roomToShow, string targetRoom, bool shouldBuildInstantly)
+    public RoomView Initialize(RoomModel roomToShow, string improvementId, bool shouldBuildInstantly)
     {
         _gadgetsSectorGrid      = new List<Transform>();
         _roomGadgetsSectorController.Initialize();
@@ -63,17 +63,17 @@ public class RoomImprovementsBuildController : MonoBehaviour
             return null;
         }
 
-        if (targetRoom == null)
+        if (improvementId == null)
         {
             Debug.LogError("TargetRoomModel is null!");
             return null;
         }
 
-        _targetImprovement = roomView.RoomImprovementViews.Find(x => x.Model.Template.id == targetRoom);
+        _targetImprovement = roomView.RoomImprovementViews.Find(x => x.Model.Template.id == improvementId);
 
         if (_targetImprovement != null)
         {
-            Debug.Log("The selected improvement already exists in this room! Name: " + targetRoom);
+            Debug.Log("The selected improvement already exists in this room! Name: " + improvementId);
             return null;
         }
 
@@ -89,7 +89,7 @@ public class RoomImprovementsBuildController : MonoBehaviour
         }
 
 
-        RoomImprovementStaticModel improvStaticModel    = _gameStaticModel.GetRoomImprovement(targetRoom);
+        RoomImprovementStaticModel improvStaticModel    = _gameStaticModel.GetRoomImprovement(improvementId);
 
         RoomImprovementDynamicModel improvDynamicModel  = new RoomImprovementDynamicModel()
         {

@@ -307,7 +307,7 @@ namespace Zaltanix.Zombies.Test
             return new BaseCamp(staticModel, dynamicModel);
         }
 
-        bool BuildRoom(BaseCamp BaseCamp, RoomStaticModel roomTemplate, int x, int y)
+        bool BuildRoom(BaseCamp baseCamp, RoomStaticModel roomTemplate, int x, int y)
         {
             // Id is built from the coordinates only, so two rooms at the same cell get the same
             // id.
@@ -315,12 +315,12 @@ namespace Zaltanix.Zombies.Test
             RoomModel roomModel = _roomFactory.Create(roomTemplate, roomDynamicModel);
             
             // CanBeBuilt gates placement; PlaceRoom is only attempted on cells it accepted.
-            if (BaseCampController.CanBeBuilt(BaseCamp, roomModel, x, y) == false)
+            if (BaseCampController.CanBeBuilt(baseCamp, roomModel, x, y) == false)
             {
                 return false;
             }
 
-            return BaseCampController.PlaceRoom(BaseCamp, roomModel, x, y, true);
+            return BaseCampController.PlaceRoom(baseCamp, roomModel, x, y, true);
         }
 
         /// <summary>

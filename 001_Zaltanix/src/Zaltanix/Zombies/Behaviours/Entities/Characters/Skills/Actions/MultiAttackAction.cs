@@ -35,18 +35,18 @@ namespace Zaltanix.Zombies.Behaviours.Entities.Characters.Skills.Actions
             _currentShoot = 0;
 
             _targets = new List<ITargeteable>();
-            RoomView current = _ownerView.BaseCampController.View.GetRoomViewFromGrid(_ownerSkill.GridTargetingX, _ownerSkill.GridTargetingY);
+            RoomView targetRoom = _ownerView.BaseCampController.View.GetRoomViewFromGrid(_ownerSkill.GridTargetingX, _ownerSkill.GridTargetingY);
             // Targets are gathered only on start. Targets that die later stay in the list.
-            for (int i = 0; i < current.Model.FightersCount; i++)
+            for (int i = 0; i < targetRoom.Model.FightersCount; i++)
             {
-                CharacterView fighter = _ownerView.CharacterController.FindView(current.Model.Fighters[i]);
+                CharacterView fighter = _ownerView.CharacterController.FindView(targetRoom.Model.Fighters[i]);
                 if (fighter == null || !fighter.Health.IsAlive()) continue;
                 _targets.Add(fighter);
             }
 
-            for (int i = 0; i < current.RoomImprovementViews.Count; i++)
+            for (int i = 0; i < targetRoom.RoomImprovementViews.Count; i++)
             {
-                RoomImprovementView view = current.RoomImprovementViews[i];
+                RoomImprovementView view = targetRoom.RoomImprovementViews[i];
                 if (view == null || !view.Health.IsAlive()) continue;
                 _targets.Add(view);
             }

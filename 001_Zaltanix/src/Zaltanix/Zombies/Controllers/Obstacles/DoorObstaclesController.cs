@@ -112,7 +112,7 @@ namespace Zaltanix.Zombies.Controllers.Obstacles
         
         private int GetCurrentRoomWallsHp(RoomModel room)
         {
-	        int totalHp = 0;
+	        int wallsHp = 0;
 	        
 			for (int i = 0; i < room.Improvements.Length; i++)
 			{
@@ -130,11 +130,11 @@ namespace Zaltanix.Zombies.Controllers.Obstacles
 					// 300.
 					index = Mathf.Min(index, maxLevels - 1);
 
-					totalHp = room.Improvements[i].Template.hp[index];
+					wallsHp = room.Improvements[i].Template.hp[index];
 				}
 			}
 
-			return totalHp;
+			return wallsHp;
         }
 
         public void DoorDestroyed(DoorObstacleView view)

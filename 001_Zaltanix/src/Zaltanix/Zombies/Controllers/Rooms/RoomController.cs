@@ -169,9 +169,9 @@ namespace Zaltanix.Zombies.Controllers.Rooms
         {
             view.MakeMovable();
             view.FreeAllStaticObstacles();
-            for (int id = 0; id < view.RoomImprovementViews.Count; id++)
+            for (int i = 0; i < view.RoomImprovementViews.Count; i++)
             {
-                _roomImprovementController.FreeView(view.RoomImprovementViews[id]);
+                _roomImprovementController.FreeView(view.RoomImprovementViews[i]);
             }
         }
 
@@ -209,9 +209,9 @@ namespace Zaltanix.Zombies.Controllers.Rooms
         /// </summary>
         public bool CanBeUpgraded(RoomModel room)
         {
-            bool l = _buildingsController.CanBeBuiltByLevel(room.Building.Template.id, room.Level + 1);
-            bool r = _buildingsController.CanBeBuiltByResources(room.Building.Template.id, room.Level + 1);
-            return l && r;
+            bool canBeBuiltByLevel = _buildingsController.CanBeBuiltByLevel(room.Building.Template.id, room.Level + 1);
+            bool canBeBuiltByResources = _buildingsController.CanBeBuiltByResources(room.Building.Template.id, room.Level + 1);
+            return canBeBuiltByLevel && canBeBuiltByResources;
         }
 
         public virtual void UpdateTime(int time)

@@ -73,11 +73,11 @@ namespace Zaltanix.Zombies.UI.Widgets
 			// array is indexed by the same j, so it must be at least as long as the rarity array.
 			for (int j = 0; j < this.GachaModel.guaranteed_characters_rarity.Length && j < this._guaranteedCharacterLabels.Length; j++)
 			{
-				string value = this.GachaModel.guaranteed_characters_rarity[j];
+				string rarity = this.GachaModel.guaranteed_characters_rarity[j];
 				int amount = this.GachaModel.guaranteed_characters_amount[j];
 				RarityRelatedLabel rarityRelatedLabel = this._guaranteedCharacterLabels[j];
 				// An unparseable rarity string falls back to Common.
-				rarityRelatedLabel.Rarity = StringExtensions.ToEnum<Character.ERarity>(value, Character.ERarity.Common);
+				rarityRelatedLabel.Rarity = StringExtensions.ToEnum<Character.ERarity>(rarity, Character.ERarity.Common);
 				rarityRelatedLabel.Amount = amount;
 				rarityRelatedLabel.gameObject.SetActive(true);
 			}
@@ -91,17 +91,17 @@ namespace Zaltanix.Zombies.UI.Widgets
 
 		public void OnPriceButtonClicked()
 		{
-			ConfirmationPopup menuNow = this._menuProvider.GetMenuNow<ConfirmationPopup>("UI_ConfirmationPopup");
-			menuNow.Initialize();
-			menuNow.SetLocalPosition(Vector3.zero);
-			menuNow.SetAcceptCallback(new ConfirmationPopup.OnClicked(this.OnPurchaseButtonClicked));
-			menuNow.SetCancelCallback(null);
-			menuNow.SetResourcesData(this.GachaModel.resource, this.GachaModel.amount);
-			menuNow.SetDescription(LocalizationSystem.Localize("UI_IN_GAME_CONFIRMATION", LocalizationSystem.ECategory.UI));
-			menuNow.SetAcceptText(LocalizationSystem.Localize("UI_ACCEPT", LocalizationSystem.ECategory.UI));
-			menuNow.SetCancelText(LocalizationSystem.Localize("UI_CANCEL", LocalizationSystem.ECategory.UI));
-			menuNow.EnableCancelButton();
-			menuNow.Show(false);
+			ConfirmationPopup confirmationPopup = this._menuProvider.GetMenuNow<ConfirmationPopup>("UI_ConfirmationPopup");
+			confirmationPopup.Initialize();
+			confirmationPopup.SetLocalPosition(Vector3.zero);
+			confirmationPopup.SetAcceptCallback(new ConfirmationPopup.OnClicked(this.OnPurchaseButtonClicked));
+			confirmationPopup.SetCancelCallback(null);
+			confirmationPopup.SetResourcesData(this.GachaModel.resource, this.GachaModel.amount);
+			confirmationPopup.SetDescription(LocalizationSystem.Localize("UI_IN_GAME_CONFIRMATION", LocalizationSystem.ECategory.UI));
+			confirmationPopup.SetAcceptText(LocalizationSystem.Localize("UI_ACCEPT", LocalizationSystem.ECategory.UI));
+			confirmationPopup.SetCancelText(LocalizationSystem.Localize("UI_CANCEL", LocalizationSystem.ECategory.UI));
+			confirmationPopup.EnableCancelButton();
+			confirmationPopup.Show(false);
 		}
 
 		private void OnPurchaseButtonClicked()
@@ -132,29 +132,29 @@ namespace Zaltanix.Zombies.UI.Widgets
 		private void OnPurchaseSuccess(GachaPrizesModel[] prizes)
 		{
 			// Hides the loading popup opened before the spin.
-			LoadingPopup menuNow = this._menuProvider.GetMenuNow<LoadingPopup>("UI_LoadingPopup");
-			menuNow.Hide(false);
-			GachaPrizeMenu menuNow2 = this._menuProvider.GetMenuNow<GachaPrizeMenu>("UI_GachaPrizeMenu");
-			menuNow2.Initialize();
-			menuNow2.SetGachaPrizes(prizes);
-			menuNow2.ProcessGachas();
+			LoadingPopup loadingPopup = this._menuProvider.GetMenuNow<LoadingPopup>("UI_LoadingPopup");
+			loadingPopup.Hide(false);
+			GachaPrizeMenu gachaPrizeMenu = this._menuProvider.GetMenuNow<GachaPrizeMenu>("UI_GachaPrizeMenu");
+			gachaPrizeMenu.Initialize();
+			gachaPrizeMenu.SetGachaPrizes(prizes);
+			gachaPrizeMenu.ProcessGachas();
 			// The pack animation follows the texture id, and unknown textures get Pack5.
 			switch (this.GachaModel.texture)
 			{
 			case "cool_box":
-				menuNow2.Pack = GachaPrizeMenu.EPack.Pack5;
+				gachaPrizeMenu.Pack = GachaPrizeMenu.EPack.Pack5;
 				break;
 			case "very_cool_box":
-				menuNow2.Pack = GachaPrizeMenu.EPack.Pack10;
+				gachaPrizeMenu.Pack = GachaPrizeMenu.EPack.Pack10;
 				break;
 			case "awesome_box":
-				menuNow2.Pack = GachaPrizeMenu.EPack.Pack45;
+				gachaPrizeMenu.Pack = GachaPrizeMenu.EPack.Pack45;
 				break;
 			default:
-				menuNow2.Pack = GachaPrizeMenu.EPack.Pack5;
+				gachaPrizeMenu.Pack = GachaPrizeMenu.EPack.Pack5;
 				break;
 			}
-			menuNow2.Show(false);
+			gachaPrizeMenu.Show(false);
 			if (this.OnPurchaseSuccessAction != null)
 			{
 				this.OnPurchaseSuccessAction();
@@ -164,25 +164,25 @@ namespace Zaltanix.Zombies.UI.Widgets
 		private void OnPurchaseError(int errorCode)
 		{
 			// Also runs on the date-check path, where no loading popup was opened.
-			LoadingPopup menuNow = this._menuProvider.GetMenuNow<LoadingPopup>("UI_LoadingPopup");
-			menuNow.Hide(false);
-			ConfirmationPopup menuNow2 = this._menuProvider.GetMenuNow<ConfirmationPopup>("UI_ConfirmationPopup");
-			menuNow2.Initialize();
-			menuNow2.SetLocalPosition(Vector3.zero);
-			menuNow2.SetAcceptCallback(null);
+			LoadingPopup loadingPopup = this._menuProvider.GetMenuNow<LoadingPopup>("UI_LoadingPopup");
+			loadingPopup.Hide(false);
+			ConfirmationPopup confirmationPopup = this._menuProvider.GetMenuNow<ConfirmationPopup>("UI_ConfirmationPopup");
+			confirmationPopup.Initialize();
+			confirmationPopup.SetLocalPosition(Vector3.zero);
+			confirmationPopup.SetAcceptCallback(null);
 			// These three codes mean the offer itself is unavailable, and every other code shows
 			// the generic purchase error.
 			if (errorCode == ErrorCodes.SpinNotFound || errorCode == ErrorCodes.SpinNotActive || errorCode == ErrorCodes.SpinInvalidDate)
 			{
-				menuNow2.SetDescription(LocalizationSystem.Localize("UI_GACHA_SHOP_ITEM_WIDGET_ERROR_NOT_AVAILABLE", LocalizationSystem.ECategory.UI));
+				confirmationPopup.SetDescription(LocalizationSystem.Localize("UI_GACHA_SHOP_ITEM_WIDGET_ERROR_NOT_AVAILABLE", LocalizationSystem.ECategory.UI));
 			}
 			else
 			{
-				menuNow2.SetDescription(LocalizationSystem.Localize("UI_PURCHASE_ERROR", LocalizationSystem.ECategory.UI));
+				confirmationPopup.SetDescription(LocalizationSystem.Localize("UI_PURCHASE_ERROR", LocalizationSystem.ECategory.UI));
 			}
-			menuNow2.SetAcceptText(LocalizationSystem.Localize("UI_ACCEPT", LocalizationSystem.ECategory.UI));
-			menuNow2.DisableCancelButton();
-			menuNow2.Show(false);
+			confirmationPopup.SetAcceptText(LocalizationSystem.Localize("UI_ACCEPT", LocalizationSystem.ECategory.UI));
+			confirmationPopup.DisableCancelButton();
+			confirmationPopup.Show(false);
 		}
 
 		[SerializeField]

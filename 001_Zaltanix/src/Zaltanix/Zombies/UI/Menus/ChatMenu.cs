@@ -218,9 +218,9 @@ namespace Zaltanix.Zombies.UI.Menus
             // The "own" or "other" pool key picks the view style by comparing the sender with the
             // local nick.
             if (_userController.GetNick() == message.SenderId)
-                view = _chatMessagesController.Show("own", message as IModel) as ChatMessageView;
+                view = _chatMessagesController.Show("own", message) as ChatMessageView;
             else
-                view = _chatMessagesController.Show("other", message as IModel) as ChatMessageView;
+                view = _chatMessagesController.Show("other", message) as ChatMessageView;
 
             view.transform.SetParent(messagesParent.transform);
 
@@ -230,24 +230,24 @@ namespace Zaltanix.Zombies.UI.Menus
             _chatMessageViews.Add(view);
 
             // Number of views over the limit. The oldest views sit at the front of the list.
-            var num = _chatMessageViews.Count - chatMessagesLimit;
+            var excessCount = _chatMessageViews.Count - chatMessagesLimit;
 
-            if (num <= 0)
+            if (excessCount <= 0)
                 return;
 
             // The views are collected first and removed afterwards. Removing inside the index loop
             // would shift later items onto already visited indices.
-            var tmp = new List<ChatMessageView>(num);
+            var viewsToRemove = new List<ChatMessageView>(excessCount);
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < excessCount; i++)
             {
-                tmp.Add(_chatMessageViews[i]);
+                viewsToRemove.Add(_chatMessageViews[i]);
                 _chatMessagesController.FreeView(_chatMessageViews[i]);
             }
 
-            for (int i = 0; i < tmp.Count; i++)
+            for (int i = 0; i < viewsToRemove.Count; i++)
             {
-                _chatMessageViews.Remove(tmp[i]);
+                _chatMessageViews.Remove(viewsToRemove[i]);
             }
         }
 

@@ -105,7 +105,7 @@ namespace Zaltanix.Zombies.Views.Characters
             // Health and HealthLogic setup
             if (Health == null) Health = GetComponent<HealthLogic>();
             // Every Show restores health to full capacity, whatever value the model held before.
-            model.HealthPoints = (float)model.HealthPointCapacity;
+            model.HealthPoints = model.HealthPointCapacity;
             HealthBar.AssociateWith(model);
             Health.Initialize(model.HealthPointCapacity, Model.Level, HealthBar.gameObject, OnReceiveDamage, this.SetCharacterAsDead,
                     model.Role == CharacterStaticModel.ERole.Fighter);
@@ -115,12 +115,12 @@ namespace Zaltanix.Zombies.Views.Characters
             StatusEffect.Initialize(this.OnStatusGiven, this.OnStatusRemoved);
 
             string[] layerNames = new string[]{"Obstacle", "Characters", "DoorObstacle"};
-            int jSelfAttackTargetLayers = 0;
+            int attackTargetLayers = 0;
             // Builds a bit mask with one bit per layer index. For example, if the three layers had
             // indices 8, 9 and 10, the mask would be 256 | 512 | 1024 = 1792. NameToLayer returns
             // -1 for an unknown name, and C# masks an int shift count to 5 bits, so 1 << -1 sets
             // bit 31 instead of being skipped.
-            for (int i = 0; i < layerNames.Length; ++i) jSelfAttackTargetLayers |= 1 <<  UnityEngine.LayerMask.NameToLayer(layerNames[i]);
+            for (int i = 0; i < layerNames.Length; ++i) attackTargetLayers |= 1 <<  UnityEngine.LayerMask.NameToLayer(layerNames[i]);
 
             if (AiController == null) AiController = GetComponentInChildren<AIEntityController>();
             AiController.Initialize(this, SightLogic);
@@ -135,11 +135,11 @@ namespace Zaltanix.Zombies.Views.Characters
             if (Model.Role != CharacterStaticModel.ERole.Worker)
             {
                 AiController.InitializeAttack(Model.GetAttackDuration(Model.Level), Model.GetRangeOfAttack(Model.Level), true,
-                        jSelfAttackTargetLayers, "Bullet", Model.Faction, 
+                        attackTargetLayers, "Bullet", Model.Faction, 
                         Model.GetDamage(Model.Level).Amount, OnAttack, OnResumeAttack, MovementController.GetAnimator());
             }
 
-            SightLogic.Initialize(Model.GetRangeOfSight(Model.Level), jSelfAttackTargetLayers, this.SightOnBattle, this.SightOnManagement);
+            SightLogic.Initialize(Model.GetRangeOfSight(Model.Level), attackTargetLayers, this.SightOnBattle, this.SightOnManagement);
 
             this.previousPosition = cachedTransform.position;
             this._currentRoomDetectionLapse = 0;
@@ -357,14 +357,14 @@ namespace Zaltanix.Zombies.Views.Characters
         public bool SightOnManagement()
         {
             // Asks for the nearest friendly door, using the same faction as the battle search.
-            List<ITargeteable> enemies = SightLogic.GetNearestFriends(1, Model.Faction, ETargeteableType.DOOR);
+            List<ITargeteable> friends = SightLogic.GetNearestFriends(1, Model.Faction, ETargeteableType.DOOR);
 
-            if (enemies.Count < 1)
+            if (friends.Count < 1)
                 return false;
 
-            IUpdatableView enemyView = enemies[0] as IUpdatableView;
+            IUpdatableView friendView = friends[0] as IUpdatableView;
 
-            ObstacleView obstacleView = enemyView.GameObject.GetComponent<ObstacleView>();
+            ObstacleView obstacleView = friendView.GameObject.GetComponent<ObstacleView>();
 
             if (obstacleView != null)
             { // GET NEXT DOOR AND IF IS EQUALS TO THIS ONE BY ID, USE IT

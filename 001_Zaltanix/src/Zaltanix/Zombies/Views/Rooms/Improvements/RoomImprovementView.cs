@@ -113,27 +113,27 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements {
 			// Every show resets the model to full health, so damage taken before a re-show is not
 			// kept.
 			model.HealthPoints = model.HealthPointsCapacity;
-                Health.Initialize((float)model.HealthPointsCapacity, model.Level,
+                Health.Initialize(model.HealthPointsCapacity, model.Level,
                     null,
                     OnReceiveDamage, OnDeath, false);
 
             // Configure AI
-            string attackLogMessage;
+            string projectileType;
 
             // Template names not listed fall back to "Bullet", so a new weapon without its own
-            // case still gets a message.
+            // case still gets a projectile type.
             switch(Model.Template.name){
                  case "cannon":
-                    attackLogMessage = "Cannon";
+                    projectileType = "Cannon";
                     break;
                 case "machinegun":
-                    attackLogMessage = "Bullet";
+                    projectileType = "Bullet";
                     break;
                 case "grenade_launcher":
-                    attackLogMessage = "Grenade";
+                    projectileType = "Grenade";
                     break;
                 default:
-                    attackLogMessage = "Bullet";
+                    projectileType = "Bullet";
                     break;
             }
 
@@ -160,7 +160,7 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements {
                     Model.GetRangeOfAttack(Model.Level),
                     attackAsCycle, // Is cycle?
                     collisionLayerMask,
-                    attackLogMessage,
+                    projectileType,
                     Model.Faction,
                     Model.GetDamage(Model.Level).Amount,
                     StartAttack,

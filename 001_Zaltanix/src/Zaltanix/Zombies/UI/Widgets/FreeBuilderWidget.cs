@@ -110,7 +110,7 @@ namespace Zaltanix.Zombies.UI.Widgets
             // Fraction of the delay already elapsed. With a delay of 3600 and 900 seconds left,
             // the bar sits at 0.75. The cast to Single avoids integer division, which would
             // truncate the result to 0 or 1. A zero _offerDelay divides by zero.
-            Single progress = (Single)(1 - (Single)timeLeft / _offerDelay);
+            Single progress = 1 - (Single)timeLeft / _offerDelay;
 
             _progressBar.value = progress;
             _timeLeftLabel.text = timeLeft.ToReadableTime();

@@ -247,10 +247,9 @@ namespace Zaltanix.Zombies.Views.Arenas
 		{
 			foreach(Arena arena in _arenasWarehouse)
 			{
-				Arena model = arena;
 				// This uses the same tutorial check as IsPlayable. A tutorial arena with null
 				// Progress counts as not complete, as Show only logs an error for that case.
-				if (model.IsTutorial && (model.Progress == null || model.Progress.Level < model.MaxProgress))
+				if (arena.IsTutorial && (arena.Progress == null || arena.Progress.Level < arena.MaxProgress))
 				{
 					return false;
 				}
@@ -270,10 +269,9 @@ namespace Zaltanix.Zombies.Views.Arenas
 
 			foreach (Arena arena in _arenasWarehouse)
 			{
-				Arena model = arena;
 				// A non-tutorial arena stays unplayable until every tutorial arena's progress has
 				// reached its MaxProgress; one without progress has not.
-				if (model.IsTutorial && (model.Progress == null || model.Progress.Level < model.MaxProgress))
+				if (arena.IsTutorial && (arena.Progress == null || arena.Progress.Level < arena.MaxProgress))
 				{
 					return false;
 				}	
@@ -318,10 +316,10 @@ namespace Zaltanix.Zombies.Views.Arenas
 			// The resolved model is filled in place with the level's buildings, rooms,
 			// improvements and characters.
 			GameDynamicModel model = InjectionSystem.Zenject.Resolve<GameDynamicModel>(); 
-			RoomModel[] toArray = level.BaseCamp.ToArray<RoomModel>();
-			for (int i = 0; i < toArray.Length; i++)
+			RoomModel[] rooms = level.BaseCamp.ToArray<RoomModel>();
+			for (int i = 0; i < rooms.Length; i++)
 			{
-				RoomModel roomModel = toArray[i];
+				RoomModel roomModel = rooms[i];
 
 				model.SetBuilding(roomModel.Building.Id, roomModel.Building.Data);
 
@@ -341,10 +339,10 @@ namespace Zaltanix.Zombies.Views.Arenas
 				}
 			}
 
-			Character[] toArray2 = level.BaseCamp.Characters.ToArray<Character>();
-			for (int k = 0; k < toArray2.Length; k++)
+			Character[] characters = level.BaseCamp.Characters.ToArray<Character>();
+			for (int k = 0; k < characters.Length; k++)
 			{
-				Character character = toArray2[k];
+				Character character = characters[k];
 
 				model.SetCharacter(character.Id, character.Data);
 			}

@@ -95,12 +95,12 @@ namespace Zaltanix.Zombies.Views.Ranking {
 		}
 
 		protected Sprite FindArenaIcon(int elo) {
-			foreach (var item in _staticModel.Arenas) {
-				Zaltanix.Zombies.Model.Arena.ArenaStaticModel staticModel = _staticModel.GetArena(item) as Zaltanix.Zombies.Model.Arena.ArenaStaticModel;
+			foreach (var arenaId in _staticModel.Arenas) {
+				Zaltanix.Zombies.Model.Arena.ArenaStaticModel arena = _staticModel.GetArena(arenaId) as Zaltanix.Zombies.Model.Arena.ArenaStaticModel;
 				// Range is min inclusive and max exclusive. A score matching no arena returns
 				// null, which leaves the icon with no sprite.
-				if (elo >= staticModel.min_elo && elo < staticModel.max_elo) {
-					return _iconManager.Get(staticModel.pin);
+				if (elo >= arena.min_elo && elo < arena.max_elo) {
+					return _iconManager.Get(arena.pin);
 				}
 			}
 			return null;

@@ -84,7 +84,7 @@ namespace Zaltanix.Zombies.UI.Menus.Arenas
             // Starts at the first arena so the strip still has a focus target when no arena is
             // both playable and within the player's rating; this index throws if the warehouse
             // yielded no arenas.
-            var previousSelected = _arenaViews[0];
+            var focusTarget = _arenaViews[0];
 
             for (int i = 0; i < _arenaViews.Count; i++)
             {
@@ -95,11 +95,11 @@ namespace Zaltanix.Zombies.UI.Menus.Arenas
                 // arena in warehouse order, not the first.
                 if (_arenaViews[i].IsPlayable() && _arenaViews[i].HasEnoughElo())
                 {
-                    previousSelected = _arenaViews[i];
+                    focusTarget = _arenaViews[i];
                 }
             }
             
-            Focus(previousSelected);
+            Focus(focusTarget);
         }
 
         protected override void HideMenu()

@@ -28,7 +28,7 @@ namespace zaltanix.json
 		public override void WriteJson (JsonWriter writer, object value, JsonSerializer serializer)
 		{
 			if(value is Array) {
-				JArray hsonObject = new JArray();
+				JArray jsonArray = new JArray();
 
 				Array arr = (Array) value;
 				for( int i = 0; i < arr.length; i++ ) {
@@ -36,10 +36,10 @@ namespace zaltanix.json
 					// Each element goes into a JValue, so elements are expected to be primitive
 					// values that a JValue can hold.
 					JValue val = new JValue( obj );
-					hsonObject.Add( val );
+					jsonArray.Add( val );
 				}
 
-				hsonObject.WriteTo( writer );
+				jsonArray.WriteTo( writer );
 			} else {
 				throw new System.Exception ("Unexpected value when converting object. Expected haxe.root.Array");
 			}

@@ -94,7 +94,7 @@ namespace zaltanix.json
         {
           // Nulls are dropped so that an unset member in the incoming value cannot wipe a field
           // the existing object already holds. The converters write it as PopulateObject reads it.
-          var dataStr = JsonConvert.SerializeObject (kvp.Value, new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, Converters = converters }) as string;
+          var dataStr = JsonConvert.SerializeObject (kvp.Value, new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, Converters = converters });
           this.PopulateObject (dataStr, _data[kvp.Key]);
         }
       }

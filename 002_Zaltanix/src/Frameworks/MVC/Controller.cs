@@ -27,7 +27,7 @@ namespace Zaltanix.Frameworks.MVC
         public IUpdatableView Show(IModel model)
         {
             // A model of another type becomes null through the as cast and is passed on as null.
-            return (IUpdatableView)Show(model as T);
+            return Show(model as T);
         }
 
         public R Show(T model, Transform parent)

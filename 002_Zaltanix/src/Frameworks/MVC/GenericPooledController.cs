@@ -71,12 +71,11 @@ namespace Zaltanix.Frameworks.MVC
                 return true;
             }
 
-            GameObject gameObject = view.GameObject;
+            GameObject viewObject = view.GameObject;
             // The view is cleaned before it goes back to the pool, so the next Show starts from an
             // empty view.
             view.Clean();
-            var value = pool.Free(gameObject);
-            return value;
+            return pool.Free(viewObject);
         }
 
         public void FreeAll()

@@ -24,7 +24,7 @@ public class AtlasBundleTester : MonoBehaviour
 
     float time = 0; 
     public float maxTime = 5;
-    List<GameObject> gos = new List<GameObject>();
+    List<GameObject> instances = new List<GameObject>();
 
     void Start () {
     }
@@ -36,9 +36,9 @@ public class AtlasBundleTester : MonoBehaviour
     void Update () {
         time += Time.deltaTime;
         if (time > maxTime) {
-            var guo = assetProvider.ProvideResourceByName<GameObject>(asset.ToString());
-            guo = Instantiate<GameObject>(guo, parent.transform, true);
-            gos.Add(guo);
+            var instance = assetProvider.ProvideResourceByName<GameObject>(asset.ToString());
+            instance = Instantiate<GameObject>(instance, parent.transform, true);
+            instances.Add(instance);
             time = 0;
         }
 
@@ -47,10 +47,10 @@ public class AtlasBundleTester : MonoBehaviour
             bus.Notify<ExitSceneEvent>(new ExitSceneEvent());
         }
 
-        if (Input.GetKeyDown(KeyCode.Alpha2) && gos.Count > 0) {
+        if (Input.GetKeyDown(KeyCode.Alpha2) && instances.Count > 0) {
             // Instance names end in "(Clone)", which UnloadResource strips to find the bundle.
-            assetProvider.UnloadResource(gos[gos.Count - 1].name);
-            gos.RemoveAt(gos.Count - 1);
+            assetProvider.UnloadResource(instances[instances.Count - 1].name);
+            instances.RemoveAt(instances.Count - 1);
         }
 	}
 }

@@ -54,9 +54,9 @@ namespace Zaltanix.Lang
             return this.Value == other.Value;
         }
 
-        public static bool operator ==(EnumBaseType stat, EnumBaseType other)
+        public static bool operator ==(EnumBaseType left, EnumBaseType other)
         {
-            if(stat.IsNull())
+            if(left.IsNull())
             {
                 if (other.IsNull())
                 {
@@ -65,12 +65,12 @@ namespace Zaltanix.Lang
                 return false;
             }
 
-            return stat.Equals(other);
+            return left.Equals(other);
         }
 
-        public static bool operator !=(EnumBaseType stat, EnumBaseType other)
+        public static bool operator !=(EnumBaseType left, EnumBaseType other)
         {
-            return !(stat == other);
+            return !(left == other);
         }
 
         #endregion
@@ -101,14 +101,14 @@ namespace Zaltanix.Lang
         {
             name = name.Trim();
 
-            var methodType = typeof(TVal);
+            var enumType = typeof(TVal);
             // Looks for a public static field whose name matches the trimmed text, ignoring case,
             // including fields inherited from base types.
-            var field = methodType.GetField(name, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase | BindingFlags.FlattenHierarchy);
+            var field = enumType.GetField(name, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase | BindingFlags.FlattenHierarchy);
 
             // An unknown name throws instead of returning a default.
             if (field == null)
-                throw new EnumBaseParseException(name + " is not defined for type " + methodType.ToString());
+                throw new EnumBaseParseException(name + " is not defined for type " + enumType.ToString());
 
             var result = field.GetValue(null);
 

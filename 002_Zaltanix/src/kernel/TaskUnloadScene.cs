@@ -26,9 +26,9 @@ namespace zaltanix.kernel
 
 		private IEnumerator UnloadAndWait(Scene scene)
 		{
-			AsyncOperation loadOp = SceneManager.UnloadSceneAsync(scene);
+			AsyncOperation unloadOp = SceneManager.UnloadSceneAsync(scene);
 			// Polls once per frame until the unload finishes.
-			while (!loadOp.isDone)
+			while (!unloadOp.isDone)
 			{
 				yield return null;
 			}

@@ -113,9 +113,9 @@ namespace Zaltanix.RPG.Stats
 		/// The cast picks the IEnumerable overload; without it this call would resolve to itself
 		/// and recurse forever.
 		/// </summary>
-		public void RemoveModifierList(params StatModifier[] stats)
+		public void RemoveModifierList(params StatModifier[] modifiers)
 		{
-			this.RemoveModifierList((IEnumerable<StatModifier>)stats);
+			this.RemoveModifierList((IEnumerable<StatModifier>)modifiers);
 		}
 
 		/// <summary>

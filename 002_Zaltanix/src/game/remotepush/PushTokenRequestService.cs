@@ -48,12 +48,12 @@ namespace zaltanix.game.remotepush
             string lastToken = PlayerPrefs.GetString( LAST_TOKEN_KEY, string.Empty );
 
             //lee la última versión con la que se pidió el token
-            float lastTokenTag = PlayerPrefs.GetFloat(LAST_TOKEN_VERSION, _gameSettings.APP_VERSION );
+            float lastTokenVersion = PlayerPrefs.GetFloat(LAST_TOKEN_VERSION, _gameSettings.APP_VERSION );
 
             // The default version equals the current one, so a device that never requested still
             // skips this; it re-requests only when no token was saved and the stored version
             // differs.
-            if (lastToken == string.Empty && lastTokenTag != _gameSettings.APP_VERSION)
+            if (lastToken == string.Empty && lastTokenVersion != _gameSettings.APP_VERSION)
             {
                 //si resulta un token vacío, significa que la version con la que se había solicitado el token es distinta
                 Debug.Log("#push# Not token but already demanded, demanding again...");

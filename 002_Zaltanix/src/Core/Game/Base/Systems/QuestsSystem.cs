@@ -145,9 +145,9 @@ namespace Zaltanix.Core.Game.Base.Systems
         /// </summary>
         protected void OnCallSuccess(IMessageBusEvent eventData)
         {
-            foreach (var questGroupId in _gameDynamicModel.Quests)
+            foreach (var questId in _gameDynamicModel.Quests)
             {
-                _gameDynamicModel.GetQuest(questGroupId).InitSubscriptions(_messageBus);
+                _gameDynamicModel.GetQuest(questId).InitSubscriptions(_messageBus);
             }
 
             if (!_gameSettings.DISABLE_REBUILD_WAREHOUSES_IN_QUESTS)
@@ -480,8 +480,8 @@ namespace Zaltanix.Core.Game.Base.Systems
         /// </summary>
         private bool CheckArenaLevel(int initialValue, int targetValue)
         {
-            var value1 = 0;
-            var value2 = 0;
+            var value = 0;
+            var index = 0;
 
             int elo = _userController.GetElo();
 
@@ -491,12 +491,12 @@ namespace Zaltanix.Core.Game.Base.Systems
 
                 if (arena.MinElo <= elo && elo < arena.MaxElo)
                 {
-                    value1 = value2;
+                    value = index;
                 }
-                value2++;
+                index++;
             }
 
-            return CheckValue(initialValue, value1, targetValue);
+            return CheckValue(initialValue, value, targetValue);
         }
 
         private bool CheckResource(string parameter, int initialValue, int targetValue)

@@ -108,16 +108,16 @@ namespace Zaltanix.Core.Game.AssetsProviders {
             AssetBundle assetBundle = null;
             // The PlayerPrefs entry under the asset name gives the bundle key; no entry means the
             // bundle is skipped and null is returned.
-            var url = PlayerPrefs.GetString(name, string.Empty);
+            var bundleId = PlayerPrefs.GetString(name, string.Empty);
 
-            if (openedBundles.ContainsKey(url))
+            if (openedBundles.ContainsKey(bundleId))
             {
-                return openedBundles[url];
+                return openedBundles[bundleId];
             }
 
-            if (!url.Equals(string.Empty))
+            if (!bundleId.Equals(string.Empty))
             {
-                var model = gameModel.GetBundleModel(url);
+                var model = gameModel.GetBundleModel(bundleId);
                 var webRequest = UnityWebRequest.GetAssetBundle(model.URL, model.HASH, model.CRC);
                 var response = webRequest.Send();
 

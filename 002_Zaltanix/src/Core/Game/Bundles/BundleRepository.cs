@@ -94,7 +94,7 @@ namespace Zaltanix.Core.Game.Bundles
         {
             if (assetBundle.Contains(name))
             {
-                return assetBundle.LoadAsset<T>(name) as T;
+                return assetBundle.LoadAsset<T>(name);
             }
             return null;
         }
@@ -103,7 +103,7 @@ namespace Zaltanix.Core.Game.Bundles
         {
             if (assetBundle != null)
             {
-                return assetBundle.LoadAllAssets<T>() as T[];
+                return assetBundle.LoadAllAssets<T>();
             }
             return null;
         }

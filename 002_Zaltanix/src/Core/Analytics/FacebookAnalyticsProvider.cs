@@ -20,8 +20,6 @@ namespace Zaltanix.Core.Analytics
 
 		[Inject] AnalyticsSettings _analyticsSettings;
 
-		static InitDelegate acs;
-
 		public void Initialize()
 		{
 			// ActivateApp must only run once the SDK is initialized. If it is not ready yet,

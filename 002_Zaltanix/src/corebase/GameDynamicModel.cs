@@ -238,8 +238,7 @@ namespace zaltanix.corebase
         {
             foreach (var inventory in inventories)
             {
-                var invK = (InventoryDynamicModel) inventory.Value;
-                if (invK.templateId == templateId)
+                if (inventory.Value.templateId == templateId)
                 {
                     return inventory.Value;
                 }
@@ -430,8 +429,7 @@ namespace zaltanix.corebase
             int count = 0;
             foreach (var val in buildings.Values)
             {
-                var building = val as BuildingDynamicModel;
-                array[count] = building;
+                array[count] = val;
                 ++count;
             }
 

@@ -212,28 +212,28 @@ namespace zaltanix.corebase
             if (!inApps.TryGetValue(id, out TInApps val)) {
                 return null;
             }
-            return val as InAppStaticModel;
+            return val;
         }
 
         public InGameStaticModel GetInGame(string id) {
             if (!inGames.TryGetValue(id, out TInGames val)) {
                 return null;
             }
-            return val as InGameStaticModel;
+            return val;
         }
         
         public ResourceStaticModel GetResource(string id) {
             if (!resources.TryGetValue(id, out TResources val)) {
                 return null;
             }
-            return val as ResourceStaticModel;
+            return val;
         }
         
         public CharacterStaticModel GetCharacter(string id) {
             if (!characters.TryGetValue(id, out TCharacters val)) {
                 return null;
             }
-            return val as CharacterStaticModel;
+            return val;
         }
 
         public Dictionary<string, LevelingStaticModel> GetLeveling(){
@@ -244,21 +244,21 @@ namespace zaltanix.corebase
             if (!items.TryGetValue(id, out TItems val)) {
                 return null;
             }
-            return val as ItemStaticModel;
+            return val;
         }
         
         public BuildingStaticModel GetBuilding(string id) {
             if (!buildings.TryGetValue(id, out TBuildings val)) {
                 return null;
             }
-            return val as BuildingStaticModel;
+            return val;
         }
         
         public InventoryStaticModel GetInventory(string id) {
             if (!inventories.TryGetValue(id, out TInventory val)) {
                 return null;
             }
-            return val as InventoryStaticModel;
+            return val;
         }
         
         public ConfigurationStaticModel GetConfiguration() {
@@ -266,28 +266,28 @@ namespace zaltanix.corebase
             if (!config.TryGetValue("config", out TConfig val)) {
                 return null;
             }
-            return val as ConfigurationStaticModel;
+            return val;
         }
         
         public GachaSpinStaticModel GetGachaSpin(string id) {
             if (!spins.TryGetValue(id, out TGachaSpin val)) {
                 return null;
             }
-            return val as GachaSpinStaticModel;
+            return val;
         }
 
         public BundleModel GetBundleModel(string id) {
             if(!bundles.TryGetValue(id, out TBundle val)){
                 return null;
             }
-            return val as BundleModel;
+            return val;
         }
 
         public ArenaStaticModel GetArena(string id) {
             if (!arenas.TryGetValue(id, out TArena val)) {
                 return null;
             }
-            return val as ArenaStaticModel;
+            return val;
         }
 
         public QuestGroupStaticModel GetQuestGroup(string id) {
@@ -295,7 +295,7 @@ namespace zaltanix.corebase
                 return null;
             }
 
-            return val as QuestGroupStaticModel;
+            return val;
         }
 
         public QuestStaticModel GetQuest(string id) {
@@ -303,7 +303,7 @@ namespace zaltanix.corebase
                 return null;
             }
 
-            return val as QuestStaticModel;
+            return val;
         }
         #endregion
 
@@ -314,8 +314,7 @@ namespace zaltanix.corebase
             int count = 0;
             foreach (var val in resources.Values)
             {
-                var resource = val as ResourceStaticModel;
-                array[count] = resource;
+                array[count] = val;
                 ++count;
             }
 
@@ -330,7 +329,7 @@ namespace zaltanix.corebase
         {
             foreach (var val in resources)
             {
-                var resource = val.Value as ResourceStaticModel;
+                var resource = val.Value;
                 if (resource.premium)
                 {
                     return resource.id;
@@ -364,7 +363,7 @@ namespace zaltanix.corebase
 
         public void SetLeveling(string id, LevelingStaticModel leveling) {
             // A value that is not a TLeveling is stored as null.
-            this.leveling[id] = (LevelingStaticModel)(leveling as TLeveling);
+            this.leveling[id] = leveling as TLeveling;
         }
         
         public void SetItem(string id, ItemStaticModel item) {

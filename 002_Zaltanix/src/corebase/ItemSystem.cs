@@ -54,8 +54,8 @@ namespace zaltanix.corebase
 
         private Item CreateNewItem(string templateId)
         {
-            ItemDynamicModel _itemDynamicModel = _zenject.Resolve<ItemDynamicModel>();
-            _itemDynamicModel.templateId = templateId;
+            ItemDynamicModel itemDynamicModel = _zenject.Resolve<ItemDynamicModel>();
+            itemDynamicModel.templateId = templateId;
 
             string id = string.Empty;
 
@@ -68,13 +68,13 @@ namespace zaltanix.corebase
             while (_gameDynamicModel.GetItem(id) != null);
 
 
-            _itemDynamicModel.id = id;
-            _gameDynamicModel.SetItem(id, _itemDynamicModel);
+            itemDynamicModel.id = id;
+            _gameDynamicModel.SetItem(id, itemDynamicModel);
 
             var itemStaticTemplate = _gameStaticModel.GetItem(templateId);
 
             var item = _zenject.Resolve<Item>();
-            item.Init(itemStaticTemplate, _itemDynamicModel);
+            item.Init(itemStaticTemplate, itemDynamicModel);
             // A freshly created item always starts as a stack of one.
             item.Quantity = 1;
 

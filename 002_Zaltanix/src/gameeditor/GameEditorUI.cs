@@ -121,9 +121,9 @@ namespace zaltanix.gameeditor
         /** Menu Buttons **/
         public static string ListPicker(string label, string curPickString, string[] enumNames, ref bool isOpen)
         {
-            int selectedIndex = enumNames.Length;
+            int count = enumNames.Length;
             int curPick = 0;
-            for (int i = 0; i < selectedIndex; i++)
+            for (int i = 0; i < count; i++)
             {
                 if (curPickString == enumNames[i])
                 {
@@ -143,8 +143,8 @@ namespace zaltanix.gameeditor
         /// </summary>
         public static int ListPicker(string label, int curPick, string[] enumNames, ref bool isOpen)
         {
-            int selectedIndex = enumNames.Length;
-            if (curPick >= selectedIndex)
+            int count = enumNames.Length;
+            if (curPick >= count)
             {
                 curPick = 0;
             }
@@ -169,7 +169,7 @@ namespace zaltanix.gameeditor
             if (isOpen)
             {
                 GUI.skin.button.alignment = TextAnchor.MiddleLeft;
-                for (int i = 0; i < selectedIndex; i++)
+                for (int i = 0; i < count; i++)
                 {
                     GUILayout.BeginHorizontal();
 
